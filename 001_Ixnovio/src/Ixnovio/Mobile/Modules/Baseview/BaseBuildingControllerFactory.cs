@@ -1,0 +1,68 @@
+using Ixnovio.Api.Poco;
+using Ixnovio.Communication.Protobuf;
+using Zenject;
+
+namespace Ixnovio.Mobile.Modules.Baseview
+{
+   /// <summary>
+   ///    FACTORY
+   /// </summary>
+   public class BaseBuildingControllerFactory : Factory<ParcelBuilding, IBaseBuildingController>
+   {
+   }
+   
+   /// <summary>
+   ///    FACTORY HANDLER
+   /// </summary>
+   public class BaseBuildingControllerFactoryHandler : IFactory<ParcelBuilding, IBaseBuildingController>
+   {
+      #region DI
+
+      private DiContainer     _container;
+      
+      [Inject]
+      public BaseBuildingControllerFactoryHandler(DiContainer container)
+      {
+         _container = container;
+      }
+      
+      #endregion
+      
+      #region Public Methods
+      
+      public IBaseBuildingController Create(ParcelBuilding parcelBuilding)
+      {
+         // Maps each building type to its controller; several types can share one controller, and
+         // any unlisted type falls back to the default controller.
+         switch (parcelBuilding.ParcelBuildingType)
+         {
+            case ParcelBuildingTypeEnum.PbGreatHall:
+               // The building is passed as an extra argument so the container can inject it into
+               // the new component.
+               return _container.InstantiateComponentOnNewGameObject<GreatHallController>(new object[] {parcelBuilding});
+            case ParcelBuildingTypeEnum.PbWall:
+               return _container.InstantiateComponentOnNewGameObject<WallController>(new object[] {parcelBuilding});
+            case ParcelBuildingTypeEnum.PbSpellPost:
+            // Spell, shield and defence posts all use the range-circle controller.
+            case ParcelBuildingTypeEnum.PbShieldPost:
+            case ParcelBuildingTypeEnum.PbDefPost:
+               return _container.InstantiateComponentOnNewGameObject<BuildingWithRadiusController>(new object[] {parcelBuilding});
+            case ParcelBuildingTypeEnum.PbStonePit:
+            // These three types share the resource controller.
+            case ParcelBuildingTypeEnum.PbTroooLumber:
+            case ParcelBuildingTypeEnum.PbCastle:
+               return _container.InstantiateComponentOnNewGameObject<ResourceBuildingController>(new object[] {parcelBuilding});
+            case ParcelBuildingTypeEnum.PbGuardPost:
+               return _container.InstantiateComponentOnNewGameObject<SentryPostBuildingController>(new object[] {parcelBuilding});
+            case ParcelBuildingTypeEnum.PbUniversity:
+               return _container.InstantiateComponentOnNewGameObject<UniversityBuildingController>(new object[] {parcelBuilding});
+            case ParcelBuildingTypeEnum.PbBarrack:
+               return _container.InstantiateComponentOnNewGameObject<BarracksBuildingController>(new object[] {parcelBuilding});
+            default:
+               return _container.InstantiateComponentOnNewGameObject<DefaultBaseBuildingController>(new object[] {parcelBuilding});
+         }
+      }
+      
+      #endregion
+   }
+}

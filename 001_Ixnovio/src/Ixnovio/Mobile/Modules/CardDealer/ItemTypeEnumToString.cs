@@ -1,0 +1,20 @@
+using Ixnovio.Communication.Protobuf;
+using Ixnovio.Mobile.Modules.Main;
+using UnityEngine;
+using UnityWeld.Binding;
+using static Ixnovio.Mobile.Modules.Main.TitleViewModel;
+
+namespace Ixnovio.Mobile.Modules.CardDealer
+{
+    [Adapter(typeof(ItemTypeEnum), typeof(string))]
+    public class ItemTypeEnumToString : IAdapter
+    {
+        public object Convert(object valueIn, AdapterOptions options)
+        {            
+            var itemEnum = (ItemTypeEnum)valueIn;
+
+            // Gives the enum member name; a value without a member gives its number instead.
+            return itemEnum.ToString();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Ixnovio.Mobile.Modules.Main
+{
+    using UnityEngine;
+    using UnityEngine.UI;
+    using RSG;
+    using RSG.Promises;
+    using Ixnovio.Mobile.Modules.Baseview;
+
+    /// <summary>
+    /// Parameterless; handlers are not told whether the player rated the game.
+    /// </summary>
+    public delegate void OnRateGameViewFinishedHandler();
+}

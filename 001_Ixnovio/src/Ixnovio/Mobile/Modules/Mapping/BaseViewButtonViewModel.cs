@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using RSG;
+using Ixnovio.Extensions;
+using UnityWeld.Binding;
+using Zenject;
+using Ixnovio.Api.Poco;
+using Ixnovio.Common;
+using Ixnovio.Communication.Protobuf;
+using Ixnovio.Mobile.Bridge;
+using Ixnovio.Mobile.HttpClients;
+using Ixnovio.Mobile.Modules.Main;
+using Ixnovio.Mobile.Signals;
+using Ixnovio.Mobile.StateMachine;
+using Ixnovio.Mobile.UI;
+
+namespace Ixnovio.Mobile.Modules.Mapping
+{
+    /// <summary>
+    /// Drives the button that jumps to the player's own base. The button stays inactive until the
+    /// base lookup succeeds.
+    /// </summary>
+    [Binding]
+    public class BaseViewButtonViewModel : ViewModel
+    {
+        private IPlayerBuildingsProvider _playerBuildingsProvider;
+        private BaseInfoSignal _baseInfoSignal;
+        private GameStateSignal _gameStateSignal;
+        private MappingStateSignal _mappingStateSignal;
+        private AlertIconViewModel.Factory _alertIconViewModelFactory;
+        private LoadingScreenViewModel _loadingScreenViewModel;
+        private AlertIconViewModel _baseViewButtonAlertIcon;
+        private bool _baseButtonActive;
+
+        public BaseViewButtonViewModel(IPlayerBuildingsProvider playerBuildingsProvider, GameStateSignal gameStateSignal, BaseInfoSignal baseInfoSignal, MappingStateSignal mappingStateSignal, AlertIconViewModel.Factory alertIconViewModelFactory, LoadingScreenViewModel loadingScreenViewModel)
+        {
+            _gameStateSignal = gameStateSignal;
+            _baseInfoSignal = baseInfoSignal;
+            _mappingStateSignal = mappingStateSignal;
+            _playerBuildingsProvider = playerBuildingsProvider;
+            _alertIconViewModelFactory = alertIconViewModelFactory;
+            _loadingScreenViewModel = loadingScreenViewModel;
+
+            // Started from the constructor so the button can turn active with no view interaction.
+            // It keeps retrying until the base is found.
+            SetupBaseButtonPromise();
+        }
+
+        [Binding]
+        public AlertIconViewModel BaseViewButtonAlertIcon
+        {
+            get
+            {
+                // Created on first read and cached, so every binding shares one icon. The list is
+                // every alert type this button shows; a new completion alert needs adding here to
+                // appear on it.
+                return _baseViewButtonAlertIcon ??
+                       (_baseViewButtonAlertIcon = _alertIconViewModelFactory.Create(new List<AlertTypeEnum>()
+                           {
+                               AlertTypeEnum.COOLDOWN_UNIT_UPGRADES_COMPLETE,
+                               AlertTypeEnum.COOLDOWN_BUILDING_UPGRADES_COMPLETE,
+                               AlertTypeEnum.COOLDOWN_ACCEPTED_TRADE,
+                               AlertTypeEnum.RESOURCES_READY_TO_COLLECT_FROM_MILL,
+                               AlertTypeEnum.RESOURCES_READY_TO_COLLECT_FROM_LUMBER_YARD,
+                               AlertTypeEnum.RESOURCES_READY_TO_COLLECT_FROM_QUARRY,
+                               AlertTypeEnum.RESOURCES_READY_TO_COLLECT_FROM_BANK,
+                               AlertTypeEnum.TRAINING_COMPLETE_AT_BARRACKS,
+                               AlertTypeEnum.TRAINING_COMPLETE_AT_STABLES,
+                               AlertTypeEnum.TRAINING_COMPLETE_AT_ARCHERY_RANGE,
+                               AlertTypeEnum.TRAINING_COMPLETE_AT_WORKSHOP,
+                               AlertTypeEnum.RESEARCH_COMPLETE_AT_ACADEMY,
+                               AlertTypeEnum.BUILDING_COMPLETE_RESOURCE_XFER,
+                               AlertTypeEnum.BUILDING_COMPLETE,
+                               AlertTypeEnum.UNIT_COMPLETE,
+                               AlertTypeEnum.UPGRADE_COMPLETE,
+                               AlertTypeEnum.RESOURCE_COLLECTOR_BUILDING_FULL,
+                               AlertTypeEnum.SHIP_COMPLETE,
+                               AlertTypeEnum.TRIUMPH_ARTEFACT_COMPLETE
+                           }));
+            }
+        }
+
+        [Binding]
+        public bool BaseButtonActive
+        {
+            get { return _baseButtonActive; }
+
+            set
+            {
+                _baseButtonActive = value;
+                OnPropertyChanged();
+            }
+        }
+
+        #region Binding Events
+
+        [Binding]
+        public void OnBaseButtonPressed()
+        {
+            // The base is looked up again on each press. The signals fire only once that lookup
+            // resolves.
+            _playerBuildingsProvider.GetPlayerBase().Done(
+                playerBase =>
+                {
+                    // Set before the signals below so the art is already in place when the game
+                    // state changes.
+                    _loadingScreenViewModel.BackgroundArt = LoadingScreenArtType.BaseView;
+                    // Base info goes out before the state change so whatever handles
+                    // DetailedBaseView already knows which base to show.
+                    _baseInfoSignal.Fire(new BaseInfo(
+                        (uint)playerBase.Location.x,
+                        (uint)playerBase.Location.y,
+                        playerBase.ParcelId,
+                        playerBase.IsPlayers,
+                        playerBase.BuildingName,
+                        playerBase.EntityId));
+
+                    _gameStateSignal.Fire(GameState.DetailedBaseView);
+                });
+        }
+
+        #endregion
+
+        #region ViewModel View Handlers
+
+        /// <summary>
+        /// On success the button is activated. On failure it waits 2.5 s and calls itself again,
+        /// with no retry limit, so it polls until the base loads.
+        /// </summary>
+        private void SetupBaseButtonPromise()
+        {
+            _playerBuildingsProvider.GetPlayerBase().Done(playerBase =>
+            {
+                BaseButtonActive = true;
+            }, ex =>
+            {
+                // Each attempt gets its own timer, stopped once the wait has elapsed and before
+                // the next attempt starts, so only one is running at a time.
+                var baseButtonPromiseTimer = new PromiseTimer().Run();
+                baseButtonPromiseTimer.WaitFor(2.5f).Then(() =>
+                {
+                    baseButtonPromiseTimer.Stop();
+                }).Done(() =>
+                {
+                    SetupBaseButtonPromise();
+                });
+            });
+        }
+
+        #endregion
+    }
+}

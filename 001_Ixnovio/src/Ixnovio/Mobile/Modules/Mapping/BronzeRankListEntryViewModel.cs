@@ -1,0 +1,13 @@
+using UnityWeld.Binding;
+
+namespace Ixnovio.Mobile.Modules.Mapping
+{
+    /// <summary>
+    /// Adds nothing; only the type differs, so the view can pick the bronze entry template.
+    /// </summary>
+    [Binding]
+    public class BronzeRankListEntryViewModel : RankListEntryViewModel
+    {
+
+    }
+}

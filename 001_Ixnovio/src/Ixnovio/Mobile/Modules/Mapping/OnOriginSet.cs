@@ -1,0 +1,10 @@
+namespace Ixnovio.Mobile.Modules.Mapping
+{
+    using Mapbox.Unity.Location;
+    using UnityEngine;
+
+    /// <summary>
+    /// Passes origin coordinates as a float Vector2, same shape as location changes.
+    /// </summary>
+    public delegate void OnOriginSet(Vector2 originCoords);
+}

@@ -1,0 +1,12 @@
+using UnityWeld.Binding;
+
+namespace Ixnovio.Mobile.Modules.Mapping
+{
+    /// <summary>
+    /// Adds nothing; only the type differs, so the view can pick the silver entry template.
+    /// </summary>
+    [Binding]
+    public class SilverRankListEntryViewModel : RankListEntryViewModel
+    {
+    }
+}

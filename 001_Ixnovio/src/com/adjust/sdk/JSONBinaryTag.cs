@@ -1,0 +1,17 @@
+namespace com.adjust.sdk {
+    using System;
+
+    /// <summary>
+    /// Values start at 1, so 0 names no tag.
+    /// </summary>
+    public enum JSONBinaryTag
+    {
+        Array = 1,
+        Class = 2,
+        Value = 3,
+        IntValue = 4,
+        DoubleValue = 5,
+        BoolValue = 6,
+        FloatValue = 7,
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class iOSReviewRequest : MonoBehaviour {
+  public static void Request() {
+  }
+}

@@ -1,0 +1,12 @@
+namespace Ixnovio.Tutorial
+{
+    /// <summary>
+    /// Kinds of asset bundle the tutorial loads from.
+    /// </summary>
+    public enum AssetBundleType
+    {
+        Tutorial,
+        UI,
+        Sounds
+    }
+}

@@ -1,0 +1,17 @@
+using Ixnovio.Common;
+namespace Ixnovio.Tutorial
+{
+    public class TutorialWantSubStateWatcher
+    {
+        /// <summary>
+        /// Only ever sets the flag to true; there is no way back to false.
+        /// </summary>
+        public void Finish()
+        {
+            Log.Trace("TutorialWantSubStateWatched.Finished() Called", "TutorialWantSubStateWatched.Finished() Called");
+            IsDoneChangingToWantedState = true;
+        }
+
+        public bool IsDoneChangingToWantedState { get; private set; }
+    }
+}

@@ -1,0 +1,25 @@
+using ProtoBuf;
+
+namespace Ixnovio.Communication.Protobuf
+{
+    /// <summary>
+    /// Values start at 1, so a default zero does not name any achievement.
+    /// </summary>
+    public enum AchievementTypeEnum
+    {
+        TreasureHunter = 0x1,
+        EpicDefender = 0x2,
+        Vanquisher = 0x3,
+        TroopFinder = 0x4,
+        VillageLeader = 0x5,
+        TaxCollector = 0x6,
+        LumberBandit = 0x7,
+        CoinRobber = 0x8,
+        StoneSwindler = 0x9,
+        AxeGrinder = 0xA,
+        EmpireBuilder = 0xB,
+        Steamroller = 0xC,
+        Rockstar = 0xD,
+        ArmyCommander = 0xE,
+    }
+}
