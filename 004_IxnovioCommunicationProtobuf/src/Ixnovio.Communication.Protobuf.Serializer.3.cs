@@ -16,7 +16,7 @@ namespace Ixnovio.Communication.Protobuf {
         // A false Success writes nothing; on read an absent field 1 leaves Success at whatever the
         // target object already holds.
         if (value) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
         } else {} }
       {string value = obj.ErrorDetails;
@@ -28,7 +28,7 @@ namespace Ixnovio.Communication.Protobuf {
         // ErrorType 0 is treated as "no error type" and omitted, so 0 cannot be told apart from a
         // missing field.
         if (value != 0) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
         } else {} }
       {System.Collections.Generic.IEnumerable<ResourceProto> value = obj.UpdatedPlayerInventory;
@@ -94,7 +94,7 @@ namespace Ixnovio.Communication.Protobuf {
         } else {} }
       {bool value = obj.PendingPushNotifications;
         if (value) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
         } else {} }
     }
@@ -377,7 +377,7 @@ namespace Ixnovio.Communication.Protobuf {
       if((object)obj.GetType() != (object)typeof(AddNotificationIdentifierProtoResponse)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(AddNotificationIdentifierProtoResponse), obj.GetType());
       {bool value = obj.Success;
         if (value) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
         } else {} }
       {string value = obj.ErrorDetails;
@@ -387,7 +387,7 @@ namespace Ixnovio.Communication.Protobuf {
         } else {} }
       {uint value = obj.ErrorType;
         if (value != 0) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
         } else {} }
       {double value = obj.RequestUnitCharge;
@@ -402,7 +402,7 @@ namespace Ixnovio.Communication.Protobuf {
         } else {} }
       {bool value = obj.PendingPushNotifications;
         if (value) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
         } else {} }
     }
@@ -550,7 +550,7 @@ namespace Ixnovio.Communication.Protobuf {
       if((object)obj.GetType() != (object)typeof(RemoveNotificationIdentifierProtoResponse)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(RemoveNotificationIdentifierProtoResponse), obj.GetType());
       {bool value = obj.Success;
         if (value) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
         } else {} }
       {string value = obj.ErrorDetails;
@@ -560,7 +560,7 @@ namespace Ixnovio.Communication.Protobuf {
         } else {} }
       {uint value = obj.ErrorType;
         if (value != 0) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
         } else {} }
       {double value = obj.RequestUnitCharge;
@@ -575,7 +575,7 @@ namespace Ixnovio.Communication.Protobuf {
         } else {} }
       {bool value = obj.PendingPushNotifications;
         if (value) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
         } else {} }
     }
@@ -675,7 +675,7 @@ namespace Ixnovio.Communication.Protobuf {
       if((object)obj.GetType() != (object)typeof(RetrievePendingPushNotificationsProtoResponse)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(RetrievePendingPushNotificationsProtoResponse), obj.GetType());
       {bool value = obj.Success;
         if (value) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
         } else {} }
       {string value = obj.ErrorDetails;
@@ -685,7 +685,7 @@ namespace Ixnovio.Communication.Protobuf {
         } else {} }
       {uint value = obj.ErrorType;
         if (value != 0) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
         } else {} }
       {System.Collections.Generic.List<Ixnovio.Communication.Protobuf.NotificationData.NotificationDataProto> value = obj.BaseNotifications;
@@ -721,7 +721,7 @@ namespace Ixnovio.Communication.Protobuf {
         } else {} }
       {bool value = obj.PendingPushNotifications;
         if (value) {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Varint, writer);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, writer);
           ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
         } else {} }
     }

@@ -153,7 +153,7 @@ namespace Ixnovio.Communication.Protobuf
                                                                         // is read with a null instance, so each item is a
                                                                         // new object.
                                                                         global::ProtoBuf.SubItemToken token23 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                                                                        global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto newObject31 = global::Ixnovio.Communication.Protobuf.Serializer.Read(null, source);
+                                                                        global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto newObject31 = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto)null, source);
                                                                         global::ProtoBuf.ProtoReader.EndSubItem(token23, source);
                                                                         obj5.Add(newObject31);
                                                                     } while (source.TryReadFieldHeader(fieldNumber24));
@@ -207,7 +207,7 @@ namespace Ixnovio.Communication.Protobuf
                                                             {
                                                                 global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.AlertIconProto> obj6 = (global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.AlertIconProto>) alertIcons;
                                                                 global::ProtoBuf.SubItemToken token21 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                                                                global::Ixnovio.Communication.Protobuf.AlertIconProto newObject34 = global::Ixnovio.Communication.Protobuf.Serializer.Read(null, source);
+                                                                global::Ixnovio.Communication.Protobuf.AlertIconProto newObject34 = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.AlertIconProto)null, source);
                                                                 global::ProtoBuf.ProtoReader.EndSubItem(token21, source);
                                                                 obj6.Add(newObject34);
                                                             } while (source.TryReadFieldHeader(fieldNumber22));
@@ -240,7 +240,7 @@ namespace Ixnovio.Communication.Protobuf
                                                         {
                                                             global::System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.CardProto> obj7 = cardsCollected;
                                                             global::ProtoBuf.SubItemToken token19 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                                                            global::Ixnovio.Communication.Protobuf.CardProto newObject36 = global::Ixnovio.Communication.Protobuf.Serializer.Read(null, source);
+                                                            global::Ixnovio.Communication.Protobuf.CardProto newObject36 = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.CardProto)null, source);
                                                             global::ProtoBuf.ProtoReader.EndSubItem(token19, source);
                                                             obj7.Add(newObject36);
                                                         } while (source.TryReadFieldHeader(fieldNumber20));
@@ -273,7 +273,7 @@ namespace Ixnovio.Communication.Protobuf
                                                     {
                                                         global::System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.ResourceProto> obj8 = resourcesCollected;
                                                         global::ProtoBuf.SubItemToken token17 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                                                        global::Ixnovio.Communication.Protobuf.ResourceProto newObject38 = global::Ixnovio.Communication.Protobuf.Serializer.Read(null, source);
+                                                        global::Ixnovio.Communication.Protobuf.ResourceProto newObject38 = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.ResourceProto)null, source);
                                                         global::ProtoBuf.ProtoReader.EndSubItem(token17, source);
                                                         obj8.Add(newObject38);
                                                     } while (source.TryReadFieldHeader(fieldNumber18));
@@ -334,7 +334,7 @@ namespace Ixnovio.Communication.Protobuf
                                         {
                                             global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.TransactionProto> obj9 = (global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.TransactionProto>) inventoryQueue;
                                             global::ProtoBuf.SubItemToken token15 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                                            global::Ixnovio.Communication.Protobuf.TransactionProto newObject42 = global::Ixnovio.Communication.Protobuf.Serializer.Read(null, source);
+                                            global::Ixnovio.Communication.Protobuf.TransactionProto newObject42 = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.TransactionProto)null, source);
                                             global::ProtoBuf.ProtoReader.EndSubItem(token15, source);
                                             obj9.Add(newObject42);
                                         } while (source.TryReadFieldHeader(fieldNumber16));
@@ -366,7 +366,7 @@ namespace Ixnovio.Communication.Protobuf
                                     {
                                         global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.CardProto> obj10 = (global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.CardProto>) updatedCardInventory;
                                         global::ProtoBuf.SubItemToken token13 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                                        global::Ixnovio.Communication.Protobuf.CardProto newObject44 = global::Ixnovio.Communication.Protobuf.Serializer.Read(null, source);
+                                        global::Ixnovio.Communication.Protobuf.CardProto newObject44 = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.CardProto)null, source);
                                         global::ProtoBuf.ProtoReader.EndSubItem(token13, source);
                                         obj10.Add(newObject44);
                                     } while (source.TryReadFieldHeader(fieldNumber14));
@@ -398,7 +398,7 @@ namespace Ixnovio.Communication.Protobuf
                                 {
                                     global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.ResourceProto> obj11 = (global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.ResourceProto>) updatedPlayerInventory;
                                     global::ProtoBuf.SubItemToken token11 = global::ProtoBuf.ProtoReader.StartSubItem(source);
-                                    global::Ixnovio.Communication.Protobuf.ResourceProto newObject46 = global::Ixnovio.Communication.Protobuf.Serializer.Read(null, source);
+                                    global::Ixnovio.Communication.Protobuf.ResourceProto newObject46 = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.ResourceProto)null, source);
                                     global::ProtoBuf.ProtoReader.EndSubItem(token11, source);
                                     obj11.Add(newObject46);
                                 } while (source.TryReadFieldHeader(fieldNumber12));
@@ -477,7 +477,7 @@ namespace Ixnovio.Communication.Protobuf
             bool flag = instance.Success;
             if (flag)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, dest);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(flag, dest);
             }
             string errorDetails = instance.ErrorDetails;
@@ -489,7 +489,7 @@ namespace Ixnovio.Communication.Protobuf
             uint errorType = instance.ErrorType;
             if (errorType != 0u)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, dest);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, dest);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(errorType, dest);
             }
             double requestUnitCharge = instance.RequestUnitCharge;
@@ -511,7 +511,7 @@ namespace Ixnovio.Communication.Protobuf
             bool pendingPushNotifications = instance.PendingPushNotifications;
             if (pendingPushNotifications)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Varint, dest);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Variant, dest);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, dest);
             }
         }
@@ -654,7 +654,7 @@ namespace Ixnovio.Communication.Protobuf
             uint tutorialCheckpoint = instance.TutorialCheckpoint;
             if (tutorialCheckpoint != 0u)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, dest);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, dest);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(tutorialCheckpoint, dest);
             }
         }
@@ -731,7 +731,7 @@ namespace Ixnovio.Communication.Protobuf
             bool flag = instance.Success;
             if (flag)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, dest);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(flag, dest);
             }
             string errorDetails = instance.ErrorDetails;
@@ -743,7 +743,7 @@ namespace Ixnovio.Communication.Protobuf
             uint errorType = instance.ErrorType;
             if (errorType != 0u)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, dest);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, dest);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(errorType, dest);
             }
             // A null collection writes nothing, and so does an empty one. The reader cannot tell
@@ -854,7 +854,7 @@ namespace Ixnovio.Communication.Protobuf
             bool pendingPushNotifications = instance.PendingPushNotifications;
             if (pendingPushNotifications)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Varint, dest);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Variant, dest);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, dest);
             }
         }

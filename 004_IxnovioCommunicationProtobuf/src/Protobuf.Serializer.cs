@@ -60,10 +60,10 @@ namespace Ixnovio.Communication.Protobuf
       // Each element gets its own tag-7 header and length-delimited body, not one packed block. A
       // null list writes nothing. An empty list also writes nothing, so the reader cannot tell
       // empty apart from null.
-      System.Collections.Generic.IEnumerable<global::ResourceProto> updatedPlayerInventory = message.UpdatedPlayerInventory;
+      System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.ResourceProto> updatedPlayerInventory = message.UpdatedPlayerInventory;
       if (updatedPlayerInventory != null)
       {
-        foreach (global::ResourceProto item in updatedPlayerInventory)
+        foreach (global::Ixnovio.Communication.Protobuf.ResourceProto item in updatedPlayerInventory)
         {
           global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, writer);
           // StartSubItem and EndSubItem must enclose exactly one nested Write. The token lets the
@@ -73,10 +73,10 @@ namespace Ixnovio.Communication.Protobuf
           global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
       }
-      System.Collections.Generic.IEnumerable<global::CardProto> updatedCardInventory = message.UpdatedCardInventory;
+      System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.CardProto> updatedCardInventory = message.UpdatedCardInventory;
       if (updatedCardInventory != null)
       {
-        foreach (global::CardProto item in updatedCardInventory)
+        foreach (global::Ixnovio.Communication.Protobuf.CardProto item in updatedCardInventory)
         {
           global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.String, writer);
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);
@@ -84,10 +84,10 @@ namespace Ixnovio.Communication.Protobuf
           global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
       }
-      System.Collections.Generic.IEnumerable<global::TransactionProto> inventoryQueue = message.InventoryQueue;
+      System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.TransactionProto> inventoryQueue = message.InventoryQueue;
       if (inventoryQueue != null)
       {
-        foreach (global::TransactionProto item in inventoryQueue)
+        foreach (global::Ixnovio.Communication.Protobuf.TransactionProto item in inventoryQueue)
         {
           global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.String, writer);
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);
@@ -95,10 +95,10 @@ namespace Ixnovio.Communication.Protobuf
           global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
       }
-      System.Collections.Generic.List<global::UpdatedAchievementProto> updatedAchievements = message.UpdatedAchievements;
+      System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto> updatedAchievements = message.UpdatedAchievements;
       if (updatedAchievements != null)
       {
-        foreach (global::UpdatedAchievementProto item in updatedAchievements)
+        foreach (global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto item in updatedAchievements)
         {
           global::ProtoBuf.ProtoWriter.WriteFieldHeader(10, global::ProtoBuf.WireType.String, writer);
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);
@@ -106,10 +106,10 @@ namespace Ixnovio.Communication.Protobuf
           global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
       }
-      System.Collections.Generic.IEnumerable<global::AlertIconProto> alertIcons = message.AlertIcons;
+      System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.AlertIconProto> alertIcons = message.AlertIcons;
       if (alertIcons != null)
       {
-        foreach (global::AlertIconProto item in alertIcons)
+        foreach (global::Ixnovio.Communication.Protobuf.AlertIconProto item in alertIcons)
         {
           global::ProtoBuf.ProtoWriter.WriteFieldHeader(11, global::ProtoBuf.WireType.String, writer);
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);
@@ -119,7 +119,7 @@ namespace Ixnovio.Communication.Protobuf
       }
       // A single nested message, unlike the repeated fields above. It is written only when it is
       // non-null.
-      global::ResourceProto collectedTax = message.CollectedTax;
+      global::Ixnovio.Communication.Protobuf.ResourceProto collectedTax = message.CollectedTax;
       if (collectedTax != null)
       {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(12, global::ProtoBuf.WireType.String, writer);
@@ -243,12 +243,12 @@ namespace Ixnovio.Communication.Protobuf
             }
             // Repeated fields append to an existing collection instead of replacing it. Several
             // separate runs of tag 7 in one stream therefore add up in a single list.
-            System.Collections.Generic.IEnumerable<global::ResourceProto> updatedPlayerInventory1 = message.UpdatedPlayerInventory;
-            System.Collections.Generic.IEnumerable<global::ResourceProto> updatedPlayerInventory2 = updatedPlayerInventory1;
+            System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.ResourceProto> updatedPlayerInventory1 = message.UpdatedPlayerInventory;
+            System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.ResourceProto> updatedPlayerInventory2 = updatedPlayerInventory1;
             // The original reference is kept in updatedPlayerInventory2. A new List is made only
             // when the message has none yet.
             if (updatedPlayerInventory1 == null)
-              updatedPlayerInventory1 = new System.Collections.Generic.List<global::ResourceProto>();
+              updatedPlayerInventory1 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.ResourceProto>();
             // All items that directly follow with the same tag are consumed in this one loop.
             // TryReadFieldHeader only moves past the header when it matches this field number.
             int fieldNumber1 = reader.FieldNumber;
@@ -257,9 +257,9 @@ namespace Ixnovio.Communication.Protobuf
               global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
               // A null seed is passed, so each item is built new by the nested Read and is never
               // merged into an earlier element.
-              global::ResourceProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::ResourceProto) null, reader);
+              global::Ixnovio.Communication.Protobuf.ResourceProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.ResourceProto) null, reader);
               global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-              ((System.Collections.Generic.ICollection<global::ResourceProto>) updatedPlayerInventory1).Add(item);
+              ((System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.ResourceProto>) updatedPlayerInventory1).Add(item);
             }
             while (reader.TryReadFieldHeader(fieldNumber1));
             // The property is assigned only when a new list was created. If the items were added
@@ -280,17 +280,17 @@ namespace Ixnovio.Communication.Protobuf
               message = instance;
             }
             // Same accumulate-and-assign pattern as field 7, here for cards.
-            System.Collections.Generic.IEnumerable<global::CardProto> updatedCardInventory1 = message.UpdatedCardInventory;
-            System.Collections.Generic.IEnumerable<global::CardProto> updatedCardInventory2 = updatedCardInventory1;
+            System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.CardProto> updatedCardInventory1 = message.UpdatedCardInventory;
+            System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.CardProto> updatedCardInventory2 = updatedCardInventory1;
             if (updatedCardInventory1 == null)
-              updatedCardInventory1 = new System.Collections.Generic.List<global::CardProto>();
+              updatedCardInventory1 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.CardProto>();
             int fieldNumber2 = reader.FieldNumber;
             do
             {
               global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-              global::CardProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::CardProto) null, reader);
+              global::Ixnovio.Communication.Protobuf.CardProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.CardProto) null, reader);
               global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-              ((System.Collections.Generic.ICollection<global::CardProto>) updatedCardInventory1).Add(item);
+              ((System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.CardProto>) updatedCardInventory1).Add(item);
             }
             while (reader.TryReadFieldHeader(fieldNumber2));
             updatedCardInventory2 = updatedCardInventory1 == updatedCardInventory2 ? null : updatedCardInventory1;
@@ -308,17 +308,17 @@ namespace Ixnovio.Communication.Protobuf
               message = instance;
             }
             // Same accumulate-and-assign pattern as field 7, here for transactions.
-            System.Collections.Generic.IEnumerable<global::TransactionProto> inventoryQueue1 = message.InventoryQueue;
-            System.Collections.Generic.IEnumerable<global::TransactionProto> inventoryQueue2 = inventoryQueue1;
+            System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.TransactionProto> inventoryQueue1 = message.InventoryQueue;
+            System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.TransactionProto> inventoryQueue2 = inventoryQueue1;
             if (inventoryQueue1 == null)
-              inventoryQueue1 = new System.Collections.Generic.List<global::TransactionProto>();
+              inventoryQueue1 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.TransactionProto>();
             int fieldNumber3 = reader.FieldNumber;
             do
             {
               global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-              global::TransactionProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::TransactionProto) null, reader);
+              global::Ixnovio.Communication.Protobuf.TransactionProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.TransactionProto) null, reader);
               global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-              ((System.Collections.Generic.ICollection<global::TransactionProto>) inventoryQueue1).Add(item);
+              ((System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.TransactionProto>) inventoryQueue1).Add(item);
             }
             while (reader.TryReadFieldHeader(fieldNumber3));
             inventoryQueue2 = inventoryQueue1 == inventoryQueue2 ? null : inventoryQueue1;
@@ -337,15 +337,15 @@ namespace Ixnovio.Communication.Protobuf
             }
             // This property is already a List, so Add is called directly with no cast. Otherwise
             // it matches field 7.
-            System.Collections.Generic.List<global::UpdatedAchievementProto> updatedAchievements1 = message.UpdatedAchievements;
-            System.Collections.Generic.List<global::UpdatedAchievementProto> updatedAchievements2 = updatedAchievements1;
+            System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto> updatedAchievements1 = message.UpdatedAchievements;
+            System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto> updatedAchievements2 = updatedAchievements1;
             if (updatedAchievements1 == null)
-              updatedAchievements1 = new System.Collections.Generic.List<global::UpdatedAchievementProto>();
+              updatedAchievements1 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto>();
             int fieldNumber4 = reader.FieldNumber;
             do
             {
               global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-              global::UpdatedAchievementProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::UpdatedAchievementProto) null, reader);
+              global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto) null, reader);
               global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
               updatedAchievements1.Add(item);
             }
@@ -365,17 +365,17 @@ namespace Ixnovio.Communication.Protobuf
               message = instance;
             }
             // Same accumulate-and-assign pattern as field 7, here for alert icons.
-            System.Collections.Generic.IEnumerable<global::AlertIconProto> alertIcons1 = message.AlertIcons;
-            System.Collections.Generic.IEnumerable<global::AlertIconProto> alertIcons2 = alertIcons1;
+            System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.AlertIconProto> alertIcons1 = message.AlertIcons;
+            System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.AlertIconProto> alertIcons2 = alertIcons1;
             if (alertIcons1 == null)
-              alertIcons1 = new System.Collections.Generic.List<global::AlertIconProto>();
+              alertIcons1 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.AlertIconProto>();
             int fieldNumber5 = reader.FieldNumber;
             do
             {
               global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-              global::AlertIconProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::AlertIconProto) null, reader);
+              global::Ixnovio.Communication.Protobuf.AlertIconProto item = global::Ixnovio.Communication.Protobuf.Serializer.Read((global::Ixnovio.Communication.Protobuf.AlertIconProto) null, reader);
               global::ProtoBuf.ProtoReader.EndSubItem(token, reader);
-              ((System.Collections.Generic.ICollection<global::AlertIconProto>) alertIcons1).Add(item);
+              ((System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.AlertIconProto>) alertIcons1).Add(item);
             }
             while (reader.TryReadFieldHeader(fieldNumber5));
             alertIcons2 = alertIcons1 == alertIcons2 ? null : alertIcons1;
@@ -394,9 +394,9 @@ namespace Ixnovio.Communication.Protobuf
             }
             // The current CollectedTax is passed as the seed, so a second field-12 block merges
             // into the existing object instead of replacing it.
-            global::ResourceProto collectedTax = message.CollectedTax;
+            global::Ixnovio.Communication.Protobuf.ResourceProto collectedTax = message.CollectedTax;
             global::ProtoBuf.SubItemToken collectedTaxToken = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-            global::ResourceProto resourceProto = global::Ixnovio.Communication.Protobuf.Serializer.Read(collectedTax, reader);
+            global::Ixnovio.Communication.Protobuf.ResourceProto resourceProto = global::Ixnovio.Communication.Protobuf.Serializer.Read(collectedTax, reader);
             global::ProtoBuf.ProtoReader.EndSubItem(collectedTaxToken, reader);
             // The property is assigned whatever object the nested Read returns, whether that is
             // the merged seed or a newly created one.
@@ -471,10 +471,10 @@ namespace Ixnovio.Communication.Protobuf
     /// Only two fields exist. Field 1 is skipped when it is 0, and field 2 is skipped when it is
     /// null.
     /// </summary>
-    private static void Write(global::InAppPurchaseCreateProtoRequest message, global::ProtoBuf.ProtoWriter writer)
+    private static void Write(global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest message, global::ProtoBuf.ProtoWriter writer)
     {
-      if (message.GetType() != typeof (global::InAppPurchaseCreateProtoRequest))
-        global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (global::InAppPurchaseCreateProtoRequest), message.GetType());
+      if (message.GetType() != typeof (global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest))
+        global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest), message.GetType());
       uint purchaseType = message.PurchaseType;
       if (purchaseType != 0U)
       {
@@ -494,7 +494,7 @@ namespace Ixnovio.Communication.Protobuf
     /// Same lazy-create and merge rules as the ad-watch reply reader. Unknown fields are skipped,
     /// and an empty stream gives a default instance.
     /// </summary>
-    private static global::InAppPurchaseCreateProtoRequest Read(global::InAppPurchaseCreateProtoRequest message, global::ProtoBuf.ProtoReader reader)
+    private static global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest Read(global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest message, global::ProtoBuf.ProtoReader reader)
     {
       int field;
       while ((field = reader.ReadFieldHeader()) > 0)
@@ -504,7 +504,7 @@ namespace Ixnovio.Communication.Protobuf
           case 1:
             if (message == null)
             {
-              global::InAppPurchaseCreateProtoRequest instance = new global::InAppPurchaseCreateProtoRequest();
+              global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest instance = new global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest();
               global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
               message = instance;
             }
@@ -514,7 +514,7 @@ namespace Ixnovio.Communication.Protobuf
           case 2:
             if (message == null)
             {
-              global::InAppPurchaseCreateProtoRequest instance = new global::InAppPurchaseCreateProtoRequest();
+              global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest instance = new global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest();
               global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
               message = instance;
             }
@@ -528,7 +528,7 @@ namespace Ixnovio.Communication.Protobuf
           default:
             if (message == null)
             {
-              global::InAppPurchaseCreateProtoRequest instance = new global::InAppPurchaseCreateProtoRequest();
+              global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest instance = new global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest();
               global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
               message = instance;
             }
@@ -538,7 +538,7 @@ namespace Ixnovio.Communication.Protobuf
       }
       if (message == null)
       {
-        global::InAppPurchaseCreateProtoRequest instance = new global::InAppPurchaseCreateProtoRequest();
+        global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest instance = new global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest();
         global::ProtoBuf.ProtoReader.NoteObject(instance, reader);
         message = instance;
       }
@@ -550,10 +550,10 @@ namespace Ixnovio.Communication.Protobuf
     /// lets the common header be decoded the same way for both. Fields 10 and up are never written
     /// here.
     /// </summary>
-    private static void Write(global::InAppPurchaseCreateProtoResponse message, global::ProtoBuf.ProtoWriter writer)
+    private static void Write(global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoResponse message, global::ProtoBuf.ProtoWriter writer)
     {
-      if (message.GetType() != typeof (global::InAppPurchaseCreateProtoResponse))
-        global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (global::InAppPurchaseCreateProtoResponse), message.GetType());
+      if (message.GetType() != typeof (global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoResponse))
+        global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoResponse), message.GetType());
       bool success = message.Success;
       if (success)
       {
@@ -590,10 +590,10 @@ namespace Ixnovio.Communication.Protobuf
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Variant, writer);
         global::ProtoBuf.ProtoWriter.WriteBoolean(notifications, writer);
       }
-      System.Collections.Generic.IEnumerable<global::ResourceProto> updatedPlayerInventory = message.UpdatedPlayerInventory;
+      System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.ResourceProto> updatedPlayerInventory = message.UpdatedPlayerInventory;
       if (updatedPlayerInventory != null)
       {
-        foreach (global::ResourceProto item in updatedPlayerInventory)
+        foreach (global::Ixnovio.Communication.Protobuf.ResourceProto item in updatedPlayerInventory)
         {
           global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, writer);
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);
@@ -601,10 +601,10 @@ namespace Ixnovio.Communication.Protobuf
           global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
       }
-      System.Collections.Generic.IEnumerable<global::CardProto> updatedCardInventory = message.UpdatedCardInventory;
+      System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.CardProto> updatedCardInventory = message.UpdatedCardInventory;
       if (updatedCardInventory != null)
       {
-        foreach (global::CardProto item in updatedCardInventory)
+        foreach (global::Ixnovio.Communication.Protobuf.CardProto item in updatedCardInventory)
         {
           global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.String, writer);
           global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);
@@ -612,14 +612,14 @@ namespace Ixnovio.Communication.Protobuf
           global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
       }
-      System.Collections.Generic.IEnumerable<global::TransactionProto> inventoryQueue = message.InventoryQueue;
+      System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.TransactionProto> inventoryQueue = message.InventoryQueue;
       // This is the last field, so a null InventoryQueue ends the method. A field added after 9
       // has to go before this return.
       if (inventoryQueue == null)
         return;
       // One tag-9 header is written per transaction, each with its own length-prefixed
       // sub-message, in enumeration order.
-      foreach (global::TransactionProto item in inventoryQueue)
+      foreach (global::Ixnovio.Communication.Protobuf.TransactionProto item in inventoryQueue)
       {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.String, writer);
         global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, writer);

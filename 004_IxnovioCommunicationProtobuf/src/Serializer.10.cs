@@ -21,7 +21,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool flag = boolean;
 			if (flag)
 			{
-				ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
 				ProtoWriter.WriteBoolean(boolean, b);
 			}
 			string errorDetails = a.ErrorDetails;
@@ -35,7 +35,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool flag3 = uInt != 0U;
 			if (flag3)
 			{
-				ProtoWriter.WriteFieldHeader(3, WireType.Varint, b);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
 				ProtoWriter.WriteUInt32(uInt, b);
 			}
 			// A null list writes nothing. An empty list also writes nothing, so the reader leaves
@@ -89,7 +89,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool flag8 = pendingPushNotifications;
 			if (flag8)
 			{
-				ProtoWriter.WriteFieldHeader(52, WireType.Varint, b);
+				ProtoWriter.WriteFieldHeader(52, WireType.Variant, b);
 				ProtoWriter.WriteBoolean(pendingPushNotifications, b);
 			}
 		}
@@ -325,7 +325,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool flag = boolean;
 			if (flag)
 			{
-				ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
 				ProtoWriter.WriteBoolean(boolean, b);
 			}
 			string errorDetails = a.ErrorDetails;
@@ -339,7 +339,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool flag3 = uInt != 0U;
 			if (flag3)
 			{
-				ProtoWriter.WriteFieldHeader(3, WireType.Varint, b);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
 				ProtoWriter.WriteUInt32(uInt, b);
 			}
 			// Null and empty lists both write nothing, so both come back unset.
@@ -387,7 +387,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool flag8 = pendingPushNotifications;
 			if (flag8)
 			{
-				ProtoWriter.WriteFieldHeader(52, WireType.Varint, b);
+				ProtoWriter.WriteFieldHeader(52, WireType.Variant, b);
 				ProtoWriter.WriteBoolean(pendingPushNotifications, b);
 			}
 		}

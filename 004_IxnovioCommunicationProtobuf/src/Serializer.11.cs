@@ -21,7 +21,7 @@ namespace Ixnovio.Communication.Protobuf {
             }
             bool val0 = obj.Success;
             if (val0 != false) {
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
                 ProtoWriter.WriteBoolean(val0, dest);
             }
             
@@ -35,7 +35,7 @@ namespace Ixnovio.Communication.Protobuf {
             
             uint val2 = obj.ErrorType;
             if (val2 != 0) {
-                ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val2, dest);
             }
             
@@ -49,7 +49,7 @@ namespace Ixnovio.Communication.Protobuf {
             // WriteInt32 sign-extends negative values, so a negative Avatar takes a 10-byte varint
             // plus the header. A small positive one, such as 3, takes one byte.
             if (val4 != 0) {
-                ProtoWriter.WriteFieldHeader(5, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
                 ProtoWriter.WriteInt32(val4, dest);
             }
             
@@ -145,7 +145,7 @@ namespace Ixnovio.Communication.Protobuf {
             BclHelpers.WriteDateTime(val10, dest);
             uint val11 = obj.CitizenCount;
             if (val11 != 0) {
-                ProtoWriter.WriteFieldHeader(12, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(12, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val11, dest);
             }
             
@@ -189,7 +189,7 @@ namespace Ixnovio.Communication.Protobuf {
             if (val15 != 0) {
                 // Field numbers 16 and above need a two-byte tag. For example, (16 << 3) | 0 = 128
                 // does not fit in one varint byte, while fields 1 to 15 do.
-                ProtoWriter.WriteFieldHeader(16, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(16, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val15, dest);
             }
             
@@ -209,7 +209,7 @@ namespace Ixnovio.Communication.Protobuf {
             
             uint val17 = obj.GreatHallLevel;
             if (val17 != 0) {
-                ProtoWriter.WriteFieldHeader(20, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(20, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val17, dest);
             }
             
@@ -246,7 +246,7 @@ namespace Ixnovio.Communication.Protobuf {
             BclHelpers.WriteDateTime(val22, dest);
             uint val23 = obj.CitizenTaxProductionRate;
             if (val23 != 0) {
-                ProtoWriter.WriteFieldHeader(26, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(26, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val23, dest);
             }
             
@@ -264,7 +264,7 @@ namespace Ixnovio.Communication.Protobuf {
                         // A zero key is not written. The reader then falls back to the default key
                         // 0, so the entry still decodes to key 0.
                         if (sub1 != 0) {
-                            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+                            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
                             ProtoWriter.WriteUInt32(sub1, dest);
                         }
                         
@@ -302,7 +302,7 @@ namespace Ixnovio.Communication.Protobuf {
             
             uint val27 = obj.TaxBoostMultiplier;
             if (val27 != 0) {
-                ProtoWriter.WriteFieldHeader(30, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(30, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val27, dest);
             }
             
@@ -317,13 +317,13 @@ namespace Ixnovio.Communication.Protobuf {
             int val29 = obj.TaxReserve;
             // A negative TaxReserve is written as a 10-byte varint, like any negative Int32.
             if (val29 != 0) {
-                ProtoWriter.WriteFieldHeader(32, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(32, WireType.Variant, dest);
                 ProtoWriter.WriteInt32(val29, dest);
             }
             
             uint val30 = obj.Theme;
             if (val30 != 0) {
-                ProtoWriter.WriteFieldHeader(33, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(33, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val30, dest);
             }
             
@@ -346,7 +346,7 @@ namespace Ixnovio.Communication.Protobuf {
             BclHelpers.WriteDateTime(val32, dest);
             uint val33 = obj.DailyCrateBonusStack;
             if (val33 != 0) {
-                ProtoWriter.WriteFieldHeader(36, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(36, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val33, dest);
             }
             
@@ -363,13 +363,13 @@ namespace Ixnovio.Communication.Protobuf {
                         SubItemToken token0 = ProtoWriter.StartSubItem((object) null, dest);
                         uint sub1 = item.Key;
                         if (sub1 != 0) {
-                            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+                            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
                             ProtoWriter.WriteUInt32(sub1, dest);
                         }
                         
                         uint sub2 = item.Value;
                         if (sub2 != 0) {
-                            ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+                            ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
                             ProtoWriter.WriteUInt32(sub2, dest);
                         }
                         
@@ -419,7 +419,7 @@ namespace Ixnovio.Communication.Protobuf {
                         SubItemToken token0 = ProtoWriter.StartSubItem((object) null, dest);
                         uint sub1 = item.Key;
                         if (sub1 != 0) {
-                            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+                            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
                             ProtoWriter.WriteUInt32(sub1, dest);
                         }
                         
@@ -492,7 +492,7 @@ namespace Ixnovio.Communication.Protobuf {
             
             uint val45 = obj.TutorialCheckpoint;
             if (val45 != 0) {
-                ProtoWriter.WriteFieldHeader(48, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(48, WireType.Variant, dest);
                 ProtoWriter.WriteUInt32(val45, dest);
             }
             
@@ -518,7 +518,7 @@ namespace Ixnovio.Communication.Protobuf {
             bool val49 = obj.PendingPushNotifications;
             // Only true is written, so false and absent decode the same.
             if (val49 != false) {
-                ProtoWriter.WriteFieldHeader(52, WireType.Varint, dest);
+                ProtoWriter.WriteFieldHeader(52, WireType.Variant, dest);
                 ProtoWriter.WriteBoolean(val49, dest);
             }
             

@@ -101,7 +101,7 @@ namespace Ixnovio.Communication.Protobuf
                                 // and the outer position is restored. Dropping either one
                                 // desynchronises every field that follows.
                                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                                ResourceProto item = Read(null, source);
+                                ResourceProto item = Read((ResourceProto)null, source);
                                 ProtoBuf.ProtoReader.EndSubItem(token, source);
                                 obj8.Add(item);
                             } while (source.TryReadFieldHeader(fieldNumber));
@@ -134,7 +134,7 @@ namespace Ixnovio.Communication.Protobuf
                             {
                                 ICollection<CardProto> obj10 = (ICollection<CardProto>)updatedCardInventory;
                                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                                CardProto item = Read(null, source);
+                                CardProto item = Read((CardProto)null, source);
                                 ProtoBuf.ProtoReader.EndSubItem(token, source);
                                 obj10.Add(item);
                             } while (source.TryReadFieldHeader(fieldNumber));
@@ -164,7 +164,7 @@ namespace Ixnovio.Communication.Protobuf
                             {
                                 ICollection<TransactionProto> obj12 = (ICollection<TransactionProto>)inventoryQueue;
                                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                                TransactionProto item = Read(null, source);
+                                TransactionProto item = Read((TransactionProto)null, source);
                                 ProtoBuf.ProtoReader.EndSubItem(token, source);
                                 obj12.Add(item);
                             } while (source.TryReadFieldHeader(fieldNumber));
@@ -197,7 +197,7 @@ namespace Ixnovio.Communication.Protobuf
                             {
                                 List<ResourceProto> obj14 = vacantCost;
                                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                                ResourceProto item = Read(null, source);
+                                ResourceProto item = Read((ResourceProto)null, source);
                                 ProtoBuf.ProtoReader.EndSubItem(token, source);
                                 obj14.Add(item);
                             } while (source.TryReadFieldHeader(fieldNumber));
@@ -227,7 +227,7 @@ namespace Ixnovio.Communication.Protobuf
                             {
                                 List<UpdatedAchievementProto> obj16 = updatedAchievements;
                                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                                UpdatedAchievementProto item = Read(null, source);
+                                UpdatedAchievementProto item = Read((UpdatedAchievementProto)null, source);
                                 ProtoBuf.ProtoReader.EndSubItem(token, source);
                                 obj16.Add(item);
                             } while (source.TryReadFieldHeader(fieldNumber));
@@ -257,7 +257,7 @@ namespace Ixnovio.Communication.Protobuf
                             {
                                 ICollection<AlertIconProto> obj18 = (ICollection<AlertIconProto>)alertIcons;
                                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                                AlertIconProto item = Read(null, source);
+                                AlertIconProto item = Read((AlertIconProto)null, source);
                                 ProtoBuf.ProtoReader.EndSubItem(token, source);
                                 obj18.Add(item);
                             } while (source.TryReadFieldHeader(fieldNumber));

@@ -49,7 +49,7 @@ namespace Ixnovio.Communication.Protobuf
                         var newValue_v2 = oldValue_v2;
                         if (newValue_v2 == null)
                         {
-                            newValue_v2 = new System.Collections.Generic.List<global::ResourceProto>();
+                            newValue_v2 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.ResourceProto>();
                         }
                         var field_v2 = reader.FieldNumber;
                         // Repeated fields arrive as one header per element. TryReadFieldHeader
@@ -60,9 +60,9 @@ namespace Ixnovio.Communication.Protobuf
                         do
                         {
                             var subItem = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::ResourceProto newItem = Read((global::ResourceProto)null, reader);
+                            global::Ixnovio.Communication.Protobuf.ResourceProto newItem = Read((global::Ixnovio.Communication.Protobuf.ResourceProto)null, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(subItem, reader);
-                            ((global::System.Collections.Generic.ICollection<global::ResourceProto>)(newValue_v2)).Add(newItem);
+                            ((global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.ResourceProto>)(newValue_v2)).Add(newItem);
                         }
                         while (reader.TryReadFieldHeader(field_v2));
                         // The reader appends each element to the list it is given, so when the
@@ -78,15 +78,15 @@ namespace Ixnovio.Communication.Protobuf
                         var newValue_v3 = oldValue_v3;
                         if (newValue_v3 == null)
                         {
-                            newValue_v3 = new System.Collections.Generic.List<global::CardProto>();
+                            newValue_v3 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.CardProto>();
                         }
                         var field_v3 = reader.FieldNumber;
                         do
                         {
                             var subItem = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::CardProto newItem = Read((global::CardProto)null, reader);
+                            global::Ixnovio.Communication.Protobuf.CardProto newItem = Read((global::Ixnovio.Communication.Protobuf.CardProto)null, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(subItem, reader);
-                            ((global::System.Collections.Generic.ICollection<global::CardProto>)(newValue_v3)).Add(newItem);
+                            ((global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.CardProto>)(newValue_v3)).Add(newItem);
                         }
                         while (reader.TryReadFieldHeader(field_v3));
                         newValue_v3 = (object.ReferenceEquals(oldValue_v3, newValue_v3) ? null : newValue_v3);
@@ -98,15 +98,15 @@ namespace Ixnovio.Communication.Protobuf
                         var newValue_v4 = oldValue_v4;
                         if (newValue_v4 == null)
                         {
-                            newValue_v4 = new System.Collections.Generic.List<global::TransactionProto>();
+                            newValue_v4 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.TransactionProto>();
                         }
                         var field_v4 = reader.FieldNumber;
                         do
                         {
                             var subItem = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::TransactionProto newItem = Read((global::TransactionProto)null, reader);
+                            global::Ixnovio.Communication.Protobuf.TransactionProto newItem = Read((global::Ixnovio.Communication.Protobuf.TransactionProto)null, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(subItem, reader);
-                            ((global::System.Collections.Generic.ICollection<global::TransactionProto>)(newValue_v4)).Add(newItem);
+                            ((global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.TransactionProto>)(newValue_v4)).Add(newItem);
                         }
                         while (reader.TryReadFieldHeader(field_v4));
                         newValue_v4 = (object.ReferenceEquals(oldValue_v4, newValue_v4) ? null : newValue_v4);
@@ -114,14 +114,14 @@ namespace Ixnovio.Communication.Protobuf
                         break;
                     case 7:
                         if (obj == null) { obj = new global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTileBuildingProtoResponse(); global::ProtoBuf.ProtoReader.NoteObject(obj, reader); }
-                        global::BuildingProto oldValue_v5 = obj.UpdatedBuilding;
+                        global::Ixnovio.Communication.Protobuf.BuildingProto oldValue_v5 = obj.UpdatedBuilding;
                         var subItem_v5 = global::ProtoBuf.ProtoReader.StartSubItem(reader);
                         // The existing UpdatedBuilding is handed to the nested reader, so a second
                         // occurrence of field 7 merges into the object already read instead of
                         // replacing it.
                         var tmp_v5 = Read(oldValue_v5, reader);
                         global::ProtoBuf.ProtoReader.EndSubItem(subItem_v5, reader);
-                        var newValue_v5 = ((global::BuildingProto)tmp_v5);
+                        var newValue_v5 = ((global::Ixnovio.Communication.Protobuf.BuildingProto)tmp_v5);
                         if (newValue_v5 != null) obj.UpdatedBuilding = newValue_v5;
                         break;
                     case 8:
@@ -130,15 +130,15 @@ namespace Ixnovio.Communication.Protobuf
                         var newValue_v6 = oldValue_v6;
                         if (newValue_v6 == null)
                         {
-                            newValue_v6 = new System.Collections.Generic.List<global::AlertIconProto>();
+                            newValue_v6 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.AlertIconProto>();
                         }
                         var field_v6 = reader.FieldNumber;
                         do
                         {
                             var subItem = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::AlertIconProto newItem = Read((global::AlertIconProto)null, reader);
+                            global::Ixnovio.Communication.Protobuf.AlertIconProto newItem = Read((global::Ixnovio.Communication.Protobuf.AlertIconProto)null, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(subItem, reader);
-                            ((global::System.Collections.Generic.ICollection<global::AlertIconProto>)(newValue_v6)).Add(newItem);
+                            ((global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.AlertIconProto>)(newValue_v6)).Add(newItem);
                         }
                         while (reader.TryReadFieldHeader(field_v6));
                         newValue_v6 = (object.ReferenceEquals(oldValue_v6, newValue_v6) ? null : newValue_v6);
@@ -182,7 +182,7 @@ namespace Ixnovio.Communication.Protobuf
             // only for a successful response.
             if (((global::System.Boolean)writtenValue))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(writtenValue, writer);
             }
             var writtenValue_v2 = obj.ErrorDetails;
@@ -194,7 +194,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v3 = obj.ErrorType;
             if ((writtenValue_v3 != default(global::System.UInt32)))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(writtenValue_v3, writer);
             }
             var writtenValue_v4 = obj.UpdatedPlayerInventory;
@@ -203,7 +203,7 @@ namespace Ixnovio.Communication.Protobuf
                 // Each element gets its own field 4 header and length-delimited body. The reader's
                 // do/while loop depends on this unpacked layout, where one header precedes each
                 // element.
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::ResourceProto>)(writtenValue_v4))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.ResourceProto>)(writtenValue_v4))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, writer);
                     // StartSubItem and EndSubItem bracket the nested message so its length prefix
@@ -216,7 +216,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v5 = obj.UpdatedCardInventory;
             if ((writtenValue_v5 != null))
             {
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::CardProto>)(writtenValue_v5))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.CardProto>)(writtenValue_v5))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, writer);
                     var token = global::ProtoBuf.ProtoWriter.StartSubItem(valueItem, writer);
@@ -227,7 +227,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v6 = obj.InventoryQueue;
             if ((writtenValue_v6 != null))
             {
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::TransactionProto>)(writtenValue_v6))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.TransactionProto>)(writtenValue_v6))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.String, writer);
                     var token = global::ProtoBuf.ProtoWriter.StartSubItem(valueItem, writer);
@@ -254,7 +254,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v9 = obj.AlertIcons;
             if ((writtenValue_v9 != null))
             {
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::AlertIconProto>)(writtenValue_v9))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.AlertIconProto>)(writtenValue_v9))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.String, writer);
                     var token = global::ProtoBuf.ProtoWriter.StartSubItem(valueItem, writer);
@@ -279,7 +279,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v12 = obj.PendingPushNotifications;
             if (((global::System.Boolean)writtenValue_v12))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(writtenValue_v12, writer);
             }
         }
@@ -317,15 +317,15 @@ namespace Ixnovio.Communication.Protobuf
                         var newValue_v2 = oldValue_v2;
                         if (newValue_v2 == null)
                         {
-                            newValue_v2 = new System.Collections.Generic.List<global::ResourceProto>();
+                            newValue_v2 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.ResourceProto>();
                         }
                         var field_v2 = reader.FieldNumber;
                         do
                         {
                             var subItem = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::ResourceProto newItem = Read((global::ResourceProto)null, reader);
+                            global::Ixnovio.Communication.Protobuf.ResourceProto newItem = Read((global::Ixnovio.Communication.Protobuf.ResourceProto)null, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(subItem, reader);
-                            ((global::System.Collections.Generic.ICollection<global::ResourceProto>)(newValue_v2)).Add(newItem);
+                            ((global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.ResourceProto>)(newValue_v2)).Add(newItem);
                         }
                         while (reader.TryReadFieldHeader(field_v2));
                         newValue_v2 = (object.ReferenceEquals(oldValue_v2, newValue_v2) ? null : newValue_v2);
@@ -337,15 +337,15 @@ namespace Ixnovio.Communication.Protobuf
                         var newValue_v3 = oldValue_v3;
                         if (newValue_v3 == null)
                         {
-                            newValue_v3 = new System.Collections.Generic.List<global::CardProto>();
+                            newValue_v3 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.CardProto>();
                         }
                         var field_v3 = reader.FieldNumber;
                         do
                         {
                             var subItem = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::CardProto newItem = Read((global::CardProto)null, reader);
+                            global::Ixnovio.Communication.Protobuf.CardProto newItem = Read((global::Ixnovio.Communication.Protobuf.CardProto)null, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(subItem, reader);
-                            ((global::System.Collections.Generic.ICollection<global::CardProto>)(newValue_v3)).Add(newItem);
+                            ((global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.CardProto>)(newValue_v3)).Add(newItem);
                         }
                         while (reader.TryReadFieldHeader(field_v3));
                         newValue_v3 = (object.ReferenceEquals(oldValue_v3, newValue_v3) ? null : newValue_v3);
@@ -357,15 +357,15 @@ namespace Ixnovio.Communication.Protobuf
                         var newValue_v4 = oldValue_v4;
                         if (newValue_v4 == null)
                         {
-                            newValue_v4 = new System.Collections.Generic.List<global::TransactionProto>();
+                            newValue_v4 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.TransactionProto>();
                         }
                         var field_v4 = reader.FieldNumber;
                         do
                         {
                             var subItem = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::TransactionProto newItem = Read((global::TransactionProto)null, reader);
+                            global::Ixnovio.Communication.Protobuf.TransactionProto newItem = Read((global::Ixnovio.Communication.Protobuf.TransactionProto)null, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(subItem, reader);
-                            ((global::System.Collections.Generic.ICollection<global::TransactionProto>)(newValue_v4)).Add(newItem);
+                            ((global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.TransactionProto>)(newValue_v4)).Add(newItem);
                         }
                         while (reader.TryReadFieldHeader(field_v4));
                         newValue_v4 = (object.ReferenceEquals(oldValue_v4, newValue_v4) ? null : newValue_v4);
@@ -373,14 +373,14 @@ namespace Ixnovio.Communication.Protobuf
                         break;
                     case 7:
                         if (obj == null) { obj = new global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesParcelBulidingProtoResponse(); global::ProtoBuf.ProtoReader.NoteObject(obj, reader); }
-                        global::ParcelBuildingProto oldValue_v5 = obj.UpdatedParcelBuilding;
+                        global::Ixnovio.Communication.Protobuf.ParcelBuildingProto oldValue_v5 = obj.UpdatedParcelBuilding;
                         var subItem_v5 = global::ProtoBuf.ProtoReader.StartSubItem(reader);
                         // Passing the current UpdatedParcelBuilding lets the nested reader fill
                         // that existing instance in place. It creates a new one only when none is
                         // set.
                         var tmp_v5 = Read(oldValue_v5, reader);
                         global::ProtoBuf.ProtoReader.EndSubItem(subItem_v5, reader);
-                        var newValue_v5 = ((global::ParcelBuildingProto)tmp_v5);
+                        var newValue_v5 = ((global::Ixnovio.Communication.Protobuf.ParcelBuildingProto)tmp_v5);
                         if (newValue_v5 != null) obj.UpdatedParcelBuilding = newValue_v5;
                         break;
                     case 8:
@@ -396,15 +396,15 @@ namespace Ixnovio.Communication.Protobuf
                         var newValue_v7 = oldValue_v7;
                         if (newValue_v7 == null)
                         {
-                            newValue_v7 = new System.Collections.Generic.List<global::AlertIconProto>();
+                            newValue_v7 = new System.Collections.Generic.List<global::Ixnovio.Communication.Protobuf.AlertIconProto>();
                         }
                         var field_v7 = reader.FieldNumber;
                         do
                         {
                             var subItem = global::ProtoBuf.ProtoReader.StartSubItem(reader);
-                            global::AlertIconProto newItem = Read((global::AlertIconProto)null, reader);
+                            global::Ixnovio.Communication.Protobuf.AlertIconProto newItem = Read((global::Ixnovio.Communication.Protobuf.AlertIconProto)null, reader);
                             global::ProtoBuf.ProtoReader.EndSubItem(subItem, reader);
-                            ((global::System.Collections.Generic.ICollection<global::AlertIconProto>)(newValue_v7)).Add(newItem);
+                            ((global::System.Collections.Generic.ICollection<global::Ixnovio.Communication.Protobuf.AlertIconProto>)(newValue_v7)).Add(newItem);
                         }
                         while (reader.TryReadFieldHeader(field_v7));
                         newValue_v7 = (object.ReferenceEquals(oldValue_v7, newValue_v7) ? null : newValue_v7);
@@ -438,7 +438,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue = obj.Success;
             if (((global::System.Boolean)writtenValue))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(writtenValue, writer);
             }
             var writtenValue_v2 = obj.ErrorDetails;
@@ -452,13 +452,13 @@ namespace Ixnovio.Communication.Protobuf
             // missing field.
             if ((writtenValue_v3 != default(global::System.UInt32)))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(writtenValue_v3, writer);
             }
             var writtenValue_v4 = obj.UpdatedPlayerInventory;
             if ((writtenValue_v4 != null))
             {
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::ResourceProto>)(writtenValue_v4))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.ResourceProto>)(writtenValue_v4))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, writer);
                     var token = global::ProtoBuf.ProtoWriter.StartSubItem(valueItem, writer);
@@ -469,7 +469,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v5 = obj.UpdatedCardInventory;
             if ((writtenValue_v5 != null))
             {
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::CardProto>)(writtenValue_v5))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.CardProto>)(writtenValue_v5))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, writer);
                     var token = global::ProtoBuf.ProtoWriter.StartSubItem(valueItem, writer);
@@ -480,7 +480,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v6 = obj.InventoryQueue;
             if ((writtenValue_v6 != null))
             {
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::TransactionProto>)(writtenValue_v6))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.TransactionProto>)(writtenValue_v6))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.String, writer);
                     var token = global::ProtoBuf.ProtoWriter.StartSubItem(valueItem, writer);
@@ -491,7 +491,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v7 = obj.AvailableTroopUnits;
             if ((writtenValue_v7 != null))
             {
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::BarrackUnitProto>)(writtenValue_v7))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.BarrackUnitProto>)(writtenValue_v7))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, writer);
                     var token = global::ProtoBuf.ProtoWriter.StartSubItem(valueItem, writer);
@@ -502,7 +502,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v8 = obj.TrainingTroopUnits;
             if ((writtenValue_v8 != null))
             {
-                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::BarrackUnitProto>)(writtenValue_v8))
+                foreach (var valueItem in (System.Collections.Generic.IEnumerable<global::Ixnovio.Communication.Protobuf.BarrackUnitProto>)(writtenValue_v8))
                 {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.String, writer);
                     var token = global::ProtoBuf.ProtoWriter.StartSubItem(valueItem, writer);
@@ -529,7 +529,7 @@ namespace Ixnovio.Communication.Protobuf
             var writtenValue_v11 = obj.PendingPushNotifications;
             if (((global::System.Boolean)writtenValue_v11))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(writtenValue_v11, writer);
             }
         }

@@ -19,7 +19,7 @@ namespace Ixnovio.Communication.Protobuf
             // keeps Success at false, and the result is the same.
             if (success)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 global::ProtoBuf.ProtoWriter.WriteBoolean(success, writer);
             }
             string errorDetails;
@@ -37,7 +37,7 @@ global::ProtoBuf.ProtoWriter.WriteString(errorDetails, writer);
             // zero.
             if (errorType != default(uint))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
 global::ProtoBuf.ProtoWriter.WriteUInt32(errorType, writer);
             }
             double requestUnitCharge;
@@ -172,7 +172,7 @@ global::ProtoBuf.BclHelpers.WriteTimeSpan(taxBoostDuration, writer);
             // varint they take 10 bytes on the wire.
             if (taxReserve != default(int))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(13, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(13, global::ProtoBuf.WireType.Variant, writer);
 global::ProtoBuf.ProtoWriter.WriteInt32(taxReserve, writer);
             }
             global::System.Collections.Generic.List<Ixnovio.Communication.Protobuf.UpdatedAchievementProto> updatedAchievements;
@@ -237,7 +237,7 @@ global::ProtoBuf.ProtoWriter.WriteString(correlationId, writer);
             // Only true is written. A missing field 52 reads back as false.
             if (pendingPushNotifications)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Variant, writer);
 global::ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
             }
         }
@@ -523,7 +523,7 @@ global::ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
             success = value.Success;
             if (success)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 global::ProtoBuf.ProtoWriter.WriteBoolean(success, writer);
             }
             string errorDetails;
@@ -537,7 +537,7 @@ global::ProtoBuf.ProtoWriter.WriteString(errorDetails, writer);
             errorType = value.ErrorType;
             if (errorType != default(uint))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
 global::ProtoBuf.ProtoWriter.WriteUInt32(errorType, writer);
             }
             double requestUnitCharge;
@@ -590,7 +590,7 @@ global::ProtoBuf.ProtoWriter.WriteString(correlationId, writer);
             pendingPushNotifications = value.PendingPushNotifications;
             if (pendingPushNotifications)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(52, global::ProtoBuf.WireType.Variant, writer);
 global::ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
             }
         }

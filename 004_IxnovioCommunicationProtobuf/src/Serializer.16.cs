@@ -17,7 +17,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool success = instance.Success;
 			if (success)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteBoolean(success, writer);
 			}
 			string errorDetails = instance.ErrorDetails;
@@ -29,7 +29,7 @@ namespace Ixnovio.Communication.Protobuf
 			uint errorType = instance.ErrorType;
 			if (errorType != 0u)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteUInt32(errorType, writer);
 			}
 			double requestUnitCharge = instance.RequestUnitCharge;
@@ -109,7 +109,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool newCard = instance.NewCard;
 			if (newCard)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteBoolean(newCard, writer);
 			}
 			IEnumerable<TransactionProto> inventoryQueue = instance.InventoryQueue;
@@ -148,7 +148,7 @@ namespace Ixnovio.Communication.Protobuf
 			uint cardType = instance.CardType;
 			if (cardType != 0u)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteUInt32(cardType, writer);
 			}
 			string correlationId = instance.CorrelationId;
@@ -162,7 +162,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool pendingPushNotifications = instance.PendingPushNotifications;
 			if (pendingPushNotifications)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
 			}
 		}
@@ -255,7 +255,7 @@ namespace Ixnovio.Communication.Protobuf
 						// iterator, fails here with an InvalidCastException.
 						ICollection<ResourceProto> collection = (ICollection<ResourceProto>)updatedPlayerInventory;
 						ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-						ResourceProto item = Read(null, reader);
+						ResourceProto item = Read((ResourceProto)null, reader);
 						ProtoBuf.ProtoReader.EndSubItem(token, reader);
 						collection.Add(item);
 					}
@@ -290,7 +290,7 @@ namespace Ixnovio.Communication.Protobuf
 					{
 						ICollection<CardProto> collection = (ICollection<CardProto>)updatedCardInventory;
 						ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(reader);
-						CardProto item2 = Read(null, reader);
+						CardProto item2 = Read((CardProto)null, reader);
 						ProtoBuf.ProtoReader.EndSubItem(token2, reader);
 						collection.Add(item2);
 					}
@@ -334,7 +334,7 @@ namespace Ixnovio.Communication.Protobuf
 					{
 						List<ResourceProto> list = cost;
 						ProtoBuf.SubItemToken token3 = ProtoBuf.ProtoReader.StartSubItem(reader);
-						ResourceProto item = Read(null, reader);
+						ResourceProto item = Read((ResourceProto)null, reader);
 						ProtoBuf.ProtoReader.EndSubItem(token3, reader);
 						list.Add(item);
 					}
@@ -400,7 +400,7 @@ namespace Ixnovio.Communication.Protobuf
 					{
 						ICollection<TransactionProto> collection = (ICollection<TransactionProto>)inventoryQueue;
 						ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoReader.StartSubItem(reader);
-						TransactionProto item2 = Read(null, reader);
+						TransactionProto item2 = Read((TransactionProto)null, reader);
 						ProtoBuf.ProtoReader.EndSubItem(token5, reader);
 						collection.Add(item2);
 					}
@@ -432,7 +432,7 @@ namespace Ixnovio.Communication.Protobuf
 					{
 						List<UpdatedAchievementProto> list = updatedAchievements;
 						ProtoBuf.SubItemToken token6 = ProtoBuf.ProtoReader.StartSubItem(reader);
-						UpdatedAchievementProto item3 = Read(null, reader);
+						UpdatedAchievementProto item3 = Read((UpdatedAchievementProto)null, reader);
 						ProtoBuf.ProtoReader.EndSubItem(token6, reader);
 						list.Add(item3);
 					}
@@ -464,7 +464,7 @@ namespace Ixnovio.Communication.Protobuf
 					{
 						ICollection<AlertIconProto> collection = (ICollection<AlertIconProto>)alertIcons;
 						ProtoBuf.SubItemToken token7 = ProtoBuf.ProtoReader.StartSubItem(reader);
-						AlertIconProto item4 = Read(null, reader);
+						AlertIconProto item4 = Read((AlertIconProto)null, reader);
 						ProtoBuf.ProtoReader.EndSubItem(token7, reader);
 						collection.Add(item4);
 					}
@@ -555,25 +555,25 @@ namespace Ixnovio.Communication.Protobuf
 			uint mercenaryType = instance.MercenaryType;
 			if (mercenaryType != 0u)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteUInt32(mercenaryType, writer);
 			}
 			uint currentLevel = instance.CurrentLevel;
 			if (currentLevel != 0u)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteUInt32(currentLevel, writer);
 			}
 			uint count = instance.Count;
 			if (count != 0u)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteUInt32(count, writer);
 			}
 			uint nextLevelCount = instance.NextLevelCount;
 			if (nextLevelCount != 0u)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteUInt32(nextLevelCount, writer);
 			}
 			List<ResourceProto> upgradeCost = instance.UpgradeCost;
@@ -590,7 +590,7 @@ namespace Ixnovio.Communication.Protobuf
 			bool inBarracks = instance.InBarracks;
 			if (inBarracks)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteBoolean(inBarracks, writer);
 			}
 		}
@@ -674,7 +674,7 @@ namespace Ixnovio.Communication.Protobuf
 					{
 						List<ResourceProto> list = upgradeCost;
 						ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-						ResourceProto item = Read(null, reader);
+						ResourceProto item = Read((ResourceProto)null, reader);
 						ProtoBuf.ProtoReader.EndSubItem(token, reader);
 						list.Add(item);
 					}
@@ -739,7 +739,7 @@ namespace Ixnovio.Communication.Protobuf
 			uint parcelId = instance.ParcelId;
 			if (parcelId != 0u)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteUInt32(parcelId, writer);
 			}
 		}

@@ -24,7 +24,7 @@ namespace Ixnovio.Communication.Protobuf
             // value the object already has.
             if (success)
             {
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(success, writer);
             }
             string errorDetails = obj.ErrorDetails;
@@ -38,7 +38,7 @@ namespace Ixnovio.Communication.Protobuf
             uint errorType = obj.ErrorType;
             if (errorType != 0)
             {
-                ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
                 ProtoWriter.WriteUInt32(errorType, writer);
             }
             double requestUnitCharge = obj.RequestUnitCharge;
@@ -119,7 +119,7 @@ namespace Ixnovio.Communication.Protobuf
             bool pendingPushNotifications = obj.PendingPushNotifications;
             if (pendingPushNotifications)
             {
-                ProtoWriter.WriteFieldHeader(0x34, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(0x34, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
             }
         }
@@ -211,7 +211,7 @@ namespace Ixnovio.Communication.Protobuf
                         do
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            ResourceProto item = Read(null, reader);
+                            ResourceProto item = Read((ResourceProto)null, reader);
                             ProtoReader.EndSubItem(token, reader);
                             availableResources.Add(item);
                         }
@@ -259,7 +259,7 @@ namespace Ixnovio.Communication.Protobuf
                         do
                         {
                             SubItemToken token2 = ProtoReader.StartSubItem(reader);
-                            ResourceProto costItem = Read(null, reader);
+                            ResourceProto costItem = Read((ResourceProto)null, reader);
                             ProtoReader.EndSubItem(token2, reader);
                             battleCost.Add(costItem);
                         }
@@ -350,7 +350,7 @@ namespace Ixnovio.Communication.Protobuf
             bool success = obj.Success;
             if (success)
             {
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(success, writer);
             }
             string errorDetails = obj.ErrorDetails;
@@ -362,7 +362,7 @@ namespace Ixnovio.Communication.Protobuf
             uint errorType = obj.ErrorType;
             if (errorType != 0)
             {
-                ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
                 ProtoWriter.WriteUInt32(errorType, writer);
             }
             double requestUnitCharge = obj.RequestUnitCharge;
@@ -443,7 +443,7 @@ namespace Ixnovio.Communication.Protobuf
                         // comes back as 0.
                         if (key != 0)
                         {
-                            ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                            ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                             ProtoWriter.WriteUInt32(key, writer);
                         }
                         BattleBuffProto value = current.Value;
@@ -474,7 +474,7 @@ namespace Ixnovio.Communication.Protobuf
                         uint buildingKey = pair.Key;
                         if (buildingKey != 0)
                         {
-                            ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                            ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                             ProtoWriter.WriteUInt32(buildingKey, writer);
                         }
                         BattleBuffProto buildingBuff = pair.Value;
@@ -498,7 +498,7 @@ namespace Ixnovio.Communication.Protobuf
             bool pendingPushNotifications = obj.PendingPushNotifications;
             if (pendingPushNotifications)
             {
-                ProtoWriter.WriteFieldHeader(0x34, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(0x34, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
             }
         }
@@ -613,7 +613,7 @@ namespace Ixnovio.Communication.Protobuf
                             // list created just above always passes.
                             ICollection<ResourceProto> collection = (ICollection<ResourceProto>) updatedPlayerInventory;
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            ResourceProto item = Read(null, reader);
+                            ResourceProto item = Read((ResourceProto)null, reader);
                             ProtoReader.EndSubItem(token, reader);
                             collection.Add(item);
                         }
@@ -645,7 +645,7 @@ namespace Ixnovio.Communication.Protobuf
                         {
                             ICollection<CardProto> collection = (ICollection<CardProto>) updatedCardInventory;
                             SubItemToken token2 = ProtoReader.StartSubItem(reader);
-                            CardProto card = Read(null, reader);
+                            CardProto card = Read((CardProto)null, reader);
                             ProtoReader.EndSubItem(token2, reader);
                             collection.Add(card);
                         }
@@ -676,7 +676,7 @@ namespace Ixnovio.Communication.Protobuf
                         {
                             ICollection<TransactionProto> collection = (ICollection<TransactionProto>) inventoryQueue;
                             SubItemToken token3 = ProtoReader.StartSubItem(reader);
-                            TransactionProto transaction = Read(null, reader);
+                            TransactionProto transaction = Read((TransactionProto)null, reader);
                             ProtoReader.EndSubItem(token3, reader);
                             collection.Add(transaction);
                         }
@@ -883,13 +883,13 @@ namespace Ixnovio.Communication.Protobuf
                         uint key = current.Key;
                         if (key != 0)
                         {
-                            ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                            ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                             ProtoWriter.WriteUInt32(key, writer);
                         }
                         uint value = current.Value;
                         if (value != 0)
                         {
-                            ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+                            ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
                             ProtoWriter.WriteUInt32(value, writer);
                         }
                         ProtoWriter.EndSubItem(token, writer);

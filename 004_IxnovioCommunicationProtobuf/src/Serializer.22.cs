@@ -1,12 +1,8 @@
 namespace Ixnovio.Communication.Protobuf
 {
-  using Ixnovio.Communication.Ads;
   using Ixnovio.Communication.Protobuf;
   using Ixnovio.Communication.Protobuf.Ads;
-  using Ixnovio.Communication.Protobuf.Buildings;
-  using Ixnovio.Communication.Protobuf.Inventory;
   using Ixnovio.Communication.Protobuf.NotificationData;
-  using Ixnovio.Shared.Communication;
   
   public sealed partial class Serializer : ProtoBuf.Meta.TypeModel
   {
@@ -240,7 +236,7 @@ namespace Ixnovio.Communication.Protobuf
         // be zero for the value to round-trip.
         if (num != 0)
         {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, b);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
           ProtoBuf.ProtoWriter.WriteUInt32(num, b);
         }
       }
@@ -288,7 +284,7 @@ namespace Ixnovio.Communication.Protobuf
         var num = a.Outcome;
         if (num != 0)
         {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Varint, b);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, b);
           ProtoBuf.ProtoWriter.WriteUInt32(num, b);
         }
       }
@@ -396,7 +392,7 @@ namespace Ixnovio.Communication.Protobuf
         var num = a.ResourceReserve;
         if (num != 0)
         {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Varint, b);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, b);
           ProtoBuf.ProtoWriter.WriteInt32(num, b);
         }
       }
@@ -763,6 +759,53 @@ namespace Ixnovio.Communication.Protobuf
         a = obj;
       }
       return a;
+    }
+    /// <summary>
+    /// Writes one damaged-building entry: the building id as field 1 when it is not null, and the
+    /// damage as field 2 when it is not zero.
+    /// </summary>
+    private static void Write(System.Collections.Generic.KeyValuePair<System.String, System.UInt32> a, ProtoBuf.ProtoWriter b)
+    {
+      {
+        var str = a.Key;
+        if (str != null)
+        {
+          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, b);
+          ProtoBuf.ProtoWriter.WriteString(str, b);
+        }
+      }
+      {
+        var value = a.Value;
+        if (value != 0U)
+        {
+          ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, b);
+          ProtoBuf.ProtoWriter.WriteUInt32(value, b);
+        }
+      }
+    }
+    /// <summary>
+    /// Reads one damaged-building entry, starting from the pair passed in.
+    /// </summary>
+    private static System.Collections.Generic.KeyValuePair<System.String, System.UInt32> Read(System.Collections.Generic.KeyValuePair<System.String, System.UInt32> a, ProtoBuf.ProtoReader b)
+    {
+      var key = a.Key;
+      var value = a.Value;
+      int num;
+      while ((num = b.ReadFieldHeader()) > 0)
+      {
+        switch (num)
+        {
+          case 1:
+            key = b.ReadString();
+            continue;
+
+          case 2:
+            value = b.ReadUInt32();
+            continue;
+        }
+        b.SkipField();
+      }
+      return new System.Collections.Generic.KeyValuePair<System.String, System.UInt32>(key, value);
     }
   }
 }

@@ -19,7 +19,7 @@ namespace Ixnovio.Communication.Protobuf
       if (flag)
       {
         // Header is (field << 3) | wire type. Success = true is encoded as 0x08 followed by 0x01.
-        global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, dest);
+        global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
         global::ProtoBuf.ProtoWriter.WriteBoolean(flag, dest);
       }
       string str = obj.ErrorDetails;
@@ -33,7 +33,7 @@ namespace Ixnovio.Communication.Protobuf
       uint num = obj.ErrorType;
       if (num > 0U)
       {
-        global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, dest);
+        global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, dest);
         global::ProtoBuf.ProtoWriter.WriteUInt32(num, dest);
       }
       double requestUnitCharge = obj.RequestUnitCharge;
@@ -53,7 +53,7 @@ namespace Ixnovio.Communication.Protobuf
       bool pendingPushNotifications = obj.PendingPushNotifications;
       if (pendingPushNotifications)
       {
-        global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Varint, dest);
+        global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Variant, dest);
         global::ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, dest);
       }
       IEnumerable<global::Ixnovio.Communication.Protobuf.ResourceProto> updatedPlayerInventory = obj.UpdatedPlayerInventory;
@@ -170,7 +170,7 @@ namespace Ixnovio.Communication.Protobuf
       // 10 bytes rather than 1 or 2.
       if (taxReserve != 0)
       {
-        global::ProtoBuf.ProtoWriter.WriteFieldHeader(15, global::ProtoBuf.WireType.Varint, dest);
+        global::ProtoBuf.ProtoWriter.WriteFieldHeader(15, global::ProtoBuf.WireType.Variant, dest);
         global::ProtoBuf.ProtoWriter.WriteInt32(taxReserve, dest);
       }
       DateTime taxBoostStartAt = obj.TaxBoostStartAt;
@@ -184,7 +184,7 @@ namespace Ixnovio.Communication.Protobuf
       uint taxBoostMultiplier = obj.TaxBoostMultiplier;
       if (taxBoostMultiplier > 0U)
       {
-        global::ProtoBuf.ProtoWriter.WriteFieldHeader(18, global::ProtoBuf.WireType.Varint, dest);
+        global::ProtoBuf.ProtoWriter.WriteFieldHeader(18, global::ProtoBuf.WireType.Variant, dest);
         global::ProtoBuf.ProtoWriter.WriteUInt32(taxBoostMultiplier, dest);
       }
       TimeSpan taxBoostDuration = obj.TaxBoostDuration;
@@ -629,7 +629,7 @@ namespace Ixnovio.Communication.Protobuf
       bool flag = obj.Success;
       if (flag)
       {
-        global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, dest);
+        global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
         global::ProtoBuf.ProtoWriter.WriteBoolean(flag, dest);
       }
       string str = obj.ErrorDetails;
@@ -641,7 +641,7 @@ namespace Ixnovio.Communication.Protobuf
       uint num = obj.ErrorType;
       if (num > 0U)
       {
-        global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, dest);
+        global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, dest);
         global::ProtoBuf.ProtoWriter.WriteUInt32(num, dest);
       }
       double requestUnitCharge = obj.RequestUnitCharge;
@@ -659,7 +659,7 @@ namespace Ixnovio.Communication.Protobuf
       bool pendingPushNotifications = obj.PendingPushNotifications;
       if (pendingPushNotifications)
       {
-        global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Varint, dest);
+        global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Variant, dest);
         global::ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, dest);
       }
       // Repeated sub-messages are written one record per element under field 7. An empty or null

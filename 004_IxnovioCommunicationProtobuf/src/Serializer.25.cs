@@ -1065,5 +1065,42 @@ namespace Ixnovio.Communication.Protobuf
 				ProtoWriter.WriteUInt32(lotPlacement, b);
 			}
 		}
+
+		private static DeployedBattleUnit Read(DeployedBattleUnit a, ProtoReader b)
+		{
+			int num;
+			while ((num = b.ReadFieldHeader()) > 0)
+			{
+				if (a == null)
+				{
+					DeployedBattleUnit unit = new DeployedBattleUnit();
+					ProtoReader.NoteObject(unit, b);
+					a = unit;
+				}
+				if (num == 1)
+				{
+					a.UnitType = b.ReadUInt32();
+				}
+				else if (num == 2)
+				{
+					a.DeployAt = b.ReadSingle();
+				}
+				else if (num == 3)
+				{
+					a.LotPlacement = b.ReadUInt32();
+				}
+				else
+				{
+					b.SkipField();
+				}
+			}
+			if (a == null)
+			{
+				DeployedBattleUnit unit = new DeployedBattleUnit();
+				ProtoReader.NoteObject(unit, b);
+				a = unit;
+			}
+			return a;
+		}
 	}
 }

@@ -120,7 +120,7 @@ namespace Ixnovio.Communication.Protobuf
               SubItemToken token;
               // Unknown fields inside an entry are skipped rather than rejected, so entries from a
               // newer schema still read.
-              for (token = ProtoReader.StartSubItem(source); (num5 = source.ReadFieldHeader()) > 0; num5 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num5 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num5)
                 {
@@ -229,7 +229,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               uint num6 = 0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num12 = source.ReadFieldHeader()) > 0; num12 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num12 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num12)
                 {
@@ -272,7 +272,7 @@ namespace Ixnovio.Communication.Protobuf
               // 16, read their values in the BclHelpers TimeSpan encoding.
               TimeSpan timeSpan = new TimeSpan();
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num14 = source.ReadFieldHeader()) > 0; num14 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num14 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num14)
                 {
@@ -312,7 +312,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               uint num6 = 0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num16 = source.ReadFieldHeader()) > 0; num16 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num16 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num16)
                 {
@@ -354,7 +354,7 @@ namespace Ixnovio.Communication.Protobuf
               // same applies to fields 17, 18 and 19.
               double num6 = 0.0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num18 = source.ReadFieldHeader()) > 0; num18 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num18 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num18)
                 {
@@ -421,7 +421,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               TimeSpan timeSpan = new TimeSpan();
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num21 = source.ReadFieldHeader()) > 0; num21 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num21 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num21)
                 {
@@ -461,7 +461,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               double num6 = 0.0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num22 = source.ReadFieldHeader()) > 0; num22 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num22 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num22)
                 {
@@ -501,7 +501,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               double num6 = 0.0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num24 = source.ReadFieldHeader()) > 0; num24 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num24 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num24)
                 {
@@ -541,7 +541,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               double num6 = 0.0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num26 = source.ReadFieldHeader()) > 0; num26 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num26 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num26)
                 {
@@ -581,7 +581,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               uint num6 = 0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num28 = source.ReadFieldHeader()) > 0; num28 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num28 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num28)
                 {
@@ -631,7 +631,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               uint num6 = 0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num31 = source.ReadFieldHeader()) > 0; num31 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num31 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num31)
                 {
@@ -684,7 +684,7 @@ namespace Ixnovio.Communication.Protobuf
               uint key = 0;
               uint num6 = 0;
               SubItemToken token;
-              for (token = ProtoReader.StartSubItem(source); (num33 = source.ReadFieldHeader()) > 0; num33 = source.ReadFieldHeader())
+              for (token = ProtoReader.StartSubItem(source); (num33 = source.ReadFieldHeader()) > 0; )
               {
                 switch (num33)
                 {

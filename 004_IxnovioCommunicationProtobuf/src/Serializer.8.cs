@@ -472,7 +472,7 @@ namespace Ixnovio.Communication.Protobuf
 
                                 // Items are always read into a fresh instance, never merged into
                                 // an existing element.
-                                ParcelBuildingProto newItem = Read(null, reader);
+                                ParcelBuildingProto newItem = Read((ParcelBuildingProto)null, reader);
 
                                 ProtoBuf.ProtoReader.EndSubItem(token, reader);
                                 list.Add(newItem);

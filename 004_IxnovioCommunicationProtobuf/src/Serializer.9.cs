@@ -278,7 +278,7 @@ namespace Ixnovio.Communication.Protobuf {
         var tmp = obj.Rotation;
         if (tmp != null) {
           var fieldValue = tmp.GetValueOrDefault();
-          ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+          ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
           ProtoWriter.WriteUInt32(fieldValue, writer);
         }
       }
@@ -286,7 +286,7 @@ namespace Ixnovio.Communication.Protobuf {
         var tmp = obj.LotId;
         if (tmp != null) {
           var fieldValue = tmp.GetValueOrDefault();
-          ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+          ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
           ProtoWriter.WriteUInt32(fieldValue, writer);
         }
       }
@@ -295,7 +295,7 @@ namespace Ixnovio.Communication.Protobuf {
         // the reader's default false stands in for it.
         var fieldValue = obj.UpgradeLevel;
         if (fieldValue) {
-          ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+          ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
           ProtoWriter.WriteBoolean(fieldValue, writer);
         }
       }
@@ -310,7 +310,7 @@ namespace Ixnovio.Communication.Protobuf {
         var fieldValue = obj.BuildingType;
         // A BuildingType of zero is omitted, so the receiver cannot distinguish zero from absent.
         if (fieldValue != 0) {
-          ProtoWriter.WriteFieldHeader(5, WireType.Varint, writer);
+          ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
           ProtoWriter.WriteUInt32(fieldValue, writer);
         }
       }
@@ -433,7 +433,7 @@ namespace Ixnovio.Communication.Protobuf {
       {
         var fieldValue = obj.Success;
         if (fieldValue) {
-          ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+          ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
           ProtoWriter.WriteBoolean(fieldValue, writer);
         }
       }
@@ -447,7 +447,7 @@ namespace Ixnovio.Communication.Protobuf {
       {
         var fieldValue = obj.ErrorType;
         if (fieldValue != 0) {
-          ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+          ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
           ProtoWriter.WriteUInt32(fieldValue, writer);
         }
       }
@@ -543,7 +543,7 @@ namespace Ixnovio.Communication.Protobuf {
       {
         var fieldValue = obj.PendingPushNotifications;
         if (fieldValue) {
-          ProtoWriter.WriteFieldHeader(52, WireType.Varint, writer);
+          ProtoWriter.WriteFieldHeader(52, WireType.Variant, writer);
           ProtoWriter.WriteBoolean(fieldValue, writer);
         }
       }

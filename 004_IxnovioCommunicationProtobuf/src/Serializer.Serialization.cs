@@ -202,7 +202,7 @@ namespace Ixnovio.Communication.Protobuf
             uint fld = obj.AlertType;
             if ((fld != 0))
             {
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                 ProtoWriter.WriteUInt32(fld, writer);
             }
             else
@@ -317,7 +317,7 @@ namespace Ixnovio.Communication.Protobuf
                 uint item = enumerator.Current;
                 // Always unpacked: one varint header per value. Three types produce three headers,
                 // each followed by its value.
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                 ProtoWriter.WriteUInt32(item, writer);
             }
         }
@@ -361,7 +361,7 @@ namespace Ixnovio.Communication.Protobuf
                                 // Reads varints until the packed block's declared length is
                                 // exhausted. An empty packed block adds nothing but still counts
                                 // as seeing the field, so a new empty list gets assigned.
-                                while ((ProtoReader.HasSubValue(WireType.Varint, reader) != false))
+                                while ((ProtoReader.HasSubValue(WireType.Variant, reader) != false))
                                 {
                                     items.Add(reader.ReadUInt32());
                                 }
@@ -409,7 +409,7 @@ namespace Ixnovio.Communication.Protobuf
             // wire.
             if ((fld != false))
             {
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(fld, writer);
             }
             else
@@ -429,7 +429,7 @@ namespace Ixnovio.Communication.Protobuf
             uint fld_3 = obj.ErrorType;
             if ((fld_3 != 0))
             {
-                ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
                 ProtoWriter.WriteUInt32(fld_3, writer);
             }
             else
@@ -458,7 +458,7 @@ namespace Ixnovio.Communication.Protobuf
             bool fld_6 = obj.PendingPushNotifications;
             if ((fld_6 != false))
             {
-                ProtoWriter.WriteFieldHeader(6, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(6, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(fld_6, writer);
             }
             else
@@ -767,7 +767,7 @@ namespace Ixnovio.Communication.Protobuf
             bool fld = obj.Success;
             if ((fld != false))
             {
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(fld, writer);
             }
             else
@@ -785,7 +785,7 @@ namespace Ixnovio.Communication.Protobuf
             uint fld_3 = obj.ErrorType;
             if ((fld_3 != 0))
             {
-                ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
                 ProtoWriter.WriteUInt32(fld_3, writer);
             }
             else
@@ -812,7 +812,7 @@ namespace Ixnovio.Communication.Protobuf
             bool fld_6 = obj.PendingPushNotifications;
             if ((fld_6 != false))
             {
-                ProtoWriter.WriteFieldHeader(6, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(6, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(fld_6, writer);
             }
             else
@@ -929,7 +929,7 @@ namespace Ixnovio.Communication.Protobuf
             bool fld = obj.Success;
             if ((fld != false))
             {
-                ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(fld, writer);
             }
             else
@@ -947,7 +947,7 @@ namespace Ixnovio.Communication.Protobuf
             uint fld_3 = obj.ErrorType;
             if ((fld_3 != 0))
             {
-                ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
                 ProtoWriter.WriteUInt32(fld_3, writer);
             }
             else
@@ -1039,7 +1039,7 @@ namespace Ixnovio.Communication.Protobuf
             bool fld_13 = obj.PendingPushNotifications;
             if ((fld_13 != false))
             {
-                ProtoWriter.WriteFieldHeader(52, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(52, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(fld_13, writer);
             }
             else

@@ -3,6 +3,286 @@ namespace Ixnovio.Communication.Protobuf
     public sealed partial class Serializer : global::ProtoBuf.Meta.TypeModel
     {
         static readonly global::System.Collections.Generic.Dictionary<global::System.Type, int> knownTypes;
+
+        /// <summary>
+        /// Gives every message type that has a Write/Read pair its key, in the order of the list.
+        /// </summary>
+        static Serializer()
+        {
+            global::System.Type[] types = new global::System.Type[]
+            {
+                typeof(global::Ixnovio.Communication.Protobuf.AddNotificationIdentifierProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.AddNotificationIdentifierProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.AddTroopsProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto),
+                typeof(global::Ixnovio.Communication.Protobuf.Ads.InitiateOutpostCollectionAdWatchProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.Ads.InitiateTaxBoostAdWatchProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.Ads.InitiateTaxCollectionAdWatchProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.AlertIconProto),
+                typeof(global::Ixnovio.Communication.Protobuf.BarrackUnitProto),
+                typeof(global::Ixnovio.Communication.Protobuf.BattleBuffProto),
+                typeof(global::Ixnovio.Communication.Protobuf.BattleCreateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.BattleScoutProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.BattleValidateProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.BattleValidateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.BuildingCreateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.BuildingDeleteProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.BuildingListItemProto),
+                typeof(global::Ixnovio.Communication.Protobuf.BuildingListProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.BuildingPatchProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.BuildingProto),
+                typeof(global::Ixnovio.Communication.Protobuf.BuildingUpdateProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.BuildingUpdateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.CardProto),
+                typeof(global::Ixnovio.Communication.Protobuf.CollectFromAllOutpostsProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.CollectResourceProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.CollectResourceProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.CollectTaxProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.CollectTierRewardProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.CollectedDailyCrateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.CreateAdInstanceProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.DeactivateAlertIconsProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.DeactivateAlertIconsProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.DeployedBattleUnit),
+                typeof(global::Ixnovio.Communication.Protobuf.GenerateJwtFromFbProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.GenerateJwtFromFbProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.GetDealerProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.LogProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.LogProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.MatchmakingOpponentResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.NotificationData.NotificationDataProto),
+                typeof(global::Ixnovio.Communication.Protobuf.ParcelBuildingCreateProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.ParcelBuildingCreateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.ParcelBuildingListItemProto),
+                typeof(global::Ixnovio.Communication.Protobuf.ParcelBuildingListProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.ParcelBuildingProto),
+                typeof(global::Ixnovio.Communication.Protobuf.ParcelBuildingUpdateProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.ParcelBuildingUpdateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.ParcelRetrieveProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerAchievementProto),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerBuildingProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerInventoryProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerProfileProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerRetrieveProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerTutorialUpdateProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerTutorialUpdateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerUpdateProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.PlayerVacancyProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.ProtoResponseBase),
+                typeof(global::Ixnovio.Communication.Protobuf.PurchaseDealerProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.RemoveNotificationIdentifierProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.RemoveNotificationIdentifierProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.ResearchBonusProto),
+                typeof(global::Ixnovio.Communication.Protobuf.ResearchItemProto),
+                typeof(global::Ixnovio.Communication.Protobuf.ResourceProto),
+                typeof(global::Ixnovio.Communication.Protobuf.RetrieveAssetsVersionProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.RetrievePendingPushNotificationsProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesCardDealerProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesParcelBulidingProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTileBuildingProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTroopUnitProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesParcelBuildingProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesTroopUnitProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.TileBuildingProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.TileRetrieveProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.TrainingTroopRemoveProtoRequest),
+                typeof(global::Ixnovio.Communication.Protobuf.TransactionProto),
+                typeof(global::Ixnovio.Communication.Protobuf.TroopBuffProto),
+                typeof(global::Ixnovio.Communication.Protobuf.TroopUnitProto),
+                typeof(global::Ixnovio.Communication.Protobuf.UpdateTroopInBarracksProtoResponse),
+                typeof(global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto),
+            };
+            knownTypes = new global::System.Collections.Generic.Dictionary<global::System.Type, int>(types.Length);
+            for (int i = 0; i < types.Length; i++) knownTypes.Add(types[i], i);
+        }
+
+        protected override int GetKeyImpl(global::System.Type key)
+        {
+            int value;
+            return knownTypes.TryGetValue(key, out value) ? value : -1;
+        }
+
+        protected override void Serialize(int key, object value, global::ProtoBuf.ProtoWriter dest)
+        {
+            switch (key)
+            {
+                case 0: Write((global::Ixnovio.Communication.Protobuf.AddNotificationIdentifierProtoRequest)value, dest); return;
+                case 1: Write((global::Ixnovio.Communication.Protobuf.AddNotificationIdentifierProtoResponse)value, dest); return;
+                case 2: Write((global::Ixnovio.Communication.Protobuf.AddTroopsProtoRequest)value, dest); return;
+                case 3: Write((global::Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto)value, dest); return;
+                case 4: Write((global::Ixnovio.Communication.Protobuf.Ads.InitiateOutpostCollectionAdWatchProtoResponse)value, dest); return;
+                case 5: Write((global::Ixnovio.Communication.Protobuf.Ads.InitiateTaxBoostAdWatchProtoResponse)value, dest); return;
+                case 6: Write((global::Ixnovio.Communication.Protobuf.Ads.InitiateTaxCollectionAdWatchProtoResponse)value, dest); return;
+                case 7: Write((global::Ixnovio.Communication.Protobuf.AlertIconProto)value, dest); return;
+                case 8: Write((global::Ixnovio.Communication.Protobuf.BarrackUnitProto)value, dest); return;
+                case 9: Write((global::Ixnovio.Communication.Protobuf.BattleBuffProto)value, dest); return;
+                case 10: Write((global::Ixnovio.Communication.Protobuf.BattleCreateProtoResponse)value, dest); return;
+                case 11: Write((global::Ixnovio.Communication.Protobuf.BattleScoutProtoResponse)value, dest); return;
+                case 12: Write((global::Ixnovio.Communication.Protobuf.BattleValidateProtoRequest)value, dest); return;
+                case 13: Write((global::Ixnovio.Communication.Protobuf.BattleValidateProtoResponse)value, dest); return;
+                case 14: Write((global::Ixnovio.Communication.Protobuf.BuildingCreateProtoResponse)value, dest); return;
+                case 15: Write((global::Ixnovio.Communication.Protobuf.BuildingDeleteProtoResponse)value, dest); return;
+                case 16: Write((global::Ixnovio.Communication.Protobuf.BuildingListItemProto)value, dest); return;
+                case 17: Write((global::Ixnovio.Communication.Protobuf.BuildingListProtoResponse)value, dest); return;
+                case 18: Write((global::Ixnovio.Communication.Protobuf.BuildingPatchProtoResponse)value, dest); return;
+                case 19: Write((global::Ixnovio.Communication.Protobuf.BuildingProto)value, dest); return;
+                case 20: Write((global::Ixnovio.Communication.Protobuf.BuildingUpdateProtoRequest)value, dest); return;
+                case 21: Write((global::Ixnovio.Communication.Protobuf.BuildingUpdateProtoResponse)value, dest); return;
+                case 22: Write((global::Ixnovio.Communication.Protobuf.CardProto)value, dest); return;
+                case 23: Write((global::Ixnovio.Communication.Protobuf.CollectFromAllOutpostsProtoResponse)value, dest); return;
+                case 24: Write((global::Ixnovio.Communication.Protobuf.CollectResourceProtoRequest)value, dest); return;
+                case 25: Write((global::Ixnovio.Communication.Protobuf.CollectResourceProtoResponse)value, dest); return;
+                case 26: Write((global::Ixnovio.Communication.Protobuf.CollectTaxProtoResponse)value, dest); return;
+                case 27: Write((global::Ixnovio.Communication.Protobuf.CollectTierRewardProtoResponse)value, dest); return;
+                case 28: Write((global::Ixnovio.Communication.Protobuf.CollectedDailyCrateProtoResponse)value, dest); return;
+                case 29: Write((global::Ixnovio.Communication.Protobuf.CreateAdInstanceProtoResponse)value, dest); return;
+                case 30: Write((global::Ixnovio.Communication.Protobuf.DeactivateAlertIconsProtoRequest)value, dest); return;
+                case 31: Write((global::Ixnovio.Communication.Protobuf.DeactivateAlertIconsProtoResponse)value, dest); return;
+                case 32: Write((global::Ixnovio.Communication.Protobuf.DeployedBattleUnit)value, dest); return;
+                case 33: Write((global::Ixnovio.Communication.Protobuf.GenerateJwtFromFbProtoRequest)value, dest); return;
+                case 34: Write((global::Ixnovio.Communication.Protobuf.GenerateJwtFromFbProtoResponse)value, dest); return;
+                case 35: Write((global::Ixnovio.Communication.Protobuf.GetDealerProtoResponse)value, dest); return;
+                case 36: Write((global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest)value, dest); return;
+                case 37: Write((global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoResponse)value, dest); return;
+                case 38: Write((global::Ixnovio.Communication.Protobuf.LogProtoRequest)value, dest); return;
+                case 39: Write((global::Ixnovio.Communication.Protobuf.LogProtoResponse)value, dest); return;
+                case 40: Write((global::Ixnovio.Communication.Protobuf.MatchmakingOpponentResponse)value, dest); return;
+                case 41: Write((global::Ixnovio.Communication.Protobuf.NotificationData.NotificationDataProto)value, dest); return;
+                case 42: Write((global::Ixnovio.Communication.Protobuf.ParcelBuildingCreateProtoRequest)value, dest); return;
+                case 43: Write((global::Ixnovio.Communication.Protobuf.ParcelBuildingCreateProtoResponse)value, dest); return;
+                case 44: Write((global::Ixnovio.Communication.Protobuf.ParcelBuildingListItemProto)value, dest); return;
+                case 45: Write((global::Ixnovio.Communication.Protobuf.ParcelBuildingListProtoResponse)value, dest); return;
+                case 46: Write((global::Ixnovio.Communication.Protobuf.ParcelBuildingProto)value, dest); return;
+                case 47: Write((global::Ixnovio.Communication.Protobuf.ParcelBuildingUpdateProtoRequest)value, dest); return;
+                case 48: Write((global::Ixnovio.Communication.Protobuf.ParcelBuildingUpdateProtoResponse)value, dest); return;
+                case 49: Write((global::Ixnovio.Communication.Protobuf.ParcelRetrieveProtoResponse)value, dest); return;
+                case 50: Write((global::Ixnovio.Communication.Protobuf.PlayerAchievementProto)value, dest); return;
+                case 51: Write((global::Ixnovio.Communication.Protobuf.PlayerBuildingProtoResponse)value, dest); return;
+                case 52: Write((global::Ixnovio.Communication.Protobuf.PlayerInventoryProtoResponse)value, dest); return;
+                case 53: Write((global::Ixnovio.Communication.Protobuf.PlayerProfileProtoResponse)value, dest); return;
+                case 54: Write((global::Ixnovio.Communication.Protobuf.PlayerRetrieveProtoResponse)value, dest); return;
+                case 55: Write((global::Ixnovio.Communication.Protobuf.PlayerTutorialUpdateProtoRequest)value, dest); return;
+                case 56: Write((global::Ixnovio.Communication.Protobuf.PlayerTutorialUpdateProtoResponse)value, dest); return;
+                case 57: Write((global::Ixnovio.Communication.Protobuf.PlayerUpdateProtoResponse)value, dest); return;
+                case 58: Write((global::Ixnovio.Communication.Protobuf.PlayerVacancyProtoResponse)value, dest); return;
+                case 59: Write((global::Ixnovio.Communication.Protobuf.ProtoResponseBase)value, dest); return;
+                case 60: Write((global::Ixnovio.Communication.Protobuf.PurchaseDealerProtoResponse)value, dest); return;
+                case 61: Write((global::Ixnovio.Communication.Protobuf.RemoveNotificationIdentifierProtoRequest)value, dest); return;
+                case 62: Write((global::Ixnovio.Communication.Protobuf.RemoveNotificationIdentifierProtoResponse)value, dest); return;
+                case 63: Write((global::Ixnovio.Communication.Protobuf.ResearchBonusProto)value, dest); return;
+                case 64: Write((global::Ixnovio.Communication.Protobuf.ResearchItemProto)value, dest); return;
+                case 65: Write((global::Ixnovio.Communication.Protobuf.ResourceProto)value, dest); return;
+                case 66: Write((global::Ixnovio.Communication.Protobuf.RetrieveAssetsVersionProtoResponse)value, dest); return;
+                case 67: Write((global::Ixnovio.Communication.Protobuf.RetrievePendingPushNotificationsProtoResponse)value, dest); return;
+                case 68: Write((global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesCardDealerProtoResponse)value, dest); return;
+                case 69: Write((global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesParcelBulidingProtoResponse)value, dest); return;
+                case 70: Write((global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTileBuildingProtoResponse)value, dest); return;
+                case 71: Write((global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTroopUnitProtoResponse)value, dest); return;
+                case 72: Write((global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesParcelBuildingProtoRequest)value, dest); return;
+                case 73: Write((global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesTroopUnitProtoRequest)value, dest); return;
+                case 74: Write((global::Ixnovio.Communication.Protobuf.TileBuildingProtoRequest)value, dest); return;
+                case 75: Write((global::Ixnovio.Communication.Protobuf.TileRetrieveProtoResponse)value, dest); return;
+                case 76: Write((global::Ixnovio.Communication.Protobuf.TrainingTroopRemoveProtoRequest)value, dest); return;
+                case 77: Write((global::Ixnovio.Communication.Protobuf.TransactionProto)value, dest); return;
+                case 78: Write((global::Ixnovio.Communication.Protobuf.TroopBuffProto)value, dest); return;
+                case 79: Write((global::Ixnovio.Communication.Protobuf.TroopUnitProto)value, dest); return;
+                case 80: Write((global::Ixnovio.Communication.Protobuf.UpdateTroopInBarracksProtoResponse)value, dest); return;
+                case 81: Write((global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto)value, dest); return;
+                default: throw new global::System.ArgumentOutOfRangeException("key");
+            }
+        }
+
+        protected override object Deserialize(int key, object value, global::ProtoBuf.ProtoReader source)
+        {
+            switch (key)
+            {
+                case 0: return Read((global::Ixnovio.Communication.Protobuf.AddNotificationIdentifierProtoRequest)value, source);
+                case 1: return Read((global::Ixnovio.Communication.Protobuf.AddNotificationIdentifierProtoResponse)value, source);
+                case 2: return Read((global::Ixnovio.Communication.Protobuf.AddTroopsProtoRequest)value, source);
+                case 3: return Read((global::Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto)value, source);
+                case 4: return Read((global::Ixnovio.Communication.Protobuf.Ads.InitiateOutpostCollectionAdWatchProtoResponse)value, source);
+                case 5: return Read((global::Ixnovio.Communication.Protobuf.Ads.InitiateTaxBoostAdWatchProtoResponse)value, source);
+                case 6: return Read((global::Ixnovio.Communication.Protobuf.Ads.InitiateTaxCollectionAdWatchProtoResponse)value, source);
+                case 7: return Read((global::Ixnovio.Communication.Protobuf.AlertIconProto)value, source);
+                case 8: return Read((global::Ixnovio.Communication.Protobuf.BarrackUnitProto)value, source);
+                case 9: return Read((global::Ixnovio.Communication.Protobuf.BattleBuffProto)value, source);
+                case 10: return Read((global::Ixnovio.Communication.Protobuf.BattleCreateProtoResponse)value, source);
+                case 11: return Read((global::Ixnovio.Communication.Protobuf.BattleScoutProtoResponse)value, source);
+                case 12: return Read((global::Ixnovio.Communication.Protobuf.BattleValidateProtoRequest)value, source);
+                case 13: return Read((global::Ixnovio.Communication.Protobuf.BattleValidateProtoResponse)value, source);
+                case 14: return Read((global::Ixnovio.Communication.Protobuf.BuildingCreateProtoResponse)value, source);
+                case 15: return Read((global::Ixnovio.Communication.Protobuf.BuildingDeleteProtoResponse)value, source);
+                case 16: return Read((global::Ixnovio.Communication.Protobuf.BuildingListItemProto)value, source);
+                case 17: return Read((global::Ixnovio.Communication.Protobuf.BuildingListProtoResponse)value, source);
+                case 18: return Read((global::Ixnovio.Communication.Protobuf.BuildingPatchProtoResponse)value, source);
+                case 19: return Read((global::Ixnovio.Communication.Protobuf.BuildingProto)value, source);
+                case 20: return Read((global::Ixnovio.Communication.Protobuf.BuildingUpdateProtoRequest)value, source);
+                case 21: return Read((global::Ixnovio.Communication.Protobuf.BuildingUpdateProtoResponse)value, source);
+                case 22: return Read((global::Ixnovio.Communication.Protobuf.CardProto)value, source);
+                case 23: return Read((global::Ixnovio.Communication.Protobuf.CollectFromAllOutpostsProtoResponse)value, source);
+                case 24: return Read((global::Ixnovio.Communication.Protobuf.CollectResourceProtoRequest)value, source);
+                case 25: return Read((global::Ixnovio.Communication.Protobuf.CollectResourceProtoResponse)value, source);
+                case 26: return Read((global::Ixnovio.Communication.Protobuf.CollectTaxProtoResponse)value, source);
+                case 27: return Read((global::Ixnovio.Communication.Protobuf.CollectTierRewardProtoResponse)value, source);
+                case 28: return Read((global::Ixnovio.Communication.Protobuf.CollectedDailyCrateProtoResponse)value, source);
+                case 29: return Read((global::Ixnovio.Communication.Protobuf.CreateAdInstanceProtoResponse)value, source);
+                case 30: return Read((global::Ixnovio.Communication.Protobuf.DeactivateAlertIconsProtoRequest)value, source);
+                case 31: return Read((global::Ixnovio.Communication.Protobuf.DeactivateAlertIconsProtoResponse)value, source);
+                case 32: return Read((global::Ixnovio.Communication.Protobuf.DeployedBattleUnit)value, source);
+                case 33: return Read((global::Ixnovio.Communication.Protobuf.GenerateJwtFromFbProtoRequest)value, source);
+                case 34: return Read((global::Ixnovio.Communication.Protobuf.GenerateJwtFromFbProtoResponse)value, source);
+                case 35: return Read((global::Ixnovio.Communication.Protobuf.GetDealerProtoResponse)value, source);
+                case 36: return Read((global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoRequest)value, source);
+                case 37: return Read((global::Ixnovio.Communication.Protobuf.InAppPurchaseCreateProtoResponse)value, source);
+                case 38: return Read((global::Ixnovio.Communication.Protobuf.LogProtoRequest)value, source);
+                case 39: return Read((global::Ixnovio.Communication.Protobuf.LogProtoResponse)value, source);
+                case 40: return Read((global::Ixnovio.Communication.Protobuf.MatchmakingOpponentResponse)value, source);
+                case 41: return Read((global::Ixnovio.Communication.Protobuf.NotificationData.NotificationDataProto)value, source);
+                case 42: return Read((global::Ixnovio.Communication.Protobuf.ParcelBuildingCreateProtoRequest)value, source);
+                case 43: return Read((global::Ixnovio.Communication.Protobuf.ParcelBuildingCreateProtoResponse)value, source);
+                case 44: return Read((global::Ixnovio.Communication.Protobuf.ParcelBuildingListItemProto)value, source);
+                case 45: return Read((global::Ixnovio.Communication.Protobuf.ParcelBuildingListProtoResponse)value, source);
+                case 46: return Read((global::Ixnovio.Communication.Protobuf.ParcelBuildingProto)value, source);
+                case 47: return Read((global::Ixnovio.Communication.Protobuf.ParcelBuildingUpdateProtoRequest)value, source);
+                case 48: return Read((global::Ixnovio.Communication.Protobuf.ParcelBuildingUpdateProtoResponse)value, source);
+                case 49: return Read((global::Ixnovio.Communication.Protobuf.ParcelRetrieveProtoResponse)value, source);
+                case 50: return Read((global::Ixnovio.Communication.Protobuf.PlayerAchievementProto)value, source);
+                case 51: return Read((global::Ixnovio.Communication.Protobuf.PlayerBuildingProtoResponse)value, source);
+                case 52: return Read((global::Ixnovio.Communication.Protobuf.PlayerInventoryProtoResponse)value, source);
+                case 53: return Read((global::Ixnovio.Communication.Protobuf.PlayerProfileProtoResponse)value, source);
+                case 54: return Read((global::Ixnovio.Communication.Protobuf.PlayerRetrieveProtoResponse)value, source);
+                case 55: return Read((global::Ixnovio.Communication.Protobuf.PlayerTutorialUpdateProtoRequest)value, source);
+                case 56: return Read((global::Ixnovio.Communication.Protobuf.PlayerTutorialUpdateProtoResponse)value, source);
+                case 57: return Read((global::Ixnovio.Communication.Protobuf.PlayerUpdateProtoResponse)value, source);
+                case 58: return Read((global::Ixnovio.Communication.Protobuf.PlayerVacancyProtoResponse)value, source);
+                case 59: return Read((global::Ixnovio.Communication.Protobuf.ProtoResponseBase)value, source);
+                case 60: return Read((global::Ixnovio.Communication.Protobuf.PurchaseDealerProtoResponse)value, source);
+                case 61: return Read((global::Ixnovio.Communication.Protobuf.RemoveNotificationIdentifierProtoRequest)value, source);
+                case 62: return Read((global::Ixnovio.Communication.Protobuf.RemoveNotificationIdentifierProtoResponse)value, source);
+                case 63: return Read((global::Ixnovio.Communication.Protobuf.ResearchBonusProto)value, source);
+                case 64: return Read((global::Ixnovio.Communication.Protobuf.ResearchItemProto)value, source);
+                case 65: return Read((global::Ixnovio.Communication.Protobuf.ResourceProto)value, source);
+                case 66: return Read((global::Ixnovio.Communication.Protobuf.RetrieveAssetsVersionProtoResponse)value, source);
+                case 67: return Read((global::Ixnovio.Communication.Protobuf.RetrievePendingPushNotificationsProtoResponse)value, source);
+                case 68: return Read((global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesCardDealerProtoResponse)value, source);
+                case 69: return Read((global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesParcelBulidingProtoResponse)value, source);
+                case 70: return Read((global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTileBuildingProtoResponse)value, source);
+                case 71: return Read((global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTroopUnitProtoResponse)value, source);
+                case 72: return Read((global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesParcelBuildingProtoRequest)value, source);
+                case 73: return Read((global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesTroopUnitProtoRequest)value, source);
+                case 74: return Read((global::Ixnovio.Communication.Protobuf.TileBuildingProtoRequest)value, source);
+                case 75: return Read((global::Ixnovio.Communication.Protobuf.TileRetrieveProtoResponse)value, source);
+                case 76: return Read((global::Ixnovio.Communication.Protobuf.TrainingTroopRemoveProtoRequest)value, source);
+                case 77: return Read((global::Ixnovio.Communication.Protobuf.TransactionProto)value, source);
+                case 78: return Read((global::Ixnovio.Communication.Protobuf.TroopBuffProto)value, source);
+                case 79: return Read((global::Ixnovio.Communication.Protobuf.TroopUnitProto)value, source);
+                case 80: return Read((global::Ixnovio.Communication.Protobuf.UpdateTroopInBarracksProtoResponse)value, source);
+                case 81: return Read((global::Ixnovio.Communication.Protobuf.UpdatedAchievementProto)value, source);
+                default: throw new global::System.ArgumentOutOfRangeException("key");
+            }
+        }
         /// <summary>
         /// Writes a BuildingProto as protobuf fields 1 to 25 in ascending order. Scalars, booleans
         /// and strings are omitted when they are zero, false or null, and the reader maps an absent
@@ -17,7 +297,7 @@ namespace Ixnovio.Communication.Protobuf
             uint buildingType = value.BuildingType;
             if (buildingType != default(uint))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(buildingType, writer);
             }
             string? location = value.Location;
@@ -32,7 +312,7 @@ namespace Ixnovio.Communication.Protobuf
             uint parcelId = value.ParcelId;
             if (parcelId != default(uint))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(parcelId, writer);
             }
             bool playerBuilding = value.PlayerBuilding;
@@ -40,7 +320,7 @@ namespace Ixnovio.Communication.Protobuf
             // false restores the omitted case.
             if (playerBuilding)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(playerBuilding, writer);
             }
             // Rotation is written whenever it has a value, including 0, so a reader can tell "not
@@ -50,7 +330,7 @@ namespace Ixnovio.Communication.Protobuf
             if (rotation != null)
             {
                 uint rotationValue = rotation.GetValueOrDefault();
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(rotationValue, writer);
             }
             // WriteInt32 sign-extends negative values to 64 bits. A level of 300 takes two varint
@@ -59,7 +339,7 @@ namespace Ixnovio.Communication.Protobuf
             int buildingLevel = value.BuildingLevel;
             if (buildingLevel != default(int))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteInt32(buildingLevel, writer);
             }
             // DateTime fields are always written, even for default(DateTime), unlike the scalar
@@ -87,7 +367,7 @@ namespace Ixnovio.Communication.Protobuf
             int avatar = value.Avatar;
             if (avatar != default(int))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(12, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(12, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteInt32(avatar, writer);
             }
             string? buildingName = value.BuildingName;
@@ -130,7 +410,7 @@ namespace Ixnovio.Communication.Protobuf
                         // 0, so it still round-trips.
                         if (outpostKey != default(uint))
                         {
-                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                             global::ProtoBuf.ProtoWriter.WriteUInt32(outpostKey, writer);
                         }
                         global::Ixnovio.Communication.Protobuf.ResourceProto? outpostResource = outpostEntry.Value;
@@ -193,7 +473,7 @@ namespace Ixnovio.Communication.Protobuf
                         uint waitTimeKey = waitTimeEntry.Key;
                         if (waitTimeKey != default(uint))
                         {
-                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                             global::ProtoBuf.ProtoWriter.WriteUInt32(waitTimeKey, writer);
                         }
                         global::System.TimeSpan waitTimeValue = waitTimeEntry.Value;
@@ -231,13 +511,13 @@ namespace Ixnovio.Communication.Protobuf
                         uint greatHallKey = greatHallEntry.Key;
                         if (greatHallKey != default(uint))
                         {
-                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                             global::ProtoBuf.ProtoWriter.WriteUInt32(greatHallKey, writer);
                         }
                         uint greatHallValue = greatHallEntry.Value;
                         if (greatHallValue != default(uint))
                         {
-                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
                             global::ProtoBuf.ProtoWriter.WriteUInt32(greatHallValue, writer);
                         }
                         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
@@ -252,7 +532,7 @@ namespace Ixnovio.Communication.Protobuf
             bool isNpc = value.IsNpc;
             if (isNpc)
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(19, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(19, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteBoolean(isNpc, writer);
             }
             // NextAvailableRaid is written unconditionally, like the other DateTime fields.
@@ -290,13 +570,13 @@ namespace Ixnovio.Communication.Protobuf
                         uint raidableKey = raidableEntry.Key;
                         if (raidableKey != default(uint))
                         {
-                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                             global::ProtoBuf.ProtoWriter.WriteUInt32(raidableKey, writer);
                         }
                         uint raidableValue = raidableEntry.Value;
                         if (raidableValue != default(uint))
                         {
-                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+                            global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
                             global::ProtoBuf.ProtoWriter.WriteUInt32(raidableValue, writer);
                         }
                         global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
@@ -313,7 +593,7 @@ namespace Ixnovio.Communication.Protobuf
             uint buildingSkin = value.BuildingSkin;
             if (buildingSkin != default(uint))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(25, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(25, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(buildingSkin, writer);
             }
         }
@@ -695,19 +975,19 @@ namespace Ixnovio.Communication.Protobuf
             uint resourceType = value.ResourceType;
             if (resourceType != default(uint))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteUInt32(resourceType, writer);
             }
             int resourceValue = value.ResourceValue;
             if (resourceValue != default(int))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteInt32(resourceValue, writer);
             }
             int maxCapacityValue = value.MaxCapacityValue;
             if (maxCapacityValue != default(int))
             {
-                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+                global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
                 global::ProtoBuf.ProtoWriter.WriteInt32(maxCapacityValue, writer);
             }
         }
