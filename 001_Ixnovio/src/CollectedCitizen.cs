@@ -1,4 +1,3 @@
-using RSG.Promises;
 using Ixnovio.Common;
 using Ixnovio.Extensions;
 using Ixnovio.Mobile.Modules.Baseview;

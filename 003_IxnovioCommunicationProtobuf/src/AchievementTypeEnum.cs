@@ -21,5 +21,17 @@ namespace Ixnovio.Communication.Protobuf
         Steamroller = 0xC,
         Rockstar = 0xD,
         ArmyCommander = 0xE,
+        // Achievements the client logs analytics events for.
+        CPPPowerCollector = 0xF,
+        GatheringGodzilla = 0x10,
+        CPCollector = 0x11,
+        SoldierRecruit = 0x12,
+        SpellBinder = 0x13,
+        PowerCollector = 0x14,
+        TowerSlayer = 0x15,
+        Slayer = 0x16,
+        FirstTenTowers = 0x17,
+        FirstTower = 0x18,
+        TheDragonsBlade = 0x19,
     }
 }

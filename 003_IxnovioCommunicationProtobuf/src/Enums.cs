@@ -22,6 +22,8 @@ namespace Ixnovio.Communication.Protobuf
         /// no error reads as None.
         /// </summary>
         None = 0,
+        // The client reports an error type it does not know as Fatal.
+        Fatal = 1,
         BuildOnUnavailableParcelException = 5302,
         StoneNotDiscoveredException = 5304,
         UpgradeTileBuildingCurrentlyUpgradingException = 5309,
@@ -126,6 +128,14 @@ namespace Ixnovio.Communication.Protobuf
         Sorceress = 17,
         Healer = 18,
         Dragon = 19,
+        // Troop cards the client logs analytics events for.
+        BERSERKER = 20,
+        ELEMENTALIST = 21,
+        GRIFFINRIDER = 22,
+        MUSKETEER = 23,
+        THIEF = 24,
+        VENDOR = 25,
+        BASILISK = 26,
         LandClaim = 100,
         Rune = 101
     }

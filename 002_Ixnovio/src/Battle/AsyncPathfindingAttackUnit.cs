@@ -186,7 +186,7 @@ namespace Ixnovio.Battle
                             NextGridPosition = trueNextPosition;
 
                             var claim = _battle.Pathfinding.ClaimNextSpot(this, NextGridPosition);
-                            if (claim == PathFindingClaim.Denied)
+                            if (claim == PathFindingClaim.None)
                             {
                                 _pathingPath.Clear();
                                 return;
@@ -410,8 +410,8 @@ namespace Ixnovio.Battle
         public bool IsAllowedToClaim(GridPosition gridPosition, WeightType pathWeightType)
         {
             // Attack units may not claim wall or building cells, so they never stand inside them.
-            if ((ClaimLayer == AttackTypeEnum.Attackunit) && (pathWeightType & WeightType.Wall) == WeightType.Wall ||
-                (ClaimLayer == AttackTypeEnum.Attackunit) && (pathWeightType & WeightType.Building) == WeightType.Building)
+            if ((ClaimLayer == AttackTypeEnum.Ground) && (pathWeightType & WeightType.Wall) == WeightType.Wall ||
+                (ClaimLayer == AttackTypeEnum.Ground) && (pathWeightType & WeightType.Building) == WeightType.Building)
             {
                 //Attack Unit is not allowed to claim this position
                 return false;
@@ -431,7 +431,7 @@ namespace Ixnovio.Battle
                 val *= 1.41f;
             }
 
-            bool isAttackUnit = ClaimLayer == AttackTypeEnum.Attackunit;
+            bool isAttackUnit = ClaimLayer == AttackTypeEnum.Ground;
             bool isBuilding = (pathWeightType & WeightType.Building) == WeightType.Building;
             // A live building on the route costs roughly the time needed to destroy it, plus one
             // per extra unit of building size. Example: 300 health × speed 1 × running 2 / 50
@@ -578,7 +578,7 @@ namespace Ixnovio.Battle
                         if (_battle.Pathfinding.CanClaimSpot(NextGridPosition, this))
                         {
                             var claim = _battle.Pathfinding.ClaimNextSpot(this, NextGridPosition);
-                            if (claim == PathFindingClaim.Denied)
+                            if (claim == PathFindingClaim.None)
                             {
                                 NextGridPosition = GridPosition;
                                 _pathingPath.Clear();
@@ -656,7 +656,7 @@ namespace Ixnovio.Battle
                         // A live building found on the path beyond attack range becomes the new
                         // target, so the unit breaks through it instead of walking around it. This
                         // does not apply when the current target is a wall.
-                        if (ClaimLayer == AttackTypeEnum.Attackunit && _pathingPath.Count > 0 && !_battle.Pathfinding.IsWall(BattleTarget.GridPosition))
+                        if (ClaimLayer == AttackTypeEnum.Ground && _pathingPath.Count > 0 && !_battle.Pathfinding.IsWall(BattleTarget.GridPosition))
                         {
 
                             for (int i = 0; i < _pathingPath.Count; i++)
@@ -751,7 +751,7 @@ namespace Ixnovio.Battle
                     var ignoreBattleEntries = battleEntriesToIgnore.ToList();
                     IEnumerable<IBattleEntry> preferredIBattleEntries = null;
 
-                    if (_preferredTarget == PreferredTargetEnum.Wall)
+                    if (_preferredTarget == PreferredTargetEnum.Walls)
                     {
                         preferredIBattleEntries = _battle.DefendingUnits.Where(du => du.IsAlive)
                                                                             .Cast<IBattleEntry>()
@@ -838,7 +838,7 @@ namespace Ixnovio.Battle
         {
             IBattleEntry bestTarget = null;
 
-            if (_preferredTarget == PreferredTargetEnum.ResourceBuilding)
+            if (_preferredTarget == PreferredTargetEnum.Resource)
             {
                 var targetsWithResourcePositions = buildingGridPositions.Where(bgp => bgp.Value is IBattleBuilding &&
                                                                                      (bgp.Value as IBattleBuilding).BuildingType == BattleBuildingTargetType.Resource);
@@ -855,7 +855,7 @@ namespace Ixnovio.Battle
                     }
                 }
             }
-            else if (_preferredTarget == PreferredTargetEnum.Defensive)
+            else if (_preferredTarget == PreferredTargetEnum.Defense)
             {
                 // For units that prefer defence, defending units (anything that is not a building)
                 // also count as defensive targets.
@@ -875,7 +875,7 @@ namespace Ixnovio.Battle
                     }
                 }
             }
-            else if (_preferredTarget == PreferredTargetEnum.Wall)
+            else if (_preferredTarget == PreferredTargetEnum.Walls)
             {
                 var targetsWithWallPositions = buildingGridPositions.Where(bgp => bgp.Value is IBattleBuilding &&
                                                                                  (bgp.Value as IBattleBuilding).BuildingType == BattleBuildingTargetType.Wall);
@@ -938,7 +938,7 @@ namespace Ixnovio.Battle
                     distanceWeight += 1;
                 }
 
-                if (ClaimLayer == AttackTypeEnum.Attackunit && _battle.Pathfinding.IsWall(pos))
+                if (ClaimLayer == AttackTypeEnum.Ground && _battle.Pathfinding.IsWall(pos))
                 {
                     if (_battle.TryGetBattleBuilding(pos, out var wall) && wall.IsAlive)
                     {
@@ -954,7 +954,7 @@ namespace Ixnovio.Battle
                         }
                     }
                 }
-                else if (ClaimLayer == AttackTypeEnum.Attackunit && _battle.TryGetBattleBuilding(pos, out var building) && building.IsAlive)
+                else if (ClaimLayer == AttackTypeEnum.Ground && _battle.TryGetBattleBuilding(pos, out var building) && building.IsAlive)
                 {
                     // Any other live building in the way blocks the route entirely. Only the
                     // target building itself is allowed.

@@ -13,7 +13,7 @@ namespace Ixnovio.Battle
     /// Defender that targets the nearest living ground attacker, computes paths and targets on
     /// background tasks, and strikes on a timer once in range.
     /// </summary>
-    public class AsyncSentryDefenseUnit : IBattleUnit
+    public class AsyncSentryDefenseUnit : IBattleUnit, IPathingUnit
     {
         private float _attackRange;
         private List<GridPosition> _pathingPath = new List<GridPosition>();
@@ -142,7 +142,7 @@ namespace Ixnovio.Battle
                         {
                             NextGridPosition = nextGridPos;
                             var newPathFindingClaim = _battle.Pathfinding.ClaimNextSpot(this, NextGridPosition);
-                            if (newPathFindingClaim == PathFindingClaim.Rejected)
+                            if (newPathFindingClaim == PathFindingClaim.None)
                             {
                                 _pathingPath.Clear();
                                 return;
@@ -458,7 +458,7 @@ namespace Ixnovio.Battle
                     if (_battle.Pathfinding.CanClaimSpot(NextGridPosition, this))
                     {
                         var newPathFindingClaim = _battle.Pathfinding.ClaimNextSpot(this, NextGridPosition);
-                        if (newPathFindingClaim == PathFindingClaim.Rejected)
+                        if (newPathFindingClaim == PathFindingClaim.None)
                         {
                             NextGridPosition = GridPosition;
                             _pathingPath.Clear();

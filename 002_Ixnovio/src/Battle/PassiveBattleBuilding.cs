@@ -5,7 +5,6 @@ namespace Ixnovio.Battle
     using System.Collections.ObjectModel;
 
     using Ixnovio.Communication.Protobuf;
-    using Ixnovio.Configs.SO;
     using Ixnovio.Grid;
 
     /// <summary>

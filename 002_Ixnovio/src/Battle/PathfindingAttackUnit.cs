@@ -657,7 +657,7 @@ namespace Ixnovio.Battle
             List<IBattleEntry> ignore = battleEntriesToIgnore.ToList();
             IEnumerable<IBattleEntry> targetCandidates = null;
             
-            if (this._preferredTarget == PreferredTargetEnum.WALL)
+            if (this._preferredTarget == PreferredTargetEnum.Walls)
             {
                 targetCandidates = _battle.DefendingUnits.Where(du => du.IsAlive).Cast<IBattleEntry>().Concat(_battle.BattleBuildings.Where(bb => bb.IsAlive).Cast<IBattleEntry>());
             }
@@ -708,7 +708,7 @@ namespace Ixnovio.Battle
         {
             var bestTarget = default(IBattleEntry);
 
-            if (this._preferredTarget == PreferredTargetEnum.BUILDINGS)
+            if (this._preferredTarget == PreferredTargetEnum.Resource)
             {
                 //filter out any building that is not a resource building
                 var resources = buildingGridPositions.Where(bgp => bgp.Value is IBattleBuilding && (bgp.Value as IBattleBuilding).BuildingType == BattleBuildingTargetType.Resource);
@@ -721,7 +721,7 @@ namespace Ixnovio.Battle
                     }
                 }
             }
-            else if (_preferredTarget == PreferredTargetEnum.DEFENSE)
+            else if (_preferredTarget == PreferredTargetEnum.Defense)
             {
                 // DEFENSE preference also accepts any entry that isn't a building, such as
                 // defending units.
@@ -735,7 +735,7 @@ namespace Ixnovio.Battle
                     }
                 }
             }
-            else if(_preferredTarget == PreferredTargetEnum.WALL)
+            else if(_preferredTarget == PreferredTargetEnum.Walls)
             {
                 var walls = buildingGridPositions.Where(bgp => bgp.Value is IBattleBuilding && (bgp.Value as IBattleBuilding).BuildingType == BattleBuildingTargetType.Wall);
                 if (walls.Count() > 0)

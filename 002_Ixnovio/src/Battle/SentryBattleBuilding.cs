@@ -247,7 +247,7 @@ namespace Ixnovio.Battle
         {
             // Only living ground attackers count. The health ordering only breaks ties, because
             // the strict < keeps the first entry at equal distance, that is the weakest.
-            var battleEntries = _battle.AttackingUnits.Where(be => be.ClaimLayer == AttackTypeEnum.GroundAtk && be.IsAlive).OrderBy(be => be.CurHealth);
+            var battleEntries = _battle.AttackingUnits.Where(be => be.ClaimLayer == AttackTypeEnum.Ground && be.IsAlive).OrderBy(be => be.CurHealth);
             var minDistance = float.MaxValue;
             IBattleEntry closest = null;
             foreach (var be in battleEntries)

@@ -8,7 +8,7 @@ using System.Linq;
 namespace Ixnovio.Battle
 {
     [Obsolete("SentryDefenseUnit is deprecated, please use AsyncSentryDefenseUnit", true)]
-    public class SentryDefenseUnit : IBattleUnit
+    public class SentryDefenseUnit : IBattleUnit, IPathingUnit
     {
         public BattleUnitState State { get; private set; }
         public float MaxHealth { get; private set; }
@@ -26,7 +26,7 @@ namespace Ixnovio.Battle
         public IEnumerable<GridPosition> PathingPath => _pathingPath;
         public PathFindingClaim PathingClaimOld { get; private set; }
         public PathFindingClaim PathingClaim { get; private set; }
-        public AttackTypeEnum ClaimLayer => AttackTypeEnum.GroundAtk;
+        public AttackTypeEnum ClaimLayer => AttackTypeEnum.Ground;
 
         public event OnSuccessfulAttackEventHandler OnSuccessfulAttack;
         public event OnDamageTakenEventHandler OnDamageTaken;
@@ -447,7 +447,7 @@ namespace Ixnovio.Battle
         private IBattleEntry FindTarget()
         {
             return _battle.AttackingUnits
-                .Where(au => au.IsAlive && au.ClaimLayer == AttackTypeEnum.GroundAtk)
+                .Where(au => au.IsAlive && au.ClaimLayer == AttackTypeEnum.Ground)
                 .OrderBy(bu => DistanceWeight(GridPosition, bu.GridPosition))
                 .ThenBy(bu => GridPosition.Distance(bu.GridPosition)).FirstOrDefault();
         }

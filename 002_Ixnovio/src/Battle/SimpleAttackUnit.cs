@@ -41,7 +41,7 @@ namespace Ixnovio.Battle
         public GridPosition NextGridPosition => _nextGridPosition;
         public float DamagePerAttack => _attackPoints;
         public float AttackSpeed => _attackSpeed;
-        public AttackTypeEnum ClaimLayer => AttackTypeEnum.GroundAtk;
+        public AttackTypeEnum ClaimLayer => AttackTypeEnum.Ground;
 
         public SimpleAttackUnit(IBattle battle, GridPosition gridPos, float hp, int attackRange, float runningSpeed, float attackPoints)
         {

@@ -90,7 +90,7 @@ namespace Ixnovio.Battle
       AttackingUnits = attackingUnits ?? new List<IBattleUnit>();
       DefendingUnits = defenseUnits ?? new List<IBattleUnit>();
 
-      BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.None;
+      BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Unknown;
       BattleState = Ixnovio.Battle.BattleState.InProgress;
       
       _winConditionFiftyPercentComplete = false;
@@ -438,25 +438,25 @@ namespace Ixnovio.Battle
 
       if (achievedCount <= 0)
       {
-        BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Star0;
+        BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Defeat;
         return;
       }
 
       if (achievedCount <= 1)
       {
-        BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Star1;
+        BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.OneStarVictory;
         return;
       }
 
       if (achievedCount <= 2)
       {
-        BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Star2;
+        BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.TwoStarVictory;
         return;
       }
 
       if (achievedCount >= 3)
       {
-        BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Star3;
+        BattleOutcome = Ixnovio.Communication.Protobuf.Battle.BattleOutcome.ThreeStarVictory;
       }
     }
 

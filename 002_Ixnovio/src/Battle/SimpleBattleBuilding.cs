@@ -17,7 +17,7 @@ namespace Ixnovio.Battle
     /// Every building reports Coins, so only the Coins resource is ever split between tower and
     /// loot buildings.
     /// </summary>
-    public ItemTypeEnum LootableType => ItemTypeEnum.Coins;
+    public ItemTypeEnum LootableType => ItemTypeEnum.Gold;
 
     public int BuildingSize { get; private set; }
     public string BuildingId { get; private set; }

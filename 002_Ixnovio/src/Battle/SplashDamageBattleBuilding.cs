@@ -16,7 +16,7 @@ namespace Ixnovio.Battle
         public string BuildingId { get; }
         public BattleBuildingState State { get; private set; }
         public BattleBuildingTargetType BuildingType { get { return BattleBuildingTargetType.Defense; } }
-        public ItemTypeEnum LootableType { get { return ItemTypeEnum.itemType_None; } }
+        public ItemTypeEnum LootableType { get { return ItemTypeEnum.None; } }
         public GridPosition GridPosition { get; }
         public float MaxHealth { get; }
         public float CurHealth { get; private set; }
@@ -263,7 +263,7 @@ namespace Ixnovio.Battle
             {
                 // Every normal-layer attacking unit within the splash radius takes full damage,
                 // the main target included, with no drop-off by distance.
-                return _battle.AttackingUnits.Where(bu => bu.ClaimLayer == AttackTypeEnum.attackTypeNormal && IsWithinSplashDamage(bu.GridPosition, delayedBattleTargetGridPos)).Cast<IBattleEntry>();
+                return _battle.AttackingUnits.Where(bu => bu.ClaimLayer == AttackTypeEnum.Ground && IsWithinSplashDamage(bu.GridPosition, delayedBattleTargetGridPos)).Cast<IBattleEntry>();
             };
             if (_delayedDamageTime <= 0)
             {
@@ -282,7 +282,7 @@ namespace Ixnovio.Battle
         private IBattleEntry FindTarget()
         {
             var availableUnits = _battle.AttackingUnits
-                .Where(be => be.ClaimLayer == AttackTypeEnum.attackTypeNormal && be.IsAlive && !IsWithinInnerRadius(be))
+                .Where(be => be.ClaimLayer == AttackTypeEnum.Ground && be.IsAlive && !IsWithinInnerRadius(be))
                 .OrderBy(be => be.CurHealth);
             var distanceToEntry = float.MaxValue;
             IBattleEntry newTarget = null;

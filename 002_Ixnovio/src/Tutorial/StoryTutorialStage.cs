@@ -119,24 +119,8 @@ namespace Ixnovio.Tutorial
         }
 
         [JsonObject(MemberSerialization.OptIn)]
-        public class StoryTextPage
+        public class StoryTextPage : CharacterTextPage
         {
-            [JsonProperty]
-            public float? Position { get; set; }
-            [JsonProperty]
-            public bool? LeftCharacterActive { get; set; }
-            [JsonProperty]
-            public CharacterPortraitEnum? LeftCharacterPortrait { get; set; }
-            [JsonProperty]
-            public bool? RightCharacterActive { get; set; }
-            [JsonProperty]
-            public CharacterPortraitEnum? RightCharacterPortrait { get; set; }
-            [JsonProperty]
-            public bool? RightCharacterSpeaking { get; set; }
-            [JsonProperty]
-            public string Text { get; set; }
-            [JsonProperty]
-            public bool? FullScreenPress { get; set; }
             [JsonProperty]
             public TutorialSound SoundToPlayOnEnter { get; set; }
         }

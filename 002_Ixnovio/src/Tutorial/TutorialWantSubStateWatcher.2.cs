@@ -3,7 +3,7 @@ namespace Ixnovio.Tutorial
     /// <summary>
     /// Passed by reference to handlers so they can set the wanted sub-state.
     /// </summary>
-    public class TutorialWantSubStateWatcher
+    public partial class TutorialWantSubStateWatcher
     {
         public uint WantedSubState { get; set; }
     }

@@ -1,7 +1,7 @@
 using Ixnovio.Common;
 namespace Ixnovio.Tutorial
 {
-    public class TutorialWantSubStateWatcher
+    public partial class TutorialWantSubStateWatcher
     {
         /// <summary>
         /// Only ever sets the flag to true; there is no way back to false.

@@ -12,6 +12,7 @@ using Ixnovio.Mobile.Bridge;
 using UnityEngine;
 using Zenject;
 using AppliedRunesTileBuildingProtoResponse = Ixnovio.Communication.Protobuf.Rune.AppliedRunesTileBuildingProtoResponse;
+using InAppPurchase = Ixnovio.Communication.Protobuf.InAppPurchase;
 
 namespace Ixnovio.Api.BestHTTP
 {
@@ -1867,7 +1868,7 @@ namespace Ixnovio.Api.BestHTTP
 
                     // Every platform other than Android is sent as the Apple store, so editor and
                     // desktop builds also post to the Apple purchase route.
-                    InAppPurchase.PlatformStoreTypeEnum platform = (Application.platform == RuntimePlatform.Android) ? InAppPurchase.PlatformStoreTypeEnum.Google : InAppPurchase.PlatformStoreTypeEnum.Apple;
+                    InAppPurchase.PlatformStoreTypeEnum platform = (Application.platform == RuntimePlatform.Android) ? InAppPurchase.PlatformStoreTypeEnum.Android : InAppPurchase.PlatformStoreTypeEnum.Ios;
 
                     new BestHTTPPostRequest($"api/player/purchase/{platform}", _jwtProvider.PlayerJwt, _requestInfoService)
                         .WaitAndRetry(2, retryCount => retryCount / 5f)

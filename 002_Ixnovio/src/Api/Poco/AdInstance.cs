@@ -35,7 +35,7 @@ namespace Ixnovio.Api.Poco
         /// into a list now, while CollectedResources stays a deferred Select that re-runs the casts
         /// on each enumeration.
         /// </summary>
-        public static explicit operator AdInstance(CreateAdInstanceProtoResponse dto)
+        public static implicit operator AdInstance(CreateAdInstanceProtoResponse dto)
         {
             return new AdInstance
             {

@@ -30,7 +30,7 @@ namespace Ixnovio.Api.Poco
         /// each inner tier map is copied with its TroopUnit converted. Unit lists stay deferred
         /// Selects.
         /// </summary>
-        public static explicit operator Army(PlayerRetrieveProtoResponse dto)
+        public static implicit operator Army(PlayerRetrieveProtoResponse dto)
         {
             return new Army
             {
@@ -47,7 +47,7 @@ namespace Ixnovio.Api.Poco
         /// This reply carries no troop stats, so TroopStats is always empty here and only the unit
         /// lists come from the reply.
         /// </summary>
-        public static explicit operator Army(AppliedRunesTroopUnitProtoResponse dto)
+        public static implicit operator Army(AppliedRunesTroopUnitProtoResponse dto)
         {
             return new Army
             {

@@ -4,6 +4,7 @@ using System.Linq;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;
 using Ixnovio.Communication.Protobuf.Battle;
+using NotificationData = Ixnovio.Communication.Protobuf.NotificationData;
 
 namespace Ixnovio.Api.Poco
 {

@@ -40,7 +40,7 @@ namespace Ixnovio.Api.Poco
         /// The vector components are truncated to whole numbers by the uint casts; opponent bases
         /// are always marked as not the player's.
         /// </summary>
-        public static explicit operator BaseInfo(MatchmakingOpponentResponse dto) {
+        public static implicit operator BaseInfo(MatchmakingOpponentResponse dto) {
             var tileAndParcel = dto.Location.LocationToVector2();
             return new BaseInfo((uint)tileAndParcel.x, (uint)tileAndParcel.y, dto.ParcelID, false, dto.BaseName, dto.BaseId);
         }        

@@ -19,7 +19,7 @@ namespace Ixnovio.Api.Poco
             BuildingBuffs = new Dictionary<ParcelBuildingTypeEnum, BattleBuff>();
         }
         
-        public static explicit operator BattleCreation(BattleCreateProtoResponse dto)
+        public static implicit operator BattleCreation(BattleCreateProtoResponse dto)
         {
             var battleCreation = new BattleCreation
             {

@@ -16,7 +16,7 @@ namespace Ixnovio.Api.Poco
         /// ResourcesGained is materialised with ToList, but both unit sequences stay lazy and
         /// re-run BarrackUnit conversions on every enumeration.
         /// </summary>
-        public static explicit operator BattleValidation(BattleValidateProtoResponse dto)
+        public static implicit operator BattleValidation(BattleValidateProtoResponse dto)
         {
             var battleValidation = new BattleValidation
             {

@@ -17,7 +17,7 @@ namespace Ixnovio.Api.Poco
         /// A missing card becomes a default Card, so CollectedCard is never null even when nothing
         /// was bought.
         /// </summary>
-        public static explicit operator CardDealerPurchase(PurchaseDealerProtoResponse dto) {
+        public static implicit operator CardDealerPurchase(PurchaseDealerProtoResponse dto) {
             var cardDealerPurchase = new CardDealerPurchase
             {
                 NextReset = dto.NextReset,

@@ -13,7 +13,7 @@ namespace Ixnovio.Api.Poco
         /// <summary>
         /// Only the reset time and cost are carried; Cost is a lazy sequence over the proto list.
         /// </summary>
-        public static explicit operator CardDealerRetrieve(GetDealerProtoResponse dto) {
+        public static implicit operator CardDealerRetrieve(GetDealerProtoResponse dto) {
             var cardDealerRetrieve = new CardDealerRetrieve
             {
                 NextReset = dto.NextReset,

@@ -11,7 +11,7 @@ namespace Ixnovio.Api.Poco
         public DateTime TaxLastCollectedAt { get; set; }
         public int TaxReserve { get; set; }
         
-        public static explicit operator CollectedTax(CollectTaxProtoResponse dto) {
+        public static implicit operator CollectedTax(CollectTaxProtoResponse dto) {
             var tax = new CollectedTax();
             // An absent tax is treated as zero gold so TaxCollected is never null.
             var taxCollected = dto.CollectedTax == null ? new Resource {ResourceType = ItemTypeEnum.Gold, ResourceValue = 0} : (Resource) dto.CollectedTax;

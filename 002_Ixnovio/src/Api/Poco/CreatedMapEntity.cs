@@ -12,7 +12,7 @@ namespace Ixnovio.Api.Poco
         /// Reads the same response type as BuildingCreation but also keeps the created building,
         /// defaulting to an empty MapEntity.
         /// </summary>
-        public static explicit operator CreatedMapEntity(BuildingCreateProtoResponse dto) {
+        public static implicit operator CreatedMapEntity(BuildingCreateProtoResponse dto) {
             var createdBuilding = new CreatedMapEntity
             {
                 CreatedBuilding = dto.CreatedBuilding != null ? (MapEntity) dto.CreatedBuilding : new MapEntity(),

@@ -32,7 +32,7 @@ namespace Ixnovio.Api.Poco
         /// From a collection response BonusStackTypes is left null, so readers must handle null
         /// from either path.
         /// </summary>
-        public static explicit operator DailyLootCrateCollection(CollectedDailyCrateProtoResponse dto)
+        public static implicit operator DailyLootCrateCollection(CollectedDailyCrateProtoResponse dto)
         {
             return new DailyLootCrateCollection()
             {

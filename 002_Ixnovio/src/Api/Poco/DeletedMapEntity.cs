@@ -10,7 +10,7 @@ namespace Ixnovio.Api.Poco
         /// <summary>
         /// Never null after conversion; an absent list becomes empty.
         /// </summary>
-        public static explicit operator DeletedMapEntity(BuildingDeleteProtoResponse dto) {
+        public static implicit operator DeletedMapEntity(BuildingDeleteProtoResponse dto) {
             var deletedBuilding = new DeletedMapEntity
             {
                 UpdatedVacantCost = dto.UpdatedVacantCost != null ? dto.UpdatedVacantCost.Select(rp => (Resource) rp).ToList(): new List<Resource>()

@@ -24,7 +24,7 @@ namespace Ixnovio.Api.Poco
         /// </summary>
         public List<Resource> ScoutCost = new List<Resource>();
 
-        public static explicit operator GreatHallInfo(PlayerRetrieveProtoResponse dto) {
+        public static implicit operator GreatHallInfo(PlayerRetrieveProtoResponse dto) {
             return new GreatHallInfo()
             {
                 NextCitizenAvailableAt = dto.NextCitizenAvailableAt,

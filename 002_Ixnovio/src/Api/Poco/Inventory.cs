@@ -34,7 +34,7 @@
          /// Same mapping as the inventory reply, but read from the updated inventory fields of a
          /// player retrieve.
          /// </summary>
-         public static explicit operator Inventory(PlayerRetrieveProtoResponse dto)
+         public static implicit operator Inventory(PlayerRetrieveProtoResponse dto)
          {
              return new Inventory{
                  Resources = dto.UpdatedPlayerInventory == null ? new List<Resource>() : dto.UpdatedPlayerInventory.Select(rp => rp != null ? (Resource) rp : new Resource()),

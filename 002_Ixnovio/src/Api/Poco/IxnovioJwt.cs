@@ -9,7 +9,7 @@ namespace Ixnovio.Api.Poco
         /// <summary>
         /// Copies the token string as is; it may be null if the response carried none.
         /// </summary>
-        public static explicit operator IxnovioJwt(GenerateJwtFromFbProtoResponse dto)
+        public static implicit operator IxnovioJwt(GenerateJwtFromFbProtoResponse dto)
         {
             return new IxnovioJwt
             {

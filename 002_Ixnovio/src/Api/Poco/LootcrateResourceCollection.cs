@@ -25,7 +25,7 @@
          /// Unlike Inventory, null entries inside the lists are not replaced here; each is passed
          /// straight to the Resource or Card conversion.
          /// </summary>
-         public static explicit operator LootcrateResourceCollection(CollectResourceProtoResponse dto)
+         public static implicit operator LootcrateResourceCollection(CollectResourceProtoResponse dto)
          {
             return new LootcrateResourceCollection{
                 ResourcesFound = dto.ResourcesFound == null ? new List<Resource>() : dto.ResourcesFound.Select(rp => (Resource) rp),

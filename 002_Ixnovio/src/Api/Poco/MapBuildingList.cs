@@ -20,7 +20,7 @@
          /// ToList copies the converted entries right away, so the list does not re-run the
          /// conversion each time it is read.
          /// </summary>
-         public static explicit operator MapBuildingList(BuildingListProtoResponse dto)
+         public static implicit operator MapBuildingList(BuildingListProtoResponse dto)
          {
              return new MapBuildingList{
                  BuildingsList = dto.BuildingsList != null ? dto.BuildingsList.Select(blpr => (BuildingTypeEntry) blpr).ToList() : new List<BuildingTypeEntry>()

@@ -74,13 +74,13 @@
          /// Construct this POCO using a BuildingProto object that is recieved from the backend server.
          /// </summary>
          /// <param name="dto">BuildingProto object</param>
-         public static explicit operator MapEntity(BuildingProto dto)
+         public static implicit operator MapEntity(BuildingProto dto)
          {
              // Missing strings fall back to placeholder text ("Anonymous", "New Base") so the UI
              // always has something to show. A null Rotation maps to 0.
              return new MapEntity{
                  EntityId          = string.IsNullOrEmpty(dto.ItemId) ? "" : dto.ItemId,
-                 BuildingType      = dto.BuildingType,
+                 BuildingType      = (BuildingTypeEnum)dto.BuildingType,
                  Location          = dto.Location.LocationToVector2(),
                  CityName          = string.IsNullOrEmpty(dto.CityName) ? "" : dto.CityName,
                  ParcelId          = dto.ParcelId,
@@ -95,12 +95,12 @@
                  UserNickName      = String.IsNullOrEmpty(dto.UserNickName) ? "Anonymous" : dto.UserNickName,
                  AvatarId          = dto.Avatar,
                  BuildingName      = String.IsNullOrEmpty(dto.BuildingName) ? "New Base" : dto.BuildingName,
-                 OutpostProduction = (dto.OutpostProduction != null) ? dto.OutpostProduction.ToDictionary(op => op.Key, op => op.Value == null ? new Resource{ResourceType = ItemTypeEnum.Value3, ResourceValue = 0} : (Resource) op.Value) : new Dictionary<uint, Resource>(),
-                 BuildingResource  = dto.BuildingResource != null ? (Resource) dto.BuildingResource : new Resource{ResourceType = ItemTypeEnum.Value1, ResourceValue = 0},
-                 BuildCost = (dto.BuildCost != null) ? dto.BuildCost.ToDictionary(bc => bc.Key, bc => bc.Value == null ? new List<Resource>() : bc.Value.Select(rp => rp == null ? new Resource{ResourceType = ItemTypeEnum.Value3} : (Resource) rp).ToList()) : new Dictionary<uint, List<Resource>>(),
+                 OutpostProduction = (dto.OutpostProduction != null) ? dto.OutpostProduction.ToDictionary(op => op.Key, op => op.Value == null ? new Resource{ResourceType = ItemTypeEnum.Stone, ResourceValue = 0} : (Resource) op.Value) : new Dictionary<uint, Resource>(),
+                 BuildingResource  = dto.BuildingResource != null ? (Resource) dto.BuildingResource : new Resource{ResourceType = ItemTypeEnum.Gold, ResourceValue = 0},
+                 BuildCost = (dto.BuildCost != null) ? dto.BuildCost.ToDictionary(bc => bc.Key, bc => bc.Value == null ? new List<Resource>() : bc.Value.Select(rp => rp == null ? new Resource{ResourceType = ItemTypeEnum.Stone} : (Resource) rp).ToList()) : new Dictionary<uint, List<Resource>>(),
                  BuildWaitTime = dto.BuildWaitTime ?? new Dictionary<uint, TimeSpan>(),
                  GreatHallLevelRequired = dto.GreatHallLevelRequired ?? new Dictionary<uint, uint>(),
-                 BuildingSkin      = dto.BuildingSkin,
+                 BuildingSkin      = (BuildingSkinEnum)dto.BuildingSkin,
                  CreatedAt = dto.CreatedAt,   
                  RaidableLevelRequired = dto.RaidableLevelRequired ?? new Dictionary<uint, uint>()      
              };

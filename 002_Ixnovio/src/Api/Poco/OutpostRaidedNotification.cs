@@ -16,7 +16,7 @@
          {
              get
              {
-                 return NotificationTypeEnum.OutpostRaided;
+                 return NotificationTypeEnum.PlayerOutpostRaided;
              }
              set
              {
@@ -39,7 +39,7 @@
              // Conversion always marks the notification as online; anything that wants it treated
              // as offline must set IsOfflineNotification afterwards.
              return new OutpostRaidedNotification{
-                 NotificationType   = dto.NotificationType,
+                 NotificationType   = (NotificationTypeEnum)dto.NotificationType,
                  Identifier         = dto.Identifier ?? Guid.NewGuid().ToString(),
                  PlayerId           = dto.PlayerId ?? Guid.NewGuid().ToString(),
                  RaiderUsername     = dto.RaiderUserName??"Anonymous",

@@ -27,7 +27,7 @@
          /// A single-building patch holds at most one updated building, which is wrapped in a
          /// one-item list so both replies share the same shape.
          /// </summary>
-         public static explicit operator OutpostResourceCollection(BuildingPatchProtoResponse dto)
+         public static implicit operator OutpostResourceCollection(BuildingPatchProtoResponse dto)
          {
              return new OutpostResourceCollection{
                 ResourcesFound = dto.CollectedResources == null ? new List<Resource>() : dto.CollectedResources.Select(rp => (Resource) rp),
@@ -40,7 +40,7 @@
          /// Collecting from all outposts may return many buildings. Select is lazy, so each
          /// MapEntity is rebuilt every time the result is enumerated.
          /// </summary>
-         public static explicit operator OutpostResourceCollection(CollectFromAllOutpostsProtoResponse dto)
+         public static implicit operator OutpostResourceCollection(CollectFromAllOutpostsProtoResponse dto)
          {
              return new OutpostResourceCollection{
                  ResourcesFound = dto.CollectedResources == null ? new List<Resource>() : dto.CollectedResources.Select(rp => (Resource) rp),

@@ -24,7 +24,7 @@
          /// </summary>
          public List<ParcelBuildingTypeEntry>            ParcelBuildingTypeEntries { get; set; }
 
-         public static explicit operator ParcelBase(ParcelRetrieveProtoResponse dto)
+         public static implicit operator ParcelBase(ParcelRetrieveProtoResponse dto)
          {
              // ToDictionary throws if two buildings share a GridPos, so each grid position can
              // hold only one building. Name and IsPlayers are not set here.

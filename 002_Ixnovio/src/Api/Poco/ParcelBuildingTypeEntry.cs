@@ -50,19 +50,19 @@ namespace Ixnovio.Api.Poco
             if (level > BuildingGameObjectsByLevel.Keys.Max())
             {
                 skinsForCurrentLevel = BuildingGameObjectsByLevel[BuildingGameObjectsByLevel.Keys.Max()];
-                return skinsForCurrentLevel.TryGetValue(parcelBuildingSkin, out retrievedGameObject) ? retrievedGameObject : skinsForCurrentLevel[BuildingSkinEnum.DefaultOne];
+                return skinsForCurrentLevel.TryGetValue(parcelBuildingSkin, out retrievedGameObject) ? retrievedGameObject : skinsForCurrentLevel[BuildingSkinEnum.Default];
             }
 
             if (level <= BuildingGameObjectsByLevel.Keys.Min())
             {
                 skinsForCurrentLevel = BuildingGameObjectsByLevel[BuildingGameObjectsByLevel.Keys.Min()];
-                return skinsForCurrentLevel.TryGetValue(parcelBuildingSkin, out retrievedGameObject) ? retrievedGameObject : skinsForCurrentLevel[BuildingSkinEnum.DefaultOne];
+                return skinsForCurrentLevel.TryGetValue(parcelBuildingSkin, out retrievedGameObject) ? retrievedGameObject : skinsForCurrentLevel[BuildingSkinEnum.Default];
             }
 
             // Middle levels read key level - 1, so the dictionary is assumed to hold consecutive
             // keys between its min and max; a gap throws KeyNotFoundException.
             skinsForCurrentLevel = BuildingGameObjectsByLevel[level - 1];
-            return skinsForCurrentLevel.TryGetValue(parcelBuildingSkin, out retrievedGameObject) ? retrievedGameObject : skinsForCurrentLevel[BuildingSkinEnum.DefaultOne];
+            return skinsForCurrentLevel.TryGetValue(parcelBuildingSkin, out retrievedGameObject) ? retrievedGameObject : skinsForCurrentLevel[BuildingSkinEnum.Default];
         }
 
         /// <summary>

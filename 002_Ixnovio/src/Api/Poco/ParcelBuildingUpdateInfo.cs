@@ -14,7 +14,7 @@ namespace Ixnovio.Api.Poco
 
         public DateTime UpdatedNextCitizenAvailableAt { get; set; }
 
-        public static explicit operator ParcelBuildingUpdateInfo(ParcelBuildingCreateProtoResponse dto)
+        public static implicit operator ParcelBuildingUpdateInfo(ParcelBuildingCreateProtoResponse dto)
         {
             return new ParcelBuildingUpdateInfo
             {
@@ -23,7 +23,7 @@ namespace Ixnovio.Api.Poco
             };
         }
 
-        public static explicit operator ParcelBuildingUpdateInfo(ParcelBuildingUpdateProtoResponse dto)
+        public static implicit operator ParcelBuildingUpdateInfo(ParcelBuildingUpdateProtoResponse dto)
         {
             return new ParcelBuildingUpdateInfo
             {
@@ -36,7 +36,7 @@ namespace Ixnovio.Api.Poco
         /// The rune response names the time UpdatedCitizenAvailableAt; it maps to the same
         /// property.
         /// </summary>
-        public static explicit operator ParcelBuildingUpdateInfo(AppliedRunesParcelBulidingProtoResponse dto)
+        public static implicit operator ParcelBuildingUpdateInfo(AppliedRunesParcelBulidingProtoResponse dto)
         {
             return new ParcelBuildingUpdateInfo
             {

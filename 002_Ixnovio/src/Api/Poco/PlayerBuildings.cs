@@ -16,7 +16,7 @@ namespace Ixnovio.Api.Poco
 
         public IEnumerable<MapEntity> Buildings { get; set; }
 
-        public static explicit operator PlayerBuildings(PlayerBuildingProtoResponse dto)
+        public static implicit operator PlayerBuildings(PlayerBuildingProtoResponse dto)
         {
             return new PlayerBuildings
             {

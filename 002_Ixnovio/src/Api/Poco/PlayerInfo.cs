@@ -15,7 +15,7 @@ namespace Ixnovio.Api.Poco
 
         public double PlayableRadius { get; set; }
 
-        public static explicit operator PlayerInfo(PlayerRetrieveProtoResponse dto)
+        public static implicit operator PlayerInfo(PlayerRetrieveProtoResponse dto)
         {
             return new PlayerInfo
             {

@@ -27,7 +27,7 @@ namespace Ixnovio.Api.Poco
         /// Each part's cast reads only its own fields. The ?? guards replace a null cast result
         /// with a default instance, so no part of the result is null.
         /// </summary>
-        public static explicit operator PlayerRetrieve(PlayerRetrieveProtoResponse dto)
+        public static implicit operator PlayerRetrieve(PlayerRetrieveProtoResponse dto)
         {
             return new PlayerRetrieve
             {

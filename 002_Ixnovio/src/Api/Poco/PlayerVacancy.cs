@@ -14,11 +14,11 @@ namespace Ixnovio.Api.Poco
         /// <summary>
         /// Converts a vacancy purchase response into counts and the price of the next vacancy.
         /// </summary>
-        public static explicit operator PlayerVacancy (PlayerVacancyProtoResponse dto)
+        public static implicit operator PlayerVacancy (PlayerVacancyProtoResponse dto)
         {
             // Only the first inventory entry of type VACANCY is read; when none is present both
             // counts fall back to 0.
-            var vacancyPlayerInventory = dto.UpdatedPlayerInventory.FirstOrDefault(rp => rp.ResourceType == (uint)ItemTypeEnum.VACANCY);
+            var vacancyPlayerInventory = dto.UpdatedPlayerInventory.FirstOrDefault(rp => rp.ResourceType == (uint)ItemTypeEnum.LandClaim);
             return new PlayerVacancy
             {
                 CurrentVacancies = vacancyPlayerInventory?.ResourceValue ?? 0,
@@ -26,7 +26,7 @@ namespace Ixnovio.Api.Poco
 
                 PurchaseCost = dto.VacantCost != null && dto.VacantCost.Count > 0
                     ? (Resource)dto.VacantCost.FirstOrDefault()
-                    : new Resource { ResourceType = ItemTypeEnum.GOLD, ResourceValue = 0 }
+                    : new Resource { ResourceType = ItemTypeEnum.Gold, ResourceValue = 0 }
             };
         }
 
@@ -34,7 +34,7 @@ namespace Ixnovio.Api.Poco
         public static explicit operator PlayerVacancy(PlayerRetrieveProtoResponse dto)
         {
             // Same mapping as the purchase response, applied to the full player retrieve.
-            var vacancyPlayerInventory = dto.UpdatedPlayerInventory.FirstOrDefault(rp => rp.ResourceType == (uint)ItemTypeEnum.VACANCY);
+            var vacancyPlayerInventory = dto.UpdatedPlayerInventory.FirstOrDefault(rp => rp.ResourceType == (uint)ItemTypeEnum.LandClaim);
             return new PlayerVacancy
             {
                 CurrentVacancies = vacancyPlayerInventory?.ResourceValue ?? 0,
@@ -42,7 +42,7 @@ namespace Ixnovio.Api.Poco
 
                 PurchaseCost = dto.VacantCost != null && dto.VacantCost.Count > 0
                     ? (Resource)dto.VacantCost.FirstOrDefault()
-                    : new Resource { ResourceType = ItemTypeEnum.GOLD, ResourceValue = 0 }
+                    : new Resource { ResourceType = ItemTypeEnum.Gold, ResourceValue = 0 }
             };
         }
     }

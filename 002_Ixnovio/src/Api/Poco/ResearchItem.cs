@@ -78,7 +78,7 @@ namespace Ixnovio.Api.Poco
                 ResearchAvailable = dto.ResearchAvailable,
                 StartedAt = dto.StartedAt,
                 WaitTime = dto.WaitTime,
-                ResearchCost = dto.ResearchCost != null ? (Resource) dto.ResearchCost : new Resource { ResourceType = ItemTypeEnum.GOLD, ResourceValue = 0 },
+                ResearchCost = dto.ResearchCost != null ? (Resource) dto.ResearchCost : new Resource { ResourceType = ItemTypeEnum.Gold, ResourceValue = 0 },
                 UniversityLevelRequirement = dto.UniversityLevelRequired
             };
 

@@ -23,7 +23,7 @@ namespace Ixnovio.Api.Poco
         /// Each list is converted entry by entry; a null list from the server becomes empty, so
         /// both properties are never null after conversion.
         /// </summary>
-        public static explicit operator RetreiveNotifications(RetrievePendingPushNotificationsProtoResponse dto)
+        public static implicit operator RetreiveNotifications(RetrievePendingPushNotificationsProtoResponse dto)
         {
             return new RetreiveNotifications
             {

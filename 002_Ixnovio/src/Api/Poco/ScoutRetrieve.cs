@@ -18,7 +18,7 @@ namespace Ixnovio.Api.Poco
         /// <summary>
         /// Converts a scout result; null resource or cost lists become empty lists.
         /// </summary>
-        public static explicit operator ScoutRetrieve(BattleScoutProtoResponse dto)
+        public static implicit operator ScoutRetrieve(BattleScoutProtoResponse dto)
         {
             return new ScoutRetrieve
             {

@@ -13,7 +13,7 @@ namespace Ixnovio.Api.Poco
 
         public List<MapEntity> Buildings { get; set; }
 
-        public static explicit operator TileRetrieve(TileRetrieveProtoResponse dto)
+        public static implicit operator TileRetrieve(TileRetrieveProtoResponse dto)
         {
             return new TileRetrieve
             {

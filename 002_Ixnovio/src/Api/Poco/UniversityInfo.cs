@@ -23,7 +23,7 @@ namespace Ixnovio.Api.Poco
         /// Each list is converted per entry and falls back to empty when null, so only
         /// CurrentResearchItem can be null.
         /// </summary>
-        public static explicit operator UniversityInfo(PlayerRetrieveProtoResponse dto)
+        public static implicit operator UniversityInfo(PlayerRetrieveProtoResponse dto)
         {
             var result = new UniversityInfo
             {

@@ -27,19 +27,19 @@ namespace Ixnovio.Mobile.Bridge
         public IPromise<GameObject> ChestOpeningGlow(BuildingTypeEnum lootCrateType)
         {
             // Crate types without their own colour fall back to the white glow, the same as
-            // BARRELS.
+            // CommonLootCrate.
             switch (lootCrateType)
             {
-                case BuildingTypeEnum.BARRELS:
+                case BuildingTypeEnum.CommonLootCrate:
                     return ModelFetch("vfx_ChestOpenWhite_v1");
 
-                case BuildingTypeEnum.RSM:
+                case BuildingTypeEnum.RareLootCrate:
                     return ModelFetch("vfx_ChestOpenBlue_v1");
 
-                case BuildingTypeEnum.CHANCERY:
+                case BuildingTypeEnum.LegendaryLootCrate:
                     return ModelFetch("vfx_ChestOpenOrange_v1");
 
-                case BuildingTypeEnum.CASTLE:
+                case BuildingTypeEnum.EpicLootCrate:
                     return ModelFetch("vfx_ChestOpenViolet_v1");
 
                 default:
@@ -112,10 +112,10 @@ namespace Ixnovio.Mobile.Bridge
             // wood one.
             switch (itemType)
             {
-                case ItemTypeEnum.WOOD:
+                case ItemTypeEnum.Wood:
                     return ModelFetch("vfx_Looting_wood");
 
-                case ItemTypeEnum.STONE:
+                case ItemTypeEnum.Stone:
                     return ModelFetch("vfx_Looting_stone");
 
                 default:
@@ -128,13 +128,13 @@ namespace Ixnovio.Mobile.Bridge
             // Types other than gold, wood and stone fall back to the gold pop.
             switch (itemType)
             {
-                case ItemTypeEnum.GOLD:
+                case ItemTypeEnum.Gold:
                     return ModelFetch("vfx_GoldPop");
 
-                case ItemTypeEnum.WOOD:
+                case ItemTypeEnum.Wood:
                     return ModelFetch("vfx_WoodPop");
 
-                case ItemTypeEnum.STONE:
+                case ItemTypeEnum.Stone:
                     return ModelFetch("vfx_StonePop");
 
                 default:
@@ -146,13 +146,13 @@ namespace Ixnovio.Mobile.Bridge
         {
             switch (itemType)
             {
-                case ItemTypeEnum.GOLD:
+                case ItemTypeEnum.Gold:
                     return ModelFetch("GoldMover");
 
-                case ItemTypeEnum.WOOD:
+                case ItemTypeEnum.Wood:
                     return ModelFetch("WoodMover");
 
-                case ItemTypeEnum.STONE:
+                case ItemTypeEnum.Stone:
                     return ModelFetch("StoneMover");
 
                 default:

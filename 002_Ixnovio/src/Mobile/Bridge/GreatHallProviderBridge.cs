@@ -601,7 +601,7 @@ namespace Ixnovio.Mobile.Bridge
             var boostTaxCollectionPromise = new Promise<AdInstance>();
 
             // Collecting through an ad updates the same two fields as a plain collection.
-            _apiClient.Player.Ad.Post(Communication.Protobuf.AdTypeEnum.CollectTax)
+            _apiClient.Player.Ad.Post(Communication.Protobuf.AdTypeEnum.BoostTaxCollection)
                 .Progress(newProgress => { boostTaxCollectionPromise.ReportProgress(newProgress); })
                 .Finally(() => { boostTaxCollectionPromise.ReportProgress(1f); })
                 .Done(adInstance =>
@@ -618,7 +618,7 @@ namespace Ixnovio.Mobile.Bridge
         {
             var boostTaxesPromise = new Promise<AdInstance>();
 
-            _apiClient.Player.Ad.Post(Communication.Protobuf.AdTypeEnum.BoostTax)
+            _apiClient.Player.Ad.Post(Communication.Protobuf.AdTypeEnum.BoostTaxProduction)
                 .Progress(newProgress => { boostTaxesPromise.ReportProgress(newProgress); })
                 .Finally(() => { boostTaxesPromise.ReportProgress(1f); })
                 .Done(adInstance =>

@@ -38,7 +38,7 @@ namespace Ixnovio.Mobile.Bridge
                     IDateTimeProvider provider = new UtcDateTimeProvider();
                     IJwtValidator validator = new JwtValidator(serializer, provider);
                     IBase64UrlEncoder urlEncoder = new JwtBase64UrlEncoder();
-                    IJwtDecoder jwtDecoder = new JwtDecoder(serializer, validator, urlEncoder);
+                    IJwtDecoder jwtDecoder = new JwtDecoder(serializer, validator, urlEncoder, new JWT.Algorithms.HMACSHAAlgorithmFactory());
 
                     // DecodeToObject also validates the token, including expiry when the claim is
                     // present, so it throws on an expired or malformed token.

@@ -41,7 +41,7 @@ namespace Ixnovio.Mobile.Bridge
                     IDateTimeProvider provider = new UtcDateTimeProvider();
                     IJwtValidator validator = new JwtValidator(serializer, provider);
                     IBase64UrlEncoder urlEncoder = new JwtBase64UrlEncoder();
-                    IJwtDecoder jwtDecoder = new JwtDecoder(serializer, validator, urlEncoder);
+                    IJwtDecoder jwtDecoder = new JwtDecoder(serializer, validator, urlEncoder, new JWT.Algorithms.HMACSHAAlgorithmFactory());
                     
                     // Throws when the token fails validation, for example when it is expired or
                     // malformed. The exception reaches the caller of PlayerId.

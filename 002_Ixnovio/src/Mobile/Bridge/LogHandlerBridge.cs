@@ -48,7 +48,7 @@ namespace Ixnovio.Mobile.Bridge
             // A logType outside these four cases raises no event but is still posted and echoed.
             switch (logType)
             {
-                case LogTypeEnum.TypeEvent:
+                case LogTypeEnum.Event:
                     // A throwing listener is swallowed here, so listener failures never stop the
                     // post and console echo below.
                     try
@@ -60,7 +60,7 @@ namespace Ixnovio.Mobile.Bridge
                     }
 
                     break;
-                case LogTypeEnum.TypeException:
+                case LogTypeEnum.Exception:
                     try
                     {
                         OnExceptionLogged?.Invoke(name, message);
@@ -70,7 +70,7 @@ namespace Ixnovio.Mobile.Bridge
                     }
 
                     break;
-                case LogTypeEnum.TypeMetric:
+                case LogTypeEnum.Metric:
                     try
                     {
                         OnMetricLogged?.Invoke(name, message);
@@ -80,7 +80,7 @@ namespace Ixnovio.Mobile.Bridge
                     }
 
                     break;
-                case LogTypeEnum.TypeTrace:
+                case LogTypeEnum.Trace:
                     try
                     {
                         OnTraceLogged?.Invoke(name, message);

@@ -252,8 +252,8 @@ namespace Ixnovio.Mobile.Bridge
                 // The filter is a lazy Where over the collection held at this moment. Because a
                 // later change assigns a new collection instead of editing this one, enumerating
                 // the result later still reads the old snapshot.
-                IEnumerable<MapEntity> outpostsEnumerator = _buildings.Where(building => building.BuildingType == BuildingTypeEnum.RESOURCEPIT
-                || building.BuildingType == BuildingTypeEnum.RESOURCEPOINT);
+                IEnumerable<MapEntity> outpostsEnumerator = _buildings.Where(building => building.BuildingType == BuildingTypeEnum.LumberMillOutpost
+                || building.BuildingType == BuildingTypeEnum.StoneQuarryOutpost);
 
                 playerOutpostsPromise.ReportProgress(1f);
                 playerOutpostsPromise.Resolve(outpostsEnumerator);
@@ -283,7 +283,7 @@ namespace Ixnovio.Mobile.Bridge
             var playerBasePromise = new Promise<MapEntity>();
             if (_isSetup)
             {
-                MapEntity playerBase = _buildings.FirstOrDefault(building => building.BuildingType == BuildingTypeEnum.CAPITOL);
+                MapEntity playerBase = _buildings.FirstOrDefault(building => building.BuildingType == BuildingTypeEnum.Base);
 
                 playerBasePromise.ReportProgress(1f);
 
@@ -322,7 +322,7 @@ namespace Ixnovio.Mobile.Bridge
             if (_isSetup)
             {
                 playerVacanciesPromise.ReportProgress(1f);
-                IEnumerable<MapEntity> buildingList = _buildings.Where(building => building.BuildingType == BuildingTypeEnum.VACANCY);
+                IEnumerable<MapEntity> buildingList = _buildings.Where(building => building.BuildingType == BuildingTypeEnum.Vacancy);
                 playerVacanciesPromise.Resolve(buildingList);
             }
             else
@@ -854,7 +854,7 @@ namespace Ixnovio.Mobile.Bridge
         {
             Promise<AdInstance> boostCollectAllOutposts = new Promise<AdInstance>();
 
-            _apiClient.Player.Ad.Post(AdTypeEnum.BOOSTCOLLECT)
+            _apiClient.Player.Ad.Post(AdTypeEnum.BoostOutpostCollection)
                 .Progress(newProgress => boostCollectAllOutposts.ReportProgress(newProgress))
                 .Finally(() => boostCollectAllOutposts.ReportProgress(1f))
                 .Done(adInstance =>
@@ -1110,7 +1110,7 @@ namespace Ixnovio.Mobile.Bridge
             // Vacancy counts also arrive through inventory updates. Current and maximum come from
             // the first VACANCY resource's value and capacity. Each is assigned only when it
             // differs, to avoid firing a change event that changes nothing.
-            Resource vs = newInventoryItems.FirstOrDefault(rp => rp.ResourceType == ItemTypeEnum.VACANCY);
+            Resource vs = newInventoryItems.FirstOrDefault(rp => rp.ResourceType == ItemTypeEnum.LandClaim);
             if (vs != null)
             {
                 if (_currentVacancies != vs.ResourceValue)

@@ -334,10 +334,10 @@ namespace Ixnovio.Mobile.Bridge
 
         private void UpdateAllResouceValues()
         {
-            GetInventoryItem(ItemTypeEnum.GOLD).Done(resource => _goldValueSignal.Fire(resource));
-            GetInventoryItem(ItemTypeEnum.STONE).Done(resource => _stoneValueSignal.Fire(resource));
-            GetInventoryItem(ItemTypeEnum.WOOD).Done(resource => _woodValueSignal.Fire(resource));
-		    GetInventoryItem(ItemTypeEnum.RUNE).Done(resource => _runeValueSignal.Fire(resource));
+            GetInventoryItem(ItemTypeEnum.Gold).Done(resource => _goldValueSignal.Fire(resource));
+            GetInventoryItem(ItemTypeEnum.Stone).Done(resource => _stoneValueSignal.Fire(resource));
+            GetInventoryItem(ItemTypeEnum.Wood).Done(resource => _woodValueSignal.Fire(resource));
+		    GetInventoryItem(ItemTypeEnum.Rune).Done(resource => _runeValueSignal.Fire(resource));
         }
 
         /// <summary>

@@ -347,7 +347,7 @@ namespace Ixnovio.Mobile.Bridge
         {
             RSG.Promise promise = new RSG.Promise();
 
-            _apiClient.Player.Inventory.Post(ItemTypeEnum.SCHOLAR).Progress(newProgress =>
+            _apiClient.Player.Inventory.Post(ItemTypeEnum.Scholar).Progress(newProgress =>
             {
                 promise.ReportProgress(newProgress);
             }).Finally(() =>

@@ -104,7 +104,7 @@ namespace Ixnovio.Mobile.Time
 					try
 					{
 						// Runs synchronously on the calling thread, as does the NTP request below.
-						var addresslist = System.Net.Dns.GetHostAddresses("time.google.com");
+						var addresslist = System.Net.Dns.GetHostAddresses(Configuration.CurNtpHost);
 						if (addresslist.Length > 0)
 						{
 							ip = addresslist[0];
@@ -124,8 +124,7 @@ namespace Ixnovio.Mobile.Time
 					{
 						try
 						{
-							// Port 123 is the standard NTP port.
-							using (var ntpClient = new NtpClient(ip, 123))
+							using (var ntpClient = new NtpClient(ip, Configuration.CurNtpPort))
 							{
 								_ntpUtcTimeOffset = ntpClient.GetCorrectionOffset();
 							}

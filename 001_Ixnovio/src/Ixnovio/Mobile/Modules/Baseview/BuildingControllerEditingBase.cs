@@ -25,7 +25,6 @@ namespace Ixnovio.Mobile.Modules.Baseview
     using Ixnovio.Mobile.Audio;
     using Main;
     using Modules.Messaging;
-    using Store;
     using Portals;
     using Tutorial;
     using Ixnovio.Mobile.Time;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RSG;
-using RSG.Promises;
 using Ixnovio.Api.Poco;
 using Ixnovio.Common;
 using Ixnovio.Mobile.Bridge;

@@ -3,7 +3,6 @@ namespace Ixnovio.Mobile.Modules.Main
     using UnityEngine;
     using UnityEngine.UI;
     using RSG;
-    using RSG.Promises;
     using Ixnovio.Mobile.Modules.Baseview;
 
     /// <summary>

@@ -4,7 +4,6 @@ using Ixnovio.Api.Poco;
 using Ixnovio.Common;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Bridge;
-using UniRx;
 using UnityWeld.Binding;
 using Zenject;
 

@@ -1,7 +1,6 @@
 using Ixnovio.Common;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;
-using UniRx;
 using UnityEngine;
 
 namespace Ixnovio.Mobile.Modules.Main

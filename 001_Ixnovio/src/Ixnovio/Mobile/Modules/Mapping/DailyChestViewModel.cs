@@ -3,7 +3,6 @@ using RSG;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RSG.Promises;
 using Ixnovio.Api.Interfaces;
 using Ixnovio.Api.Poco;
 using Ixnovio.Communication.Protobuf;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RSG;
-using RSG.Promises;
 using Ixnovio.Common;
 using Ixnovio.Extensions;
 using Ixnovio.Mobile.Bridge;

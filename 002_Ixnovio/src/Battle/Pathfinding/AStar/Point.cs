@@ -1,0 +1,11 @@
+namespace Ixnovio.Battle.Pathfinding.AStar {
+    public struct Point {
+        public int X;
+        public int Y;
+
+        public Point(int x, int y) {
+            X = x;
+            Y = y;
+        }
+    }
+}
