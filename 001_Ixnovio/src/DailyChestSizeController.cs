@@ -1,14 +1,9 @@
 using UnityEngine;
 using Zenject;
-using Ixnovio.Api.Interfaces;
 using Ixnovio.Api.Poco;
 using Ixnovio.Common;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Camera;
-using Ixnovio.Mobile.Config;
-using Ixnovio.Mobile.Extensions;
-using Ixnovio.Mobile.HttpClients;
 using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.StateMachine;
 using Ixnovio.Mobile.Time;

@@ -1,6 +1,4 @@
 using Ixnovio.Mobile.Modules.Mapping;
-using Ixnovio.Mobile.Modules.Mapping.Bridge;
-using Ixnovio.Mobile.Modules.Missions.Bridge;
 using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.StateMachine;
 using Ixnovio.Mobile.UI;

@@ -7,7 +7,6 @@ using Ixnovio.Common;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Device;
 using Ixnovio.Mobile.Sounds;
 using Ixnovio.Mobile.Time;
 using Ixnovio.Mobile.UI;

@@ -13,7 +13,6 @@ using UnityEngine;
 using Zenject;
 using Ixnovio.Communication.Protobuf.Rune;
 using Ixnovio.Mobile.Modules.Main;
-using Ixnovio.Mobile.Modules.Tutorial;
 using Ixnovio.Mobile.Time;
 
 namespace Ixnovio.Mobile.Modules.Baseview

@@ -1,8 +1,6 @@
 using System;
 using Ixnovio.Common;
 using Ixnovio.Grid;
-using Ixnovio.Mobile.Modules.Baseview.Citizens;
-using Ixnovio.Mobile.Modules.Baseview.Outposts;
 using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.UI.DialogService;
 using UnityEngine;

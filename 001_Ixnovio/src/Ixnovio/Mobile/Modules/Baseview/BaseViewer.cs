@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixnovio.Api.Poco;
-using Ixnovio.Api.Poco.Building;
 using Ixnovio.Common;
 using Ixnovio.Extensions;
 using Ixnovio.Grid;

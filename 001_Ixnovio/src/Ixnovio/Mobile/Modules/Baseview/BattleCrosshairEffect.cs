@@ -5,7 +5,6 @@ using Zenject;
 using System.Linq;
 using Ixnovio.Common;
 using Ixnovio.Extensions;
-using Ixnovio.Mobile.Extensions.BaseBuilding;
 
 namespace Ixnovio.Mobile.Modules.Baseview
 {

@@ -8,7 +8,6 @@ namespace Ixnovio.Mobile.Modules.Baseview
     using Common;
     using Bridge;
     using Extensions;
-    using Http;
     using Mobile.UI;
     using Mobile.UI.DialogService;
     using Mobile.Sounds;
@@ -20,12 +19,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
     using UnityEngine.EventSystems;
     using Ixnovio.Api.Poco;
     using Zenject;
-    using Ixnovio.Unity.Common;
     using Ixnovio.Grid;
-    using Ixnovio.Mobile.Audio;
     using Main;
-    using Modules.Messaging;
-    using Portals;
     using Tutorial;
     using Ixnovio.Mobile.Time;
 

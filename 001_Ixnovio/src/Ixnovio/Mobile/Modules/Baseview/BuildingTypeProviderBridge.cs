@@ -4,7 +4,6 @@ using RSG;
 using Ixnovio.Api;
 using Ixnovio.Api.Poco;
 using Ixnovio.Common;
-using Ixnovio.Communication.Api;
 using Ixnovio.Extensions;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.UI.DialogService;

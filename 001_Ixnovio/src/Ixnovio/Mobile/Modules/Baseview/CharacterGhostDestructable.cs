@@ -4,7 +4,6 @@ using Zenject;
 using Ixnovio.Common;
 using Ixnovio.Extensions;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Modules.Displayable.Framework.Messaging;
 using Ixnovio.Mobile.UnityWrapper;
 
 namespace Ixnovio.Mobile.Modules.Baseview

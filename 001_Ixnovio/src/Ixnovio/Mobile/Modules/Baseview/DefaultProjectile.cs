@@ -1,6 +1,5 @@
 using RSG;
 using Ixnovio.Extensions;
-using Ixnovio.Mobile.Modules.Baseview.BattlefieldEffects;
 using Ixnovio.Mobile.Time;
 using Ixnovio.Mobile.UnityWrapper;
 using UnityEngine;

@@ -6,9 +6,6 @@ using Ixnovio.Mobile.Bridge;
 using UnityEngine;
 using UnityWeld.Binding;
 using Zenject;
-using ILocalization = Ixnovio.Mobile.Bridge.ILocalization;
-using ILocalizationProvider = Ixnovio.Mobile.Bridge.ILocalizationProvider;
-using Localizer = Ixnovio.Mobile.Extensions.Localizer;
 
 namespace Ixnovio.Mobile.Modules.Baseview
 {

@@ -11,9 +11,6 @@ using Ixnovio.Tutorial;
 using UnityEngine;
 using UnityWeld.Binding;
 using Zenject;
-using ILocalization = Ixnovio.Mobile.Bridge.ILocalization;
-using ILocalizationProvider = Ixnovio.Mobile.Bridge.ILocalizationProvider;
-using Localizer = Ixnovio.Mobile.Extensions.Localizer;
 
 namespace Ixnovio.Mobile.Modules.Baseview
 {

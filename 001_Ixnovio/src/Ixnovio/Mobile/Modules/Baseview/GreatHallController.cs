@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RSG;
-using Ixnovio.Api.Models;
 using Ixnovio.Api.Poco;
 using Ixnovio.Common;
 using Ixnovio.Communication.Protobuf;

@@ -8,7 +8,6 @@ using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;
 using Ixnovio.Grid;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Bridge.FakeConversions;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.UI.DialogService;
 using Zenject;

@@ -1,6 +1,4 @@
 using Ixnovio.Mobile.UI;
-using Ixnovio.Mobile.Modules.Learning;
-using Ixnovio.Mobile.Localization;
 using Ixnovio.Api.Poco;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Time;

@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using RSG;
-using Ixnovio.Api.Models;
 using Ixnovio.Api.Poco;
 using Ixnovio.Common;
 using Ixnovio.Grid;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Modules.NameUI;
 using UnityEngine;
 using Zenject;
 namespace Ixnovio.Mobile.Modules.Baseview

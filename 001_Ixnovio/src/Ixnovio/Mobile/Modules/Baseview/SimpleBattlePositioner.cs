@@ -4,7 +4,6 @@ namespace Ixnovio.Mobile.Modules.Baseview
     using Ixnovio.Battle.Pathfinding;
     using Ixnovio.Grid;
     using Ixnovio.Mobile.Time;
-    using Ixnovio.Mobile.Unit;
     using UnityEngine;
     using System.Linq;
     using System.Collections.Generic;

@@ -4,7 +4,6 @@ using RSG;
 using Ixnovio.Common;
 using Ixnovio.Extensions;
 using Ixnovio.Mobile.Sounds;
-using Ixnovio.Service.Models;
 using UnityEngine;
 using Zenject;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityWeld.Binding;
 using Zenject;
 using Ixnovio.Mobile.UI;
-using Ixnovio.Mobile.Modules.Learning;
 using Ixnovio.Mobile.Bridge;
 using Ixnovio.Api.Poco;
 using Ixnovio.Mobile.Libraries.Advertisements;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using RSG;
 using Ixnovio.Api.Poco;
-using Ixnovio.Api.Service;
 using Ixnovio.Common;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;

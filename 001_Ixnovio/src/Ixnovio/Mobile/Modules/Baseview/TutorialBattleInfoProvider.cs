@@ -5,7 +5,6 @@ using Ixnovio.Api.Poco;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.UI.Components.Collections;
 using UnityWeld.Binding;
 using Zenject;
 using Ixnovio.Mobile.Modules.Baseview;

@@ -9,16 +9,10 @@ using UnityEngine;
 using UnityWeld.Binding;
 using System.Linq;
 using Ixnovio.Communication.Protobuf;
-using Ixnovio.Core.DataCollection;
 using Ixnovio.Extensions;
 using Ixnovio.Grid;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.DataCollection;
-using Ixnovio.Mobile.Events;
 using Ixnovio.Mobile.Sounds;
-using Ixnovio.Mobile.Sounds.AudioComponent;
-using Ixnovio.Mobile.Sounds.MapBoltParticles;
-using Ixnovio.Mobile.Sounds.ParticleComponents;
 using Ixnovio.Mobile.UI;
 
 namespace Ixnovio.Mobile.Modules.Baseview

@@ -1,14 +1,11 @@
 using Ixnovio.Api.Poco;
 using Ixnovio.Common;
-using Ixnovio.Communication.Interface;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Model;
 using Ixnovio.Mobile.UI;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using RSG;
-using Ixnovio.Mobile.Modules.Dashboard;
 using System.Linq;
 using System;
 using Ixnovio.Communication.Protobuf;

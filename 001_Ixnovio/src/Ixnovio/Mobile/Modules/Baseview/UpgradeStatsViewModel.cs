@@ -1,7 +1,6 @@
 namespace Ixnovio.Mobile.Modules.Baseview
 {
     using Ixnovio.Api.Poco;
-    using Ixnovio.Mobile.Modules.Builds;
     using Ixnovio.Mobile.UI;
     using UnityWeld.Binding;
     using Zenject;

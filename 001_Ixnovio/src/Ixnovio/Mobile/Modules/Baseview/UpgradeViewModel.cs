@@ -8,7 +8,6 @@ namespace Ixnovio.Mobile.Modules.Baseview
     using Ixnovio.Grid;
     using Ixnovio.Rune;
     using Ixnovio.Mobile.Bridge;
-    using Ixnovio.Mobile.Modules.Builds;
     using Ixnovio.Mobile.Signals;
     using Ixnovio.Mobile.Time;
     using Ixnovio.Mobile.UI;

@@ -1,7 +1,5 @@
 using Ixnovio.Common;
 using Ixnovio.Extensions;
-using Ixnovio.Mobile.Animation;
-using Ixnovio.Mobile.Modules.Baseview.BattlefieldEffects;
 using Ixnovio.Mobile.Sounds;
 using Ixnovio.Mobile.Time;
 using Ixnovio.Mobile.UnityWrapper;

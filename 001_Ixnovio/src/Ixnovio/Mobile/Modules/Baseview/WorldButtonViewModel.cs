@@ -2,7 +2,6 @@ namespace Ixnovio.Mobile.Modules.Baseview
 {
     using System.Collections.Generic;
     using Ixnovio.Communication.Protobuf;
-    using Ixnovio.Mobile.Modules.Builds;
     using Ixnovio.Mobile.Modules.Main;
     using Ixnovio.Mobile.Signals;
     using Ixnovio.Mobile.StateMachine;

@@ -4,7 +4,6 @@ using Ixnovio.Api.Poco;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Modules.Api;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.Sounds;

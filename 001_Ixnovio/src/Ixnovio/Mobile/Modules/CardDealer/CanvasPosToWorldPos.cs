@@ -1,5 +1,4 @@
 using Ixnovio.Communication.Protobuf;
-using Ixnovio.Mobile.Config;
 using UnityEngine;
 using UnityWeld.Binding;
 using UnityEngine.UI;

@@ -6,8 +6,6 @@ using Zenject;
 using UnityEngine.Rendering;
 using Ixnovio.Mobile.StateMachine;
 using RSG;
-using Ixnovio.Common.Extensions;
-using Ixnovio.Mobile.DebugUi.Debug.Log;
 
 namespace Ixnovio.Mobile.Modules.CardDealer
 {

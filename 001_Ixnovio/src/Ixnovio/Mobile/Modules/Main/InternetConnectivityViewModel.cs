@@ -1,7 +1,6 @@
 using System;
 using RSG;
 using Ixnovio.Common;
-using Ixnovio.Mobile.Analytics;
 using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.Time;
 using Ixnovio.Mobile.UI;

@@ -7,7 +7,6 @@ using Ixnovio.Api.Poco;
 using Ixnovio.Common;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.HttpClients;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.StateMachine;

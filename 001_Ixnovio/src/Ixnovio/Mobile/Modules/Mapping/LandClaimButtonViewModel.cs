@@ -4,7 +4,6 @@ using Ixnovio.Common;
 using Ixnovio.Mobile.Bridge;
 using Ixnovio.Mobile.UI;
 using Ixnovio.Mobile.UI.DialogService;
-using Ixnovio.Mobile.UI.Toast;
 using UnityEngine;
 using Zenject;
 

@@ -3,7 +3,6 @@ using Ixnovio.Api.Poco;
 using Ixnovio.Common;
 using Ixnovio.Mobile.Bridge;
 using Ixnovio.Mobile.UI;
-using Ixnovio.Mobile.UI.World;
 using Zenject;
 
 

@@ -4,7 +4,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
     using RSG;
     using Ixnovio.Api.Poco;
     using Ixnovio.Communication.Protobuf;
-    using Ixnovio.Mobile.Modules.Login;
     using Ixnovio.Mobile.Signals;
     using Ixnovio.Mobile.StateMachine;
     using UnityEngine;

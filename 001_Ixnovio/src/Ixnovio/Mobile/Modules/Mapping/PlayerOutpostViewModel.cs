@@ -2,7 +2,6 @@ using System;
 using RSG;
 using Ixnovio.Api.Poco;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Common;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Time;
 using Ixnovio.Mobile.UI;

@@ -1,25 +1,15 @@
 using RSG;
 using System;
 using Ixnovio.Api.Poco;
-using Ixnovio.Mobile.Components.BuildingUpgradeScreen.ViewModels;
-using Ixnovio.Mobile.Services.ApiClients;
 using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.UI;
 using Ixnovio.Mobile.UI.DialogService;
-using Ixnovio.Mobile.UI.DialogService.Dialogs;
 using UnityEngine;
 using Zenject;
-using Ixnovio.Api.Poco.TransportObject;
 using Ixnovio.Common;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;
-using Ixnovio.Mobile.Constants;
-using Ixnovio.Mobile.Modules.BuildingUpgradeScreen.ViewModels;
 using Ixnovio.Mobile.Modules.Main;
-using Ixnovio.Mobile.Signals.ApiResponses;
-using Ixnovio.Mobile.UI.DialogService.Dialogs.NotificationDialogs;
-using Ixnovio.Mobile.UI.DialogService.Dialogs.NotificationDialogs.TutorialNotificationDialogs;
-using Ixnovio.Mobile.UI.Interfaces;
 using UnityEngine.UI;
 
 namespace Ixnovio.Mobile.Modules.Mapping {

@@ -3,7 +3,6 @@ using Ixnovio.Api.Poco;
 namespace Ixnovio.Mobile.Modules.Mapping
 {
     using Ixnovio.Grid;
-    using Ixnovio.Mobile.Modules.Mapping.UserTracking;
     using Zenject;
 
     /// <summary>

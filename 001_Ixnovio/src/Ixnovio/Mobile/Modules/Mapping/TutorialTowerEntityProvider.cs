@@ -7,11 +7,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
     using Ixnovio.Communication.Protobuf;
     using Ixnovio.Extensions;
     using Ixnovio.Grid;
-    using Ixnovio.Mobile.Exceptions;
-    using Ixnovio.Mobile.Modules.Login;
-    using Ixnovio.Promises;
     using Ixnovio.Tutorial;
-    using Ixnovio.Util;
     using UnityEngine;
     using Zenject;
 
