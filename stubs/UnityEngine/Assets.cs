@@ -207,8 +207,9 @@ namespace UnityEngine
         internal int widthField = 1;
         internal int heightField = 1;
 
-        public int width => widthField;
-        public int height => heightField;
+        /// <summary>The size is fixed at creation: setting it throws, as for the engine's imported textures.</summary>
+        public int width { get => widthField; set => throw new NotSupportedException("Texture width is read-only"); }
+        public int height { get => heightField; set => throw new NotSupportedException("Texture height is read-only"); }
     }
 
     /// <summary>Keeps the size; pixels are not stored.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for UnityWeld (UnityWeld.Binding): ObservableList<T> and the collection-changed event arguments.
+// Stand-in for UnityWeld (UnityWeld.Binding): ObservableList<T>, ToObservableList and the collection-changed event arguments.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -113,5 +113,19 @@ namespace UnityWeld.Binding
         void IList.Insert(int index, object value) => Insert(index, (T)value);
         void IList.Remove(object value) { if (value is T t) Remove(t); }
         void ICollection.CopyTo(Array array, int index) => ((ICollection)_items).CopyTo(array, index);
+    }
+
+    public static class ObservableListExtensions
+    {
+        /// <summary>A new ObservableList holding the items in their order.</summary>
+        public static ObservableList<T> ToObservableList<T>(this IEnumerable<T> items)
+        {
+            var list = new ObservableList<T>();
+            foreach (var item in items)
+            {
+                list.Add(item);
+            }
+            return list;
+        }
     }
 }

@@ -14,10 +14,13 @@ namespace Ixnovio.Extensions
         }
 
         /// <summary>
-        /// Reads a location written "x,y", as tile ids are joined in the API's routes.
+        /// Reads a location written "x,y", as tile ids are joined in the API's routes; an entity
+        /// sent without one (a sample building) is at zero.
         /// </summary>
         public static Vector2 LocationToVector2(this string location)
         {
+            if (string.IsNullOrEmpty(location))
+                return Vector2.zero;
             var parts = location.Split(',');
             return new Vector2(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture));
         }

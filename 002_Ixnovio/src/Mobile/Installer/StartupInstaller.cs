@@ -10,6 +10,7 @@ using Ixnovio.Extensions;
 using Ixnovio.Mobile.AssetBundles;
 using Ixnovio.Mobile.Bridge;
 using Ixnovio.Mobile.Notifications;
+using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.Sounds;
 using Ixnovio.Mobile.Time;
 using Ixnovio.Mobile.UI;
@@ -41,6 +42,22 @@ namespace Ixnovio.Mobile.Installer
 			Container.Bind<IVfxProvider>().To<AssetBundleVFXProvider>().AsSingle();
 			Container.Bind<ICultureProvider>().To<CultureProviderBridge>().AsSingle();
 			Container.Bind<ITextProvider>().To<AssetBundleTextProvider>().AsSingle();
+			// The app-wide signals: fired and heard by these services and by every module.
+			Container.DeclareSignal<LoginSignal>();
+			Container.DeclareSignal<LogoutSignal>();
+			Container.DeclareSignal<BaseInfoSignal>();
+			Container.DeclareSignal<NoInternetConnectionSignal>();
+			Container.DeclareSignal<GoldValueSignal>();
+			Container.DeclareSignal<StoneValueSignal>();
+			Container.DeclareSignal<WoodValueSignal>();
+			Container.DeclareSignal<RuneValueSignal>();
+			Container.DeclareSignal<DisplayNextAlertSignal>();
+			// The token kept in PlayerPrefs, so a signed-in player stays signed in across restarts.
+			Container.Bind<IJwtProvider>().To<JwtProviderMain>().AsSingle();
+			// Runs every PromiseTimer started with Run(); it injects itself, so it is bound as
+			// itself and shares that instance with the ITickable binding.
+			Container.Bind<PromiseTimerRunner>().AsSingle();
+			Container.Bind<ITickable>().To<PromiseTimerRunner>().AsSingle();
 			Container.Bind<ILoadingScreenService>().To<LoadingScreenService>().AsSingle();
 			Container.Bind<IInternetConnectivityService>().To<InternetConnectivityService>().AsSingle();
 			Container.Bind<ITime>().To<UnityTime>().AsSingle();

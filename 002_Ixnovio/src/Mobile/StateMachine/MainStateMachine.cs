@@ -185,7 +185,7 @@ namespace Ixnovio.Mobile.StateMachine
     }
   }
 
-  internal class MainStateMachineInstaller : MonoInstaller
+  public class MainStateMachineInstaller : MonoInstaller
   {
     public override void InstallBindings()
     {

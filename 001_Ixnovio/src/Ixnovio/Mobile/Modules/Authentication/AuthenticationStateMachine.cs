@@ -155,7 +155,7 @@ namespace Ixnovio.Mobile.Modules.Authentication
             var currentStage = _tutorialService.CurrentStage;
             // A null stage still passes. Only stages that belong to another main game state are
             // ignored here.
-            if (currentStage != null && currentStage.MainGameState != GameState.Authentication)
+            if (currentStage != null && currentStage.MainGameState != GameState.AuthenticationView)
             {
                 return;
             }
@@ -242,7 +242,7 @@ namespace Ixnovio.Mobile.Modules.Authentication
                 }, ex =>
                 {
                     Log.Exception(ex.Message, "Issue Downloading asset bundles!");
-                    _dialogService.DisplayAlert("Unable to obtain game assets", "Something went wrong, sorry!")
+                    _dialogService.DisplayAlert("Unable to obtain game assets", "Something went wrong, sorry!", false)
                         .Done(isYes => _logoutSignal.Fire());
                 });
         }
@@ -333,7 +333,7 @@ namespace Ixnovio.Mobile.Modules.Authentication
                     // directly on the main game.
                     if (tutorialCheckpoint == chosenTutorialFlow.FinalStage)
                     {
-                        _gameStateSignal.Fire(GameState.MainGame);
+                        _gameStateSignal.Fire(GameState.MappingView);
 
                         if (_loadingScreenService.HasLoadingScreen("Download_ALL_AssetBundle"))
                         {
@@ -357,7 +357,7 @@ namespace Ixnovio.Mobile.Modules.Authentication
                                 Log.Exception(ex.ToString(), "Failed To Start Tutorial");
                                 // A tutorial that fails to start does not block the player, who is
                                 // sent into the main game instead.
-                                _gameStateSignal.Fire(GameState.MainGame);
+                                _gameStateSignal.Fire(GameState.MappingView);
                             })
                             .Done();
 
@@ -377,7 +377,7 @@ namespace Ixnovio.Mobile.Modules.Authentication
                     Log.Exception(ex.ToString(), "RealAuthenticator.EnterIntoGame() Failed");
                     // If the tutorial lookup fails, the player still enters the main game rather
                     // than getting stuck on the loading screen.
-                    _gameStateSignal.Fire(GameState.MainGame);
+                    _gameStateSignal.Fire(GameState.MappingView);
 
                     if (_loadingScreenService.HasLoadingScreen("Download_ALL_AssetBundle"))
                     {

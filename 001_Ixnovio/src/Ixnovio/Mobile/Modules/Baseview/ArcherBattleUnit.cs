@@ -60,7 +60,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 			// A null battle unit means the view has nothing to follow, so the whole object is
 			// destroyed.
 			if (_battleUnit != null) {
-				if (_battleUnit.State != BattleUnitState.DEAD) {
+				if (_battleUnit.State != BattleUnitState.Dead) {
 					if (_battleUnit.BattleTarget != null) {
 						_lastBattleTarget = _battleUnit.BattleTarget;
 					}

@@ -89,9 +89,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             get
             {
-                // TROOP_1_MIN is treated as unset, and the type is then read again from the first
+                // None is treated as unset, and the type is then read again from the first
                 // stored unit.
-                if (_mercenaryType == TroopTypeEnum.TROOP_1_MIN)
+                if (_mercenaryType == TroopTypeEnum.None)
                 {
                     _mercenaryType = _barrackUnits.First().UnitType;
                 }
@@ -151,7 +151,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         private void GetTroop()
         {
             _playerInventory
-                .GetCard(MercenaryType)
+                .GetCard((ItemTypeEnum)MercenaryType)
                 .Then(card => _armyProvider.GetTroopStat(MercenaryType, card.CurrentLevel))
                 .Then(troopStat => Troop = troopStat);
         }

@@ -19,7 +19,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
         }
         public List<BuildingTypeEntry> OutpostBuildingTypes { get; set; } 
 
-        public IPromise<IEnumerable<ParcelBuildingTypeEntry>> InitializeBuildingTypes(BaseInfo curBaseInfo)
+        /// <summary>
+        /// Reads the types from the Models bundle only; listToUse (the base's own entries) is not
+        /// merged in.
+        /// </summary>
+        public IPromise<IEnumerable<ParcelBuildingTypeEntry>> InitializeBuildingTypes(BaseInfo curBaseInfo, IEnumerable<ParcelBuildingTypeEntry> listToUse)
         {
             var initializeBuildingTypesPromise = new Promise<IEnumerable<ParcelBuildingTypeEntry>>();
             var pt = new PromiseTimer();

@@ -41,7 +41,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 
 		protected override void Update() {
 			if (_battleUnit != null) {
-				if (_battleUnit.State != BattleUnitState.DEAD) {
+				if (_battleUnit.State != BattleUnitState.Dead) {
 					Vector3 pos = _battlePositioner.GetBattleUnitPosition(_battleUnit);
 					transform.localPosition = new Vector3(pos.x, GetUnitElevation(), pos.z);
 					if (_unitGameObject != null) {

@@ -112,7 +112,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
          {
              // The effect asset loads asynchronously, so a second call before it resolves can
              // start another instantiation.
-             _effectsProvider.BuildingRecruitingEffect().Done(
+             _vfxProvider.BuildingRecruitingEffect().Done(
                 recruitingEffect =>
                 {
                    var instance = UnityEngine.Object.Instantiate(recruitingEffect, transform);

@@ -65,7 +65,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     _barracksButtonAlertIcon = _alertIconViewModelFactory.Create(new List<AlertTypeEnum>
                     {
-                        AlertTypeEnum.BARRACK
+                        AlertTypeEnum.NewTroopDiscovered
                     });
                 }
 
@@ -145,7 +145,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         var barracks = _baseProvider
                         .LoadedBase
                         .ParcelBuildings
-                        .Where(pb => pb.Value.ParcelBuildingType == ParcelBuildingTypeEnum.BARRACKS);
+                        .Where(pb => pb.Value.ParcelBuildingType == ParcelBuildingTypeEnum.Barrack);
 
                         // Shows the button only when at least one barracks has finished building;
                         // unfinished ones do not count.

@@ -552,7 +552,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 				})
 				.Then(() =>
 				{
-					return _playerInventory.GetCard(troopTypeEnum);
+					return _playerInventory.GetCard((ItemTypeEnum)troopTypeEnum);
 				})
 				.Catch(ex => new Card() { 
 					CurrentLevel = 1,
@@ -561,7 +561,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					NextLevelCount = 2,
 					UpgradeCost = new List<Resource>() {
 					new Resource() {
-					ResourceType = ItemTypeEnum.Coin,
+					ResourceType = ItemTypeEnum.Gold,
 					ResourceValue = 100
 					}
 					}
@@ -1030,43 +1030,43 @@ namespace Ixnovio.Mobile.Modules.Baseview
 		{
 			switch (NewTroop)
 			{
-				case TroopTypeEnum.NpcAxeManTroop:
+				case TroopTypeEnum.Axeman:
 					_soundProvider.AxemanUnit.Done(soundsUnit =>
 					{
 						_soundService.PlayEffect(soundsUnit.PlacedSounds[0]);
 					});
 					break;
-				case TroopTypeEnum.NpcArcher:
+				case TroopTypeEnum.Archer:
 					_soundProvider.ArcherUnit.Done(soundsUnit =>
 					{
 						_soundService.PlayEffect(soundsUnit.PlacedSounds[0]);
 					});
 					break;
-				case TroopTypeEnum.NpcCatapult:
+				case TroopTypeEnum.Catapult:
 					_soundProvider.CatapultUnit.Done(soundsUnit =>
 					{
 						_soundService.PlayEffect(soundsUnit.PlacedSounds[0]);
 					});
 					break;
-				case TroopTypeEnum.NpcDragon:
+				case TroopTypeEnum.Dragon:
 					_soundProvider.DragonUnit.Done(soundUnit =>
 					{
 						_soundService.PlayEffect(soundUnit.PlacedSounds[0]);
 					});
 					break;
-				case TroopTypeEnum.NpcRaider:
+				case TroopTypeEnum.Raider:
 					_soundProvider.RaiderUnit.Done(soundsUnit =>
 					{
 						_soundService.PlayEffect(soundsUnit.PlacedSounds[0]);
 					});
 					break;
-				case TroopTypeEnum.NpcSorceress:
+				case TroopTypeEnum.Sorceress:
 					_soundProvider.SorceressUnit.Done(soundsUnit =>
 					{
 						_soundService.PlayEffect(soundsUnit.PlacedSounds[0]);
 					});
 					break;
-				case TroopTypeEnum.NpcWarElephant:
+				case TroopTypeEnum.WarElephant:
 					_soundProvider.WarElephantUnit.Done(soundsUnit =>
 					{
 						_soundService.PlayEffect(soundsUnit.PlacedSounds[0]);
@@ -1111,7 +1111,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 				// local ArmySize already counts units that are still unsent.
 				if (!_isWaitingOnRecruitNewUnit && !_isSendingRecruitRequest)
 				{
-					var playerArmySpace = newInventoryItems.FirstOrDefault(r => r.ResourceType == ItemTypeEnum.ArmySpace);
+					var playerArmySpace = newInventoryItems.FirstOrDefault(r => r.ResourceType == ItemTypeEnum.Troop);
 					if (playerArmySpace == null)
 					{
 						return;

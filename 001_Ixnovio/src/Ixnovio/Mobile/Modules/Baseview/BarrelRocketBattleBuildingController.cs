@@ -260,11 +260,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
 						if (soundsBuilding.ProjectileLaunchSounds.Length > tier)
 						{
 							// Played at a height of 90 at the building's ground position.
-							_soundService.PlayEffect(soundsBuilding.ProjectileLaunchSounds[tier], new Vector3(transform.position.x, 90f, transform.position.z), loop: false);
+							_soundService.PlayEffect(soundsBuilding.ProjectileLaunchSounds[tier], new Vector3(transform.position.x, 90f, transform.position.z), looping: false);
 						}
 						else
 						{
-							_soundService.PlayEffect(soundsBuilding.ProjectileLaunchSounds.Last(), new Vector3(transform.position.x, 90f, transform.position.z), loop: false);
+							_soundService.PlayEffect(soundsBuilding.ProjectileLaunchSounds.Last(), new Vector3(transform.position.x, 90f, transform.position.z), looping: false);
 						}
 					}
 					else

@@ -36,27 +36,27 @@ namespace Ixnovio.Mobile.Modules.Baseview
          // any unlisted type falls back to the default controller.
          switch (parcelBuilding.ParcelBuildingType)
          {
-            case ParcelBuildingTypeEnum.PbGreatHall:
+            case ParcelBuildingTypeEnum.CenterTower:
                // The building is passed as an extra argument so the container can inject it into
                // the new component.
                return _container.InstantiateComponentOnNewGameObject<GreatHallController>(new object[] {parcelBuilding});
-            case ParcelBuildingTypeEnum.PbWall:
+            case ParcelBuildingTypeEnum.Wall:
                return _container.InstantiateComponentOnNewGameObject<WallController>(new object[] {parcelBuilding});
-            case ParcelBuildingTypeEnum.PbSpellPost:
-            // Spell, shield and defence posts all use the range-circle controller.
-            case ParcelBuildingTypeEnum.PbShieldPost:
-            case ParcelBuildingTypeEnum.PbDefPost:
+            case ParcelBuildingTypeEnum.Turret:
+            // Turrets, mortars and barrel rockets all use the range-circle controller.
+            case ParcelBuildingTypeEnum.Mortar:
+            case ParcelBuildingTypeEnum.BarrelRocket:
                return _container.InstantiateComponentOnNewGameObject<BuildingWithRadiusController>(new object[] {parcelBuilding});
-            case ParcelBuildingTypeEnum.PbStonePit:
+            case ParcelBuildingTypeEnum.StoneStorage:
             // These three types share the resource controller.
-            case ParcelBuildingTypeEnum.PbTroooLumber:
-            case ParcelBuildingTypeEnum.PbCastle:
+            case ParcelBuildingTypeEnum.LumberYard:
+            case ParcelBuildingTypeEnum.Treasury:
                return _container.InstantiateComponentOnNewGameObject<ResourceBuildingController>(new object[] {parcelBuilding});
-            case ParcelBuildingTypeEnum.PbGuardPost:
+            case ParcelBuildingTypeEnum.SentryPost:
                return _container.InstantiateComponentOnNewGameObject<SentryPostBuildingController>(new object[] {parcelBuilding});
-            case ParcelBuildingTypeEnum.PbUniversity:
+            case ParcelBuildingTypeEnum.University:
                return _container.InstantiateComponentOnNewGameObject<UniversityBuildingController>(new object[] {parcelBuilding});
-            case ParcelBuildingTypeEnum.PbBarrack:
+            case ParcelBuildingTypeEnum.Barrack:
                return _container.InstantiateComponentOnNewGameObject<BarracksBuildingController>(new object[] {parcelBuilding});
             default:
                return _container.InstantiateComponentOnNewGameObject<DefaultBaseBuildingController>(new object[] {parcelBuilding});

@@ -104,7 +104,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                             .Finally(() => initializeBasePromise.ReportProgress(1.0f))
                             .Done(parcelRetrieveResponse =>
                             {
-                                // Entries whose type is NONE are dropped, and so are entries whose
+                                // Entries whose type is None are dropped, and so are entries whose
                                 // LotId is above 1023. LotId is unsigned, so the ">= 0" test
                                 // always holds and only the upper bound filters anything.
                                 IBase retreivedBase = new ParcelBase
@@ -112,7 +112,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                                     ParcelBuildings = parcelRetrieveResponse.ParcelBuildings
                                         // Filter empty buildings, keep load-able buildings
                                         .Where(pb =>
-                                            pb.Value.ParcelBuildingType != ParcelBuildingTypeEnum.NONE
+                                            pb.Value.ParcelBuildingType != ParcelBuildingTypeEnum.None
                                             && pb.Value.LotId <= 1023u
                                             && pb.Value.LotId >= 0)
                                         .ToDictionary(pb => pb.Key, pb => pb.Value),
@@ -293,7 +293,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         // cannot stop the local state update below.
                         try
                         {
-                            if (building.ParcelBuildingType == ParcelBuildingTypeEnum.GREAT_HALL)
+                            if (building.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower)
                             {
                                 LogAdjustEventForGreatHallUpgrade(upgradedBuildingInfo.UpdatedParcelBuilding.BuildingLevel);
                             }   
@@ -648,7 +648,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     var updatedBuilding = updatedParcelBuilding.UpdatedParcelBuilding;
                     
                     // Update the great hall if it is the target of the updated building info
-                    if (updatedBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.GREAT_HALL) {
+                    if (updatedBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower) {
                         // The Great Hall level and its availability time are passed on to the
                         // provider so that other views stay in step with the rune result.
                         _greatHallProvider.SetGreatHallLevel(updatedBuilding.BuildingLevel,updatedBuilding.BuildingAvailableAt);

@@ -107,8 +107,8 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 		private IPromise SetupBackgroundImage() {
 			Promise promise = new Promise();
 
-			// The first Parcel building decides the skin; with none, the default material is used.
-			Ixnovio.Api.Poco.ParcelBuilding parcelBuilding = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.Parcel);
+			// The Great Hall (center tower) decides the skin; with none, the default material is used.
+			Ixnovio.Api.Poco.ParcelBuilding parcelBuilding = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.CenterTower);
 
 			if (parcelBuilding != null) {
 				Communication.Protobuf.BuildingSkinEnum parcelSkin = parcelBuilding.ParcelBuildingSkin;
@@ -508,7 +508,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 		public static Vector2 FixTouchDelta(Touch aT) {
 			// Rescales the touch delta to this frame's length, e.g. frame 0.016 with touch 0.032
 			// halves it; a zero touch time yields NaN or Infinity and factor 1.
-			var factor = Time.deltaTime / aT.deltaTime;
+			var factor = UnityEngine.Time.deltaTime / aT.deltaTime;
 			if (float.IsNaN(factor) || float.IsInfinity(factor))
 				factor = 1.0f;
 			return aT.deltaPosition * factor;

@@ -203,7 +203,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
                 // Fires on every game-state change but reacts only to a switch to Map, showing a
                 // 2-second red warning.
                 abortBattleSignal += (g) => {
-                    if (g == Mobile.StateMachine.GameState.Map) {
+                    if (g == Mobile.StateMachine.GameState.MappingView) {
                         dialogService.ShowText("Attack the barbarians before returning to map", 2f, Color.red, false);
                     }
                 };

@@ -35,13 +35,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
         }
 
         /// <summary>
-        /// Uses the skin of the first GROUND parcel building; with none, the default skin is used.
+        /// Uses the skin of the Great Hall (center tower); with none, the default skin is used.
         /// </summary>
         private void BaseProvider_OnBaseLoaded()
         {
-            BuildingSkinEnum skin = BuildingSkinEnum.DEFAULT;
+            BuildingSkinEnum skin = BuildingSkinEnum.Default;
             ParcelBuilding parcelBuildingInfo = _baseProvider.LoadedBase.ParcelBuildings.Values.
-                                                FirstOrDefault(b => b.ParcelBuildingType == ParcelBuildingTypeEnum.GROUND);
+                                                FirstOrDefault(b => b.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower);
             if (parcelBuildingInfo != null)
             {
                 skin = parcelBuildingInfo.ParcelBuildingSkin;
@@ -62,7 +62,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
             string platformName = string.Format("BaseViewPlatform_{0}", parcelBuildingSkinEnum.ToString());
             // The default skin uses the plain prefab name with no suffix.
-            if (parcelBuildingSkinEnum == BuildingSkinEnum.DEFAULT)
+            if (parcelBuildingSkinEnum == BuildingSkinEnum.Default)
             {
                 platformName = "BaseViewPlatform";
             }

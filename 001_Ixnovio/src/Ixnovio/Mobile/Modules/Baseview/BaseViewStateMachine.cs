@@ -384,11 +384,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
                             // The registration is undone in None_Enter.
                             _alertIconService.AddToDismissOnActivation(new List<AlertTypeEnum>()
                             {
-                                AlertTypeEnum.GreatHall
+                                AlertTypeEnum.CitizenAvailable
                             });
                             _alertIconService.DismissAlertIcons(new List<AlertTypeEnum>
                             {
-                                AlertTypeEnum.GreatHall
+                                AlertTypeEnum.CitizenAvailable
                             });
 
                             // Both checks resolve asynchronously. The flags may still be false
@@ -397,7 +397,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                             _alertIconService
                                 .CheckActiveAlertIcons(new List<AlertTypeEnum>
                                 {
-                                    AlertTypeEnum.OutpostBuilt,
+                                    AlertTypeEnum.FirstOutpostBuilt,
                                 })
                                 .Done(activeIcons =>
                                 {
@@ -407,7 +407,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                             _alertIconService
                                 .CheckActiveAlertIcons(new List<AlertTypeEnum>
                                 {
-                                    AlertTypeEnum.GreatHallCitizenAppeared,
+                                    AlertTypeEnum.FirstCitizenAvailable,
                                 })
                                 .Done(activeIcons =>
                                 {
@@ -493,7 +493,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     {
                         Log.Exception(ex.Message, "BaseViewStateMachine.Init_Enter");
                         _loadingScreenService.ReportProgress("LoadingBaseView", 1f);
-                        _gameStateSignal.Fire(GameState.LoginAndRegister);
+                        _gameStateSignal.Fire(GameState.AuthenticationView);
                     }
                 );
         }
@@ -604,7 +604,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     FullScreenPress = true,
                     LeftCharacterActive = true,
-                    LeftCharacterPortrait = CharacterPortraitEnum.GreatHall,
+                    LeftCharacterPortrait = CharacterPortraitEnum.ElderTreeDefault,
                     Position = 0,
                     RightCharacterActive = false,
                     RightCharacterSpeaking = false,
@@ -616,7 +616,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 .Done(()=>{
                     _alertIconService.DismissAlertIcons(new List<AlertTypeEnum>
                     {
-                        AlertTypeEnum.GreatHallCitizenAppeared
+                        AlertTypeEnum.FirstCitizenAvailable
                     }); 
                 });
         }
@@ -635,7 +635,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     FullScreenPress = true,
                     LeftCharacterActive = true,
-                    LeftCharacterPortrait = CharacterPortraitEnum.GreatHall,
+                    LeftCharacterPortrait = CharacterPortraitEnum.ElderTreeDefault,
                     Position = 0,
                     RightCharacterActive = false,
                     RightCharacterSpeaking = false,
@@ -647,7 +647,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 .Done(()=>{
                     _alertIconService.DismissAlertIcons(new List<AlertTypeEnum>
                     {
-                       AlertTypeEnum.OutpostBuilt
+                       AlertTypeEnum.FirstOutpostBuilt
                     });
                 });
         }
@@ -709,7 +709,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // kept.
                 if (editingBuilding != null && editingBuilding.ParcelBuilding.BuildingLevel == 0)
                 {
-                    editingBase.EndEditingNewBuilding();
+                    editingBase.EndEditingNewBuilding(false);
                 }
 
                 editingBase.EndEditing();
@@ -806,7 +806,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         var textArray = texts.ToArray();
                         // Promise.All keeps the input order, so index 0 is the title and index 1
                         // is the message.
-                        _dialogService.DisplayAlert(textArray[0], textArray[1]);
+                        _dialogService.DisplayAlert(textArray[0], textArray[1], false);
                     });
                 }
             }
@@ -946,15 +946,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 _outpostsViewModel,
                 _resourceBarsViewModel
             );
-            // OutpostAttacked alerts are dismissed at once and while this screen is open.
+            // Outpost construction alerts are dismissed at once and while this screen is open.
             // Outposts_Exit undoes the registration.
             _alertIconService.AddToDismissOnActivation(new List<AlertTypeEnum>
             {
-                AlertTypeEnum.OutpostAttacked
+                AlertTypeEnum.OutpostConstructionComplete
             });
             _alertIconService.DismissAlertIcons(new List<AlertTypeEnum>
             {
-                AlertTypeEnum.OutpostAttacked
+                AlertTypeEnum.OutpostConstructionComplete
             });
         }
 
@@ -963,7 +963,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             Log.Trace($"Outposts_Exit", "BaseView State Machine");
             _alertIconService.RemoveFromDismissOnActivation(new List<AlertTypeEnum>
             {
-                AlertTypeEnum.OutpostAttacked
+                AlertTypeEnum.OutpostConstructionComplete
             });
         }
 
@@ -1214,7 +1214,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             _alertIconService.RemoveFromDismissOnActivation(new List<AlertTypeEnum>
             {
-                AlertTypeEnum.GreatHall
+                AlertTypeEnum.CitizenAvailable
             });
             
             // Must pair with BindPlayerViewModelEvents in Init so the handlers do not accumulate
@@ -1609,12 +1609,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
         void TutorialBuildMenuTurret_Enter()
         {
             Log.Trace($"TutorialBuildMenuTurret_Enter", "BaseView State Machine");
-            // Locks every build entry except the rune cannon, so the player can only pick the
+            // Locks every build entry except the turret (rune cannon), so the player can only pick the
             // building the tutorial asks for.
             foreach (var buildListEntryViewModel in _buildMenuViewModel.PossibleEntries)
             {
                 if (buildListEntryViewModel.BuildingType.ParcelBuildingType !=
-                    ParcelBuildingTypeEnum.RuneCannon)
+                    ParcelBuildingTypeEnum.Turret)
                 {
                     buildListEntryViewModel.LockedByTutorial = true;
                 }
@@ -1655,7 +1655,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             foreach (var buildListEntryViewModel in _buildMenuViewModel.PossibleEntries)
             {
                 if (buildListEntryViewModel.BuildingType.ParcelBuildingType !=
-                    ParcelBuildingTypeEnum.Barracks)
+                    ParcelBuildingTypeEnum.Barrack)
                 {
                     buildListEntryViewModel.LockedByTutorial = true;
                 }
@@ -1697,7 +1697,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             // set to true.
             _barracksViewModel.SetupRecruitTab();
 
-            _playerInventory.GetCard(ItemTypeEnum.BarbarianAxeman).Done(axemanCard =>
+            _playerInventory.GetCard(ItemTypeEnum.Axeman).Done(axemanCard =>
             {
                 axemanCard.InBarracks = true;
                 _playerInventory.SetCard(axemanCard).Done(() =>
@@ -1792,7 +1792,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             {
             }
 
-            _playerInventory.GetCard(ItemTypeEnum.BarbarianAxeman).Done(axemanCard =>
+            _playerInventory.GetCard(ItemTypeEnum.Axeman).Done(axemanCard =>
             {
                 // Setting InBarracks to false and re-running SetupRecruitTab brings up the
                 // new-card animation for the axeman.
@@ -1986,7 +1986,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             // barracks exists. This null is what the check below tests for.
             ParcelBuilding buildingBarracks = _baseProvider.LoadedBase.ParcelBuildings.FirstOrDefault(pb =>
                 pb.Value.ParcelBuildingType ==
-                ParcelBuildingTypeEnum.Barracks).Value;
+                ParcelBuildingTypeEnum.Barrack).Value;
             if (buildingBarracks != null)
             {
                 if (buildingBarracks.IsDoneBuilding)
@@ -2004,7 +2004,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     editingBase.EditBuilding((GridPosition) gridPosition);
                     // Only the last button option is enabled, which limits the edit panel to
                     // finishing the rune build.
-                    _editBuildingViewModel.SetButtons(ParcelBuildingTypeEnum.Barracks, false, false, false, false, true);
+                    _editBuildingViewModel.SetButtons(ParcelBuildingTypeEnum.Barrack, false, false, false, false, true);
                     _mainUIViewModel.SetActiveViews(_editBuildingViewModel);
 
                     ChangeGameStateSignal.Fire(BaseViewState.TutorialBlank);
@@ -2030,7 +2030,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                             .Where(pb => !pb.Value.IsDoneBuilding)
                             .FirstOrDefault().Value.GridPos;
                         editingBase.EditBuilding((GridPosition) gridPosition);
-                        _editBuildingViewModel.SetButtons(ParcelBuildingTypeEnum.Barracks, false, false, false, false,
+                        _editBuildingViewModel.SetButtons(ParcelBuildingTypeEnum.Barrack, false, false, false, false,
                             true);
                         _mainUIViewModel.SetActiveViews(_editBuildingViewModel);
 
@@ -2045,7 +2045,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             Log.Trace($"TutorialWaitForRuneCompletion_Enter", "BaseView State Machine");
             ParcelBuilding buildingBarracks = _baseProvider.LoadedBase.ParcelBuildings.Where(pb =>
                 pb.Value.ParcelBuildingType ==
-                ParcelBuildingTypeEnum.Barracks).FirstOrDefault().Value;
+                ParcelBuildingTypeEnum.Barrack).FirstOrDefault().Value;
             if (buildingBarracks == null)
             {
                 Log.Trace($"Unable to locate barracks among parcelBuildings",
@@ -2127,7 +2127,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         ((1f / 3f) + (readyTroopsProgress / 3)));
                 })
                 .Then((troops) => _tutorialBattleInfoProvider.SetupScoutInfo())
-                .Then(() => _baseViewPlatform.SetupPlatform(BuildingSkinEnum.BuidDefault))
+                .Then(() => _baseViewPlatform.SetupPlatform(BuildingSkinEnum.Default))
                 .Progress((scoutInfoProgress) =>
                 {
                     // Capped at 0.95 so the bar reaches 1 only after the UI is set up in Done.
@@ -2231,7 +2231,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 ).Done(texts =>
                 {
                     var textArray = texts.ToArray();
-                    _dialogService.DisplayAlert(textArray[0], textArray[1]);
+                    _dialogService.DisplayAlert(textArray[0], textArray[1], false);
                 });
             }
         }
@@ -2343,7 +2343,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
             ParcelBuilding buildingBarracks = _baseProvider.LoadedBase.ParcelBuildings.Where(pbkvp =>
                 pbkvp.Value.ParcelBuildingType ==
-                ParcelBuildingTypeEnum.Barracks).FirstOrDefault().Value;
+                ParcelBuildingTypeEnum.Barrack).FirstOrDefault().Value;
             // If the barracks already exists, the step is satisfied and the expected next state is
             // fired at once. That fire passes the filter that was just bound.
             if (buildingBarracks != null)
@@ -2396,7 +2396,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             Log.Trace($"TutorialEditingBaseBarracks_Enter", "BaseView State Machine");
             ParcelBuilding buildingBarracks = _baseProvider.LoadedBase.ParcelBuildings.Where(pbkvp =>
                 pbkvp.Value.ParcelBuildingType ==
-                ParcelBuildingTypeEnum.Barracks).FirstOrDefault().Value;
+                ParcelBuildingTypeEnum.Barrack).FirstOrDefault().Value;
             // An existing barracks skips placement. Without one, the edit UI opens so the player
             // can place it.
             if (buildingBarracks != null)

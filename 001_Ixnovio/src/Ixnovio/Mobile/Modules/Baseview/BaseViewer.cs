@@ -107,7 +107,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             // The grid colour theme comes from the town house skin. Without a town
                             // house, initialization is rejected instead of left unthemed.
-                            var gridTheme = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.BuildingTownHouse);
+                            var gridTheme = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.CenterTower);
                             if (gridTheme == null)
                                 return Promise.Rejected(new Exception("No Exception Found!"));
                             
@@ -137,7 +137,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         // reported unscaled, from 0 to 1. No town house here leaves gridTheme
                         // null, and the resulting exception rejects the chain through the Done
                         // handler.
-                        var gridTheme = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.BuildingTownHouse);
+                        var gridTheme = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.CenterTower);
                         SetGridOutlineTheme(gridTheme.ParcelBuildingSkin);
                     })
                     .Finally(() =>
@@ -339,13 +339,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
             switch (parcelBuildingSkinEnum)
             {
-                case Communication.Protobuf.BuildingSkinEnum.BuildingSkinTechTheme:
+                case Communication.Protobuf.BuildingSkinEnum.Barbarian:
                     ColorUtility.TryParseHtmlString("#A99CA5FF", out firstColor);
                     ColorUtility.TryParseHtmlString("#8D818DFF", out secondColor);
                     break;
-                case Communication.Protobuf.BuildingSkinEnum.BuildingSkinNatureTheme:
-                // Any skin other than tech, including unknown values, falls back to the nature
-                // colours.
+                case Communication.Protobuf.BuildingSkinEnum.Default:
+                // Any skin other than Barbarian, including unknown values, falls back to the
+                // default (nature) colours.
                 default:
                     ColorUtility.TryParseHtmlString("#7DB05DFF", out firstColor);
                     ColorUtility.TryParseHtmlString("#63A25FFF", out secondColor);

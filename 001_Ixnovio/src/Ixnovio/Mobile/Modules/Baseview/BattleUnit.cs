@@ -95,7 +95,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     BattleUnitState.Dead, false
                 },
                 {
-                    BattleUnitState.Moving, false
+                    BattleUnitState.Running, false
                 },
                  {
                     BattleUnitState.Attacking, false
@@ -230,7 +230,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         _animationTriggerSets[currentBattleUnitState] = true;
                     }
                     break;
-                case BattleUnitState.Moving:
+                case BattleUnitState.Running:
                     if (!_animationTriggerSets[currentBattleUnitState])
                     {
                         _animator.ResetTrigger("Attack");

@@ -39,7 +39,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             var name = param2.ToString();
             switch (param2)
             {
-                case TroopTypeEnum.BattleAxeman:
+                case TroopTypeEnum.Axeman:
                 default:
                     // The unit and troop type are passed as extra arguments, where they fill the
                     // matching parameters of BattleUnit.Inject.
@@ -57,17 +57,17 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         name,
                         new object[] { param1, param2 });
                     break;
-                case TroopTypeEnum.DefenderArcher:
+                case TroopTypeEnum.SentryUnit:
                     unit = _container.InstantiateComponentOnNewGameObject<SentryBattleUnit>(
                         name,
                         new object[] { param1, param2 });
                     break;
-                case TroopTypeEnum.FireDragon:
+                case TroopTypeEnum.Dragon:
                     unit = _container.InstantiateComponentOnNewGameObject<DragonBattleUnit>(
                         name,
                         new object[] { param1, param2 });
                     break;
-                case TroopTypeEnum.HorseRaider:
+                case TroopTypeEnum.Raider:
                     unit = _container.InstantiateComponentOnNewGameObject<RaiderBattleUnit>(
                         name,
                         new object[] { param1, param2 });

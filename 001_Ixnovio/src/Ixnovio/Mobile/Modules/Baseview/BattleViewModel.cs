@@ -11,7 +11,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
     /// effects for star events.
     /// </summary>
     [Binding]
-    public class BattleViewModel : ViewModel
+    public class BattleViewModel : BattleStarsViewModel
     {
         private AnimatorParameterTrigger _nextBannerTrigger = new AnimatorParameterTrigger();
         private AnimatorParameterTrigger _resetStartsTrigger = new AnimatorParameterTrigger();
@@ -27,9 +27,6 @@ namespace Ixnovio.Mobile.Modules.Baseview
         private int _totalBuildings = 1;
         private int _currentBuildings = 1;
         private readonly ICountLerpController _countLerpController;
-        private bool _firstStarIsLit;
-        private bool _secondStarIsLit;
-        private bool _thirdStarIsLit;
         private float _destructionPercentage;
         private string _destructionPercentageString;
         private UnityWeld.Binding.ObservableList<PreparedTroopViewModel> _preparedTroops =
@@ -76,39 +73,6 @@ namespace Ixnovio.Mobile.Modules.Baseview
         public AnimatorParameterTrigger ResetStarsTrigger => _resetStartsTrigger;
 
         [Binding]
-        public bool FirstStarIsLit
-        {
-            get => _firstStarIsLit;
-            set
-            {
-                _firstStarIsLit = value;
-                OnPropertyChanged(nameof(FirstStarIsLit));
-            }
-        }
-
-        [Binding]
-        public bool SecondStarIsLit
-        {
-            get => _secondStarIsLit;
-            set
-            {
-                _secondStarIsLit = value;
-                OnPropertyChanged(nameof(SecondStarIsLit));
-            }
-        }
-
-        [Binding]
-        public bool ThirdStarIsLit
-        {
-            get => _thirdStarIsLit;
-            set
-            {
-                _thirdStarIsLit = value;
-                OnPropertyChanged(nameof(ThirdStarIsLit));
-            }
-        }
-
-        [Binding]
         public int Timeleft
         {
             get => _timeLeft;
@@ -134,7 +98,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     OnPropertyChanged(nameof(DestructionPercentage));
                     // The fraction is shown truncated, not rounded: 0.678 gives "67%".
                     DestructionPercentageString = $"{(int)(_destructionPercentage * 100)}%";
-                }, (decimal)_destructionPercentage, (decimal)value);
+                }, (decimal)_destructionPercentage, (decimal)value, 0.5f);
             }
         }
 
@@ -160,11 +124,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
             }
         }
 
-        public void ResetView()
+        public override void ResetView()
         {
-            FirstStarIsLit = false;
-            SecondStarIsLit = false;
-            ThirdStarIsLit = false;
+            base.ResetView();
             CanShowNextBanner = true;
             ResetStarsTrigger.Set();
             // The percentage counts back down to 0 rather than jumping there.

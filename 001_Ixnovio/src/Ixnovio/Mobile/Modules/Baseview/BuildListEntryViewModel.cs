@@ -610,7 +610,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                                 {
                                     // The controller lookup happens before ApplyRunes, so the grid
                                     // view can be handed the updated building the server returns.
-                                    _baseViewer.TryGetBaseBuildingController(constructionBuilding.GridPos,
+                                    _baseViewer.TryGetBaseBuildingController((GridPosition)constructionBuilding.GridPos,
                                         out var constructionBaseBuildingController);
                                     _baseProvider.ApplyRunes(constructionBuilding)
                                         .Done(newBuilding =>
@@ -885,13 +885,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // Entries of an unlisted category fall back to the utility sheet.
                 switch (buildingType.BuildingListEntry)
                 {
-                    case ParcelBuildingListEntryEnum.UtilityBuildings:
+                    case ParcelBuildingListEntryEnum.Base:
                         spriteSheetName = "Illustrations_BldgsUtility";
                         break;
-                    case ParcelBuildingListEntryEnum.ResourceGenerators:
+                    case ParcelBuildingListEntryEnum.Resource:
                         spriteSheetName = "Illustrations_BldgsResource";
                         break;
-                    case ParcelBuildingListEntryEnum.DefenseBuildings:
+                    case ParcelBuildingListEntryEnum.Defense:
                         spriteSheetName = "Illustrations_BldgsDefense";
                         break;
                     default:

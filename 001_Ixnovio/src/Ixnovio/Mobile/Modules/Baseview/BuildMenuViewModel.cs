@@ -62,11 +62,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     _defenseTabAlertIcon = _alertIconViewModelFactory.Create(new List<AlertTypeEnum>
                     {
-                        AlertTypeEnum.TrainingQueueUnits,
-                        AlertTypeEnum.MilitaryResearch,
-                        AlertTypeEnum.TrainingQueueDefenses,
-                        AlertTypeEnum.MilitaryUnitCapacity,
-                        AlertTypeEnum.NextThreshold
+                        AlertTypeEnum.TurretUnlocked,
+                        AlertTypeEnum.MortarUnlocked,
+                        AlertTypeEnum.BarrelRocketUnlocked,
+                        AlertTypeEnum.SentryPostUnlocked,
+                        AlertTypeEnum.WallUnlocked
                     });
                 }
 
@@ -83,9 +83,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     _resourceTabAlertIcon = _alertIconViewModelFactory.Create(new List<AlertTypeEnum>
                     {
-                        AlertTypeEnum.ResourceCapacity,
-                        AlertTypeEnum.CollectibleResource,
-                        AlertTypeEnum.ResourceResearch
+                        AlertTypeEnum.TreasuryUnlocked,
+                        AlertTypeEnum.LumberYardUnlocked,
+                        AlertTypeEnum.StoneStorageUnlocked
                     });
                 }
 
@@ -102,10 +102,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     _baseTabAlertIcon = _alertIconViewModelFactory.Create(new List<AlertTypeEnum>
                     {
-                        AlertTypeEnum.GreatHall,
-                        AlertTypeEnum.BaseResearch,
-                        AlertTypeEnum.UpgradeResearch,
-                        AlertTypeEnum.TrainingCenterResearch
+                        AlertTypeEnum.HouseUnlocked,
+                        AlertTypeEnum.BarracksUnlocked,
+                        AlertTypeEnum.UniversityUnlocked,
+                        AlertTypeEnum.TrainingGroundUnlocked
                     });
                 }
 
@@ -124,14 +124,14 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
             set
             {
-                // Way points are never offered in the menu. Only the first match is removed, so a
-                // second way point entry would stay in the list.
-                var wayPointType =
-                    value.FirstOrDefault(bt => bt.BuildingType.ParcelBuildingType == ParcelBuildingTypeEnum.WayPoint);
+                // Entries of no building type (None) are never offered in the menu. Only the first
+                // match is removed, so a second such entry would stay in the list.
+                var noneType =
+                    value.FirstOrDefault(bt => bt.BuildingType.ParcelBuildingType == ParcelBuildingTypeEnum.None);
 
-                if (wayPointType != null)
+                if (noneType != null)
                 {
-                    value.Remove(wayPointType);
+                    value.Remove(noneType);
                 }
 
                 // The list is stored as given after removal, so the caller's list is changed too.
@@ -153,7 +153,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     _listEntries = PossibleEntries
                         .Where(possibleEntry => possibleEntry.EntryType == ParcelBuildingListEntryEnum.Defense
                                                 && possibleEntry.BuildingType.ParcelBuildingType !=
-                                                ParcelBuildingTypeEnum.WayPoint)
+                                                ParcelBuildingTypeEnum.None)
                         .OrderBy(blevm => !blevm.Unlocked)
                         .ThenBy(blevm => !blevm.Purchasable.NotifyPromiseResult)
                         .ThenBy(blevm => blevm.GoldCost + blevm.StoneCost + blevm.WoodCost)

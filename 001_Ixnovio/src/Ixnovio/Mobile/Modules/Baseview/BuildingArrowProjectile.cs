@@ -1,4 +1,5 @@
 using RSG;
+using Ixnovio.Extensions;
 using UnityEngine;
 
 namespace Ixnovio.Mobile.Modules.Baseview

@@ -160,12 +160,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // The town hall always gets the fun button. The other three types get it only when
                 // construction is done.
                 bool isFunButtonEnabled = 
-                    ((_editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.BARRACKS
-                        || _editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.UNIVERSITY
-                        || _editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TOWNHALL
-                        || _editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TRAININGGROUND)
+                    ((_editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Barrack
+                        || _editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.University
+                        || _editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower
+                        || _editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TrainingGround)
                         && _editingBuilding.ParcelBuilding.IsDoneBuilding) 
-                        || _editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TOWNHALL;
+                        || _editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower;
 
                 bool isUpgradeButtonEnabled = _editingBuilding.ParcelBuilding.IsDoneBuilding && ! _editingBuilding.ParcelBuilding.IsMaxLevel;
                 bool isRuneButtonEnabled = ! _editingBuilding.ParcelBuilding.IsDoneBuilding;
@@ -175,7 +175,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     isUpgradeButtonEnabled, 
                     true, 
                     isFunButtonEnabled, 
-                    _editingBuilding.ParcelBuilding.ParcelBuildingType != ParcelBuildingTypeEnum.WALL, 
+                    _editingBuilding.ParcelBuilding.ParcelBuildingType != ParcelBuildingTypeEnum.Wall, 
                     isRuneButtonEnabled
                 );
                 // Remaining build time in seconds, clamped to [0, int.MaxValue] before the cast to
@@ -191,7 +191,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 this._editBuildingViewModel.EditNewBuilding = true;
 
                 this._editBuildingViewModel.SetButtons(
-                    _editingBuilding.ParcelBuilding.ParcelBuildingType, false, false, false, _editingBuilding.ParcelBuilding.ParcelBuildingType != ParcelBuildingTypeEnum.WALL
+                    _editingBuilding.ParcelBuilding.ParcelBuildingType, false, false, false, _editingBuilding.ParcelBuilding.ParcelBuildingType != ParcelBuildingTypeEnum.Wall
                 , false);
             }
         }
@@ -235,7 +235,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             ParcelBuildingPlacementFinder parcelBuildingPlacementFinder = new ParcelBuildingPlacementFinder(_baseViewer, (int)buildingSize);
             IPromise<GridPosition> getSpotPromise;
 
-            if (typeToBuild.ParcelBuildingType == ParcelBuildingTypeEnum.WALL)
+            if (typeToBuild.ParcelBuildingType == ParcelBuildingTypeEnum.Wall)
                 getSpotPromise = parcelBuildingPlacementFinder.GetWallPosition(gridPos);
             else
                 getSpotPromise = parcelBuildingPlacementFinder.GetBuildingPosition(gridPos);
@@ -297,7 +297,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             else
             {
                 // Edit the player's Center tower
-                ParcelBuilding tower = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(pb => pb.ParcelBuildingType == ParcelBuildingTypeEnum.TOWNHALL);
+                ParcelBuilding tower = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(pb => pb.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower);
 
                 if (tower != null)
                 {
@@ -406,19 +406,19 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             if (this._editingBuilding != null)
             {
-                if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.BARRACKS)
+                if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Barrack)
                 {
                     this._baseViewStateSignal.Fire(BaseViewState.Barracks);
                 }
-                else if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.UNIVERSITY)
+                else if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.University)
                 {
                     this._baseViewStateSignal.Fire(BaseViewState.University);
                 }
-                else if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TOWNHALL)
+                else if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower)
                 {
                     this._baseViewStateSignal.Fire(BaseViewState.TownHall);
                 }
-                else if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TRAININGGROUND)
+                else if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TrainingGround)
                 {
                     this._baseViewStateSignal.Fire(BaseViewState.TrainingGround);
                 }
@@ -465,7 +465,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     // before the callbacks run.
                     var tempBuilding = _editingBuilding;
 
-                    if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TOWNHALL)
+                    if (this._editingBuilding.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower)
                     {
                         // The town hall's rotation is also written into the cached player map
                         // entity.

@@ -52,7 +52,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
             }
 
-            _vfxProvider.TroopDeath(Ixnovio.Communication.Protobuf.TroopTypeEnum.LEVEL_2__ZOMBIE).Done(
+            _vfxProvider.TroopDeath(Ixnovio.Communication.Protobuf.TroopTypeEnum.None).Done(
                 (GameObject ps) =>
                 {
                     // The effect is parented to this object, so destroying the object later also

@@ -116,7 +116,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             // Animates from the shown value to TaxRate over a reference duration of 0.75 seconds.
             // The trigger fires only after the count completes.
             _countLerpController.CountTo(newValue => { TaxRateShown = newValue; }, TaxRateShown, TaxRate,
-                referenceDuration: 0.75f).Done(() => { TaxRateTrigger.Set(); });
+                timeToTake: 0.75f).Done(() => { TaxRateTrigger.Set(); });
         }
 
         [Binding]

@@ -451,7 +451,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             if (ParcelBuilding != null)
             {
                 SetRotation(ParcelBuilding.Rotation);
-                SetPositionFromGridPosition(ParcelBuilding.GridPos);
+                SetPositionFromGridPosition((GridPosition)ParcelBuilding.GridPos);
             }
             SetupLoadingBar();
             SetupOccupiedPositions();
@@ -646,7 +646,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             })
             .Done(details =>
             {
-                _dialogService.ShowText(string.Format(details, buildingName));
+                _dialogService.ShowText(string.Format(details, buildingName), 2f);
             });
         }
 

@@ -66,7 +66,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 
                                // The starter base always holds a single Main building at level 1,
                                // keyed and placed at the same grid position.
-                               b.ParcelBuildings.Add((Vector2)new GridPosition(462, 32, 32), new ParcelBuilding(Communication.Protobuf.ParcelBuildingTypeEnum.Main, 1, (Vector2)new GridPosition(462, 32, 32), 0, 2));
+                               b.ParcelBuildings.Add((Vector2)new GridPosition(462, 32, 32), new ParcelBuilding(Communication.Protobuf.ParcelBuildingTypeEnum.CenterTower, 1, (Vector2)new GridPosition(462, 32, 32), 0, 2));
 
                                b.IsPlayers = _curBaseInfo.IsPlayers;
                                b.Name = _curBaseInfo.BaseName;

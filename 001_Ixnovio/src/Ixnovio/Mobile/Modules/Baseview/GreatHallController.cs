@@ -54,9 +54,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
             // Pops are marked available only after all three load; if any one fails, the flag
             // stays false and no pops ever play.
             Promise.All(
-                AddResourcePopToList(ItemTypeEnum.WOOD),
-                AddResourcePopToList(ItemTypeEnum.ORE),
-                AddResourcePopToList(ItemTypeEnum.STONE)
+                AddResourcePopToList(ItemTypeEnum.Wood),
+                AddResourcePopToList(ItemTypeEnum.Gold),
+                AddResourcePopToList(ItemTypeEnum.Stone)
             ).Done(() => _resourcePopAvailable = true);
         }
         /// <summary>

@@ -3,20 +3,6 @@ using UnityEngine;
 
 namespace Ixnovio.Mobile.Modules.Baseview
 {
-    /// <summary>
-    /// Implicit values run 0 to 7 in declared order.
-    /// </summary>
-    public enum ProjectileType {
-        Archer,
-        Turret,
-        Sorceress,
-        Mortar,
-        Rock,
-        BarrelRocketSingle,
-        BarrelRocketAngledSingle,
-        BarrelRocketMultiple
-        }
-
     public interface IProjectile
     {
         IPromise FireProjectile(Transform from, Transform to, Vector3 fromLocalPos, Vector3 toLocalPos, float timeToFly);

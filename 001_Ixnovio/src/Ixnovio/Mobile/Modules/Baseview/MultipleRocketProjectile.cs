@@ -51,15 +51,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
         IPromise SetupRocket()
         {
             Promise promise = new Promise();
-            // Only the first MultipleRocket building in the loaded base decides the skin, so
+            // Only the first BarrelRocket building in the loaded base decides the skin, so
             // several such buildings with different skins all share that one.
-            var multipleRocketBuilding = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == ParcelBuildingTypeEnum.MultipleRocket);
+            var multipleRocketBuilding = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket);
             if (multipleRocketBuilding != null)
             {
                 var building = multipleRocketBuilding.ParcelBuildingSkin;
                 var rocketName = $"RocketMultiple_{building.ToString()}";
-                // The None skin has no suffixed asset, so it falls back to the plain model name.
-                if (building == BuildingSkinEnum.None)
+                // The Default skin has no suffixed asset, so it falls back to the plain model name.
+                if (building == BuildingSkinEnum.Default)
                     rocketName = "RocketMultiple";
 
                 AssetBundleProvider.Models()

@@ -36,7 +36,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
         private TroopTypeEnum _newTroop;
         /// <summary>
-        /// Setting NONE is ignored, so the card stays where it is; any other value resets the card
+        /// Setting None is ignored, so the card stays where it is; any other value resets the card
         /// to fill its original parent and restarts the show animation.
         /// </summary>
         public TroopTypeEnum NewTroop
@@ -44,7 +44,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             get { return _newTroop; }
             set
             {
-                if (value != TroopTypeEnum.NONE)
+                if (value != TroopTypeEnum.None)
                 {
                     _newTroop = value;
 

@@ -85,7 +85,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             get
             {
-                if (_mercenaryType == TroopTypeEnum.NONE)
+                if (_mercenaryType == TroopTypeEnum.None)
                 {
                     var firstOrDefault = _barrackUnits.FirstOrDefault();
 
@@ -95,7 +95,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         return _mercenaryType;
                     }
 
-                    _mercenaryType = TroopTypeEnum.NONE;
+                    _mercenaryType = TroopTypeEnum.None;
                 }
 
                 return _mercenaryType;
@@ -241,18 +241,18 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
                 // If the card or its stats cannot be loaded, fallback values are used so that the
                 // army size is still reduced (level 1, ArmySpace 1).
-                _playerInventory.GetCard(MercenaryType)
+                _playerInventory.GetCard((ItemTypeEnum)MercenaryType)
                     .Catch(ex => new Card
                     {
                         CurrentLevel = 1,
-                        MercenaryType = MercenaryType,
+                        MercenaryType = (ItemTypeEnum)MercenaryType,
                         Count = 1,
                         NextLevelCount = 2,
                         UpgradeCost = new List<Resource>()
                         {
                             new Resource()
                             {
-                                ResourceType = ItemTypeEnum.GOLD,
+                                ResourceType = ItemTypeEnum.Gold,
                                 ResourceValue = 100
                             }
                         }
@@ -414,7 +414,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             }
             else
             {
-                _barrackViewModel.ArmyListEntries.Remove(this);
+                _barrackViewModel.NowRecruitingListEntries.Remove(this);
             }
         }
 
@@ -466,7 +466,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         public void AddUnit(BarrackUnit barrackUnitToAdd)
         {
             _barrackUnits.Add(barrackUnitToAdd);
-            if (_mercenaryType == TroopTypeEnum.NONE)
+            if (_mercenaryType == TroopTypeEnum.None)
             {
                 OnPropertyChanged("MercenaryType");
                 OnPropertyChanged("SoldierName");
@@ -490,7 +490,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
             if (_barrackUnits.Count <= 0)
             {
-                _mercenaryType = TroopTypeEnum.NONE;
+                _mercenaryType = TroopTypeEnum.None;
                 _soldierName = null;
             }
 
@@ -509,7 +509,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
             if (_barrackUnits.Count <= 0)
             {
-                _mercenaryType = TroopTypeEnum.NONE;
+                _mercenaryType = TroopTypeEnum.None;
                 _soldierName = null;
             }
 

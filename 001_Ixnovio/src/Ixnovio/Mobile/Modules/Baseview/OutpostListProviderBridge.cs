@@ -189,8 +189,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     newOutpostEntry.CityName = mapEntity.CityName;
                     newOutpostEntry.NextRaidAvailable = mapEntity.NextAvailableRaid;
                     newOutpostEntry.BuildingLevel = mapEntity.BuildingLevel;
-                    // Bandit entries keep the factory's default IsMaxLevel.
-                    if (mapEntity.BuildingType != BuildingTypeEnum.Bandit)
+                    // Vacancy entries keep the factory's default IsMaxLevel.
+                    if (mapEntity.BuildingType != BuildingTypeEnum.Vacancy)
                         newOutpostEntry.IsMaxLevel = mapEntity.IsMaxLevel;
 
                     newOutpostEntry.ParcelID = (int) mapEntity.ParcelId;

@@ -630,10 +630,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 		{
 			ResearchBonus capacityBonus =
 				researchBonuses.FirstOrDefault(rb =>
-					rb.EnumType == EnumCategory.Building &&
+					rb.EnumType == EnumCategory.BuildingTypeEnum &&
 					rb.EnumValues.Contains((uint)BuildingTypeEnum) &&
-					rb.StatApplied == BuffTypeEnum.BldgStorageAdd &&
-					rb.BonusOperator == BuffOperatorEnum.Mult
+					rb.StatApplied == BuffTypeEnum.Capacity &&
+					rb.BonusOperator == BuffOperatorEnum.Multiplier
 				);
 
 			// The capacity multiplier is set even when no bonus matches, so the readiness gate can
@@ -642,10 +642,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
 			ResearchBonus productionBonus =
 				researchBonuses.FirstOrDefault(rb =>
-					rb.EnumType == EnumCategory.Building &&
+					rb.EnumType == EnumCategory.BuildingTypeEnum &&
 					rb.EnumValues.Contains((uint)BuildingTypeEnum) &&
-					rb.StatApplied == BuffTypeEnum.BldgOutputAdd &&
-					rb.BonusOperator == BuffOperatorEnum.Mult
+					rb.StatApplied == BuffTypeEnum.ProductionRate &&
+					rb.BonusOperator == BuffOperatorEnum.Multiplier
 				);
 
 			ResearchProductionMultiplier = 1 + productionBonus?.CummulativeResearchBonus ?? 1;
@@ -654,10 +654,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 		void OnResearchFinished(ResearchItem finishedResearch)
 		{
 			if (
-				finishedResearch.EnumType == EnumCategory.Building &&
+				finishedResearch.EnumType == EnumCategory.BuildingTypeEnum &&
 				finishedResearch.EnumValues.Contains((uint)BuildingTypeEnum) &&
-				finishedResearch.StatApplied == BuffTypeEnum.BldgStorageAdd &&
-				finishedResearch.BonusOperator == BuffOperatorEnum.Mult
+				finishedResearch.StatApplied == BuffTypeEnum.Capacity &&
+				finishedResearch.BonusOperator == BuffOperatorEnum.Multiplier
 			)
 			{
 				// Capacity research only raises the cap and has no time-based component, so
@@ -666,10 +666,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			}
 
 			if (
-				finishedResearch.EnumType == EnumCategory.Building &&
+				finishedResearch.EnumType == EnumCategory.BuildingTypeEnum &&
 				finishedResearch.EnumValues.Contains((uint)BuildingTypeEnum) &&
-				finishedResearch.StatApplied == BuffTypeEnum.BldgOutputAdd &&
-				finishedResearch.BonusOperator == BuffOperatorEnum.Mult
+				finishedResearch.StatApplied == BuffTypeEnum.ProductionRate &&
+				finishedResearch.BonusOperator == BuffOperatorEnum.Multiplier
 			)
 			{
 				double hoursSinceInteraction = (IxnovioTime.UtcNow - LastInteraction).TotalHours;
@@ -698,13 +698,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
 		void SetupResourceSpriteFromBuildingType(BuildingTypeEnum buildingTypeEnum)
 		{
 			string spriteName = "wood";
-			// Any type other than StonePlant defaults to the wood icon and the Resource item type.
-			ResourceType = ItemTypeEnum.Resource;
-			if (buildingTypeEnum.Equals(BuildingTypeEnum.Sawmill))
+			// Any type other than the stone quarry defaults to the wood icon and the Wood item type.
+			ResourceType = ItemTypeEnum.Wood;
+			if (buildingTypeEnum.Equals(BuildingTypeEnum.LumberMillOutpost))
 			{
 				spriteName = "wood";
-				ResourceType = ItemTypeEnum.Resource;
-			} else if (buildingTypeEnum.Equals(BuildingTypeEnum.StonePlant))
+				ResourceType = ItemTypeEnum.Wood;
+			} else if (buildingTypeEnum.Equals(BuildingTypeEnum.StoneQuarryOutpost))
 			{
 				spriteName = "stone";
 				ResourceType = ItemTypeEnum.Stone;
@@ -860,7 +860,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 		public void OnLandClaimButtonPressed()
 		{
 			_loadingScreenViewModel.BackgroundArt = LoadingScreenArtType.MapView;
-			_gameStateSignal.Fire(Mobile.StateMachine.GameState.Map);
+			_gameStateSignal.Fire(Mobile.StateMachine.GameState.MappingView);
 		}
 
 		[Binding]
@@ -868,15 +868,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
 		{
 
 			ItemTypeEnum resourceType;
-			if (BuildingTypeEnum.Equals(BuildingTypeEnum.Sawmill))
+			if (BuildingTypeEnum.Equals(BuildingTypeEnum.LumberMillOutpost))
 			{
-				resourceType = ItemTypeEnum.Resource;
-			} else if (BuildingTypeEnum.Equals(BuildingTypeEnum.StonePlant))
+				resourceType = ItemTypeEnum.Wood;
+			} else if (BuildingTypeEnum.Equals(BuildingTypeEnum.StoneQuarryOutpost))
 			{
 				resourceType = ItemTypeEnum.Stone;
 			}else
 			{
-				// Only Sawmill and StonePlant produce collectable resources. Other types return
+				// Only lumber mills and stone quarries produce collectable resources. Other types return
 				// before any state changes.
 				return;
 			}
@@ -899,7 +899,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 						// dialog is shown instead.
 						if (playerItem.ResourceValue == playerItem.ResourceMaxCapacity)
 						{
-							_textProvider.GetText(resourceType == ItemTypeEnum.Resource ? "UpgradeYourLumberYard" : "UpgradeYourStoneStorage").Done(
+							_textProvider.GetText(resourceType == ItemTypeEnum.Wood ? "UpgradeYourLumberYard" : "UpgradeYourStoneStorage").Done(
 								(text) =>
 								{
 									_dialogService.ShowText(text, 1.3f, Color.red);
@@ -988,7 +988,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			{
 				SoundsEffects soundEffects = await _soundProvider.SoundsEffects.Await();
 				Sound sound = await _soundService.PlayEffect(
-					buildingType == BuildingTypeEnum.Sawmill ? soundEffects.WoodCollectSound : soundEffects.StoneCollectSound);
+					buildingType == BuildingTypeEnum.LumberMillOutpost ? soundEffects.WoodCollectSound : soundEffects.StoneCollectSound).Await();
 			}
 			catch (Exception e)
 			{

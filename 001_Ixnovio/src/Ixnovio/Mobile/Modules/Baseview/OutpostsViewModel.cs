@@ -36,11 +36,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
         /// </summary>
         private void UpdateAfterResearch(ResearchItem researchItem)
         {
-            if (researchItem.ItemType == ResearchTypeEnum.MiningIi)
+            if (researchItem.ItemType == ResearchTypeEnum.LumberProductionLevel1)
             {
                 foreach (OutpostsEntryViewModel model in OutpostEntryList)
                 {
-                    if (model.BuildingTypeEnum == BuildingTypeEnum.LumberMill)
+                    if (model.BuildingTypeEnum == BuildingTypeEnum.LumberMillOutpost)
                     {
                         // Banks what has accrued so far and restarts the clock before the rate
                         // changes, so earlier output is not recomputed at the new rate.
@@ -53,11 +53,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 }
             }
 
-            if (researchItem.ItemType == ResearchTypeEnum.MiningIii)
+            if (researchItem.ItemType == ResearchTypeEnum.StoneProductionLevel1)
             {
                 foreach (OutpostsEntryViewModel model in OutpostEntryList)
                 {
-                    if (model.BuildingTypeEnum == BuildingTypeEnum.Quarry)
+                    if (model.BuildingTypeEnum == BuildingTypeEnum.StoneQuarryOutpost)
                     {
                         // Same ordering as above: bank the reserve and reset the timestamp before
                         // raising the rate.

@@ -43,13 +43,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
             var parcelBuildingType = (ParcelBuildingTypeEnum) valueIn;
 
             var spriteName =
-                parcelBuildingType == ParcelBuildingTypeEnum.BARRACKS ?
+                parcelBuildingType == ParcelBuildingTypeEnum.Barrack ?
                 "UI_Buttons.001_building-recruit_FINAL" :
-                parcelBuildingType == ParcelBuildingTypeEnum.HEADQUARTERS ?
+                parcelBuildingType == ParcelBuildingTypeEnum.CenterTower ?
                 "UI_Buttons.001_building-greathall_FINAL" :
-                parcelBuildingType == ParcelBuildingTypeEnum.CAMP ?
+                parcelBuildingType == ParcelBuildingTypeEnum.TrainingGround ?
                 "UI_Buttons.001_building-train_FINAL" :
-                parcelBuildingType == ParcelBuildingTypeEnum.RESEARCH_BASE ?
+                parcelBuildingType == ParcelBuildingTypeEnum.University ?
                 "UI_Buttons.001_building-research_FINAL" :
                 string.Empty;
 

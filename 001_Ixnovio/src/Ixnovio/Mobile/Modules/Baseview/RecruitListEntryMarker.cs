@@ -103,7 +103,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					// The price starts at 100 and comes from the first barracks cost at the card's
 					// current level. A troop with no barracks cost falls back to 100.
 					this._recruitPrice = new NotifyPromise<int>(100, () =>
-					 			_playerInventory.GetCard(this.MercenaryType).Then(card => _armyProvider.GetTroopStat(this.MercenaryType, card.CurrentLevel)).Then(troopStat => Promise<int>.Resolved(troopStat.BarracksCost.Count > 0 ? troopStat.BarracksCost[0].ResourceValue : 100)), null);
+					 			_playerInventory.GetCard((ItemTypeEnum)this.MercenaryType).Then(card => _armyProvider.GetTroopStat(this.MercenaryType, card.CurrentLevel)).Then(troopStat => Promise<int>.Resolved(troopStat.BarracksCost.Count > 0 ? troopStat.BarracksCost[0].ResourceValue : 100)), null);
 				}
 				return this._recruitPrice;
             }
@@ -118,7 +118,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 				{
                     // The check uses the price's current NotifyPromiseResult, which may still be
                     // the default of 100 if the price has not resolved yet.
-                    this._canAffordGoldCost = new NotifyPromise<bool>(false, () => _playerInventory.CanAfford(new Resource[] { new Resource() { ResourceValue = this.RecruitPrice.NotifyPromiseResult, ResourceType = ItemTypeEnum.Coin } }), null);
+                    this._canAffordGoldCost = new NotifyPromise<bool>(false, () => _playerInventory.CanAfford(new Resource[] { new Resource() { ResourceValue = this.RecruitPrice.NotifyPromiseResult, ResourceType = ItemTypeEnum.Gold } }), null);
 				}
 				return this._canAffordGoldCost;
             }
@@ -140,7 +140,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
         void GetTroop()
         {
-            this._playerInventory.GetCard(MercenaryType)
+            this._playerInventory.GetCard((ItemTypeEnum)MercenaryType)
                 .Then(card => _armyProvider.GetTroopStat(MercenaryType, card.CurrentLevel))
                 .Then(troopStat => Troop = troopStat);
         }
@@ -158,7 +158,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 _playerInventory.CanAfford(new[] {
                     new Resource()
                     {
-                        ResourceType = ItemTypeEnum.Coin,
+                        ResourceType = ItemTypeEnum.Gold,
                         ResourceValue = RecruitPrice.NotifyPromiseResult
                     }
                 }).Done(canAfford =>
@@ -202,12 +202,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // nothing here keeps it from going negative.
                 RecruitPrice.GetResult().Done(recruitPrice =>
                 {
-                    _playerInventory.GetInventoryItem(ItemTypeEnum.Coin).Done(goldItem =>
+                    _playerInventory.GetInventoryItem(ItemTypeEnum.Gold).Done(goldItem =>
                     {
                         _playerInventory.SetInventoryItem(new Resource()
                         {
                             ResourceMaxCapacity = goldItem.ResourceMaxCapacity,
-                            ResourceType = ItemTypeEnum.Coin,
+                            ResourceType = ItemTypeEnum.Gold,
                             ResourceValue = goldItem.ResourceValue - recruitPrice
                         });
                     });

@@ -70,7 +70,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 		{
 			if (!this.Unlocked)
 			{
-				this._playerInventory.CanAfford(new Resource[] { new Resource { ResourceType = ItemTypeEnum.Pearl, ResourceValue = this.Cost } })
+				this._playerInventory.CanAfford(new Resource[] { new Resource { ResourceType = ItemTypeEnum.Gold, ResourceValue = this.Cost } })
 				.Then(canAfford =>
 				{
 					if (canAfford)

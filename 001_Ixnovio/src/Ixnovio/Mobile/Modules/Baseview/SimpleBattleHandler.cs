@@ -150,7 +150,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             // The stat callback sets its flag on failure too, so a failed lookup cannot stall
             // initialization. GetBattleBuildings then uses built-in sentry stats. The same happens
             // when battle creation returns before these stats arrive.
-            _armyProvider.GetTroopStat(TroopTypeEnum.Sentry, 1).Done(sentryUnitStats =>
+            _armyProvider.GetTroopStat(TroopTypeEnum.SentryUnit, 1).Done(sentryUnitStats =>
             {
                 _sentryUnitStats = sentryUnitStats;
                 sentryUnitStatSetup = true;
@@ -335,21 +335,21 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // s pause when the battle reached an outcome (0 s otherwise), and every star
                 // banner counted in AddToStarBannerList being reported as finished.
                 return Promise.All(promiseTimer.WaitUntil(timeData => !_destructionInProgress),
-                    promiseTimer.WaitFor(_battle.BattleOutcome != BattleOutcome.BattleOutcomeNotInProgress ? 3 : 0),
+                    promiseTimer.WaitFor(_battle.BattleOutcome != BattleOutcome.Unknown ? 3 : 0),
                     promiseTimer.WaitUntil(timeData => _battleViewModel.StarsToFinishMoving == 0));
 
             }).Done(() =>
             {
                 Deinitialize();
-                if (_battle.BattleOutcome != BattleOutcome.BattleOutcomeNotInProgress)
+                if (_battle.BattleOutcome != BattleOutcome.Unknown)
                 {
                     // Animate stars
-                    _battleViewModel.FirstStarIsLit = battleValidation.BattleOutcome == BattleOutcome.BattleOutcomeVictory1
-                                                      || battleValidation.BattleOutcome == BattleOutcome.BattleOutcomeVictory2
-                                                      || battleValidation.BattleOutcome == BattleOutcome.BattleOutcomeVictory3;
-                    _battleViewModel.SecondStarIsLit = battleValidation.BattleOutcome == BattleOutcome.BattleOutcomeVictory2
-                                                       || battleValidation.BattleOutcome == BattleOutcome.BattleOutcomeVictory3;
-                    _battleViewModel.ThirdStarIsLit = battleValidation.BattleOutcome == BattleOutcome.BattleOutcomeVictory3;
+                    _battleViewModel.FirstStarIsLit = battleValidation.BattleOutcome == BattleOutcome.OneStarVictory
+                                                      || battleValidation.BattleOutcome == BattleOutcome.TwoStarVictory
+                                                      || battleValidation.BattleOutcome == BattleOutcome.ThreeStarVictory;
+                    _battleViewModel.SecondStarIsLit = battleValidation.BattleOutcome == BattleOutcome.TwoStarVictory
+                                                       || battleValidation.BattleOutcome == BattleOutcome.ThreeStarVictory;
+                    _battleViewModel.ThirdStarIsLit = battleValidation.BattleOutcome == BattleOutcome.ThreeStarVictory;
 
                     _victoryViewModel.FirstStarIsLit = _battleViewModel.FirstStarIsLit;
                     _victoryViewModel.SecondStarIsLit = _battleViewModel.SecondStarIsLit;
@@ -385,15 +385,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     promiseTimer.WaitUntil(timeData => _battleViewModel.StarsToFinishMoving == 0)).Done(() =>
                 {
                     Deinitialize();
-                    if (_battle.BattleOutcome != BattleOutcome.BattleOutcomeNotInProgress)
+                    if (_battle.BattleOutcome != BattleOutcome.Unknown)
                     {
                         // Animate stars
-                        _battleViewModel.FirstStarIsLit = _battle.BattleOutcome == BattleOutcome.BattleOutcomeVictory1
-                                                          || _battle.BattleOutcome == BattleOutcome.BattleOutcomeVictory2
-                                                          || _battle.BattleOutcome == BattleOutcome.BattleOutcomeVictory3;
-                        _battleViewModel.SecondStarIsLit = _battle.BattleOutcome == BattleOutcome.BattleOutcomeVictory2
-                                                           || _battle.BattleOutcome == BattleOutcome.BattleOutcomeVictory3;
-                        _battleViewModel.ThirdStarIsLit = _battle.BattleOutcome == BattleOutcome.BattleOutcomeVictory3;
+                        _battleViewModel.FirstStarIsLit = _battle.BattleOutcome == BattleOutcome.OneStarVictory
+                                                          || _battle.BattleOutcome == BattleOutcome.TwoStarVictory
+                                                          || _battle.BattleOutcome == BattleOutcome.ThreeStarVictory;
+                        _battleViewModel.SecondStarIsLit = _battle.BattleOutcome == BattleOutcome.TwoStarVictory
+                                                           || _battle.BattleOutcome == BattleOutcome.ThreeStarVictory;
+                        _battleViewModel.ThirdStarIsLit = _battle.BattleOutcome == BattleOutcome.ThreeStarVictory;
 
                         _victoryViewModel.FirstStarIsLit = _battleViewModel.FirstStarIsLit;
                         _victoryViewModel.SecondStarIsLit = _battleViewModel.SecondStarIsLit;
@@ -760,7 +760,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             Promise<IBattleUnit> createAttackingUnitPromise = new Promise<IBattleUnit>();
             // Stats are looked up for the level of the player's card for the selected troop.
-            _playerInventory.GetCard(_battleInfoProvider.SelectedTroop)
+            _playerInventory.GetCard((ItemTypeEnum)_battleInfoProvider.SelectedTroop)
                 .Then(card => _armyProvider.GetTroopStat(_battleInfoProvider.SelectedTroop, card.CurrentLevel))
                 .Done(troopUnit =>
                       {
@@ -806,7 +806,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
         private void CreateDefendingUnit(IBattleUnit defendingBattleUnit)
         {
-            BattleUnit battleUnit = _battleUnitFactory.Create(defendingBattleUnit, TroopTypeEnum.Sentry);
+            BattleUnit battleUnit = _battleUnitFactory.Create(defendingBattleUnit, TroopTypeEnum.SentryUnit);
             battleUnit.transform.SetParent(_baseView.Ground);
             _battleUnitGameObjects.Add(defendingBattleUnit, battleUnit.gameObject);
             _unityObjectsToDestroy.Add(battleUnit.gameObject);
@@ -895,7 +895,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
                 if (battleBuff != null)
                 {
-                    hitPoints = BuffModifiedValue(hitPoints, BuffTypeEnum.Hp, battleBuff);
+                    hitPoints = BuffModifiedValue(hitPoints, BuffTypeEnum.Health, battleBuff);
                 }
 
                 float damageFrequency = 1.0f;
@@ -942,21 +942,17 @@ namespace Ixnovio.Mobile.Modules.Baseview
                                                                        .FirstOrDefault(pbte => pbte.ParcelBuildingType == baseBuildingController.ParcelBuilding.ParcelBuildingType);
                     }
 
-                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.GreatHall)
+                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower)
                     {
                         targetType = BattleBuildingTargetType.GreatHall;
                     }
-                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Barracks)
+                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Barrack)
                     {
-                        targetType = BattleBuildingTargetType.Building;
+                        targetType = BattleBuildingTargetType.None;
                     }
-                    else if (parcelBuildingTypeEntry?.BuildingListEntry == ParcelBuildingListEntryEnum.Producer)
+                    else if (parcelBuildingTypeEntry?.BuildingListEntry == ParcelBuildingListEntryEnum.Resource)
                     {
-                        targetType = BattleBuildingTargetType.Producer;
-                    }
-                    else if (parcelBuildingTypeEntry?.BuildingListEntry == ParcelBuildingListEntryEnum.Storage)
-                    {
-                        targetType = BattleBuildingTargetType.Storage;
+                        targetType = BattleBuildingTargetType.Resource;
                     }
 
                     List<Resource> resources = null;
@@ -972,7 +968,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     Resource resource = resources?.FirstOrDefault();
 
                     battleBuilding = new PassiveBattleBuilding(targetType,
-                                                               baseBuildingController.ParcelBuilding.GridPos,
+                                                               (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
                                                                (int)baseBuildingController.ParcelBuilding.BuildingSize,
                                                                hitPoints,
                                                                resource?.ResourceType ?? ItemTypeEnum.None,
@@ -996,18 +992,18 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     // supplied stats.
                     TroopUnit sentryUnitData = _sentryUnitStats ?? new TroopUnit
                     {
-                        TroopType = TroopTypeEnum.Sentry,
+                        TroopType = TroopTypeEnum.SentryUnit,
                         Speed = 0.5f,
                         HitSpeed = 1.43f,
                         Hp = 61,
                         Damage = 12.87f,
                         Range = 1,
                         AttackType = AttackTypeEnum.Ground,
-                        PreferredTarget = PreferredTargetEnum.Unit
+                        PreferredTarget = PreferredTargetEnum.Nearest
                     };
 
                     battleBuilding = new SentryBattleBuilding(_battle,
-                                                              baseBuildingController.ParcelBuilding.GridPos,
+                                                              (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
                                                               (int)baseBuildingController.ParcelBuilding.BuildingSize,
                                                               hitPoints,
                                                               range,
@@ -1018,7 +1014,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 }
                 else
                 {
-                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.SplashDamageTower)
+                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Mortar)
                     {
                         float splashRange;
                         if (!baseBuildingController.ParcelBuilding.DefenseSplashRadius.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out splashRange))
@@ -1027,7 +1023,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         }
 
                         battleBuilding = new SplashDamageBattleBuilding(_battle,
-                                                                        baseBuildingController.ParcelBuilding.GridPos,
+                                                                        (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
                                                                         (int)baseBuildingController.ParcelBuilding.BuildingSize,
                                                                         hitPoints,
                                                                         range,
@@ -1038,11 +1034,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
                                                                         2.5f,
                                                                         string.Empty);
                     }
-                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.FreezeTower)
+                    // No building type hits air units only, so this branch never matches.
+                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.None)
                     {
                         battleBuilding = new SimpleBattleBuilding(_battle,
-                                                                  baseBuildingController.ParcelBuilding.GridPos,
-                                                                  BattleBuildingTargetType.Building,
+                                                                  (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
+                                                                  BattleBuildingTargetType.Defense,
                                                                   (int)baseBuildingController.ParcelBuilding.BuildingSize,
                                                                   hitPoints,
                                                                   range,
@@ -1055,11 +1052,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
                                                                   },
                                                                   string.Empty);
                     }
-                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.TeslaTower)
+                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket)
                     {
                         battleBuilding = new SimpleBattleBuilding(_battle,
-                                                                  baseBuildingController.ParcelBuilding.GridPos,
-                                                                  BattleBuildingTargetType.Building,
+                                                                  (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
+                                                                  BattleBuildingTargetType.Defense,
                                                                   (int)baseBuildingController.ParcelBuilding.BuildingSize,
                                                                   hitPoints,
                                                                   range,
@@ -1076,8 +1073,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     else
                     {
                         battleBuilding = new SimpleBattleBuilding(_battle,
-                                                                  baseBuildingController.ParcelBuilding.GridPos,
-                                                                  BattleBuildingTargetType.Building,
+                                                                  (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
+                                                                  BattleBuildingTargetType.Defense,
                                                                   (int)baseBuildingController.ParcelBuilding.BuildingSize,
                                                                   hitPoints,
                                                                   range,
@@ -1122,7 +1119,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
             switch (buffTypeEnum)
             {
-                case BuffTypeEnum.Hp:
+                case BuffTypeEnum.Health:
                     return UseBuffOperator(startingValue, (float)battleBuff.HealthBuff, buffOperatorEnum);
                 case BuffTypeEnum.Attack:
                     return UseBuffOperator(startingValue, (float)battleBuff.AttackBuff, buffOperatorEnum);
@@ -1139,7 +1136,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             switch (buffOperatorEnum)
             {
-                case BuffOperatorEnum.Multiplication:
+                case BuffOperatorEnum.Multiplier:
                     // Multiplication example: 100 HP with a buff of 1.5 gives 150.
                     return firstValue * secondValue;
                 case BuffOperatorEnum.Addition:

@@ -103,7 +103,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // Default facing is toward the next cell; attacking units face their target
                 // instead.
                 var target = _localNextGridWorldPosition;
-                if (_battleUnit.BattleTarget != null && _battleUnit.State == BattleUnitState.ATTACKING) {
+                if (_battleUnit.BattleTarget != null && _battleUnit.State == BattleUnitState.Attacking) {
                     if (typeof(IBattleBuilding).IsAssignableFrom(_battleUnit.BattleTarget.GetType()))
                     {
                         IBaseBuildingController target_controller;
@@ -218,7 +218,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         if (_battleUnit.BattleTarget != null && GridPositionIsNextToTarget(_nextGridPos))
                         {
                             // we want to see if we go INTO the building? (special case or target enemy unit)
-                            if (_battleUnitLastTarget != null && _battleUnit.State == BattleUnitState.ATTACKING) {
+                            if (_battleUnitLastTarget != null && _battleUnit.State == BattleUnitState.Attacking) {
 
                                 // check were we will go to
                                 bool weWillGetInside = false;
@@ -311,7 +311,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 if (_shouldFakeMoving) {
                     // A unit finishing its move into an attack is reported as moving, so it keeps
                     // showing a walk.
-                    return BattleUnitState.MOVING;
+                    return BattleUnitState.Running;
                 }
 
                 return _battleUnit.State;
@@ -358,13 +358,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 float diff = _gridPosSize / 4;
                 switch (claim)
                 {
-                    case PathFindingClaim.SE:
+                    case PathFindingClaim.BottomRight:
                         return new Vector3(curPos.x + diff, curPos.y, curPos.z + diff);
-                    case PathFindingClaim.SW:
+                    case PathFindingClaim.BottomLeft:
                         return new Vector3(curPos.x - diff, curPos.y, curPos.z + diff);
-                    case PathFindingClaim.NE:
+                    case PathFindingClaim.TopRight:
                         return new Vector3(curPos.x + diff, curPos.y, curPos.z - diff);
-                    case PathFindingClaim.NW:
+                    case PathFindingClaim.TopLeft:
                         return new Vector3(curPos.x - diff, curPos.y, curPos.z - diff);
                     default:
                         return curPos;

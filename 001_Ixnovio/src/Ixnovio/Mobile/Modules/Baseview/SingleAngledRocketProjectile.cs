@@ -13,7 +13,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 {
     /// <summary>
     /// Same as the multiple rocket but uses the single rocket model; the skin still comes from the
-    /// MultipleRocket building.
+    /// BarrelRocket building.
     /// </summary>
     class SingleAngledRocketProjectile : DefaultProjectile, IProjectile
     {
@@ -48,14 +48,14 @@ namespace Ixnovio.Mobile.Modules.Baseview
         IPromise SetupRocket()
         {
             Promise promise = new Promise();
-            // Looks for the MultipleRocket building even here, so single angled rockets take the
+            // Looks for the BarrelRocket building even here, so single angled rockets take the
             // skin of the multi-launcher.
-            var multipleRocketBuilding = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == ParcelBuildingTypeEnum.MultipleRocket);
+            var multipleRocketBuilding = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket);
             if (multipleRocketBuilding != null)
             {
                 var building = multipleRocketBuilding.ParcelBuildingSkin;
                 var rocketName = $"RocketProjectile_{building.ToString()}";
-                if (building == BuildingSkinEnum.None)
+                if (building == BuildingSkinEnum.Default)
                     rocketName = "RocketProjectile";
 
                 AssetBundleProvider.Models()

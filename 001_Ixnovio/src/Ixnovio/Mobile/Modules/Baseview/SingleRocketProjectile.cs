@@ -87,12 +87,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
         IPromise SetupRocket()
         {
             Promise promise = new Promise();
-            var multipleRocketBuilding = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == ParcelBuildingTypeEnum.MultipleRocket);
+            var multipleRocketBuilding = _baseProvider.LoadedBase.ParcelBuildings.Values.FirstOrDefault(b => b.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket);
             if (multipleRocketBuilding != null)
             {
                 var building = multipleRocketBuilding.ParcelBuildingSkin;
                 var rocketName = $"RocketProjectile_{building.ToString()}";
-                if (building == BuildingSkinEnum.None)
+                if (building == BuildingSkinEnum.Default)
                     rocketName = "RocketProjectile";
 
                 AssetBundleProvider.Models()

@@ -636,7 +636,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			CurrentDPH = (int)Troop.Damage;
 
 			// RECRUIT COST
-			CurrentRecruitCost = Troop.BarracksCost.FirstOrDefault(resource => resource.ResourceType == ItemTypeEnum.Coins).ResourceValue;
+			CurrentRecruitCost = Troop.BarracksCost.FirstOrDefault(resource => resource.ResourceType == ItemTypeEnum.Gold).ResourceValue;
 
 			// ATTACK TYPE
 			GetAttackTypeSpriteFromRange(Troop.Range).Done(sprite => AttackTypeSprite = sprite);
@@ -664,7 +664,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 										{
 											MaxHP = troopStat.Hp;
 											MaxDPH = (int)troopStat.Damage;
-											MaxRecruitCost = troopStat.BarracksCost.FirstOrDefault(resource => resource.ResourceType == ItemTypeEnum.Coins).ResourceValue;
+											MaxRecruitCost = troopStat.BarracksCost.FirstOrDefault(resource => resource.ResourceType == ItemTypeEnum.Gold).ResourceValue;
 										}
 									}
 								},
@@ -672,7 +672,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 							   );
 
 			// RECRUIT COOLDOWN
-			var troopBarrackCount = _baseProvider.LoadedBase.ParcelBuildings.Count(parcelBuilding => parcelBuilding.Value.ParcelBuildingType == ParcelBuildingTypeEnum.Barracks);
+			var troopBarrackCount = _baseProvider.LoadedBase.ParcelBuildings.Count(parcelBuilding => parcelBuilding.Value.ParcelBuildingType == ParcelBuildingTypeEnum.Barrack);
 			// Wait time depends on how many Barracks the loaded base has. For example, with two
 			// barracks the count passed is 2.
 			RecruitmentTimeText = Troop.GetBarracksWaitTime((uint)troopBarrackCount).ToFriendlyString();
@@ -838,7 +838,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
 		void UpdateInfoProperties()
 		{
-			_playerInventory.GetCard(Troop.TroopType)
+			_playerInventory.GetCard((ItemTypeEnum)Troop.TroopType)
 							.Done(card =>
 							{
 								_textProvider.GetText("level")
@@ -864,7 +864,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
 		void UpdateUpgradeProperties()
 		{
-			_playerInventory.GetCard(Troop.TroopType)
+			_playerInventory.GetCard((ItemTypeEnum)Troop.TroopType)
 							.Done(card =>
 							{
 								_textProvider.GetText("level")
@@ -889,7 +889,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
 													   // A recruit-cost increase is shown with "+" even
 													   // when the difference is negative.
-													   IncreaseRecruitCost = nextTroopStat.BarracksCost.FirstOrDefault(resource => resource.ResourceType == ItemTypeEnum.Coins).ResourceValue - CurrentRecruitCost;
+													   IncreaseRecruitCost = nextTroopStat.BarracksCost.FirstOrDefault(resource => resource.ResourceType == ItemTypeEnum.Gold).ResourceValue - CurrentRecruitCost;
 													   IncreaseRecruitCostText = string.Format("+{0}", IncreaseRecruitCost);
 												   }
 												  );
@@ -914,13 +914,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
 								CardsNeeded = (int)card.NextLevelCount;
 								Cards = (int)card.Count;
 								CardBarText = string.Format("{0}/{1}", Cards, CardsNeeded);
-								UpgradeCost = card.UpgradeCost.FirstOrDefault(resource => resource.ResourceType == ItemTypeEnum.Coins).ResourceValue;
+								UpgradeCost = card.UpgradeCost.FirstOrDefault(resource => resource.ResourceType == ItemTypeEnum.Gold).ResourceValue;
 								// The coin check runs only when cards and level already allow it,
 								// and it can only turn CanUpgrade off.
 								CanUpgrade = Cards >= CardsNeeded && !NeedsLevel;
 								if (CanUpgrade)
 								{
-									_playerInventory.CanAfford(new Resource { ResourceType = ItemTypeEnum.Coins, ResourceValue = UpgradeCost })
+									_playerInventory.CanAfford(new Resource { ResourceType = ItemTypeEnum.Gold, ResourceValue = UpgradeCost })
 													.Done(canAfford => CanUpgrade = canAfford);
 								}
 
@@ -941,7 +941,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			// Disabling first stops a second press from starting another upgrade while this one is
 			// pending. On failure it is switched back on.
 			CanUpgrade = false;
-			_playerInventory.UpgradeCard(TroopType)
+			_playerInventory.UpgradeCard((ItemTypeEnum)TroopType)
 									 .Done(newCard =>
 									 {
 										 _troopUpgradingViewModel.SoldierName = SoldierName;

@@ -86,7 +86,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _greatHallKeyValuePair = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(GreatHallKeyValuePair));
             }
         }
 
@@ -98,7 +98,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _citizenCount = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(CitizenCount));
 
                 // Both alerts turn on once the count reaches capacity, including when capacity is
                 // 0.
@@ -120,7 +120,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _citizenMax = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(CitizenMax));
 
                 _greatHallAlertViewModel.NeedsHouse = _greatHallAlertViewModel.NeedsFarm = CitizenCount >= CitizenMax;
 
@@ -138,7 +138,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _canGenerateCitizens = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(CanGenerateCitizens));
 
                 // CanPressClaimCitizen is derived from both flags, so each of their setters
                 // recomputes it.
@@ -166,7 +166,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _canPressClaimCitizen = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(CanPressClaimCitizen));
             }
         }
 
@@ -178,7 +178,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _nextCitizenDateTime = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(NextCitizenDateTime));
 
                 OnPropertyChanged(nameof(TimeUntilNextCitizenText));
 
@@ -225,7 +225,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _baseName = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(BaseName));
             }
         }
 
@@ -240,7 +240,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _newBaseName = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(NewBaseName));
                 // Every write from the bound input commits at once through the confirm handler.
                 OnBaseNameConfirmButtonPressed();
             }
@@ -257,7 +257,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _baseNameEditButtonActive = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(BaseNameEditButtonActive));
             }
         }
 
@@ -271,7 +271,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _baseNameConfirmCancelActive = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(BaseNameConfirmCancelActive));
             }
         }
 
@@ -400,7 +400,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
                         _taxAmount = newValue;
 
-                        OnPropertyChanged();
+                        OnPropertyChanged(nameof(TaxAmount));
                         // Collect is enabled or disabled only once the count reaches its target,
                         // so the button never follows an intermediate value.
                         if (newValue == value)
@@ -421,7 +421,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _canCollectTax = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(CanCollectTax));
             }
         }
 
@@ -470,7 +470,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             {
                 _taxesBoosted = value;
                 CanWatchAd = !value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(TaxesBoosted));
                 OnPropertyChanged(nameof(CurrentTaxRate));
             }
         }
@@ -483,7 +483,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _canWatchAd = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(CanWatchAd));
             }
         }
 
@@ -572,8 +572,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                               
                 var pbte = new ParcelBuildingTypeEntry()
                 {
-                    ParcelBuildingType = ParcelBuildingTypeEnum.BuildingList,
-                    BuildingListEntry = ParcelBuildingListEntryEnum.TownHall
+                    ParcelBuildingType = ParcelBuildingTypeEnum.CenterTower,
+                    BuildingListEntry = ParcelBuildingListEntryEnum.Base
                 };
 
                 GreatHallKeyValuePair = new KeyValuePair<ParcelBuildingTypeEntry, int>(pbte, (int)greatHallLevel);
@@ -617,10 +617,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 .Done(researchBonuses =>
                     {
                         var researchBonus = researchBonuses.FirstOrDefault(rb =>
-                            rb.EnumType == EnumCategory.ResourceMaxCapacity &&
+                            rb.EnumType == EnumCategory.ItemTypeEnum &&
                             rb.EnumValues.Contains((uint)ItemTypeEnum.Citizen) &&
-                            rb.StatApplied == BuffTypeEnum.TaxCollectionRate &&
-                            rb.BonusOperator == BuffOperatorEnum.Multiplicative);
+                            rb.StatApplied == BuffTypeEnum.ProductionRate &&
+                            rb.BonusOperator == BuffOperatorEnum.Multiplier);
 
                         if (researchBonus != null)
                         {
@@ -672,8 +672,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     var pbte = new ParcelBuildingTypeEntry()
                     {
-                        ParcelBuildingType = ParcelBuildingTypeEnum.BuildingList,
-                        BuildingListEntry = ParcelBuildingListEntryEnum.TownHall
+                        ParcelBuildingType = ParcelBuildingTypeEnum.CenterTower,
+                        BuildingListEntry = ParcelBuildingListEntryEnum.Base
                     };
 
                     GreatHallKeyValuePair = new KeyValuePair<ParcelBuildingTypeEntry, int>(pbte, (int)greatHallLevel);
@@ -864,10 +864,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             try
             {
-                if (finishedResearch.EnumType == EnumCategory.ResourceMaxCapacity
+                if (finishedResearch.EnumType == EnumCategory.ItemTypeEnum
                     && finishedResearch.EnumValues.Contains((uint)ItemTypeEnum.Citizen)
-                    && finishedResearch.StatApplied == BuffTypeEnum.TaxCollectionRate
-                    && finishedResearch.BonusOperator == BuffOperatorEnum.Multiplicative)
+                    && finishedResearch.StatApplied == BuffTypeEnum.ProductionRate
+                    && finishedResearch.BonusOperator == BuffOperatorEnum.Multiplier)
                 {
                     // Bank what accrued under the old multiplier before raising it, so past hours
                     // are not repriced at the new rate. Accrual then restarts at the research's
@@ -905,10 +905,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
         private void OnResearchBonusesChanged(IEnumerable<ResearchBonus> newResearchBonuses)
         {
             var researchBonus = newResearchBonuses.FirstOrDefault(rb =>
-            rb.EnumType == EnumCategory.ResourceMaxCapacity &&
+            rb.EnumType == EnumCategory.ItemTypeEnum &&
             rb.EnumValues.Contains((uint)ItemTypeEnum.Citizen) &&
-            rb.StatApplied == BuffTypeEnum.TaxCollectionRate &&
-            rb.BonusOperator == BuffOperatorEnum.Multiplicative);
+            rb.StatApplied == BuffTypeEnum.ProductionRate &&
+            rb.BonusOperator == BuffOperatorEnum.Multiplier);
             
             if (researchBonus != null)
             {

@@ -112,7 +112,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         continue;
                     }
 
-                    _playerInventory.GetCard(troopStat.Key).Done((cardItem) =>
+                    _playerInventory.GetCard((ItemTypeEnum)troopStat.Key).Done((cardItem) =>
                     {
                         if (cardItem.CurrentLevel <= 0)
                         {
@@ -231,7 +231,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 }
                 else
                 {
-                    _armyProvider.GetTroopStat(card.MercenaryType, card.CurrentLevel).Done((troopStat) =>
+                    _armyProvider.GetTroopStat((TroopTypeEnum)card.MercenaryType, card.CurrentLevel).Done((troopStat) =>
                     {
                         // Checked again inside the callback because another request may have added
                         // this troop while the stat was loading.

@@ -103,9 +103,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
       int num = this._battleInfoProvider.CurrentTroops.Sum<KeyValuePair<TroopTypeEnum, int>>((Func<KeyValuePair<TroopTypeEnum, int>, int>) (troopEntry => troopEntry.Value));
       this._battle.Initialize((IDictionary<ItemTypeEnum, int>) this._battleInfoProvider.AvailableResources.ToDictionary<Resource, ItemTypeEnum, int>((Func<Resource, ItemTypeEnum>) (r => r.ResourceType), (Func<Resource, int>) (r => r.ResourceValue)), num, (IEnumerable<IBattleUnit>) new List<IBattleUnit>(), battleBuildings, (IEnumerable<IBattleUnit>) null);
       BattleViewModel bvm = this._battleViewModel;
-      // Master builder huts are left out of the building counters shown in the UI, here and in
-      // UpdateDeadBuildings.
-      int count = battleBuildings.Count<IBattleBuilding>((Func<IBattleBuilding, bool>) (building => building.BuildingType != BattleBuildingTargetType.MasterBuilder));
+      // Walls are left out of the building counters shown in the UI, here and in
+      // UpdateDeadBuildings, as the battle leaves them out of its win conditions.
+      int count = battleBuildings.Count<IBattleBuilding>((Func<IBattleBuilding, bool>) (building => building.BuildingType != BattleBuildingTargetType.Wall));
       this._battleViewModel.TotalBuildings = count;
       int num1 = count;
       bvm.CurrentBuildings = num1;
@@ -114,7 +114,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
       SimpleBattle battle1 = new SimpleBattle(120f);
       this._battleViewModel.Battle = (IBattle) battle1;
       bool sentryUnitStatSetup = false;
-      this._armyProvider.GetTroopStat(TroopTypeEnum.SENTRY, 1U).Done((Action<TroopUnit>) (sentryUnitStats =>
+      this._armyProvider.GetTroopStat(TroopTypeEnum.SentryUnit, 1U).Done((Action<TroopUnit>) (sentryUnitStats =>
       {
         this._sentryUnitStats = sentryUnitStats;
         sentryUnitStatSetup = true;
@@ -203,10 +203,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
       // Waits for three things: the running destruction animation to end, 3 seconds after a
       // non-defeat (no wait after a defeat), and every star banner to finish moving. Only then are
       // the results shown.
-      Promise.All(promiseTimer.WaitUntil((Func<TimeData, bool>) (timeData => !this._destructionInProgress)), promiseTimer.WaitFor(this._battle.BattleOutcome != Protobuf.Battle.BattleOutcome.DEFEAT ? 3f : 0.0f), promiseTimer.WaitUntil((Func<TimeData, bool>) (timeData => this._battleViewModel.StarsToFinishMoving == 0))).Done((Action) (() =>
+      Promise.All(promiseTimer.WaitUntil((Func<TimeData, bool>) (timeData => !this._destructionInProgress)), promiseTimer.WaitFor(this._battle.BattleOutcome != Protobuf.Battle.BattleOutcome.Defeat ? 3f : 0.0f), promiseTimer.WaitUntil((Func<TimeData, bool>) (timeData => this._battleViewModel.StarsToFinishMoving == 0))).Done((Action) (() =>
       {
         this.Deinitialize();
-        if (this._battle.BattleOutcome != Protobuf.Battle.BattleOutcome.DEFEAT)
+        if (this._battle.BattleOutcome != Protobuf.Battle.BattleOutcome.Defeat)
         {
           this._victoryViewModel.FirstStarIsLit = this._battleViewModel.FirstStarIsLit;
           this._victoryViewModel.SecondStarIsLit = this._battleViewModel.SecondStarIsLit;
@@ -228,11 +228,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
         Promise.All(promiseTimer.WaitUntil((Func<TimeData, bool>) (timeData => !this._destructionInProgress)), promiseTimer.WaitFor(3f), promiseTimer.WaitUntil((Func<TimeData, bool>) (timeData => this._battleViewModel.StarsToFinishMoving == 0))).Done((Action) (() =>
         {
           this.Deinitialize();
-          if (this._battle.BattleOutcome != Protobuf.Battle.BattleOutcome.DEFEAT)
+          if (this._battle.BattleOutcome != Protobuf.Battle.BattleOutcome.Defeat)
           {
-            this._battleViewModel.FirstStarIsLit = this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.VICTORY || this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.VICTORY_2STAR || this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.VICTORY_3STAR;
-            this._battleViewModel.SecondStarIsLit = this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.VICTORY_2STAR || this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.VICTORY_3STAR;
-            this._battleViewModel.ThirdStarIsLit = this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.VICTORY_3STAR;
+            this._battleViewModel.FirstStarIsLit = this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.OneStarVictory || this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.TwoStarVictory || this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.ThreeStarVictory;
+            this._battleViewModel.SecondStarIsLit = this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.TwoStarVictory || this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.ThreeStarVictory;
+            this._battleViewModel.ThirdStarIsLit = this._battle.BattleOutcome == Protobuf.Battle.BattleOutcome.ThreeStarVictory;
             this._victoryViewModel.FirstStarIsLit = this._battleViewModel.FirstStarIsLit;
             this._victoryViewModel.SecondStarIsLit = this._battleViewModel.SecondStarIsLit;
             this._victoryViewModel.ThirdStarIsLit = this._battleViewModel.ThirdStarIsLit;
@@ -385,7 +385,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
       }
       if (this._battle == null)
         return;
-      if (this._isActive && this._battle.BattleState == BattleState.IN_PROGRESS)
+      if (this._isActive && this._battle.BattleState == BattleState.InProgress)
       {
         if (this._canTickBattle)
         {
@@ -420,7 +420,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
       // Runs only once a background tick has finished, the handler is still active and the battle
       // has left IN_PROGRESS. The last time and building refresh happen before FinishBattle, which
       // clears _isActive, so this path runs only once.
-      if (!this._canTickBattle || !this._isActive || this._battle.BattleState == BattleState.IN_PROGRESS)
+      if (!this._canTickBattle || !this._isActive || this._battle.BattleState == BattleState.InProgress)
         return;
       this.UpdateBattleTime();
       this.UpdateDeadBuildings();
@@ -440,9 +440,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
             // finishes, and FinishBattle waits on it.
             this._destructionInProgress = true;
             component.Destroy().Done((Action) (() => this._destructionInProgress = false));
-            // Recounts living non-master-builder buildings instead of decrementing. Removing the
+            // Recounts living buildings other than walls instead of decrementing. Removing the
             // entry below makes sure each building is destroyed only once.
-            this._battleViewModel.CurrentBuildings = Enumerable.Count<IBattleBuilding>((IEnumerable<IBattleBuilding>) this._battle.BattleBuildings, (Func<IBattleBuilding, bool>) (bb => bb.IsAlive && bb.BuildingType != BattleBuildingTargetType.MasterBuilder));
+            this._battleViewModel.CurrentBuildings = Enumerable.Count<IBattleBuilding>((IEnumerable<IBattleBuilding>) this._battle.BattleBuildings, (Func<IBattleBuilding, bool>) (bb => bb.IsAlive && bb.BuildingType != BattleBuildingTargetType.Wall));
             this._buildingGameObjects.Remove(key);
           }
         }
@@ -462,7 +462,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
       if (this._battleInfoProvider.CanPlaceTroop)
         this.PlaceUnit(baseNodeGridPos);
       else
-        this._textProvider.GetText((IEnumerable<string>) new string[2]
+        this._textProvider.GetText(new string[2]
         {
           "NoMoreUnits",
           this._battleInfoProvider.SelectedTroop.ToString()
@@ -490,7 +490,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
       Promise<IBattleUnit> createAttackingUnitPromise = new Promise<IBattleUnit>();
       // Unit stats come from the player's card level for the selected troop type. The troop type
       // is read again inside the callbacks, not captured at the time of the tap.
-      this._playerInventory.GetCard(this._battleInfoProvider.SelectedTroop).Then<TroopUnit>((Func<Card, IPromise<TroopUnit>>) (card => this._armyProvider.GetTroopStat(this._battleInfoProvider.SelectedTroop, card.CurrentLevel))).Done((Action<TroopUnit>) (troopUnit =>
+      this._playerInventory.GetCard((ItemTypeEnum) this._battleInfoProvider.SelectedTroop).Then<TroopUnit>((Func<Card, IPromise<TroopUnit>>) (card => this._armyProvider.GetTroopStat(this._battleInfoProvider.SelectedTroop, card.CurrentLevel))).Done((Action<TroopUnit>) (troopUnit =>
       {
         AsyncPathfindingAttackUnit attackUnit = new AsyncPathfindingAttackUnit(this._battle, baseNodeGridPos, (float) troopUnit.Hp, troopUnit.Range, troopUnit.Speed, troopUnit.Damage, troopUnit.HitSpeed, troopUnit.PreferredTarget, troopUnit.DamageDelay, troopUnit.AttackType);
         BattleUnit battleUnit = this._battleUnitFactory.Create((IBattleUnit) attackUnit, this._battleInfoProvider.SelectedTroop);
@@ -517,7 +517,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
     private void CreateDefendingUnit(IBattleUnit defendingBattleUnit)
     {
-      BattleUnit battleUnit = this._battleUnitFactory.Create(defendingBattleUnit, TroopTypeEnum.SENTRY);
+      BattleUnit battleUnit = this._battleUnitFactory.Create(defendingBattleUnit, TroopTypeEnum.SentryUnit);
       ((Component) battleUnit).transform.SetParent(this._baseView.Ground);
       this._battleUnitGameObjects.Add((IBattleEntry) defendingBattleUnit, ((Component) battleUnit).gameObject);
       this._unityObjectsToDestroy.Add((UnityEngine.Object) ((Component) battleUnit).gameObject);
@@ -569,28 +569,28 @@ namespace Ixnovio.Mobile.Modules.Baseview
         baseBuildingController.ParcelBuilding.DefenseDamageDelay.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out num);
         // Buildings that are upgrading, unfinished or have no range are passive targets. Their
         // type comes from the building and its list entry, and anything unmatched counts as
-        // Decoration.
+        // None.
         if (baseBuildingController.ParcelBuilding.IsUpgrading || !baseBuildingController.ParcelBuilding.IsDoneBuilding || (double) range <= 0.0)
         {
           ParcelBuildingTypeEntry buildingTypeEntry = Enumerable.FirstOrDefault<ParcelBuildingTypeEntry>((IEnumerable<ParcelBuildingTypeEntry>) this._buildingTypeProvider.BuildingTypes, (Func<ParcelBuildingTypeEntry, bool>) (pbte => pbte.ParcelBuildingType == baseBuildingController.ParcelBuilding.ParcelBuildingType));
-          BattleBuildingTargetType battleBuildingType = BattleBuildingTargetType.Decoration;
-          if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.GREAT_HALL)
+          BattleBuildingTargetType battleBuildingType = BattleBuildingTargetType.None;
+          if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower)
             battleBuildingType = BattleBuildingTargetType.GreatHall;
-          else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.MASTER_BUILDER_HUT)
-            battleBuildingType = BattleBuildingTargetType.MasterBuilder;
-          else if (buildingTypeEntry.BuildingListEntry == ParcelBuildingListEntryEnum.SPECIALTY)
-            battleBuildingType = BattleBuildingTargetType.Specialty;
-          else if (buildingTypeEntry.BuildingListEntry == ParcelBuildingListEntryEnum.RESOURCE)
+          else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Wall)
+            battleBuildingType = BattleBuildingTargetType.Wall;
+          else if (buildingTypeEntry.BuildingListEntry == ParcelBuildingListEntryEnum.Defense)
+            battleBuildingType = BattleBuildingTargetType.Defense;
+          else if (buildingTypeEntry.BuildingListEntry == ParcelBuildingListEntryEnum.Resource)
             battleBuildingType = BattleBuildingTargetType.Resource;
           List<Resource> resourceList = (List<Resource>) null;
           // Loot type is the first resource under the lowest storage key. If there is no storage,
-          // the building is tagged GEM.
+          // the building carries no loot (None).
           if (baseBuildingController.ParcelBuilding.StorageItems != null)
             baseBuildingController.ParcelBuilding.StorageItems.TryGetValue(baseBuildingController.ParcelBuilding.StorageItems.Keys.Count > 0 ? Enumerable.Min<uint>((IEnumerable<uint>) baseBuildingController.ParcelBuilding.StorageItems.Keys) : 1U, out resourceList);
           Resource resource = resourceList != null ? Enumerable.FirstOrDefault<Resource>((IEnumerable<Resource>) resourceList) : (Resource) null;
-          battleBuilding = (IBattleBuilding) new PassiveBattleBuilding(battleBuildingType, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, resource != null ? resource.ResourceType : ItemTypeEnum.GEM, string.Empty);
+          battleBuilding = (IBattleBuilding) new PassiveBattleBuilding(battleBuildingType, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, resource != null ? resource.ResourceType : ItemTypeEnum.None, string.Empty);
         }
-        else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.SENTRY)
+        else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.SentryPost)
         {
           List<TimeSpan> timeSpanList;
           // Sentries that have no spawn schedule for their level spawn every 30 seconds.
@@ -604,14 +604,14 @@ namespace Ixnovio.Mobile.Modules.Baseview
           // These built-in stats are used when the sentry stat request failed or returned null.
           TroopUnit troopUnit = this._sentryUnitStats ?? new TroopUnit()
           {
-            TroopType = TroopTypeEnum.SENTRY,
+            TroopType = TroopTypeEnum.SentryUnit,
             Speed = 0.5f,
             HitSpeed = 1.43f,
             Hp = 61,
             Damage = 12.87f,
             Range = 1f,
-            AttackType = AttackTypeEnum.GROUND,
-            PreferredTarget = PreferredTargetEnum.BUILDINGS
+            AttackType = AttackTypeEnum.Ground,
+            PreferredTarget = PreferredTargetEnum.Nearest
           };
           battleBuilding = (IBattleBuilding) new SentryBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, 2, timeSpanList, troopUnit, string.Empty);
         }
@@ -619,7 +619,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
           // Only active defences get a battle controller. Passive buildings and sentries get a
           // health bar only.
-          if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.SLAYER_CANNON)
+          if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Mortar)
           {
             float splashRadius;
             if (!baseBuildingController.ParcelBuilding.DefenseSplashRadius.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out splashRadius))
@@ -628,28 +628,28 @@ namespace Ixnovio.Mobile.Modules.Baseview
             }
             battleBuilding = (IBattleBuilding) new SplashDamageBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, splashRadius, num, 2.5f, string.Empty);
           }
-          else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.SNIPING_STRAND)
+          else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.None)
           {
-            // Sniping strands hit SERVICE units only, archer towers hit SERVICE and GROUND, and
-            // other defences hit GROUND only.
-            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Specialty, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
+            // No building hits air units only (this branch never matches), barrel rockets hit
+            // air and ground, and other defences hit ground only.
+            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
             {
-              AttackTypeEnum.SERVICE
+              AttackTypeEnum.Air
             }, string.Empty);
           }
-          else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.ARCHER_TOWER)
+          else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket)
           {
-            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Specialty, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
+            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
             {
-              AttackTypeEnum.SERVICE,
-              AttackTypeEnum.GROUND
+              AttackTypeEnum.Air,
+              AttackTypeEnum.Ground
             }, string.Empty);
           }
           else
           {
-            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Specialty, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
+            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
             {
-              AttackTypeEnum.GROUND
+              AttackTypeEnum.Ground
             }, string.Empty);
           }
           this._battleBuildingControllerFactory.Create(baseBuildingController.GameObject, baseBuildingController, battleBuilding);

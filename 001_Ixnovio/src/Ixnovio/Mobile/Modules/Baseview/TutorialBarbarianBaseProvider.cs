@@ -52,10 +52,10 @@ namespace Ixnovio.Mobile.Modules.Baseview {
         public IPromise<IBase> InitializeBase() {
             // Either lookup may find nothing, so each stat below falls back to a built-in default.
             ParcelBuildingTypeEntry mainBuildingType = _buildingTypeProvider.BuildingTypes
-                .FirstOrDefault(bt => bt.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.Main);
+                .FirstOrDefault(bt => bt.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.CenterTower);
 
             ParcelBuildingTypeEntry defenseBuildingType = _buildingTypeProvider.BuildingTypes
-                .FirstOrDefault(bt => bt.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.Cannon);
+                .FirstOrDefault(bt => bt.ParcelBuildingType == Communication.Protobuf.ParcelBuildingTypeEnum.Turret);
 
             // Each building's dictionary key differs from its GridPos value, so lookups by key and
             // placement by GridPos give different positions.
@@ -65,20 +65,20 @@ namespace Ixnovio.Mobile.Modules.Baseview {
                 ParcelBuildings = new Dictionary<Vector2, ParcelBuilding> {
                     {
                         new Vector2(13,13), new ParcelBuilding() {
-                            ParcelBuildingType = Communication.Protobuf.ParcelBuildingTypeEnum.Main,
+                            ParcelBuildingType = Communication.Protobuf.ParcelBuildingTypeEnum.CenterTower,
                             ParcelBuildingSkin = Communication.Protobuf.BuildingSkinEnum.Default,
                             BuildingLevel = 1,
                             BuildingSize = mainBuildingType?.SampleBuilding.BuildingSize ?? 4,
                             BuildingHp = mainBuildingType?.SampleBuilding.BuildingHp ?? new Dictionary<uint, uint> { { 1,433 } },
                             StorageItems = mainBuildingType?.SampleBuilding.StorageItems ?? new Dictionary<uint, List<Resource>> {
-                                {1,  new List<Resource> { new Resource { ResourceType = Communication.Protobuf.ItemTypeEnum.Bronze}, new Resource{ ResourceType = Communication.Protobuf.ItemTypeEnum.Silver}, new Resource{ ResourceType = Communication.Protobuf.ItemTypeEnum.Gold}}}
+                                {1,  new List<Resource> { new Resource { ResourceType = Communication.Protobuf.ItemTypeEnum.Wood}, new Resource{ ResourceType = Communication.Protobuf.ItemTypeEnum.Stone}, new Resource{ ResourceType = Communication.Protobuf.ItemTypeEnum.Gold}}}
                             },
                             GridPos = new Vector2(14, 14),
                             Rotation = 0
                         }
                     },{
                         new Vector2(16,13), new ParcelBuilding() {
-                            ParcelBuildingType = Communication.Protobuf.ParcelBuildingTypeEnum.Cannon,
+                            ParcelBuildingType = Communication.Protobuf.ParcelBuildingTypeEnum.Turret,
                             ParcelBuildingSkin = Communication.Protobuf.BuildingSkinEnum.Default,
                             BuildingLevel = 1,
                             BuildingSize = defenseBuildingType?.SampleBuilding.BuildingSize ?? 2,

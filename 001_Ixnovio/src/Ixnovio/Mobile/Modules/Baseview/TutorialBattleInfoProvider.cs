@@ -112,7 +112,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             // Resources
             var availableResources = new List<Resource>
             {
-                new Resource() { ResourceType = ItemTypeEnum.IronOre, ResourceValue = 500, ResourceMaxCapacity = 500 },
+                new Resource() { ResourceType = ItemTypeEnum.Gold, ResourceValue = 500, ResourceMaxCapacity = 500 },
                 new Resource() { ResourceType = ItemTypeEnum.Wood, ResourceValue = 750, ResourceMaxCapacity = 750 }
             };
             // The list that was just cleared is replaced by this new one, so any earlier reference

@@ -179,23 +179,23 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     var buildingType = _buildingTypeProvider.BuildingTypes.FirstOrDefault(pbte => pbte.ParcelBuildingType == baseBuildingController.ParcelBuilding.ParcelBuildingType);
 
-                    BattleBuildingTargetType battleBuildingTargetType = BattleBuildingTargetType.Passive;
+                    BattleBuildingTargetType battleBuildingTargetType = BattleBuildingTargetType.None;
 
-                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Lumbermill)
+                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.LumberYard)
                     {
-                        battleBuildingTargetType = BattleBuildingTargetType.Harvestable;
+                        battleBuildingTargetType = BattleBuildingTargetType.Resource;
                     }
-                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.GoldMine)
+                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Treasury)
                     {
-                        battleBuildingTargetType = BattleBuildingTargetType.GoldMine;
+                        battleBuildingTargetType = BattleBuildingTargetType.Resource;
                     }
-                    else if (buildingType.BuildingListEntry == ParcelBuildingListEntryEnum.Resources)
+                    else if (buildingType.BuildingListEntry == ParcelBuildingListEntryEnum.Resource)
                     {
-                        battleBuildingTargetType = BattleBuildingTargetType.AttackableButNotTargetable;
+                        battleBuildingTargetType = BattleBuildingTargetType.Resource;
                     }
-                    else if (buildingType.BuildingListEntry == ParcelBuildingListEntryEnum.Housing)
+                    else if (buildingType.BuildingListEntry == ParcelBuildingListEntryEnum.Base)
                     {
-                        battleBuildingTargetType = BattleBuildingTargetType.Storage;
+                        battleBuildingTargetType = BattleBuildingTargetType.None;
                     }
 
                     List<Resource> resources = null;
@@ -212,7 +212,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 }
                 else
                 {
-                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.SplashTower)
+                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.Mortar)
 					{
 						float spash = 1;
 						if (!baseBuildingController.ParcelBuilding.DefenseSplashRadius.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out spash))
@@ -224,42 +224,42 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					{
 						battleBuilding = new SimpleBattleBuilding(_battle,
 						                                           (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
-						                                           BattleBuildingTargetType.AttackableButNotTargetable,
+						                                           BattleBuildingTargetType.Defense,
 						                                           (int)baseBuildingController.ParcelBuilding.BuildingSize,
 						                                           buildingHp,
 						                                           range,
 						                                           (float)damageFrequency.TotalSeconds,
 						                                           damage,
 						                                           damageDelay,
-						                                           new List<AttackTypeEnum> { AttackTypeEnum.MeleeAttack },
+						                                           new List<AttackTypeEnum> { AttackTypeEnum.Air },
 						                                           string.Empty);
 	                }
-					else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.MagicTower)
+					else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket)
 					{
 						battleBuilding = new SimpleBattleBuilding(_battle,
 					                                          (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
-					                                          BattleBuildingTargetType.AttackableButNotTargetable,
+					                                          BattleBuildingTargetType.Defense,
 					                                          (int)baseBuildingController.ParcelBuilding.BuildingSize,
 					                                          buildingHp,
 					                                          range,
 					                                          (float)damageFrequency.TotalSeconds,
 					                                          damage,
 					                                          damageDelay,
-					                                          new List<AttackTypeEnum> { AttackTypeEnum.MeleeAttack, AttackTypeEnum.RangeAttack },
+					                                          new List<AttackTypeEnum> { AttackTypeEnum.Air, AttackTypeEnum.Ground },
 					                                          string.Empty);
 					}
                     else
 					{
 						battleBuilding = new SimpleBattleBuilding(_battle,
 						                                               (GridPosition)baseBuildingController.ParcelBuilding.GridPos,
-						                                               BattleBuildingTargetType.AttackableButNotTargetable,
+						                                               BattleBuildingTargetType.Defense,
 						                                               (int)baseBuildingController.ParcelBuilding.BuildingSize,
 						                                               buildingHp,
 						                                               range,
 						                                               (float)damageFrequency.TotalSeconds,
 						                                               damage,
 						                                               damageDelay,
-						                                               new List<AttackTypeEnum> { AttackTypeEnum.RangeAttack },
+						                                               new List<AttackTypeEnum> { AttackTypeEnum.Ground },
 						                                               string.Empty);
 					}
 
@@ -282,7 +282,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
 			// The same fixed unit stats are used for every tap. The unit is displayed as an Axeman
 			// even though its attack type is RangeAttack.
-			AsyncPathfindingAttackUnit unit = new AsyncPathfindingAttackUnit(_battle, baseNodeGridPos, 49, 1, 1, 13, 1, PreferredTargetEnum.PrioritiseResources, 0.3f, AttackTypeEnum.RangeAttack);
+			AsyncPathfindingAttackUnit unit = new AsyncPathfindingAttackUnit(_battle, baseNodeGridPos, 49, 1, 1, 13, 1, PreferredTargetEnum.Resource, 0.3f, AttackTypeEnum.Ground);
 
 			var battleUnit = _battleUnitFactory.Create(unit, TroopTypeEnum.Axeman);
 			battleUnit.transform.SetParent(_baseView.Ground);
@@ -376,7 +376,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
 			if (_battle != null)
 			{
-                if (_isActive && _battle.BattleState == BattleState.Playing && _canTickBattle)
+                if (_isActive && _battle.BattleState == BattleState.InProgress && _canTickBattle)
 				{
                     // Only one battle tick runs at a time. The flag is set before Task.Run so the
                     // next frame skips ticking while the worker is still busy.
@@ -405,7 +405,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
                 // The finish check only runs while no tick is in flight, so the battle state is
                 // not read in the middle of a tick.
-                if (_canTickBattle && _isActive && _battle.BattleState != BattleState.Playing)
+                if (_canTickBattle && _isActive && _battle.BattleState != BattleState.InProgress)
                 {
                     FinishBattle();
                 }

@@ -123,14 +123,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
 			// Main hall and storage buildings get storage rows and an unlocked-buildings list
 			// instead of per-type detail lists.
-			_upgradeViewModel.GreatHallUpgrade = _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.GreatHall;
+			_upgradeViewModel.GreatHallUpgrade = _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower;
 
-			if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.GreatHall ||
-			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.ResourceStorage ||
-			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.FoodStorage ||
-			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.CastleStorage ||
-			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.DarkElixirStorage ||
-			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.GemStorage)
+			if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower ||
+			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.LumberYard ||
+			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.House ||
+			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Treasury ||
+			    _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.StoneStorage)
 			{
 				var unlockedBuildings = SetStorageStats ();
 				_upgradeViewModel.StorageStatsList = unlockedBuildings.ToObservableList ();
@@ -138,9 +137,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
 				var unlockedBaseBuildings = SetUnlockedBuildings ();
 				_upgradeViewModel.UnlockedUpgradeBuildingsList = unlockedBaseBuildings.ToObservableList ();
 			}
-			else if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Defense ||
-                     _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.MultipleTargetDefense ||
-                     _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.EventDefense)
+			else if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Turret ||
+                     _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Mortar ||
+                     _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket)
 			{
 				var defenseDetails = SetDefenseDetails ();
 				_upgradeViewModel.DefenseDetailsList = defenseDetails.ToObservableList ();
@@ -150,7 +149,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 				var universityDetails = SetUniversityDetails ();
 				_upgradeViewModel.UniversityDetailsList = universityDetails.ToObservableList ();
 			}
-			else if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Sentry)
+			else if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.SentryPost)
 			{
 				var sentryDetails = SetSentryDetails ();
 				_upgradeViewModel.SentryDetailsList = sentryDetails.ToObservableList ();
@@ -220,9 +219,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			healthRecord.NextStat = nextHealth - currentHealth;
 			// The bonus is a multiplier applied to the current value. For example, 0.1 × 455 =
 			// 45.5, and Math.Ceiling shows 46.
-			var healthResearchBoostApplied = GetResearchBonus (BuffTypeEnum.BuildingHealth) * currentHealth;
+			var healthResearchBoostApplied = GetResearchBonus (BuffTypeEnum.Health) * currentHealth;
 			healthRecord.ResearchBoostStat = (uint)Math.Ceiling (healthResearchBoostApplied);
-			healthRecord.StatType = StatTypeEnum.Health;
+			healthRecord.StatType = StatTypeEnum.HitPoints;
 			upgradeStats.Add (healthRecord);
 
 			List<Resource> resourceMaxCapacity;
@@ -236,7 +235,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
 			// The main hall is excluded here because its storage is listed through
 			// SetStorageStats. Only the first resource in each list is shown.
-			if (resourceMaxCapacity != null && resourceMaxCapacity.Count > 0 && _buildingToUpgrade.ParcelBuildingType != ParcelBuildingTypeEnum.GreatHall)
+			if (resourceMaxCapacity != null && resourceMaxCapacity.Count > 0 && _buildingToUpgrade.ParcelBuildingType != ParcelBuildingTypeEnum.CenterTower)
 			{
 				// A failure in one type-specific row is logged and skipped, so the health row is
 				// still returned.
@@ -258,9 +257,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					Common.Log.Trace (e.ToString ());
 				}
 			}
-			else if(_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Defense ||
-			        _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.MultipleTargetDefense ||
-			        _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.EventDefense)
+			else if(_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Turret ||
+			        _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Mortar ||
+			        _buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket)
 			{
 				var damageRecord = _upgradeStatsFactory.Create();
 				try
@@ -275,10 +274,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					var maxDefense = _buildingToUpgrade.DefenseDamageValue.Count > 0 ?_buildingToUpgrade.DefenseDamageValue[_buildingToUpgrade.DefenseDamageValue.Keys.Max ()] : 0;
 					damageRecord.MaxStat = maxDefense;
 
-					var damageResearchBoostApplied = GetResearchBonus (BuffTypeEnum.BuildingDamage) * damageLevel;
+					var damageResearchBoostApplied = GetResearchBonus (BuffTypeEnum.Attack) * damageLevel;
 					damageRecord.ResearchBoostStat = (uint)Math.Ceiling (damageResearchBoostApplied);
 
-					damageRecord.StatType = StatTypeEnum.Damage;
+					damageRecord.StatType = StatTypeEnum.DamagePerShot;
 					upgradeStats.Add (damageRecord);
 				}
 				catch(Exception e)
@@ -286,7 +285,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					Common.Log.Trace (e.ToString ());
 				}
 			}
-			else if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.ArmyCamp)
+			else if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.Barrack)
 			{
 				var stackRecord = _upgradeStatsFactory.Create ();
 				try
@@ -300,7 +299,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					stackRecord.NextStat = nextStackLevel - stackRecord.CurrentStat;
 					var maxStack = _buildingToUpgrade.TroopLevelsCap.Count > 0 ?_buildingToUpgrade.TroopLevelsCap[_buildingToUpgrade.TroopLevelsCap.Keys.Max ()] : 0;
 					stackRecord.MaxStat = maxStack;
-					stackRecord.StatType = StatTypeEnum.StackSize;
+					stackRecord.StatType = StatTypeEnum.TroopCapacity;
 					upgradeStats.Add (stackRecord);
 				}
 				catch(Exception e)
@@ -528,7 +527,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			
 			// Only the main hall also requires a citizen count, which is shown as its own
 			// requirement row.
-			if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.GreatHall)
+			if (_buildingToUpgrade.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower)
 			{
 				var citizenRequirement = _requirementsFactory.Create ();
 				citizenRequirement.ResourceType = ItemTypeEnum.Citizen;
@@ -567,7 +566,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 				IBaseBuildingController buildingController;
 				// When the building has a controller on screen, the panel and controller are
 				// refreshed in place. Otherwise the whole base view is rebuilt.
-				if (_baseViewer.TryGetBaseBuildingController (_buildingToUpgrade.GridPos, out buildingController))
+				if (_baseViewer.TryGetBaseBuildingController ((GridPosition)_buildingToUpgrade.GridPos, out buildingController))
 				{
 					var newBuilding = newBase.ParcelBuildings [_buildingToUpgrade.GridPos];
 					// Rerunning Setup with the returned building moves the panel on to the
@@ -575,7 +574,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					Setup (newBuilding);
 					buildingController.ParcelBuilding = newBuilding;
 
-					if (newBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.GreatHall)
+					if (newBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower)
 					{
 						// Keeps the cached main hall level current, because other panels check
 						// upgrade requirements against it.
@@ -627,10 +626,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			
 			// Only multiplicator bonuses are considered, and only the first match is used.
 			var bonus = _researchBonuses.FirstOrDefault (rb => 
-				rb.EnumType == EnumCategory.ParcelBuildingType && 
+				rb.EnumType == EnumCategory.ParcelBuildingTypeEnum && 
 				rb.EnumValues.Contains ((uint)_buildingToUpgrade.ParcelBuildingType) && 
 				rb.StatApplied == statType &&
-				rb.BonusOperator == BuffOperatorEnum.Multiplicator);
+				rb.BonusOperator == BuffOperatorEnum.Multiplier);
 			
 			return bonus != null 
 				? bonus.CummulativeResearchBonus 

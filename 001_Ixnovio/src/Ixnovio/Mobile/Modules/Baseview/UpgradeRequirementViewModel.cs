@@ -132,9 +132,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {  
                 _resourceType = value;
-                // UnionCoinGH requirements do not follow inventory changes; all other types
+                // Requirements of no item type (None) do not follow inventory changes; all other types
                 // subscribe.
-                if (ResourceType != ItemTypeEnum.UnionCoinGH)
+                if (ResourceType != ItemTypeEnum.None)
                 {
                     // The flag keeps repeated ResourceType assignments from adding or removing the
                     // handler twice.

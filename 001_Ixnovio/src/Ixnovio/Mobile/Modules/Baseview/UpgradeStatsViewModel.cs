@@ -45,7 +45,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _maxStat = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(MaxStat));
             }
         }
 
@@ -56,7 +56,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _currentStat = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(CurrentStat));
             }
         }
 
@@ -67,7 +67,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _nextStat = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(NextStat));
             }
         }
 
@@ -78,7 +78,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _researchBoostStat = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(ResearchBoostStat));
             }
         }
 
@@ -103,7 +103,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _statString = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(StatString));
             }
         }
 
@@ -120,7 +120,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     StatString = statString;
                 });
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(StatType));
             }
         }
         /// <summary>

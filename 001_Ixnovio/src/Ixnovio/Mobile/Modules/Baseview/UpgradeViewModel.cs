@@ -122,7 +122,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _isUpgrading = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(IsUpgrading));
                 ShowNewBuildings = IsUpgrading && GreatHallUpgrade;
                 // While upgrading the next level is shown; otherwise the current one, with level 0
                 // (not yet built) shown as 1.
@@ -143,7 +143,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _showNewBuildings = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(ShowNewBuildings));
             }
         }
 
@@ -154,7 +154,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _upgradeStatsList = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(UpgradeStatsList));
             }
         }
 
@@ -165,7 +165,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _storageStatsList = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(StorageStatsList));
             }
         }
 
@@ -176,7 +176,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _defenseDetailsList = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(DefenseDetailsList));
             }
         }
 
@@ -187,7 +187,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _universityDetailsList = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(UniversityDetailsList));
             }
         }
 
@@ -198,7 +198,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _sentryDetailsList = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(SentryDetailsList));
             }
         }
 
@@ -209,7 +209,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _upgradeRequirementsList = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(UpgradeRequirementsList));
             }
         }
 
@@ -220,7 +220,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _upgradeIconsList = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(UpgradeIconsList));
             }
         }
 
@@ -231,7 +231,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _unlockedUpgradeBuildings = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(UnlockedUpgradeBuildingsList));
             }
         }
 
@@ -242,7 +242,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _upgradeStars = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(UpgradeStarsList));
             }
         }
 
@@ -256,7 +256,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // NextLevel is always one above CurrentLevel; setting NextLevel alone breaks this
                 // until CurrentLevel is set again.
                 NextLevel = _currentLevel + 1;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(CurrentLevel));
                 LevelToShow = IsUpgrading ? NextLevel : CurrentLevel > 0 ? CurrentLevel : 1;
             }
         }
@@ -268,7 +268,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _nextLevel = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(NextLevel));
             }
         }
 
@@ -279,7 +279,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _levelToShow = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(LevelToShow));
                 // The pair is rebuilt whenever the type or the shown level changes, so the bound
                 // views get a single value with both.
                 BuildingTypeLevelPair = new KeyValuePair<ParcelBuildingTypeEntry, int>(BuildingType, LevelToShow);
@@ -304,7 +304,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     BuildingDescription = description;
                 });
 
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(BuildingType));
                 BuildingTypeLevelPair = new KeyValuePair<ParcelBuildingTypeEntry, int>(BuildingType, LevelToShow);
             }
         }
@@ -322,7 +322,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 {
                     BuildingDetailsText = string.Format(details, _buildingTypeName);
                 });
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(BuildingTypeName));
             }
         }
 
@@ -334,7 +334,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _buildingDescription = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(BuildingDescription));
             }
         }
 
@@ -345,7 +345,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _buildingDetailsText = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(BuildingDetailsText));
             }
         }
 
@@ -356,7 +356,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _buildingTypeLevelPair = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(BuildingTypeLevelPair));
             }
         }
 
@@ -367,7 +367,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _greatHallUpgrade = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(GreatHallUpgrade));
                 ShowNewBuildings = IsUpgrading && GreatHallUpgrade;
             }
         }
@@ -379,7 +379,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _timeToBuild = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(TimeToBuild));
             }
         }
 
@@ -390,7 +390,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _enableUpgradeButton = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(EnableUpgradeButton));
             }
         }
 
@@ -401,7 +401,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _disabledDialogueActive = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(DisabledDialogueActive));
             }
         }
 
@@ -412,7 +412,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _ghUpgradeRequired = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(GHUpgradeRequired));
             }
         }
 
@@ -423,7 +423,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             set
             {
                 _ghLevelRequired = value;
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(GHLevelRequired));
             }
         }
 

@@ -99,8 +99,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         wallModelSubType = (int)ParcelBuilding.BuildingLevel;
                     }
 
-                    _wallCreator = _wallCreatorFactory.Create(wc, ParcelBuilding.GridPos, wallModelSubType);
-                    _wallCreator.RecalculateSelfWalls(ParcelBuilding.GridPos).Done( 
+                    _wallCreator = _wallCreatorFactory.Create(wc, (GridPosition)ParcelBuilding.GridPos, wallModelSubType);
+                    _wallCreator.RecalculateSelfWalls((GridPosition)ParcelBuilding.GridPos).Done( 
                         () => {
                             _wallsRecalculated = true; 
                         }, 
@@ -111,7 +111,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                             _wallsRecalculated = true;
                         } );
                     // Tells neighbouring walls at this position to recalculate their joins.
-                    _recalculateWallsSignal.Fire(ParcelBuilding.GridPos);
+                    _recalculateWallsSignal.Fire((GridPosition)ParcelBuilding.GridPos);
                 }
             }
             else
@@ -135,13 +135,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
             }
             Vector2 oldPosition = ParcelBuilding.GridPos;
             base.MoveBuilding(newPostion);
-            _recalculateWallsSignal.Fire(oldPosition);
+            _recalculateWallsSignal.Fire((GridPosition)oldPosition);
             
             if (_wallCreator != null)
             {
-                _wallCreator.CurrentGridPosition = ParcelBuilding.GridPos;
+                _wallCreator.CurrentGridPosition = (GridPosition)ParcelBuilding.GridPos;
             }
-            _recalculateWallsSignal.Fire(ParcelBuilding.GridPos);
+            _recalculateWallsSignal.Fire((GridPosition)ParcelBuilding.GridPos);
         }
         protected override void Setup() 
         {
@@ -152,7 +152,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             if (ParcelBuilding != null)
             {
                 SetRotation(ParcelBuilding.Rotation);
-                SetPositionFromGridPosition(ParcelBuilding.GridPos);
+                SetPositionFromGridPosition((GridPosition)ParcelBuilding.GridPos);
             }
             SetupOccupiedPositions();
         }
@@ -164,7 +164,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             _occupiedGridPositions.Clear();
             if (ParcelBuilding != null)
             {
-                _occupiedGridPositions.Add(ParcelBuilding.GridPos);
+                _occupiedGridPositions.Add((GridPosition)ParcelBuilding.GridPos);
             }
         }
     }

@@ -43,7 +43,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 if (_worldButtonAlertIcon == null)
                 {
                     _worldButtonAlertIcon = _alertIconViewModelFactory.Create(new List<AlertTypeEnum>()
-                        { AlertTypeEnum.RuleChange, AlertTypeEnum.NewFollower, AlertTypeEnum.RaidLeaderboardChanged });
+                        { AlertTypeEnum.DailyLootCrateAvailable, AlertTypeEnum.CardDealerNearby, AlertTypeEnum.LandClaimUnlocked });
                 }
 
                 return _worldButtonAlertIcon;
@@ -56,7 +56,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             // The map loading art is set before the state change so the loading screen shows it
             // from the start.
             _loadingScreenViewModel.BackgroundArt = LoadingScreenArtType.MapView;
-            _gameStateSignal.Fire(GameState.WorldView);
+            _gameStateSignal.Fire(GameState.MappingView);
         }
 
         public bool AlertIconActive

@@ -92,7 +92,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer {
 			CanClickEitherButton = false;
 			
 			_playerInventory.CanAfford(new[] {new Resource {
-				ResourceType = ItemTypeEnum.Resource, 
+				ResourceType = ItemTypeEnum.Gold, 
 				ResourceValue = CardPrice
 			}}).Done(canAfford => {
 				// A card may be drawn even when the player cannot afford it, as long as the
@@ -145,7 +145,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer {
 			promiseTimer.WaitFor(1f).Then(() => promiseTimer.Stop()).Done(() => {
 				CanClickEitherButton = true;
 				_loadingScreenViewModel.BackgroundArt = LoadingScreenArtType.MapView;
-				_gameStateSignal.Fire(GameState.Map);
+				_gameStateSignal.Fire(GameState.MappingView);
 			});
 		} 
 

@@ -186,25 +186,25 @@ namespace Ixnovio.Mobile.Modules.CardDealer
 		{
 			switch (cardType)
 			{
-				case ItemTypeEnum.BulldogCard:
+				case ItemTypeEnum.Axeman:
 					Log.Event("ADJUST_EVENT_TOKEN_1", "Adjust");
 					break;
-				case ItemTypeEnum.PriestCard:
+				case ItemTypeEnum.Healer:
 					Log.Event("ADJUST_EVENT_TOKEN_2", "Adjust");
 					break;
-				case ItemTypeEnum.MarksmanCard:
+				case ItemTypeEnum.Archer:
 					Log.Event("ADJUST_EVENT_TOKEN_3", "Adjust");
 					break;
-				case ItemTypeEnum.EngineerCard:
+				case ItemTypeEnum.Catapult:
 					Log.Event("ADJUST_EVENT_TOKEN_4", "Adjust");
 					break;
-				case ItemTypeEnum.OgreCard:
+				case ItemTypeEnum.WarElephant:
 					Log.Event("ADJUST_EVENT_TOKEN_5", "Adjust");
 					break;
-				case ItemTypeEnum.FireMonkCard:
+				case ItemTypeEnum.Sorceress:
 					Log.Event("ADJUST_EVENT_TOKEN_6", "Adjust");
 					break;
-				case ItemTypeEnum.GeneralCard:
+				case ItemTypeEnum.Raider:
 					Log.Event("ADJUST_EVENT_TOKEN_7", "Adjust");
 					break;
 			}

@@ -83,7 +83,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
         /// </summary>
         private void TutorialService_OnTutorialWantsSubState(TutorialWantSubStateWatcher tutorialWantSubStateWatcher)
         {
-            if (_tutorialService.CurrentStage?.MainGameState != GameState.CardDealer)
+            if (_tutorialService.CurrentStage?.MainGameState != GameState.CardDealerView)
             {
                 return;
             }
@@ -276,7 +276,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
 
            if (hasError)
             {
-                _gameStateSignal.Fire(GameState.Error);
+                _gameStateSignal.Fire(GameState.AuthenticationView);
                 // The loading bar is still completed on error so the loading screen can close.
                 _loadingScreenService.ReportProgress("CardDealerInit", 1.0f);
             }
@@ -331,7 +331,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
                                 FullScreenPress = false,
                                 LeftCharacterActive = true,
                                 Position = 0f,
-                                LeftCharacterPortrait = CharacterPortraitEnum.RunaSmile,
+                                LeftCharacterPortrait = CharacterPortraitEnum.CardDealerDefault,
                                 Text = greeting
                             };
                             _dialogService.ShowCharacterText(characterTextPage);
@@ -346,7 +346,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
                                 FullScreenPress = false,
                                 LeftCharacterActive = true,
                                 Position = 0f,
-                                LeftCharacterPortrait = CharacterPortraitEnum.RunaSmile,
+                                LeftCharacterPortrait = CharacterPortraitEnum.CardDealerDefault,
                                 Text = "Welcome! What mysterious mercenary will you uncover today?"
                             };
                             _dialogService.ShowCharacterText(characterTextPage);
@@ -448,7 +448,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
                                     FullScreenPress = false,
                                     LeftCharacterActive = true,
                                     Position = 0f,
-                                    LeftCharacterPortrait = CharacterPortraitEnum.RunaSmile,
+                                    LeftCharacterPortrait = CharacterPortraitEnum.CardDealerDefault,
                                     Text = greeting
                                 };
                                 _dialogService.ShowCharacterText(characterTextPage);

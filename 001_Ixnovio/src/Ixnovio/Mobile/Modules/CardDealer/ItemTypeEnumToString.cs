@@ -2,7 +2,6 @@ using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Modules.Main;
 using UnityEngine;
 using UnityWeld.Binding;
-using static Ixnovio.Mobile.Modules.Main.TitleViewModel;
 
 namespace Ixnovio.Mobile.Modules.CardDealer
 {

@@ -11,7 +11,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer {
 	[Binding]
 	public class PurchasedCardViewModel : ViewModel {
 		private bool _isCardNew = true;
-		private ItemTypeEnum _cardType = ItemTypeEnum.Card;
+		private ItemTypeEnum _cardType = ItemTypeEnum.Troop;
 		private string _cardTypeText;
 		private int _nextLevelCount = 1;
 		/// <summary>
@@ -106,7 +106,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer {
 
 						_currentOutOfMaxPercent = (float) newValue;
 						OnPropertyChanged("CurrentOutOfMaxPercent");
-					}, (decimal) oldPercent, (decimal) value);
+					}, (decimal) oldPercent, (decimal) value, 0.5f);
 			}
 		}
 

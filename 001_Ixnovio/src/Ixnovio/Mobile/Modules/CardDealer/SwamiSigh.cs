@@ -20,7 +20,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
 
 		private void Update()
 		{
-			_sighTimer += Time.deltaTime;
+			_sighTimer += UnityEngine.Time.deltaTime;
 			if (_sighTimer >= _sighTime)
 			{
 				_anim.SetTrigger("StartSigh");

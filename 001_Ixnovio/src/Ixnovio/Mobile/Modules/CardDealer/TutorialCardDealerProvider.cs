@@ -34,7 +34,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
                 {
                     Count = 1,
                     CurrentLevel = 1,
-                    MercenaryType = Communication.Protobuf.ItemTypeEnum.TroopsAxeman
+                    MercenaryType = Communication.Protobuf.ItemTypeEnum.Axeman
                 },
                 IsNewCard = true
             };

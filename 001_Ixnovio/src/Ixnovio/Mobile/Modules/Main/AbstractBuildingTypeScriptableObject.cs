@@ -56,7 +56,7 @@ namespace Ixnovio.Mobile.Modules.Main
                     return game;
                 }
 
-                return gameObjectDictionary[BuildingSkinEnum.DEFAULT];
+                return gameObjectDictionary[BuildingSkinEnum.Default];
             }
 
             // Return the first available level if below the limit
@@ -68,7 +68,7 @@ namespace Ixnovio.Mobile.Modules.Main
                     return game;
                 }
 
-                return gameObjectDictionary[BuildingSkinEnum.DEFAULT];
+                return gameObjectDictionary[BuildingSkinEnum.Default];
             }
 
             // Level 1 maps to index 0.
@@ -78,7 +78,7 @@ namespace Ixnovio.Mobile.Modules.Main
                 return parcelBuildingGameObject;
             }
 
-            return gameObjectDictionaryLevel[BuildingSkinEnum.DEFAULT];
+            return gameObjectDictionaryLevel[BuildingSkinEnum.Default];
         }
     }
 

@@ -124,7 +124,7 @@ namespace Ixnovio.Mobile.Modules.Main
         /// </summary>
         private AndroidAuthorizationStatus GetAuthorizationStatus(PermissionType permissionType)
         {
-            if (permissionType == PermissionType.PushNotifications)
+            if (permissionType == PermissionType.PushNotification)
             {
                 return AndroidAuthorizationStatus.Granted;
             }
@@ -145,7 +145,7 @@ namespace Ixnovio.Mobile.Modules.Main
                     {
                         return "android.permission.ACCESS_FINE_LOCATION";
                     }
-                case PermissionType.PushNotifications:
+                case PermissionType.PushNotification:
                     {
                         return string.Empty;
                     }

@@ -29,7 +29,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _wasDefeated = value;
-                OnPropertyChanged();
+                OnPropertyChanged("WasDefeated");
                 // OutcomeText is computed from WasDefeated, so its change is raised here as well.
                 OnPropertyChanged("OutcomeText");
             }
@@ -55,7 +55,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _userName = value;
-                OnPropertyChanged();
+                OnPropertyChanged("UserName");
             }
         }
         
@@ -69,7 +69,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _timeAgo = value;
-                OnPropertyChanged();
+                OnPropertyChanged("TimeAgo");
             }
         }
     }

@@ -31,7 +31,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _battleRaidEntrys = value;
-                OnPropertyChanged();
+                OnPropertyChanged("BattleRaidEntrys");
             }
         }
 

@@ -73,7 +73,7 @@ namespace Ixnovio.Mobile.Modules.Main
                                     requestPermissionPromise.Resolve(HasPermission(permissionType));
                                 });
                 }
-                else if (permissionType == PermissionType.PushNotifications)
+                else if (permissionType == PermissionType.PushNotification)
                 {
                     // Unlike the other paths, this one can reject, passing on the exception from
                     // RequestAccess.
@@ -108,7 +108,7 @@ namespace Ixnovio.Mobile.Modules.Main
             {
                 
             }
-            else if (permissionType == PermissionType.PushNotifications)
+            else if (permissionType == PermissionType.PushNotification)
             {
                 // Reads OneSignal's current state each time this is called; nothing is cached.
                 var status = OneSignal.GetPermissionSubscriptionState();

@@ -77,7 +77,7 @@ namespace Ixnovio.Mobile.Modules.Main
 			{
 				//Village Center/Queen Cells are different; they don't come from the same sprite as the other Building types,
 				//they are part of a group of UI Icons. We detect this case and fetch the sprite from a different resource
-				if (valueAsItemTypeEnum == ItemTypeEnum.ItemTypeCityCenter)
+				if (valueAsItemTypeEnum == ItemTypeEnum.Citizen)
 				{
 					assetBundle.FetchSpritesWithSpriteSheetName("Icons_Menu").Done(sprites =>
 						{

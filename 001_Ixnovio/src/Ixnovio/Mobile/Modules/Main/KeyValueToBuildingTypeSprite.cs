@@ -55,17 +55,17 @@ namespace Ixnovio.Mobile.Modules.Main
 			// name.
 			var sheetName = string.Empty;
 			var waitToConvertPromise = new Promise();
-			if (valueAsKeyValPair.Key == BuildingTypeEnum.BuildingTypeStoneQuarry)
+			if (valueAsKeyValPair.Key == BuildingTypeEnum.StoneQuarryOutpost)
 			{
 				buildingTypeName = "stonequarry";
 				sheetName = "Illustrations_BldgsResource";
 			}
-			else if (valueAsKeyValPair.Key == BuildingTypeEnum.BuildingTypeLumberMill)
+			else if (valueAsKeyValPair.Key == BuildingTypeEnum.LumberMillOutpost)
 			{
 				buildingTypeName = "lumbermill";
 				sheetName = "Illustrations_BldgsResource";
 			}
-			else if (valueAsKeyValPair.Key == BuildingTypeEnum.BuildingTypeCenterTower)
+			else if (valueAsKeyValPair.Key == BuildingTypeEnum.Base)
 			{
 				buildingTypeName = "centertower";
 				sheetName = "Illustrations_BldgsUtility";

@@ -96,13 +96,13 @@ namespace Ixnovio.Mobile.Modules.Main
                     var spriteSheetName = String.Empty;
                     switch (valueAsKeyValPair.Key.BuildingListEntry)
                     {   
-                        case Communication.Protobuf.ParcelBuildingListEntryEnum.PBLE_RESOURCES:
+                        case Communication.Protobuf.ParcelBuildingListEntryEnum.Resource:
                             spriteSheetName = "Illustrations_BldgsResource";
                             break;
-                        case Communication.Protobuf.ParcelBuildingListEntryEnum.PBLE_UTILITIES:
+                        case Communication.Protobuf.ParcelBuildingListEntryEnum.Base:
                             spriteSheetName = "Illustrations_BldgsUtility";
                             break;
-                        case Communication.Protobuf.ParcelBuildingListEntryEnum.PBLE_DEFENSE:
+                        case Communication.Protobuf.ParcelBuildingListEntryEnum.Defense:
                             spriteSheetName = "Illustrations_BldgsDefense";
                             break;
                     }

@@ -64,8 +64,8 @@ namespace Ixnovio.Mobile.Modules.Main
             var valueAsEnum = (LoadingScreenArtType)valueIn;
             var loadingArtTypeOptions = (LoadingScreenArtEnumToBackgroundImageOptions)options;
 
-            // LSAT_NONE never has art of its own, so it always goes to the default.
-            if (valueAsEnum == LoadingScreenArtType.LSAT_NONE)
+            // Default never has art of its own, so it always goes to the default.
+            if (valueAsEnum == LoadingScreenArtType.Default)
             {
                 this._spriteToUse = GetDefaultSprite(loadingArtTypeOptions);
                 waitToConvertPromise.Resolve();
@@ -105,7 +105,7 @@ namespace Ixnovio.Mobile.Modules.Main
             // dictionary.
             foreach (LoadingScreenArtType loadingScreenType in Enum.GetValues(typeof(LoadingScreenArtType)))
             {
-                if (loadingScreenType != LoadingScreenArtType.LSAT_NONE)
+                if (loadingScreenType != LoadingScreenArtType.Default)
                 {
                     AssetBundleProvider.UI()
                         .Then(

@@ -41,7 +41,7 @@ namespace Ixnovio.Mobile.Modules.Main
                 }
 
                 _isActive = value;
-                OnPropertyChanged();
+                OnPropertyChanged("IsActive");
 
                 // Turning inactive resets progress to 0, so the next loading screen starts its
                 // animation from empty.
@@ -72,7 +72,7 @@ namespace Ixnovio.Mobile.Modules.Main
                 }
             
                 _loadingScreenPercentage = clampedValue;
-                OnPropertyChanged();
+                OnPropertyChanged("LoadingScreenPercentage");
             }
         }
     
@@ -83,7 +83,7 @@ namespace Ixnovio.Mobile.Modules.Main
             }
             set {
                 _tooltip = value;
-                OnPropertyChanged();
+                OnPropertyChanged("Tooltip");
             }
         }
 
@@ -96,7 +96,7 @@ namespace Ixnovio.Mobile.Modules.Main
             }
             set {
                 _backgroundArt = value;
-                OnPropertyChanged();
+                OnPropertyChanged("BackgroundArt");
             }
         }
 

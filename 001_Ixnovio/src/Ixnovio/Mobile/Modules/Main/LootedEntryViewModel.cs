@@ -34,7 +34,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _resourceLost = value;
-                OnPropertyChanged();
+                OnPropertyChanged("ResourceLost");
             }
         }
 
@@ -48,7 +48,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _lootedAmount = value;
-                OnPropertyChanged();
+                OnPropertyChanged("LootedAmount");
             }
         }
 
@@ -62,7 +62,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _userName = value;
-                OnPropertyChanged();
+                OnPropertyChanged("UserName");
             }
         }
         
@@ -76,7 +76,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _timeAgo = value;
-                OnPropertyChanged();
+                OnPropertyChanged("TimeAgo");
             }
         }
     }

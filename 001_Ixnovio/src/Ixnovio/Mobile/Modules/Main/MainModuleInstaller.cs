@@ -2,6 +2,8 @@ using RSG;
 using Ixnovio.Api.Poco;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Extensions;
+using Ixnovio.Mobile.Libraries.Advertisements;
+using Ixnovio.Mobile.Signals;
 using UnityEngine;
 using Zenject;
 
@@ -101,7 +103,10 @@ namespace Ixnovio.Mobile.Modules.Main
 
             Container.Bind<LoadingScreenArtEnumToBackgroundImage>().AsSingle();
             Container.Bind<Permissions.IPermissionService>().To<AndroidPermissionService>().AsSingle();
+            Container.DeclareSignal<ResetSignal>();
             Container.Bind<ResetManager>().AsSingle().NonLazy();
+            // Bound here in the scene container, where the module view models that show ads find it.
+            Container.Bind<IAdProvider>().To<AdProvider>().AsSingle();
             Container.Bind<IRateService>().To<AndroidRateService>().AsSingle();
         }
     }

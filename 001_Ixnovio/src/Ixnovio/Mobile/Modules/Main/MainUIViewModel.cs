@@ -36,7 +36,7 @@ namespace Ixnovio.Mobile.Modules.Main
                 }
 
                 _activeViews = value;
-                OnPropertyChanged();
+                OnPropertyChanged("ActiveViews");
             }
         }
     }

@@ -33,7 +33,7 @@ namespace Ixnovio.Mobile.Modules.Main
                 }
 
                 _activeViews = value;
-                OnPropertyChanged();
+                OnPropertyChanged("ActiveViews");
             }
         }
     }

@@ -11,6 +11,7 @@ using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.Time;
 using Ixnovio.Mobile.UI;
 using Ixnovio.Mobile.UI.LoadingScreen;
+using NotificationData = Ixnovio.Communication.Protobuf.NotificationData;
 using Ixnovio.Tutorial;
 using RSG;
 using Zenject;
@@ -124,7 +125,7 @@ namespace Ixnovio.Mobile.Modules.Main
 						NotificationData.NotificationDataProto objectDataFromById = ProtobufSerializer.Deserialize<NotificationData.NotificationDataProto>(notificationProtoBytes);
 
 						// Create POCO objects and add to notification data
-						if (notificationType == NotificationData.NotificationTypeEnum.ATTACK_BASE_NOTIFICATION)
+						if (notificationType == NotificationData.NotificationTypeEnum.PlayerBaseAttacked)
 						{
 							BaseAttackedNotification baseAttackedNotification = (BaseAttackedNotification)objectDataFromById;
 							notificationData.BaseNotifications.Add(baseAttackedNotification);
@@ -132,7 +133,7 @@ namespace Ixnovio.Mobile.Modules.Main
 							// before HandleNotifications runs.
 							_apiClient.Player.NotificationIdentifier.MarkAsRead.Put(baseAttackedNotification.Identifier);
 						}
-						else if (notificationType == NotificationData.NotificationTypeEnum.ATTACK_OUTPOST_NOTIFICATION)
+						else if (notificationType == NotificationData.NotificationTypeEnum.PlayerOutpostRaided)
 						{
 							OutpostRaidedNotification outpostRaidedNotification = (OutpostRaidedNotification)objectDataFromById;
 							notificationData.OutpostNotifications.Add(outpostRaidedNotification);
@@ -277,7 +278,8 @@ namespace Ixnovio.Mobile.Modules.Main
 		{
 			try
 			{
-				// An id that cannot be read stays empty and no Delete is sent.
+				// An id that cannot be read stays empty and no Delete is sent; neither is one without a
+				// JWT, as the request would fail and fire the logout again.
 				string notificationId = string.Empty;
 
 				try
@@ -287,7 +289,7 @@ namespace Ixnovio.Mobile.Modules.Main
 				catch (Exception)
 				{ }
 
-				if (!String.IsNullOrEmpty(notificationId))
+				if (!String.IsNullOrEmpty(notificationId) && _jwtProvider.HasJwt)
 				{
 					_apiClient.Player.NotificationIdentifier.Delete(notificationId);
 				}

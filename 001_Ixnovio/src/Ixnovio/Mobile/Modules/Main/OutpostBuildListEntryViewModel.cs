@@ -648,7 +648,7 @@ namespace Ixnovio.Mobile.Modules.Main
         {
             // The center tower's sprite sits on a different sheet and has an exact name, so it is
             // looked up separately.
-            if (buildingType.BuildingType == BuildingTypeEnum.CenterTower)            
+            if (buildingType.BuildingType == BuildingTypeEnum.Base)            
             {
                 AssetBundleProvider.UI().Then(assetBundle => assetBundle.FetchAssetWithSubAssets<Sprite>("Illustrations_BldgsUtility.001"))
                     .Then(allSprites => Promise<Sprite>.Resolved(

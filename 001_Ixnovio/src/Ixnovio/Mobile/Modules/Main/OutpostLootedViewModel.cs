@@ -31,7 +31,7 @@ namespace Ixnovio.Mobile.Modules.Main
             set
             {
                 _lootedEntrys = value;
-                OnPropertyChanged();
+                OnPropertyChanged("LootedEntrys");
             }
         }
 

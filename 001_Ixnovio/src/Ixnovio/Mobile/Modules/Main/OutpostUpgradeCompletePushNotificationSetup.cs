@@ -34,7 +34,7 @@ namespace Ixnovio.Mobile.Modules.Main
 			{
 				// Upgrades finishing within three minutes and base buildings get no reminder; in
 				// that case the pending one is also left in place.
-				if (newMapEntity is null || newMapEntity.LevelAvailableAt < IxnovioTime.UtcNow.AddMinutes(3) || newMapEntity.BuildingType == BuildingTypeEnum.BASE)
+				if (newMapEntity is null || newMapEntity.LevelAvailableAt < IxnovioTime.UtcNow.AddMinutes(3) || newMapEntity.BuildingType == BuildingTypeEnum.Base)
 				{
 					return;
 				}

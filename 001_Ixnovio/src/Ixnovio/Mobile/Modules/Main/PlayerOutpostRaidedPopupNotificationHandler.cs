@@ -88,13 +88,13 @@ namespace Ixnovio.Mobile.Modules.Main
 				Resource resourceLost = queuedNotification.ResourcesRaided != null ? queuedNotification.ResourcesRaided.FirstOrDefault() : new Resource
 				{
 					ResourceValue = 0,
-					ResourceType = Communication.Protobuf.ItemTypeEnum.Carbon
+					ResourceType = Communication.Protobuf.ItemTypeEnum.None
 				};
 
 				var lootedEntryViewModel = new LootedEntryViewModel
 				{
 					LootedAmount = resourceLost?.ResourceValue ?? 0,
-					ResourceLost = resourceLost?.ResourceType ?? Communication.Protobuf.ItemTypeEnum.Carbon,
+					ResourceLost = resourceLost?.ResourceType ?? Communication.Protobuf.ItemTypeEnum.None,
 					TimeAgo = IxnovioTime.UtcNow - queuedNotification.RaidedAt,
 					UserName = queuedNotification.RaiderUsername
 				};

@@ -18,7 +18,7 @@ namespace Ixnovio.Mobile.Modules.Main
 			// a second.
 			if (_audio.volume >= 0.0f && _fadingOut)
 			{
-				_audio.volume -= Time.deltaTime;
+				_audio.volume -= UnityEngine.Time.deltaTime;
 			}
 		}
 

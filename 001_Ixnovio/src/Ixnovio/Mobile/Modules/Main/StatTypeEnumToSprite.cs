@@ -36,40 +36,40 @@ namespace Ixnovio.Mobile.Modules.Main
 
             switch (statType)
             {
-                case StatTypeEnum.STE_CITIZENS:
+                case StatTypeEnum.CitizenCapacity:
                     _sheetName = "Icons_Menu";
                     break;
-                case StatTypeEnum.STE_DAMAGE_PER_HIT:
+                case StatTypeEnum.DamagePerShot:
                     _sheetName = "Icons_Menu";
                     break;
-                case StatTypeEnum.STE_GOLD:
+                case StatTypeEnum.GoldCapacity:
                     _sheetName = "Icons_Resources";
                     break;
-                case StatTypeEnum.STE_HIT_POINTS:
+                case StatTypeEnum.HitPoints:
                     _sheetName = "Icons_Menu";
                     break;
-                case StatTypeEnum.STE_RANGED_DAMAGE:
+                case StatTypeEnum.Range:
                     _sheetName = "Icons_Menu";
                     break;
-                case StatTypeEnum.STE_SCHOLARS:
+                case StatTypeEnum.ScholarCapacity:
                     _sheetName = "Icons_Menu";
                     break;
-                case StatTypeEnum.STE_SINGLE_TARGET:
+                case StatTypeEnum.SplashRadius:
                     _sheetName = "Icons_Menu";
                     break;
-                case StatTypeEnum.STE_STONE:
+                case StatTypeEnum.StoneCapacity:
                     _sheetName = "Icons_Resources";
                     break;
-                case StatTypeEnum.STE_TIME:
+                case StatTypeEnum.TimePerShot:
                     _sheetName = "Icons_Menu";
                     break;
-                case StatTypeEnum.STE_TROOP_COUNT:
+                case StatTypeEnum.TroopCapacity:
                     _sheetName = "Icons_Menu";
                     break;
-                case StatTypeEnum.STE_WOOD:
+                case StatTypeEnum.WoodCapacity:
                     _sheetName = "Icons_Resources";
                     break;
-                case StatTypeEnum.STE_XP_GAIN:
+                case StatTypeEnum.TroopLevelMax:
                     _sheetName = "Icons_Menu";
                     break;
                 // Unlisted stats leave the sheet name empty.
@@ -86,40 +86,40 @@ namespace Ixnovio.Mobile.Modules.Main
 
             switch(statType)
             {
-                case StatTypeEnum.STE_CITIZENS:
+                case StatTypeEnum.CitizenCapacity:
                     _iconName = "display-citizen";
                     break;
-                case StatTypeEnum.STE_DAMAGE_PER_HIT:
+                case StatTypeEnum.DamagePerShot:
                     _iconName = "display-damageperhit";
                     break;
-                case StatTypeEnum.STE_GOLD:
+                case StatTypeEnum.GoldCapacity:
                     _iconName = "gold";
                     break;
-                case StatTypeEnum.STE_HIT_POINTS:
+                case StatTypeEnum.HitPoints:
                     _iconName = "display-health";
                     break;
-                case StatTypeEnum.STE_RANGED_DAMAGE:
+                case StatTypeEnum.Range:
                     _iconName = "display-rangeddamage";
                     break;
-                case StatTypeEnum.STE_SCHOLARS:
+                case StatTypeEnum.ScholarCapacity:
                     _iconName = "display-scholar";
                     break;
-                case StatTypeEnum.STE_SINGLE_TARGET:
+                case StatTypeEnum.SplashRadius:
                     _iconName = "display-singletarget";
                     break;
-                case StatTypeEnum.STE_STONE:
+                case StatTypeEnum.StoneCapacity:
                     _iconName = "stone";
                     break;
-                case StatTypeEnum.STE_TIME:
+                case StatTypeEnum.TimePerShot:
                     _iconName = "display-time";
                     break;
-                case StatTypeEnum.STE_TROOP_COUNT:
+                case StatTypeEnum.TroopCapacity:
                     _iconName = "display-armyhousing";
                     break;
-                case StatTypeEnum.STE_WOOD:
+                case StatTypeEnum.WoodCapacity:
                     _iconName = "wood";
                     break;
-                case StatTypeEnum.STE_XP_GAIN:
+                case StatTypeEnum.TroopLevelMax:
                     _iconName = "display-experience";
                     break;
             }

@@ -304,7 +304,7 @@ namespace Ixnovio.Mobile.Modules.Main
 					return InAppPurchaseTypeEnum.BankOfRunes;
 
 				default:
-					return InAppPurchaseTypeEnum.Unknown;
+					return InAppPurchaseTypeEnum.None;
 			}
 		}
 
@@ -340,11 +340,11 @@ namespace Ixnovio.Mobile.Modules.Main
 			if (runeAmount > 0)
 			{
 				_playerInventory
-					.GetInventoryItem(ItemTypeEnum.RuneItem)
+					.GetInventoryItem(ItemTypeEnum.Rune)
 					.Then(runeResource => _playerInventory.SetInventoryItem(new Resource
 					{
 						ResourceMaxCapacity = runeResource.ResourceMaxCapacity,
-						ResourceType = ItemTypeEnum.RuneItem,
+						ResourceType = ItemTypeEnum.Rune,
 						ResourceValue = runeResource.ResourceValue + (isGiving ? runeAmount : -runeAmount)
 					}))
 					.Done();

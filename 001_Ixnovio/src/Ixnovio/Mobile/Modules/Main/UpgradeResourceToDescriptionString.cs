@@ -21,25 +21,22 @@ namespace Ixnovio.Mobile.Modules.Main
 
             switch (valueAsResource.ResourceType)
             {
-                case ItemTypeEnum.IT_WOOD:
+                case ItemTypeEnum.Wood:
                     costRewardString = "Wood";
                     break;
-                case ItemTypeEnum.IT_GOLD:
+                case ItemTypeEnum.Gold:
                     costRewardString = "Gold";
                     break;
-                case ItemTypeEnum.IT_STONE:
+                case ItemTypeEnum.Stone:
                     costRewardString = "Stone";
                     break;
-                case ItemTypeEnum.IT_HITPOINTS:
-                    costRewardString = "Hit Points";
-                    break;
-                case ItemTypeEnum.IT_ARMYUSE:
+                case ItemTypeEnum.Troop:
                     costRewardString = "Army Space";
                     break;
-                case ItemTypeEnum.IT_SCHOLARS:
+                case ItemTypeEnum.Scholar:
                     costRewardString = "Scholar Space";
                     break;
-                case ItemTypeEnum.IT_CITIZENS:
+                case ItemTypeEnum.Citizen:
                     costRewardString = "Citizen Space";
                     break;
                 // Any other type yields an empty label rather than throwing.

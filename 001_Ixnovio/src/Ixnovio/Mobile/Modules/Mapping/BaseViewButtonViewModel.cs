@@ -55,25 +55,23 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 return _baseViewButtonAlertIcon ??
                        (_baseViewButtonAlertIcon = _alertIconViewModelFactory.Create(new List<AlertTypeEnum>()
                            {
-                               AlertTypeEnum.COOLDOWN_UNIT_UPGRADES_COMPLETE,
-                               AlertTypeEnum.COOLDOWN_BUILDING_UPGRADES_COMPLETE,
-                               AlertTypeEnum.COOLDOWN_ACCEPTED_TRADE,
-                               AlertTypeEnum.RESOURCES_READY_TO_COLLECT_FROM_MILL,
-                               AlertTypeEnum.RESOURCES_READY_TO_COLLECT_FROM_LUMBER_YARD,
-                               AlertTypeEnum.RESOURCES_READY_TO_COLLECT_FROM_QUARRY,
-                               AlertTypeEnum.RESOURCES_READY_TO_COLLECT_FROM_BANK,
-                               AlertTypeEnum.TRAINING_COMPLETE_AT_BARRACKS,
-                               AlertTypeEnum.TRAINING_COMPLETE_AT_STABLES,
-                               AlertTypeEnum.TRAINING_COMPLETE_AT_ARCHERY_RANGE,
-                               AlertTypeEnum.TRAINING_COMPLETE_AT_WORKSHOP,
-                               AlertTypeEnum.RESEARCH_COMPLETE_AT_ACADEMY,
-                               AlertTypeEnum.BUILDING_COMPLETE_RESOURCE_XFER,
-                               AlertTypeEnum.BUILDING_COMPLETE,
-                               AlertTypeEnum.UNIT_COMPLETE,
-                               AlertTypeEnum.UPGRADE_COMPLETE,
-                               AlertTypeEnum.RESOURCE_COLLECTOR_BUILDING_FULL,
-                               AlertTypeEnum.SHIP_COMPLETE,
-                               AlertTypeEnum.TRIUMPH_ARTEFACT_COMPLETE
+                               AlertTypeEnum.BuildingConstructionComplete,
+                               AlertTypeEnum.CitizenAvailable,
+                               AlertTypeEnum.FirstCitizenAvailable,
+                               AlertTypeEnum.TaxAtMaximumCapacity,
+                               AlertTypeEnum.NewTroopDiscovered,
+                               AlertTypeEnum.TreasuryUnlocked,
+                               AlertTypeEnum.LumberYardUnlocked,
+                               AlertTypeEnum.StoneStorageUnlocked,
+                               AlertTypeEnum.HouseUnlocked,
+                               AlertTypeEnum.BarracksUnlocked,
+                               AlertTypeEnum.UniversityUnlocked,
+                               AlertTypeEnum.TrainingGroundUnlocked,
+                               AlertTypeEnum.WallUnlocked,
+                               AlertTypeEnum.TurretUnlocked,
+                               AlertTypeEnum.MortarUnlocked,
+                               AlertTypeEnum.BarrelRocketUnlocked,
+                               AlertTypeEnum.SentryPostUnlocked
                            }));
             }
         }
@@ -86,7 +84,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _baseButtonActive = value;
-                OnPropertyChanged();
+                OnPropertyChanged("BaseButtonActive");
             }
         }
 
@@ -104,7 +102,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     // state changes.
                     _loadingScreenViewModel.BackgroundArt = LoadingScreenArtType.BaseView;
                     // Base info goes out before the state change so whatever handles
-                    // DetailedBaseView already knows which base to show.
+                    // BaseView already knows which base to show.
                     _baseInfoSignal.Fire(new BaseInfo(
                         (uint)playerBase.Location.x,
                         (uint)playerBase.Location.y,
@@ -113,7 +111,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                         playerBase.BuildingName,
                         playerBase.EntityId));
 
-                    _gameStateSignal.Fire(GameState.DetailedBaseView);
+                    _gameStateSignal.Fire(GameState.BaseView);
                 });
         }
 

@@ -22,7 +22,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _name = value;
-                OnPropertyChanged();
+                OnPropertyChanged("Name");
             }
         }
 

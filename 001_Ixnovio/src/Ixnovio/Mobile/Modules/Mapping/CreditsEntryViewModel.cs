@@ -34,7 +34,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _creditEntryNames = value;
-                OnPropertyChanged();
+                OnPropertyChanged("CreditEntryNames");
             }
         }
 
@@ -46,7 +46,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _headerText = value;
-                OnPropertyChanged();
+                OnPropertyChanged("HeaderText");
             }
         }
 

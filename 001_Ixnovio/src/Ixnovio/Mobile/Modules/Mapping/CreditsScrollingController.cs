@@ -74,7 +74,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     // The default 2 s at 60 fps is about 121 frames.
                     if (WaitTime >= 0)
                     {
-                        WaitTime -= Time.deltaTime;
+                        WaitTime -= UnityEngine.Time.deltaTime;
                     }
                     else
                     {
@@ -83,7 +83,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 }
                 else
                 {
-                    transform.Translate( Vector3.up * ScrollSpeed  * Time.deltaTime);
+                    transform.Translate( Vector3.up * ScrollSpeed  * UnityEngine.Time.deltaTime);
                 }
             }
         }

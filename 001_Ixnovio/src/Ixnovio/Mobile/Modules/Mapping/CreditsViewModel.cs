@@ -58,7 +58,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _creditEntries = value;
-                OnPropertyChanged();
+                OnPropertyChanged("CreditEntries");
             }
         }
 

@@ -123,7 +123,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             {
                 _claimed = value;
                 _claimedSetup = true;
-                OnPropertyChanged();
+                OnPropertyChanged("Claimed");
 
                 AvailableAtText = "Claimed!";
                 // Rebuilt so the bound pair follows the new claim state. The ChestType setter does
@@ -145,7 +145,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _availableAtTime = value;
-                OnPropertyChanged();
+                OnPropertyChanged("AvailableAtTime");
 
                 SetDayAvailableText();
                 // A new time refreshes both texts at once instead of waiting for the next tick.
@@ -161,7 +161,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _dayAvailableText = value;
-                OnPropertyChanged();
+                OnPropertyChanged("DayAvailableText");
             }
         }
 
@@ -173,7 +173,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _availableAtText = value;
-                OnPropertyChanged();
+                OnPropertyChanged("AvailableAtText");
             }
         }
 
@@ -184,7 +184,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _canClaim = value;
-                OnPropertyChanged();
+                OnPropertyChanged("CanClaim");
             }
         }
 
@@ -196,7 +196,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _chestType = value;
-                OnPropertyChanged();
+                OnPropertyChanged("ChestType");
 
                 ChestTypeStatus = new KeyValuePair<BuildingTypeEnum, bool>(ChestType, Claimed);
             }
@@ -210,7 +210,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             set
             {
                 _chestTypeStatus = value;
-                OnPropertyChanged();
+                OnPropertyChanged("ChestTypeStatus");
             }
         }
 

@@ -368,24 +368,4 @@ namespace Ixnovio.Mobile.Modules.Mapping
         #endregion
        
     }
-
-    /// <summary>
-    ///     Delegate for the view model's exit event
-    /// </summary>
-    public delegate void OutpostViewModelExitEventHandler();
-
-    /// <summary>
-    ///     Delegate for view model's ‘My Loot’ / Enemy Resource tab event
-    /// </summary>
-    public delegate void OutpostViewModelOnNextTapEventHandler();
-
-    /// <summary>
-    ///     Delegate for view model's raid button event
-    /// </summary>
-    public delegate void OutpostViewModelRaidEventHandler();
-
-    /// <summary>
-    ///     Delegate for view model's my loot button clicked
-    /// </summary>
-    public delegate void OutpostViewModelLootAddedEventHandler();
 }

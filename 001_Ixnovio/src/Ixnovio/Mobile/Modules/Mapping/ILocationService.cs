@@ -40,7 +40,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
         void SetOrigin(Vector2 coords);
 
         // Converts given coordinates to a Unity Vector3.
-        Vector3 ConvertCoordinateToVector(Vector2 coords, float y);
+        Vector3 ConvertCoordinateToVector(Vector2 coords, float y = 0f);
 
         // Converts the given Unity Vector3 into coordinates.
         Vector2 ConvertVectorToCoordinates(Vector3 vector);

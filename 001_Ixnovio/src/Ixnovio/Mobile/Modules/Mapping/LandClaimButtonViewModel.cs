@@ -133,7 +133,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     })
                     .Then(messages =>
                     {
-                        return _dialogService.DisplayAlert(messages[0], messages[1]);
+                        return _dialogService.DisplayAlert(messages[0], messages[1], true);
                     }).Done(selection =>
                     {
                         // The user's selection is ignored; closing the alert in any way moves on
@@ -155,7 +155,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
         }
 
         /// <summary>
-        /// A player without a Great Hall must place one first, as a level 1 Great Hall; otherwise
+        /// A player without a Great Hall must place one first, by placing a level 1 base; otherwise
         /// the build menu opens.
         /// </summary>
         private void TransistionToBuildingState()
@@ -165,8 +165,8 @@ namespace Ixnovio.Mobile.Modules.Mapping
             {
                 if (!hasGreatHall)
                 {
-                    var buildingType = new BuildingTypeEntry{BuildingType = Ixnovio.Communication.Protobuf.BuildingTypeEnum.GreatHall,
-                        SampleBuilding = new MapEntity {BuildingLevel = 1, BuildingType = Ixnovio.Communication.Protobuf.BuildingTypeEnum.GreatHall}
+                    var buildingType = new BuildingTypeEntry{BuildingType = Ixnovio.Communication.Protobuf.BuildingTypeEnum.Base,
+                        SampleBuilding = new MapEntity {BuildingLevel = 1, BuildingType = Ixnovio.Communication.Protobuf.BuildingTypeEnum.Base}
                     };
 
                     _landClaimer.OutpostToBuild = buildingType;

@@ -19,23 +19,6 @@ using Node = Ixnovio.Grid.Node;
 namespace Ixnovio.Mobile.Modules.Mapping
 {
     /// <summary>
-    /// Contract for showing claimable parcels around the player, recording the one tapped and
-    /// buying it.
-    /// </summary>
-    public interface ILandClaimer
-    {
-        event TileSelectedEventHandler OnTileSelected;
-        event RemoveAllNodeSelectorsEventHandler OnRemoveAllNodeSelectors;
-
-        BuildingTypeEntry OutpostToBuild { get; set; }
-
-        void ConfirmPurchase();
-
-        void AddSelectableNode(IMapTile curTile, Node curNode, float nodeSize, int x, int y);
-        void CreateGridSelections();
-        void RemoveAllNodeSelectors();
-    }
-    /// <summary>
     /// Keeps the nodes in range of the player, their price views and the tapped tile and node until
     /// RemoveAllNodeSelectors clears them.
     /// </summary>
@@ -133,7 +116,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 // when it shifts an index by 80 into a neighbouring tile.
                 if (curTile.TileGrid.grid == null)
                 {
-                    curTile.TileGrid.CreateGrid(new Vector2(80, 80));
+                    curTile.TileGrid.CreateGrid(new Vector2(80, 80), false);
                 }
 
                 // Any failure to find the player's node aborts the whole claim and returns the map
@@ -468,7 +451,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     {
                         if (newTile.TileGrid.grid == null)
                         {
-                            newTile.TileGrid.CreateGrid(new Vector2(80, 80));
+                            newTile.TileGrid.CreateGrid(new Vector2(80, 80), false);
                         }
                         if (y < newTile.TileGrid.grid.GetLength(1) && y >= 0)
                         {
@@ -488,7 +471,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                             {
                                 if (newTileY.TileGrid.grid == null)
                                 {
-                                    newTileY.TileGrid.CreateGrid(new Vector2(80, 80));
+                                    newTileY.TileGrid.CreateGrid(new Vector2(80, 80), false);
                                 }
                                 //x more y more
                                 if (newTileY.TileGrid.grid[x - 80, y - 80].isUsable)
@@ -508,7 +491,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                             {
                                 if (newTileY.TileGrid.grid == null)
                                 {
-                                    newTileY.TileGrid.CreateGrid(new Vector2(80, 80));
+                                    newTileY.TileGrid.CreateGrid(new Vector2(80, 80), false);
                                 }
                                 //x more y less
                                 if (newTileY.TileGrid.grid[x - 80, y + 80].isUsable)
@@ -534,7 +517,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     {
                         if (newTile.TileGrid.grid == null)
                         {
-                            newTile.TileGrid.CreateGrid(new Vector2(80, 80));
+                            newTile.TileGrid.CreateGrid(new Vector2(80, 80), false);
                         }
                         if (y < newTile.TileGrid.grid.GetLength(1) && y >= 0)
                         {
@@ -554,7 +537,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                             {
                                 if (newTileY.TileGrid.grid == null)
                                 {
-                                    newTileY.TileGrid.CreateGrid(new Vector2(80, 80));
+                                    newTileY.TileGrid.CreateGrid(new Vector2(80, 80), false);
                                 }
                                 //x less y more
                                 if (newTileY.TileGrid.grid[x + 80, y - 80].isUsable)
@@ -577,7 +560,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                             {
                                 if (newTileY.TileGrid.grid == null)
                                 {
-                                    newTileY.TileGrid.CreateGrid(new Vector2(80, 80));
+                                    newTileY.TileGrid.CreateGrid(new Vector2(80, 80), false);
                                 }
                                 //x less y less
                                 if (newTileY.TileGrid.grid[x + 80, y + 80].isUsable)
@@ -608,7 +591,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     {
                         if (newTileY.TileGrid.grid == null)
                         {
-                            newTileY.TileGrid.CreateGrid(new Vector2(80, 80));
+                            newTileY.TileGrid.CreateGrid(new Vector2(80, 80), false);
                         }
                         if (x < newTileY.TileGrid.grid.GetLength(0) && x >= 0)
                         {
@@ -631,7 +614,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     {
                         if (newTileY.TileGrid.grid == null)
                         {
-                            newTileY.TileGrid.CreateGrid(new Vector2(80, 80));
+                            newTileY.TileGrid.CreateGrid(new Vector2(80, 80), false);
                         }
                         if (x < newTileY.TileGrid.grid.GetLength(0) && x >= 0)
                         {

@@ -672,7 +672,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 return assetBundle.FetchAsset<TileBuildingTypeScriptableObject> (Entity.BuildingType.ToString ());
 			}).Then((lootCrateType) => 
 			{
-                return lootCrateType.RetrieveBuildingGameObject(1, BuildingSkinEnum.None);
+                return lootCrateType.RetrieveBuildingGameObject(1, BuildingSkinEnum.Default);
             }).Done((go) =>
             {
                 go.transform.localScale = Vector3.one;

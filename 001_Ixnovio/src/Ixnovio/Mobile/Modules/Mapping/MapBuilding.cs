@@ -246,13 +246,13 @@ namespace Ixnovio.Mobile.Modules.Mapping {
                     child.gameObject.layer = LayerMask.NameToLayer("AboveGround");
                 }
                 obj.transform.SetParent(transform);
-                // The rotation goes on this object, and Back buildings get an extra 180°. The
+                // The rotation goes on this object, and Base buildings get an extra 180°. The
                 // child's local rotation and position are zeroed so it follows this transform
                 // exactly.
                 transform.rotation = Quaternion.Euler(
                     new Vector3(
                         0f,
-                        Entity.Rotation + (Entity.BuildingType == BuildingTypeEnum.Back ? 180 : 0),
+                        Entity.Rotation + (Entity.BuildingType == BuildingTypeEnum.Base ? 180 : 0),
                         0f)
                 );
                 obj.transform.localRotation = Quaternion.Euler(Vector3.zero);

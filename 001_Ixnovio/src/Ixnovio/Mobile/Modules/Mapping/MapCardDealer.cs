@@ -145,7 +145,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             // object in the bundle.
             ab.FetchAsset<TileBuildingTypeScriptableObject>(Entity.BuildingType.ToString())
             .Then(tbtso => tbtso.RetrieveBuildingGameObject(1,
-                                                            BuildingSkinEnum.Unselected))
+                                                            BuildingSkinEnum.Default))
             .Done(dealerPrefab =>
             {
                 loadOutposePromise.Resolve(dealerPrefab);

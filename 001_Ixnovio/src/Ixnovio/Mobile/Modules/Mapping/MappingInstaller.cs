@@ -180,7 +180,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private DailyLootCrate _dailyLootCrate;
 
         /// <summary>
-        /// Built once from the prefab with a KitchenDaily entity as its extra argument, and then
+        /// Built once from the prefab with a CommonLootCrate entity as its extra argument, and then
         /// cached.
         /// </summary>
         private DailyLootCrate GetDailyLootCrate(InjectContext injectContext)
@@ -189,7 +189,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             {
                 var mapEntity = new MapEntity()
                 {
-                    BuildingType = BuildingTypeEnum.KitchenDaily
+                    BuildingType = BuildingTypeEnum.CommonLootCrate
                 };
                 _dailyLootCrate = injectContext.Container.InstantiatePrefabForComponent<DailyLootCrate>(_dailyLootCratePrefab, new object[] { mapEntity });
             }

@@ -126,7 +126,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                                     _loadingScreenViewModel.BackgroundArt = LoadingScreenArtType.BaseView;
                                     _baseInfoSignal.Fire(opponentBaseId);
                                     CanClickScoutButton = true;
-                                    _gameStateSignal.Fire(GameState.Battle);
+                                    _gameStateSignal.Fire(GameState.BaseView);
                                     promise.Resolve();
                                 }, ex =>
                                 {
@@ -156,7 +156,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                                 });
                             }
 
-                            return promise;
+                            return (IPromise)promise;
                         }).Done(() => CanClickScoutButton = true);
                 }
             });

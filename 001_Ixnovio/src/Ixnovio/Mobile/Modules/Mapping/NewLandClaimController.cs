@@ -92,7 +92,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     {
                         FullScreenPress           = true,
                         LeftCharacterActive       = true,
-                        LeftCharacterPortrait     = CharacterPortraitEnum.Jimm,
+                        LeftCharacterPortrait     = CharacterPortraitEnum.ElderTreeDefault,
                         Position                  = 0f,
                         RightCharacterActive      = false,
                         RightCharacterSpeaking    = false,
@@ -115,7 +115,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 }
                 _moveIcon = true;
            
-                _alertIconService.DismissAlertIcons(new List<AlertTypeEnum> { AlertTypeEnum.NewLand });
+                _alertIconService.DismissAlertIcons(new List<AlertTypeEnum> { AlertTypeEnum.LandClaimUnlocked });
 
                 // The object is re-parented and re-anchored to stretch over the icon before the
                 // start values are saved, so the motion begins from its position in the icon's

@@ -72,16 +72,16 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
             _playerOutposts = outposts.ToList();
 
-            // Only Woodcutter and Quarry outposts count; any other building type is listed but
-            // adds nothing. For example, woodcutters holding 30 and 20 plus a quarry holding 15
+            // Only lumber mill and quarry outposts count; any other building type is listed but
+            // adds nothing. For example, lumber mills holding 30 and 20 plus a quarry holding 15
             // give WoodAmount 50 and StoneAmount 15.
             foreach (var outpost in outposts)
             {
-                if (outpost.BuildingType == BuildingTypeEnum.Woodcutter)
+                if (outpost.BuildingType == BuildingTypeEnum.LumberMillOutpost)
                 {
                     WoodAmount += outpost.BuildingResource.ResourceValue;
                 }
-                else if (outpost.BuildingType == BuildingTypeEnum.Quarry)
+                else if (outpost.BuildingType == BuildingTypeEnum.StoneQuarryOutpost)
                 {
                     StoneAmount += outpost.BuildingResource.ResourceValue;
                 }

@@ -12,92 +12,17 @@ using Object = UnityEngine.Object;
 namespace Ixnovio.Mobile.Modules.Mapping
 {
   [Binding]
-  public class OutpostLoadingBarViewModel : MonoBehaviour, INotifyPropertyChanged
+  public class OutpostLoadingBarViewModel : Baseview.LoadingBarViewModel
   {
-    private bool _isShowing = true;
-
-    private string _timeLeftText = string.Empty;
-
-    public DateTime FinishTime { get; set; }
-
     private MapCamera _mapCamera;
-
-    public DateTime StartTime { get; set; }
 
     private Outpost _outpost;
 
     private MappingStateMachine _mappingStateMachine;
 
-    [Binding]
-    public bool IsShowing
-    {
-      get
-      {
-        return _isShowing;
-      }
-      set
-      {
-        _isShowing = value;
-        OnPropertyChanged("IsShowing");
-      }
-    }
-
     private Ixnovio.Mobile.Time.ITime _time;
 
-    private float _lastPercentageComplete;
     private float _checkTime = 1.0f;
-
-    public void UpdatePercentageComplete()
-    {
-      OnPropertyChanged("PercentageComplete");
-    }
-
-    [Binding]
-    public float PercentageComplete
-    {
-      get
-      {
-        DateTime startTime = StartTime;
-        DateTime finishTime = FinishTime;
-        if (startTime.Equals(DateTime.MinValue) || finishTime.Equals(DateTime.MaxValue))
-        {
-          // MinValue start or MaxValue finish means the timing is unknown, so keep showing the
-          // last computed value.
-          return _lastPercentageComplete;
-        }
-        var totalSeconds = (finishTime - startTime).TotalSeconds;
-        // A fraction, not 0-100: start 10:00, finish 10:10, now 10:05 gives 300 / 600 = 0.5.
-        var percent = 
-          (float) ((IxnovioTime.UtcNow - startTime).TotalSeconds / totalSeconds);
-
-        _lastPercentageComplete = percent;
-
-        return percent;
-      }
-    }
-
-    [Binding]
-    public string TimeLeftText
-    {
-      get
-      {
-        // Text set explicitly wins; otherwise count down to FinishTime, or show "Constructing"
-        // while the finish is unknown.
-        if (string.IsNullOrEmpty(_timeLeftText))
-        {
-          var finishTime = FinishTime;
-          string countdown = finishTime.Equals(DateTime.MaxValue) 
-            ? "Constructing" : finishTime.ToCountdownText();
-          return countdown;
-        }
-        return _timeLeftText;
-      }
-      set
-      {
-        _timeLeftText = value;
-        OnPropertyChanged("TimeLeftText");
-      }
-    }
 
     void Awake()
     {
@@ -171,28 +96,9 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
     public void RotateTowardCamera()
     {
-      transform.LookAt(_mapCamera.transform);
-      // Keep x and z from LookAt, but set yaw to the camera's yaw plus 180 minus the parent's yaw,
-      // so the bar faces the camera in the parent's local space.
-      transform.localRotation = 
-      Quaternion.Euler(new Vector3(
-        transform.localRotation.eulerAngles.x,
-        _mapCamera.transform.rotation.eulerAngles.y + 180 - transform.parent.rotation.eulerAngles.y,
-        transform.localRotation.eulerAngles.z
-      ));
+      FaceCamera(_mapCamera.transform);
     }
-
-    public event PropertyChangedEventHandler PropertyChanged;
 
     public class Factory : Zenject.Factory<Outpost, DateTime, DateTime, OutpostLoadingBarViewModel> { }
-
-    protected void OnPropertyChanged(string propertyName)
-    {
-      PropertyChangedEventHandler handler = PropertyChanged;
-      if (handler != null)
-      {
-        handler(this, new PropertyChangedEventArgs(propertyName));
-      }
-    }
   }
 }

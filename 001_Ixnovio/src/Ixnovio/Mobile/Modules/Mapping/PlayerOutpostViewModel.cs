@@ -1,6 +1,7 @@
 using System;
 using RSG;
 using Ixnovio.Api.Poco;
+using Ixnovio.Common;
 using Ixnovio.Mobile.Bridge;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Time;
@@ -287,19 +288,4 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
         #endregion
     }
-
-    /// <summary>
-    ///     Delegate for the view model's exit event
-    /// </summary>
-    public delegate void PlayerOutpostViewModelExitEventHandler();
-
-    /// <summary>
-    ///     Delegate for the view model's rotate event
-    /// </summary>
-    public delegate void PlayerOutpostViewModelRotateEventHandler();
-
-    /// <summary>
-    ///     Delegate for the view model's show upgrade event
-    /// </summary>
-    public delegate void PlayerOutpostViewModelShowUpgradeEventHandler();
 }

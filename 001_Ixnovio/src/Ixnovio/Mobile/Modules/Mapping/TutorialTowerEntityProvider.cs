@@ -100,17 +100,17 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
             switch (mapTower.BuildingType)
             {
-                case BuildingTypeEnum.BaseBuilding:
+                case BuildingTypeEnum.Base:
                     mapBuilding = _tutorialBaseBuildingFactory.Create(mapTower);
                     break;
-                case BuildingTypeEnum.KitchenDaily:
-                case BuildingTypeEnum.KitchenWeekly:
-                case BuildingTypeEnum.KitchenMonthly:
-                case BuildingTypeEnum.AncientChestDaily:
+                case BuildingTypeEnum.CommonLootCrate:
+                case BuildingTypeEnum.RareLootCrate:
+                case BuildingTypeEnum.EpicLootCrate:
+                case BuildingTypeEnum.LegendaryLootCrate:
                     mapBuilding = _lootCrateFactory.TutorialCreate(mapTower);
                     break;
-                case BuildingTypeEnum.Outpost:
-                case BuildingTypeEnum.CaravanStop:
+                case BuildingTypeEnum.LumberMillOutpost:
+                case BuildingTypeEnum.StoneQuarryOutpost:
                     mapBuilding = _outpostFactory.Create(mapTower);
                     break;
                 case BuildingTypeEnum.CardDealer:
@@ -146,16 +146,16 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
             switch (building.Entity.BuildingType)
             {
-                case BuildingTypeEnum.BaseBuilding:
+                case BuildingTypeEnum.Base:
                     destructionState = MappingState.TutorialBarbarianBaseDissapear;
                     break;
                 case BuildingTypeEnum.CardDealer:
                     destructionState = MappingState.TutorialCardDealerDissapear;
                     break;
-                case BuildingTypeEnum.KitchenDaily:
-                case BuildingTypeEnum.KitchenMonthly:
-                case BuildingTypeEnum.KitchenWeekly:
-                case BuildingTypeEnum.AncientChestDaily:
+                case BuildingTypeEnum.CommonLootCrate:
+                case BuildingTypeEnum.EpicLootCrate:
+                case BuildingTypeEnum.RareLootCrate:
+                case BuildingTypeEnum.LegendaryLootCrate:
                     destructionState = MappingState.TutorialLootCrateDissapear;
                     break;
             }
