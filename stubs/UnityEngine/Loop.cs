@@ -6,6 +6,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -46,8 +47,29 @@ namespace UnityEngine
             }
         };
 
+        /// <summary>
+        /// The main thread's SynchronizationContext, as Unity's: an await in the game's code resumes
+        /// on the main loop, at the start of the next frame. Current during Step; a host running the
+        /// game's code between frames (a button press) makes it current for that call.
+        /// </summary>
+        public static SynchronizationContext Context { get; } = new MainLoopContext();
+
         /// <summary>Runs one frame of deltaTime seconds (scaled by Time.timeScale for game time).</summary>
         public static void Step(float deltaTime)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(Context);
+            try
+            {
+                StepFrame(deltaTime);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        private static void StepFrame(float deltaTime)
         {
             _inStep = true;
             try
@@ -288,6 +310,15 @@ namespace UnityEngine
                     break;
             }
         }
+    }
+
+    internal sealed class MainLoopContext : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback d, object state) => EngineHost.Post(() => d(state));
+
+        public override void Send(SendOrPostCallback d, object state) => d(state);
+
+        public override SynchronizationContext CreateCopy() => this;
     }
 
     /// <summary>The root objects of the running scene, in order.</summary>

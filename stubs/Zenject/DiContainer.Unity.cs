@@ -116,13 +116,19 @@ namespace Zenject
         }
 
         // The MonoBehaviours of a hierarchy (inactive ones too) that no GameObjectContext below stop
-        // owns; contexts and installers are not injected.
+        // owns, children before their parents (a scene object's [Inject] may resolve a parent's
+        // dependency that needs the child injected); contexts and installers are not injected.
         internal static List<MonoBehaviour> InjectableBehaviours(GameObject root, Transform stop)
         {
-            return root.GetComponentsInChildren<MonoBehaviour>(true)
+            return BottomUp(root)
                 .Where(b => b != null && !(b is GameObjectContext) && !(b is SceneContext) && !(b is MonoInstallerBase)
                     && !InsideContext(b.transform, stop))
                 .ToList();
+        }
+
+        static IEnumerable<MonoBehaviour> BottomUp(GameObject go)
+        {
+            return go.transform.Cast<Transform>().SelectMany(child => BottomUp(child.gameObject)).Concat(go.GetComponents<MonoBehaviour>());
         }
 
         // Is there a GameObjectContext between t and stop (stop excluded; up to the top when null)?

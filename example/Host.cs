@@ -1,0 +1,319 @@
+// The host's part: what Unity and the phone do around the game. Starts the server stand-in in this
+// process and points Configuration at it, loads the scene (Scene.Build, also on every reload), runs
+// the player loop, and turns typed commands into what the screen, the GPS and the clock would give
+// the game: touches, pointer events on the touched object, fixes, time, and the bound screen
+// (UnityWeld's stand-in, fed by Zenject's ObjectInjected hook and the live MonoBehaviours).
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using Ixnovio.Common;
+using Ixnovio.Grid;
+using Ixnovio.Mobile.Modules.Baseview;
+using Ixnovio.Mobile.StateMachine;
+using Ixnovio.Tutorial;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityWeld.Binding;
+using Zenject;
+
+namespace Example
+{
+    public sealed class Host : IDisposable
+    {
+        public const float FrameTime = 1f / 30f;
+        private static (int Port, int NtpPort)? _server;
+
+        private readonly List<object> _injected = new List<object>();
+        private readonly bool _paced;
+        private readonly Stopwatch _clock = Stopwatch.StartNew();
+        private double _frameDue;
+
+        /// <param name="paced">Frames in real time (interactive); otherwise as fast as the game lets.</param>
+        public Host(bool paced)
+        {
+            _paced = paced;
+            DiContainer.ObjectInjected += OnObjectInjected;
+            Screen.AddSource(() => _injected);
+            Screen.AddSource(() => Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour)));
+            EngineHost.SceneLoader = name => Load();
+        }
+
+        public BoundScreen Screen { get; } = new BoundScreen();
+
+        public SceneContext SceneContext { get; private set; }
+
+        /// <summary>
+        /// Starts the server stand-in on a background thread of this process (once; free ports
+        /// unless given), waits until it answers, and points Configuration at it.
+        /// </summary>
+        public static (int Port, int NtpPort) StartServer(int port = 0, int ntpPort = 0)
+        {
+            if (_server.HasValue)
+            {
+                return _server.Value;
+            }
+            port = port > 0 ? port : FreePort(new TcpListener(IPAddress.Loopback, 0));
+            ntpPort = ntpPort > 0 ? ntpPort : FreePort(null);
+            var args = new[] { port.ToString(), ntpPort.ToString() };
+            new Thread(() => GameServer.Program.Main(args)) { IsBackground = true, Name = "GameServer" }.Start();
+            using (var http = new HttpClient { Timeout = TimeSpan.FromSeconds(1) })
+            {
+                for (var tries = 0; ; tries++)
+                {
+                    try
+                    {
+                        if (http.GetAsync($"http://127.0.0.1:{port}/manifest/ping").Result.IsSuccessStatusCode)
+                        {
+                            break;
+                        }
+                    }
+                    catch (AggregateException) when (tries < 100)
+                    {
+                        Thread.Sleep(100);
+                    }
+                }
+            }
+            Configuration.CurBaseAPIUrl = $"http://127.0.0.1:{port}/";
+            Configuration.CurApiManifestUrl = $"http://127.0.0.1:{port}/manifest/";
+            Configuration.CurBaseAssetUrl = $"http://127.0.0.1:{port}/assets/";
+            Configuration.CurNtpHost = "127.0.0.1";
+            Configuration.CurNtpPort = ntpPort;
+            _server = (port, ntpPort);
+            return _server.Value;
+        }
+
+        private static int FreePort(TcpListener listener)
+        {
+            if (listener == null)
+            {
+                using var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+                return ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+            }
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Loads the scene, as Unity does at start and on SceneManager.LoadScene.</summary>
+        public void Load()
+        {
+            _injected.Clear();
+            Run(() => SceneContext = Scene.Build());
+        }
+
+        /// <summary>
+        /// Runs the game's code between frames as on Unity's main thread, whose context an await
+        /// in the game's code resumes on (EngineHost.Context).
+        /// </summary>
+        public void Run(Action action)
+        {
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(EngineHost.Context);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        /// <summary>One frame of the player loop.</summary>
+        public void Step()
+        {
+            EngineHost.Step(FrameTime);
+            if (_paced)
+            {
+                _frameDue += FrameTime * 1000;
+                var ahead = _frameDue - _clock.Elapsed.TotalMilliseconds;
+                if (ahead > 0)
+                {
+                    Thread.Sleep((int)ahead);
+                }
+            }
+            else
+            {
+                // Time for the server's answers and the NTP reply to come in.
+                Thread.Sleep(1);
+            }
+        }
+
+        public void Wait(float seconds)
+        {
+            for (var frames = Mathf.CeilToInt(seconds / FrameTime); frames > 0; frames--)
+            {
+                Step();
+            }
+        }
+
+        /// <summary>Runs frames until the condition holds or the seconds of game time pass.</summary>
+        public bool WaitUntil(Func<bool> condition, float seconds)
+        {
+            for (var frames = Mathf.CeilToInt(seconds / FrameTime); frames > 0; frames--)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                Step();
+            }
+            return condition();
+        }
+
+        /// <summary>A component of the running scene (inactive ones too), or null.</summary>
+        public static T Find<T>() where T : UnityEngine.Object
+        {
+            return Resources.FindObjectsOfTypeAll(typeof(T)).OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>Resolves from the scene's container, as the game's code would be injected.</summary>
+        public T Resolve<T>()
+        {
+            return SceneContext.Container.Resolve<T>();
+        }
+
+        /// <summary>Runs one typed command; the bound screen's commands go to BoundScreen.</summary>
+        public IList<string> Execute(string line)
+        {
+            IList<string> answer = null;
+            Run(() => answer = Command(line));
+            return answer;
+        }
+
+        private IList<string> Command(string line)
+        {
+            var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return new string[0];
+            }
+            float Number(int index) => float.Parse(words[index], CultureInfo.InvariantCulture);
+            try
+            {
+                switch (words[0].ToLowerInvariant())
+                {
+                    case "touch" when words.Length == 3:
+                        return Touch(new Vector2(Number(1), Number(2)), null);
+                    case "node" when words.Length == 3:
+                        return Node((int)Number(1), (int)Number(2));
+                    case "gps" when words.Length == 3:
+                        LocationService.SetPosition(Number(1), Number(2));
+                        return new[] { $"gps at {Number(1)}, {Number(2)}" };
+                    case "wait" when words.Length == 2:
+                        Wait(Number(1));
+                        return new[] { $"waited {Number(1)} s (game time {Time.time:0.0} s)" };
+                    case "state":
+                        return State();
+                    case "reload":
+                        SceneManager.LoadScene(Scene.Name);
+                        return new[] { "scene loaded anew" };
+                    case "list":
+                    case "show":
+                    case "get":
+                    case "set":
+                    case "call":
+                        return Screen.Execute(line);
+                }
+            }
+            catch (FormatException)
+            {
+                return new[] { "not a number: " + line };
+            }
+            return Screen.Execute("help").Concat(new[]
+            {
+                "touch X Y                  touch the screen at pixel X, Y (a Began then an Ended touch)",
+                "node X Y                   touch grid node X, Y of the base view",
+                "gps LAT LON                move the phone to a GPS position",
+                "wait SECONDS               let time pass",
+                "state                      the main and module state machines' states",
+                "reload                     load the scene anew, as the game's reset does (PlayerPrefs stay)",
+                "quit"
+            }).ToList();
+        }
+
+        /// <summary>
+        /// A finger down and up at a screen point, one frame each, as the game's input code reads
+        /// them; as the EventSystem's physics raycaster would, the object under the finger (or the
+        /// one given) gets its pointer events.
+        /// </summary>
+        private IList<string> Touch(Vector2 position, EventTrigger target)
+        {
+            var camera = Camera.main;
+            var under = target != null ? target.name : null;
+            if (target == null && camera != null && Physics.Raycast(camera.ScreenPointToRay(position), out var hit, 5000f))
+            {
+                target = hit.collider.GetComponentInParent<EventTrigger>();
+                under = hit.collider.name;
+            }
+            var data = new PointerEventData(EventSystem.current) { position = position };
+            Input.SetTouches(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 });
+            target?.OnPointerEnter(data);
+            target?.OnPointerDown(data);
+            Step();
+            Input.SetTouches(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 });
+            target?.OnPointerUp(data);
+            Step();
+            Input.SetTouches();
+            return new[] { $"touched {position.x:0}, {position.y:0}" + (under != null ? $" on '{under}'" : "") };
+        }
+
+        private IList<string> Node(int x, int y)
+        {
+            var baseViewer = Find<BaseViewer>();
+            if (baseViewer == null || !baseViewer.gameObject.activeInHierarchy || baseViewer.GridOutlines == null
+                || !baseViewer.GridOutlines.TryGetValue(new GridPosition(x, y), out var node) || Camera.main == null)
+            {
+                return new[] { $"no grid node {x}, {y} on screen (the base view shows none)" };
+            }
+            var screen = Camera.main.WorldToScreenPoint(node.transform.position);
+            return Touch(new Vector2(screen.x, screen.y), node.GetComponentInChildren<EventTrigger>());
+        }
+
+        private IList<string> State()
+        {
+            var lines = new List<string>();
+            var main = Find<MainStateMachine>();
+            if (main?.MainGameStateMachine != null)
+            {
+                lines.Add("main: " + main.MainGameStateMachine.State);
+            }
+            foreach (var behaviour in Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour)).OfType<MonoBehaviour>())
+            {
+                var machine = behaviour.GetType().GetProperty("StateMachine")?.GetValue(behaviour);
+                var state = machine?.GetType().GetProperty("State")?.GetValue(machine);
+                if (state != null)
+                {
+                    lines.Add($"{behaviour.name}: {state}" + (behaviour.gameObject.activeInHierarchy ? "" : " (inactive)"));
+                }
+            }
+            var tutorial = SceneContext?.Container.Resolve<ITutorialService>();
+            if (tutorial != null && tutorial.IsInTutorial)
+            {
+                lines.Add($"tutorial: stage {tutorial.CurrentStage?.TutorialStage} ({tutorial.CurrentStage?.GetType().Name})");
+            }
+            return lines;
+        }
+
+        private void OnObjectInjected(object injected)
+        {
+            _injected.Add(injected);
+        }
+
+        public void Dispose()
+        {
+            DiContainer.ObjectInjected -= OnObjectInjected;
+            EngineHost.SceneLoader = null;
+            EngineHost.ClearScene();
+            Input.SetTouches();
+        }
+    }
+}
