@@ -48,15 +48,7 @@ namespace Mapbox.Unity.MeshGeneration.Modifiers
     }
 }
 
-// Namespaces the game and the SDK's own files import without using anything in them.
-namespace Mapbox.Unity.Location
-{
-    // Keeps the namespace in the assembly so that `using Mapbox.Unity.Location;` resolves.
-    internal static class NamespaceMarker
-    {
-    }
-}
-
+// Namespaces the SDK's own files import without using anything in them.
 namespace Mapbox.Unity.Map.Interfaces
 {
 }

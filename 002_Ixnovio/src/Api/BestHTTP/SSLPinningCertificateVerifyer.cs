@@ -3,7 +3,6 @@
 using System;
 using System.Text;
 
-using BestHTTP.Extensions;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto.Tls;
 using Org.BouncyCastle.X509;

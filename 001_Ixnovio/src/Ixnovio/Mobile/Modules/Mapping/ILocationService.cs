@@ -1,6 +1,5 @@
 namespace Ixnovio.Mobile.Modules.Mapping
 {
-    using Mapbox.Unity.Location;
     using UnityEngine;
 
     // Interface for fetching player's current location

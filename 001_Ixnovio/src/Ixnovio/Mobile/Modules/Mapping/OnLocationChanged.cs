@@ -1,6 +1,5 @@
 namespace Ixnovio.Mobile.Modules.Mapping
 {
-    using Mapbox.Unity.Location;
     using UnityEngine;
     /// <summary>
     /// Receives the current coordinates as a float Vector2, not double.
