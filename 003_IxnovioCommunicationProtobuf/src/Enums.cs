@@ -136,6 +136,8 @@ namespace Ixnovio.Communication.Protobuf
         THIEF = 24,
         VENDOR = 25,
         BASILISK = 26,
+        // Hit points as an upgrade's reward, labelled by the upgrade screen.
+        IT_HITPOINTS = 27,
         LandClaim = 100,
         Rune = 101
     }

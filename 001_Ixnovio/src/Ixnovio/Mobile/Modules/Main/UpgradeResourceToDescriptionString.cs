@@ -30,6 +30,9 @@ namespace Ixnovio.Mobile.Modules.Main
                 case ItemTypeEnum.Stone:
                     costRewardString = "Stone";
                     break;
+                case ItemTypeEnum.IT_HITPOINTS:
+                    costRewardString = "Hit Points";
+                    break;
                 case ItemTypeEnum.Troop:
                     costRewardString = "Army Space";
                     break;
