@@ -37,6 +37,7 @@ namespace Example
         {
             EngineHost.SetLayerName(8, "AboveGround");
             EngineHost.AssetProvider = Assets;
+            EngineHost.SubAssetProvider = SubAssets;
 
             // Overlay views over every module.
             var mainUI = Root("MainUI");
@@ -121,6 +122,14 @@ namespace Example
             baseViewInstaller.HealthBarViewPrefab = Prefab<HealthBarViewModel>("HealthBar");
             baseViewInstaller._battleCrosshairEffectPrefab = Prefab<BattleCrosshairEffect>("BattleCrosshairEffect").GetComponent<BattleCrosshairEffect>();
             baseViewInstaller._battleOutlineEffectPrefab = Prefab<BattleOutlineEffect>("BattleOutlineEffect").GetComponent<BattleOutlineEffect>();
+            // The projectiles the data file's battles fire: arrows, from turrets and archers, that
+            // play their impact particles.
+            var arrow = Prefab<ArrowProjectile>("ArrowProjectile");
+            Add<ParticleSystem>(EngineHost.NewAsset("Impact", arrow.transform));
+            baseViewInstaller._projectileOptions = ScriptableObject.CreateInstance<ProjectileOptions>();
+            baseViewInstaller._projectileOptions.TurretProjectile = arrow;
+            baseViewInstaller._projectileOptions.ArcherLevel1Projectile = arrow;
+            Fill(baseViewInstaller._projectileOptions);
             Fill(baseViewInstaller);
 
             var cardDealer = Module<CardDealerInstaller>("CardDealer", out var cardDealerInstaller);
@@ -159,13 +168,47 @@ namespace Example
             return sceneContext;
         }
 
+        /// <summary>The sprites of the sheets the code reads by name: the player portraits (avatar1..6).</summary>
+        private static UnityEngine.Object[] SubAssets(AssetBundle bundle, string name)
+        {
+            if (name.StartsWith("Illustrations_Portraits"))
+            {
+                return Enumerable.Range(1, 6).Select(id =>
+                {
+                    var portrait = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+                    portrait.name = "avatar" + id;
+                    return (UnityEngine.Object)portrait;
+                }).ToArray();
+            }
+            return null;
+        }
+
         /// <summary>
-        /// The assets a blank one cannot stand in for: the map's environment (it needs its light)
-        /// and the building types, named after their type (a blank model, with its animator, for
+        /// The assets a blank one cannot stand in for: the visual effects (a particle system), the
+        /// card dealer's model, the map's environment (it needs its light) and the building types,
+        /// named after their type (a blank model, with its animator and a projectile marker, for
         /// every level and skin).
         /// </summary>
         private static UnityEngine.Object Assets(AssetBundle bundle, string name, Type type)
         {
+            if (type == typeof(GameObject) && name.StartsWith("vfx_"))
+            {
+                // A visual effect: the code plays the particle system it carries.
+                var effect = EngineHost.NewAsset(name);
+                Add<ParticleSystem>(effect);
+                return effect;
+            }
+            if (name == "DealerSetup")
+            {
+                // The card dealer's model: the dealer first (animated, framed by the camera through
+                // her collider), then the card stack she flips.
+                var setup = EngineHost.NewAsset(name);
+                var dealer = EngineHost.NewAsset("Dealer", setup.transform);
+                Add<Animator>(dealer);
+                Add<BoxCollider>(dealer);
+                Add<Animator>(EngineHost.NewAsset("CardStack", setup.transform));
+                return setup;
+            }
             if (type == typeof(MapVisualizerEnvironment))
             {
                 return Fill(ScriptableObject.CreateInstance<MapVisualizerEnvironment>());
@@ -173,9 +216,11 @@ namespace Example
             if (typeof(AbstractBuildingTypeScriptableObject).IsAssignableFrom(type))
             {
                 var buildingType = ScriptableObject.CreateInstance(type);
-                var model = new AbstractBuildingTypeGameObject { BuildingSkinType = BuildingSkinEnum.Default, BuildingGameObject = EngineHost.NewAsset(name) };
+                // Named as the bundle names models, "Type_Level_Skin" (a wall reads its subtype there).
+                var model = new AbstractBuildingTypeGameObject { BuildingSkinType = BuildingSkinEnum.Default, BuildingGameObject = EngineHost.NewAsset(name + "_1_Default") };
                 Add<MeshRenderer>(model.BuildingGameObject);
                 Add<Animator>(model.BuildingGameObject);
+                Add<ProjectileMarker>(EngineHost.NewAsset("ProjectileMarker", model.BuildingGameObject.transform));
                 var level = new AbstractBuildingTypeLevelEntry { BuildingTypeGameObjects = new List<AbstractBuildingTypeGameObject> { model } };
                 Set(buildingType, "_buildingTypeLevelEntries", new List<AbstractBuildingTypeLevelEntry> { level });
                 if (buildingType is ParcelBuildingTypeScriptableObject parcelBuildingType && Enum.TryParse(name, out ParcelBuildingTypeEnum parcelType))

@@ -4,11 +4,13 @@
 // the tests run one after another.
 using System;
 using System.IO;
+using System.Linq;
 using Example;
 using Facebook.Unity;
 using Ixnovio.Mobile.Modules.Authentication;
 using Ixnovio.Mobile.Modules.Mapping;
 using Ixnovio.Mobile.StateMachine;
+using Ixnovio.Mobile.UI.LoadingScreen;
 using Ixnovio.Mobile.UI.DialogService.ViewModels;
 using Ixnovio.Tutorial;
 using Ixnovio.Tutorial.UI;
@@ -53,33 +55,51 @@ namespace Ixnovio.Tests
         {
             FacebookHost.UserId = facebookUserId;
             Game.Load();
-            Assert.True(Game.WaitUntil(() => Auth() == AuthenticationState.UserAgreement, 60));
+            Until(() => Auth() == AuthenticationState.UserAgreement, 60);
             Call("UserAgreementViewModel OnAgreeButtonPressed");
-            Assert.True(Game.WaitUntil(() => Auth() == AuthenticationState.LoggedOut, 5));
+            Until(() => Auth() == AuthenticationState.LoggedOut, 5);
             Call("LoggedOutViewModel OnFacebookLoginButtonClicked");
         }
 
-        /// <summary>The data file's three stages: two pages of story, the nickname, a tap.</summary>
-        protected void PlayTutorial()
+        /// <summary>
+        /// The data file's stages up to the last one's tap: two pages of story, then a nickname of
+        /// the player's own (the server refuses one another player has, and the tutorial asks again).
+        /// </summary>
+        protected void PlayTutorialToTheLastStage()
         {
-            Assert.True(Game.WaitUntil(() => Page() == "Welcome, chieftain!", 60));
+            Until(() => Page() == "Welcome, chieftain!", 60);
             Call("CharacterTextViewModel OnButtonPressed");
-            Assert.True(Game.WaitUntil(() => Page() == "First, tell me your name.", 10));
+            Until(() => Page() == "First, tell me your name.", 10);
             Call("CharacterTextViewModel OnButtonPressed");
-            Assert.True(Game.WaitUntil(() => Stage() == 2 && Game.Screen.Find("AlertViewModel") != null, 10));
-            Game.Execute("set AlertViewModel InputText Chief");
+            Until(() => Stage() == 2 && Game.Screen.Find("AlertViewModel") != null, 10);
+            Game.Execute("set AlertViewModel InputText Chief" + FacebookHost.UserId);
             Call("AlertViewModel OnAcceptButtonPressed");
-            Assert.True(Game.WaitUntil(() => Game.Resolve<TutorialViewModel>().CenterText == "Your city awaits. Tap to begin.", 10));
-            Call("TutorialViewModel OnContinuePressed");
+            Until(() => Stage() == 3 && Game.Resolve<TutorialViewModel>().CenterText == "Your city awaits. Tap to begin.", 10);
         }
 
         /// <summary>A new player signed in, through the tutorial, on the map.</summary>
         protected void BootToMap(string facebookUserId)
         {
             SignIn(facebookUserId);
-            PlayTutorial();
-            Assert.True(Game.WaitUntil(() => Host.Find<MainStateMachine>().MainGameStateMachine.State == GameState.MappingView
-                && Host.Find<MappingStateMachine>().StateMachine.State == MappingState.Default, 60));
+            PlayTutorialToTheLastStage();
+            Call("TutorialViewModel OnContinuePressed");
+            OnTheMap();
+        }
+
+        /// <summary>
+        /// The map in its default state, out from under its loading screen: the tile under the
+        /// player stands (a new player's base is placed there), and the buttons can be pressed.
+        /// </summary>
+        protected void OnTheMap()
+        {
+            Until(() => Host.Find<MainStateMachine>().MainGameStateMachine.State == GameState.MappingView
+                && Mapping() == MappingState.Default && !Game.Resolve<ILoadingScreenService>().IsActive, 60);
+        }
+
+        /// <summary>Runs frames until the condition holds; fails with the states and the views shown.</summary>
+        protected void Until(Func<bool> condition, float seconds)
+        {
+            Assert.True(Game.WaitUntil(condition, seconds), string.Join("\n", Game.Execute("state").Concat(Game.Execute("list shown"))));
         }
 
         /// <summary>Presses a bound method's button.</summary>
@@ -87,6 +107,11 @@ namespace Ixnovio.Tests
         {
             var answer = Game.Execute("call " + command)[0];
             Assert.StartsWith("called", answer);
+        }
+
+        protected static MappingState? Mapping()
+        {
+            return Host.Find<MappingStateMachine>()?.StateMachine?.State;
         }
 
         protected static AuthenticationState? Auth()

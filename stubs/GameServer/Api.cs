@@ -123,6 +123,8 @@ namespace GameServer
                 }
                 W.Add(call.Player, W.Data.DailyCrate);
                 data.DailyCrateAvailableAt = call.Now + W.Data.DailyCrateInterval;
+                // One more chest of the week's streak claimed (the client shows it claimed).
+                data.DailyCrateBonusStack += 1;
                 return Resources(call.Player, new CollectedDailyCrateProtoResponse { NextAvailableDailyCrateAt = data.DailyCrateAvailableAt, UpdatedBonusStack = data.DailyCrateBonusStack, ResourcesCollected = W.Data.DailyCrate, AlertIcons = data.AlertIcons });
             });
             Program.On("POST", "api/player/inventory/collect/{itemId}", call =>
@@ -716,6 +718,11 @@ namespace GameServer
             if (!string.IsNullOrEmpty(id) && W.Entities.TryGetValue(id, out var byId))
             {
                 return byId;
+            }
+            // A client that read its base before it was placed names it by the start tile.
+            if (call["x"] + "," + call["y"] == W.Data.StartTile && call.Player.Base.Placed)
+            {
+                return call.Player.Base;
             }
             return W.At(call.Int("x"), call.Int("y"), call.UInt("parcel")) ?? throw new ApiError(ErrorTypeEnum.BuildOnUnavailableParcelException, "Nothing on that parcel");
         }

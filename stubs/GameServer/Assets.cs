@@ -30,11 +30,13 @@ namespace GameServer
                 }
                 else if (file.EndsWith(".json"))
                 {
-                    // Every client version is served; none is asked to upgrade.
+                    // A client older than the data file's MinClientVersion is asked to upgrade.
+                    var outdated = Version.TryParse(file.Substring(0, file.Length - 5), out var client)
+                        && Version.TryParse(world.Data.MinClientVersion ?? "", out var min) && client < min;
                     Json(response, new Dictionary<string, object>
                     {
                         ["Route"] = $"http://127.0.0.1:{Program.Port}/",
-                        ["UpgradeRequired"] = false,
+                        ["UpgradeRequired"] = outdated,
                         ["AdjustProduction"] = false
                     });
                 }

@@ -15,6 +15,8 @@ namespace GameServer
     public class GameData
     {
         public string AssetVersion { get; set; }
+        // The version manifest asks clients older than this to upgrade.
+        public string MinClientVersion { get; set; }
         public List<JsonElement> Credits { get; set; }
         // Bundle name -> the texts of its text assets by asset name (see Assets.cs).
         public Dictionary<string, Dictionary<string, string>> Bundles { get; set; }

@@ -43,6 +43,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, byte[]> _texts;
         private readonly Dictionary<(string, Type), Object> _loaded = new Dictionary<(string, Type), Object>();
+        private readonly Dictionary<string, Object[]> _subAssets = new Dictionary<string, Object[]>();
 
         private AssetBundle(string name, IDictionary<string, byte[]> texts)
         {
@@ -88,9 +89,9 @@ namespace UnityEngine
         /// <summary>Untyped: a TextAsset if the bundle holds text of that name, else a blank prefab.</summary>
         public AssetBundleRequest LoadAssetAsync(string name) => Request(Load(name, typeof(Object)));
 
-        public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string name) => Request(Load(name, typeof(T)));
+        public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string name) => WithSubAssets(name, typeof(T));
 
-        public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name) => Request(Load(name, typeof(Sprite)));
+        public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name) => WithSubAssets(name, typeof(Sprite));
 
         public AssetBundleRequest LoadAllAssetsAsync<T>()
         {
@@ -112,6 +113,17 @@ namespace UnityEngine
         }
 
         private static AssetBundleRequest Request(Object asset) => new AssetBundleRequest { assetField = asset, allAssetsField = new[] { asset } };
+
+        /// <summary>The asset with the sub-assets EngineHost.SubAssetProvider gives (the same ones on each load), else alone.</summary>
+        private AssetBundleRequest WithSubAssets(string assetName, Type type)
+        {
+            Object asset = Load(assetName, type);
+            if (!_subAssets.TryGetValue(assetName, out Object[] subAssets))
+            {
+                subAssets = _subAssets[assetName] = EngineHost.SubAssetProvider?.Invoke(this, assetName);
+            }
+            return subAssets == null ? Request(asset) : new AssetBundleRequest { assetField = asset, allAssetsField = subAssets };
+        }
 
         private Object Load(string assetName, Type type)
         {

@@ -119,15 +119,12 @@ namespace UnityEngine
         /// <summary>The axis-aligned box around the eight corners of a local box, in world space.</summary>
         internal static Bounds WorldBounds(Transform t, Bounds local)
         {
-            Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
-            for (int i = 0; i < 8; i++)
-            {
-                var corner = new Vector3((i & 1) == 0 ? local.min.x : local.max.x, (i & 2) == 0 ? local.min.y : local.max.y, (i & 4) == 0 ? local.min.z : local.max.z);
-                Vector3 w = t.TransformPoint(corner);
-                min = Vector3.Min(min, w);
-                max = Vector3.Max(max, w);
-            }
-            return Bounds.FromMinMax(min, max);
+            // The box's centre moved, grown by its three half-axes moved: the same box as its
+            // eight corners moved, for half the transforms (rays test every collider).
+            Vector3 e = local.extents;
+            Vector3 x = t.TransformVector(new Vector3(e.x, 0f, 0f)), y = t.TransformVector(new Vector3(0f, e.y, 0f)), z = t.TransformVector(new Vector3(0f, 0f, e.z));
+            var half = new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
+            return new Bounds(t.TransformPoint(local.center), half * 2f);
         }
     }
 
@@ -398,9 +395,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                foreach (Collider c in go.Live().OfType<Collider>())
+                foreach (Component component in go.components)
                 {
-                    if (c.enabled && c.bounds.IntersectRay(ray, out float d) && d <= best)
+                    if (component is Collider c && !c.destroyed && c.enabled && c.bounds.IntersectRay(ray, out float d) && d <= best)
                     {
                         best = d;
                         hitInfo = new RaycastHit(c, ray.GetPoint(d));

@@ -34,6 +34,12 @@ namespace UnityEngine
         /// </summary>
         public static Func<AssetBundle, string, Type, Object> AssetProvider { get; set; }
 
+        /// <summary>
+        /// Optional: supplies the sub-assets (a sprite sheet's sprites) an AssetBundle hands out
+        /// with the asset of (bundle, asset name); returning null gives the asset alone.
+        /// </summary>
+        public static Func<AssetBundle, string, Object[]> SubAssetProvider { get; set; }
+
         /// <summary>Where Debug output goes; by default the console (errors to stderr).</summary>
         public static Action<LogType, string> LogSink { get; set; } = (type, message) =>
         {

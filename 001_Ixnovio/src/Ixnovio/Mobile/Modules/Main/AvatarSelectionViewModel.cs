@@ -210,6 +210,8 @@ namespace Ixnovio.Mobile.Modules.Main
 				// Clears every flag first, so at most one portrait stays selected.
 				ResetPortraitSelection();
 				SelectPlayerPortrait(newProfilePic);
+				// The selection has completed: the next one may start.
+				CanSelect = true;
 			}
 			catch(Exception ex)
 			{

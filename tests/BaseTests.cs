@@ -1,0 +1,434 @@
+using System;
+using System.Linq;
+using Example;
+using Ixnovio.Api.Poco;
+using Ixnovio.Communication.Protobuf;
+using Ixnovio.Grid;
+using Ixnovio.Mobile.Bridge;
+using Ixnovio.Mobile.Modules.Baseview;
+using Ixnovio.Mobile.Modules.Main;
+using Ixnovio.Mobile.Modules.Mapping;
+using Ixnovio.Mobile.StateMachine;
+using Ixnovio.Mobile.UI.DialogService.ViewModels;
+using Ixnovio.Tutorial.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Ixnovio.Tests
+{
+    /// <summary>
+    /// The player's own base: seeing it, building, moving and upgrading buildings, the town hall
+    /// (name, citizens, taxes), the barracks, the training ground and the university; then the
+    /// rules these rest on.
+    /// </summary>
+    public class BaseTests : GameTest
+    {
+        // The jobs.
+
+        [Fact]
+        public void BaseButtonShowsTheOwnBaseWithItsBuildings()
+        {
+            EnterBase("4000000000000001");
+
+            Assert.Equal(new[] { ParcelBuildingTypeEnum.CenterTower, ParcelBuildingTypeEnum.LumberYard, ParcelBuildingTypeEnum.House, ParcelBuildingTypeEnum.Barrack },
+                Buildings().Select(bb => bb.ParcelBuildingType).OrderBy(tt => tt));
+        }
+
+        [Fact]
+        public void BuildingBoughtFromTheBuildMenuIsOnTheBaseAfterAReload()
+        {
+            EnterBase("4000000000000002");
+
+            var lot = Build(ParcelBuildingTypeEnum.Turret).LotId;
+            Reload();
+
+            Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.Turret && bb.LotId == lot);
+        }
+
+        [Fact]
+        public void MovedAndTurnedBuildingKeepsItsPlaceAfterAReload()
+        {
+            EnterBase("4000000000000003");
+
+            Select(Building(ParcelBuildingTypeEnum.House));
+            Call("EditBuildingViewModel OnRotateButtonPressed");
+            Drag(new GridPosition(18, 14), new GridPosition(22, 22));
+            // A tap on an empty node ends the edit, which saves it.
+            Game.Execute("node 2 2");
+            Until(() => State() == BaseViewState.PlayerBaseView, 5);
+            Game.Wait(2);
+            Reload();
+
+            var house = Building(ParcelBuildingTypeEnum.House);
+            Assert.Equal((new Vector2(22, 22), 90), (house.GridPos, house.Rotation));
+        }
+
+        [Fact]
+        public void GreatHallUpgradeFinishedWithRunesIsAtTheNextLevelAfterAReload()
+        {
+            EnterBase("4000000000000004");
+            Open(GreatHall(), BaseViewState.TownHall);
+            ClaimCitizen();
+            ClaimCitizen();
+            Call("TownHallViewModel OnExitButtonPressed");
+
+            OpenUpgrade(GreatHall());
+            Until(() => View<UpgradeViewModel>().EnableUpgradeButton, 5);
+            Call("UpgradeViewModel OnUpgradePressed");
+            Until(() => GreatHall().BuildingLevel == 2, 10);
+            FinishWithRunes(GreatHall());
+            Reload();
+
+            Assert.Equal((2u, true), (GreatHall().BuildingLevel, GreatHall().IsDoneBuilding));
+        }
+
+        [Fact]
+        public void RenamedBaseKeepsItsNameAfterAReload()
+        {
+            EnterBase("4000000000000005");
+
+            Open(GreatHall(), BaseViewState.TownHall);
+            Call("TownHallViewModel OnBaseNameEditPressed");
+            Game.Execute("set TownHallViewModel NewBaseName Stonehold");
+            Game.Wait(2);
+            Reload();
+            Open(GreatHall(), BaseViewState.TownHall);
+
+            Assert.Equal("Stonehold", View<TownHallViewModel>().BaseName);
+        }
+
+        [Fact]
+        public void TaxesAreCollectedAndACitizenIsClaimedAtTheTownHall()
+        {
+            BootToMap("4000000000000006");
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+            Until(() => State() == BaseViewState.ShowTaxCollectionAlert, 30);
+            Call("TaxCollectionAlertViewModel CollectTaxes");
+            Until(() => State() == BaseViewState.PlayerBaseView && View<ResourceBarsViewModel>().Gold == 550, 10);
+
+            Open(GreatHall(), BaseViewState.TownHall);
+            ClaimCitizen();
+
+            Assert.Equal(1, View<TownHallViewModel>().CitizenCount);
+        }
+
+        [Fact]
+        public void TroopRecruitedInTheBarracksIsInTrainingAfterAReload()
+        {
+            EnterBase("4000000000000007");
+
+            OpenBarracks();
+            var axeman = View<BarracksViewModel>().RecruitListEntries.Single(ee => ee.MercenaryType == TroopTypeEnum.Axeman);
+            Call(Id(axeman) + " OnRecruitIconPressed");
+            // The minus buttons come back once the barracks has sent the recruits.
+            Until(() => View<BarracksViewModel>().CanClickMinus, 5);
+            Reload();
+            OpenBarracks();
+
+            var recruiting = View<BarracksViewModel>().CurrentlyRecruiting;
+            Assert.Equal((TroopTypeEnum.Axeman, 1), (recruiting.MercenaryType, recruiting.SoldierAmount));
+        }
+
+        [Fact]
+        public void TroopUpgradedAtTheTrainingGroundIsAtTheNextLevelAfterAReload()
+        {
+            EnterBase("4000000000000008");
+            var trainingGround = Build(ParcelBuildingTypeEnum.TrainingGround);
+            FinishWithRunes(trainingGround);
+
+            Open(trainingGround, BaseViewState.TrainingGround);
+            var axeman = View<TrainingGroundViewModel>().ListEntries.Single(ee => ee.TroopType == TroopTypeEnum.Axeman);
+            Call(Id(axeman) + " OnCardPressed");
+            Call(Id(axeman) + " OnUpgradeButtonPressed");
+            Until(() => State() == BaseViewState.TroopUpgrade && View<SoldierInfoViewModel>().CanUpgrade, 5);
+            Call("SoldierInfoViewModel OnUpgradeButtonPressed");
+            Until(() => State() == BaseViewState.TroopUpgrading, 5);
+            Reload();
+
+            uint level = 0;
+            Game.Resolve<IPlayerInventory>().GetCard(ItemTypeEnum.Axeman).Done(card => level = card.CurrentLevel);
+            Assert.Equal(2u, level);
+        }
+
+        [Fact]
+        public void ScholarBoughtAndResearchStartedAtTheUniversityAreKeptAfterAReload()
+        {
+            EnterBase("4000000000000009");
+            var university = Build(ParcelBuildingTypeEnum.University);
+            FinishWithRunes(university);
+
+            Open(university, BaseViewState.University);
+            Call(Id(View<UniversityViewModel>().ScholarEntries[1]) + " OnScholarIconPressed");
+            Until(() => View<UniversityViewModel>().ScholarCount == 2, 5);
+            Research(ResearchTypeEnum.DiscoverStone);
+            Reload();
+            Open(Building(ParcelBuildingTypeEnum.University), BaseViewState.University);
+
+            var universityView = View<UniversityViewModel>();
+            Assert.Equal((2, ResearchTypeEnum.DiscoverStone), (universityView.ScholarCount, universityView.CurrentResearchItem?.ItemType));
+        }
+
+        // Building and editing: one construction at a time, the build limit, no overlaps.
+
+        [Fact]
+        public void SecondConstructionIsOfferedARuneFinishOfTheFirst()
+        {
+            EnterBase("4000000000000010");
+            Build(ParcelBuildingTypeEnum.Turret);
+
+            Purchase(ParcelBuildingTypeEnum.Wall);
+            Until(() => View<AlertViewModel>()?.Message == "Only one building may be built or upgraded at a time! Spend 1 runes to finish current construction?", 5);
+            Call("AlertViewModel OnAcceptButtonPressed");
+            Until(() => State() == BaseViewState.EditingBase, 5);
+
+            Assert.Equal((true, ParcelBuildingTypeEnum.Wall), (Building(ParcelBuildingTypeEnum.Turret).IsDoneBuilding, View<EditBuildingViewModel>().ParcelBuildingType));
+        }
+
+        [Fact]
+        public void BuildMenuEntryAtItsLimitIsUnavailable()
+        {
+            EnterBase("4000000000000011");
+            Build(ParcelBuildingTypeEnum.Turret);
+
+            var turret = MenuEntry(ParcelBuildingTypeEnum.Turret);
+
+            Assert.Equal(("1/1", false, "Unavailable"), (turret.LimitText, turret.Unlocked, turret.PurchaseText));
+        }
+
+        [Fact]
+        public void BuildingIsNotDraggedOntoAnother()
+        {
+            EnterBase("4000000000000012");
+
+            Select(Building(ParcelBuildingTypeEnum.House));
+            Drag(new GridPosition(18, 14), new GridPosition(16, 15));
+
+            Assert.Equal(new Vector2(18, 14), Building(ParcelBuildingTypeEnum.House).GridPos);
+        }
+
+        // Upgrades: the great hall's citizens.
+
+        [Fact]
+        public void GreatHallUpgradeWaitsForItsCitizens()
+        {
+            EnterBase("4000000000000013");
+
+            OpenUpgrade(GreatHall());
+
+            var citizens = View<UpgradeViewModel>().UpgradeRequirementsList.Single(rr => rr.ResourceType == ItemTypeEnum.Citizen);
+            Assert.Equal((false, false, 0u, 2u), (View<UpgradeViewModel>().EnableUpgradeButton, citizens.MeetsRequirement, citizens.CurrentAmount, citizens.RequiredAmount));
+        }
+
+        // Town hall: the name, the tax alert.
+
+        [Fact]
+        public void EmptyBaseNameKeepsTheOldName()
+        {
+            EnterBase("4000000000000014");
+            Open(GreatHall(), BaseViewState.TownHall);
+
+            Call("TownHallViewModel OnBaseNameEditPressed");
+            Game.Execute("set TownHallViewModel NewBaseName \"\"");
+
+            Assert.Equal(("New Base", "New Base"), (View<TownHallViewModel>().BaseName, View<TownHallViewModel>().NewBaseName));
+        }
+
+        [Fact]
+        public void TaxAlertIsOfferedOnceASession()
+        {
+            EnterBase("4000000000000015");
+
+            Call("WorldButtonViewModel OnWorldButtonPressed");
+            OnTheMap();
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+            Until(() => State() == BaseViewState.PlayerBaseView && !Game.Resolve<LoadingScreenViewModel>().IsActive, 30);
+            Game.Wait(2);
+
+            Assert.Equal(BaseViewState.PlayerBaseView, State());
+        }
+
+        // University: scholars.
+
+        [Fact]
+        public void ScholarIsNotSoldWhileResearching()
+        {
+            EnterBase("4000000000000016");
+            var university = Build(ParcelBuildingTypeEnum.University);
+            FinishWithRunes(university);
+            Open(university, BaseViewState.University);
+            Research(ResearchTypeEnum.DiscoverStone);
+
+            var scholar = View<UniversityViewModel>().ScholarEntries[1];
+            Call(Id(scholar) + " OnScholarIconPressed");
+            Until(() => View<PopupTextViewModel>().PopupTextEntries.Any(ee => ee.Text == "Cannot purchase scholar while researching"), 5);
+
+            Assert.Equal((1, false), (View<UniversityViewModel>().ScholarCount, scholar.Unlocked));
+        }
+
+        // What the player sees.
+
+        private static BaseViewState? State()
+        {
+            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
+        }
+
+        /// <summary>The buildings the base view shows.</summary>
+        private static ParcelBuilding[] Buildings()
+        {
+            return Host.Find<BaseViewer>().BaseBuildingControllers.Select(bc => bc.ParcelBuilding).ToArray();
+        }
+
+        private static ParcelBuilding Building(ParcelBuildingTypeEnum type)
+        {
+            return Buildings().Single(bb => bb.ParcelBuildingType == type);
+        }
+
+        private static ParcelBuilding GreatHall()
+        {
+            return Building(ParcelBuildingTypeEnum.CenterTower);
+        }
+
+        /// <summary>The view model of a type on the bound screen (the shown one if several).</summary>
+        private T View<T>() where T : class
+        {
+            return Game.Screen.Find(typeof(T).Name) as T;
+        }
+
+        /// <summary>The bound screen's "#N" of a view model, for a command on one of several of a type.</summary>
+        private string Id(object viewModel)
+        {
+            return Game.Screen.List().Select(line => line.Split(' ')[0]).First(id => Game.Screen.Find(id) == viewModel);
+        }
+
+        // What the player does.
+
+        /// <summary>A new player on the map presses the base button and closes the tax alert.</summary>
+        private void EnterBase(string facebookUserId)
+        {
+            BootToMap(facebookUserId);
+            OpenBase();
+        }
+
+        private void OpenBase()
+        {
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+            Until(() => State() == BaseViewState.ShowTaxCollectionAlert, 30);
+            Call("TaxCollectionAlertViewModel OnExitButtonPressed");
+            Until(() => State() == BaseViewState.PlayerBaseView, 5);
+        }
+
+        /// <summary>The scene loaded anew, as the game's reset does: the game reads the player from the server again.</summary>
+        private void Reload()
+        {
+            Game.Execute("reload");
+            OnTheMap();
+            OpenBase();
+        }
+
+        /// <summary>Opens the build menu on the tab that lists the type.</summary>
+        private BuildListEntryViewModel MenuEntry(ParcelBuildingTypeEnum type)
+        {
+            Call("BuildButtonViewModel OnBuildButtonPressed");
+            Until(() => State() == BaseViewState.BuildMenu, 5);
+            foreach (var tab in new[] { "DefenseTabPressed", "ResourceTabPressed", "BaseTabPressed" })
+            {
+                Call("BuildMenuViewModel " + tab);
+                var entry = View<BuildMenuViewModel>().ListEntries.FirstOrDefault(ee => ee.BuildingType.ParcelBuildingType == type);
+                if (entry != null)
+                {
+                    return entry;
+                }
+            }
+            throw new InvalidOperationException("The build menu lists no " + type);
+        }
+
+        private void Purchase(ParcelBuildingTypeEnum type)
+        {
+            Call(Id(MenuEntry(type)) + " OnPurchaseButtonPressed");
+        }
+
+        /// <summary>Buys a building the base has none of and confirms it where the game places it.</summary>
+        private ParcelBuilding Build(ParcelBuildingTypeEnum type)
+        {
+            Purchase(type);
+            Until(() => State() == BaseViewState.EditingBase && Host.Find<EditCancelConfirmViewModel>().IsShowing, 5);
+            Call("EditCancelConfirmViewModel OnConfirmButtonPressed");
+            ParcelBuilding built = null;
+            Until(() => (built = Buildings().FirstOrDefault(bb => bb.ParcelBuildingType == type && bb.BuildingId != null)) != null, 10);
+            return built;
+        }
+
+        /// <summary>Taps a building's node: the base editor selects it and the camera glides to it.</summary>
+        private void Select(ParcelBuilding building)
+        {
+            Game.Execute($"node {building.GridPos.x} {building.GridPos.y}");
+            Until(() => State() == BaseViewState.EditingBase && !Host.Find<BaseViewCamera>().IsPanning, 5);
+        }
+
+        /// <summary>A finger down on one node, over another, and up, as the base editor drags a building.</summary>
+        private void Drag(GridPosition from, GridPosition to)
+        {
+            EventTrigger Node(GridPosition at) => Host.Find<BaseViewer>().GridOutlines[at].GetComponentInChildren<EventTrigger>();
+            var finger = new PointerEventData(EventSystem.current);
+            Game.Run(() => Node(from).OnPointerDown(finger));
+            Game.Step();
+            Game.Run(() => Node(to).OnPointerEnter(finger));
+            Game.Step();
+            Game.Run(() => Node(from).OnPointerUp(finger));
+            Game.Step();
+        }
+
+        /// <summary>Selects a building and presses its own button (the great hall's opens the town hall).</summary>
+        private void Open(ParcelBuilding building, BaseViewState screen)
+        {
+            Select(building);
+            Call("EditBuildingViewModel OnFunButtonPressed");
+            Until(() => State() == screen, 5);
+        }
+
+        private void OpenUpgrade(ParcelBuilding building)
+        {
+            Select(building);
+            Call("EditBuildingViewModel OnUpgradeButtonPressed");
+            Until(() => State() == BaseViewState.Upgrade, 5);
+        }
+
+        /// <summary>Selects the building under construction and pays runes to finish it.</summary>
+        private void FinishWithRunes(ParcelBuilding building)
+        {
+            Select(building);
+            Call("EditBuildingViewModel OnRuneCompleteButtonPressed");
+            Until(() => View<AlertViewModel>() != null, 5);
+            Call("AlertViewModel OnAcceptButtonPressed");
+            Until(() => Buildings().All(bb => bb.IsDoneBuilding), 10);
+        }
+
+        /// <summary>Claims the citizen once the town hall says one is due.</summary>
+        private void ClaimCitizen()
+        {
+            Until(() => View<TownHallViewModel>().TimeUntilNextCitizenText == "Claim!", 5);
+            Call("TownHallViewModel OnClaimCitizenButtonPressed");
+            Until(() => State() == BaseViewState.CitizenCollection, 10);
+            Call("CitizenCollectionViewModel OnScreenTapped");
+            Until(() => State() == BaseViewState.TownHall, 10);
+        }
+
+        private void OpenBarracks()
+        {
+            Call("BarracksButtonViewModel OnBarracksPressed");
+            Until(() => State() == BaseViewState.Barracks && View<BarracksViewModel>().RecruitListEntries.Count > 0, 5);
+        }
+
+        /// <summary>At the university, starts a research from its node.</summary>
+        private void Research(ResearchTypeEnum type)
+        {
+            var node = new[] { View<UniversityViewModel>().DefenseResearchLevels, View<UniversityViewModel>().ResourceResearchLevels, View<UniversityViewModel>().BaseResearchLevels }
+                .SelectMany(levels => levels).SelectMany(level => level.ResearchNodes).Single(nn => nn.NodeResearchTypeEnum == type);
+            Call(Id(node) + " OnResearchNodePressed");
+            Until(() => State() == BaseViewState.ResearchInfo, 5);
+            Call("ResearchInfoViewModel OnResearchButtonPressed");
+            Until(() => View<UniversityViewModel>().IsResearching, 5);
+        }
+    }
+}

@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Example;
+using Facebook.Unity;
+using Ixnovio.Battle;
+using Ixnovio.Communication.Protobuf;
+using Ixnovio.Communication.Protobuf.Battle;
+using Ixnovio.Grid;
+using Ixnovio.Mobile.Bridge;
+using Ixnovio.Mobile.Modules.Authentication;
+using Ixnovio.Mobile.Modules.Baseview;
+using Ixnovio.Mobile.Modules.CardDealer;
+using Ixnovio.Mobile.Modules.Main;
+using Ixnovio.Mobile.Modules.Mapping;
+using Ixnovio.Mobile.UI.LoadingScreen;
+using Ixnovio.Tutorial.UI;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Ixnovio.Tests
+{
+    /// <summary>
+    /// The tutorial's checkpoint, the card dealer, attacking a scouted base and being attacked,
+    /// then the battle rules of 002/src/Battle that the attack rests on.
+    /// </summary>
+    public class BattleTests : GameTest
+    {
+        [Fact]
+        public void TutorialResumesAtTheCheckpointSavedBeforeAReload()
+        {
+            SignIn("6000000000000001");
+            PlayTutorialToTheLastStage();
+            // Time for the checkpoint, saved on entering the stage, to reach the server.
+            Game.Wait(1);
+
+            Game.Execute("reload");
+
+            Assert.True(Game.WaitUntil(() => Stage() == 3 && Game.Resolve<TutorialViewModel>().CenterText == "Your city awaits. Tap to begin.", 60));
+        }
+
+        [Fact]
+        public void CardDealerOnTheMapSellsATroopCardThatJoinsThePlayersCards()
+        {
+            BootToMap("6000000000000002");
+            var dealer = Walk<MapCardDealer>(dd => true);
+            Tap(dealer);
+            Assert.True(Game.WaitUntil(() => CardDealer() == CardDealerState.BuyCard, 20));
+
+            var before = Cards();
+
+            Call(Ref(Game.Resolve<MainUIViewModel>().ActiveViews.OfType<BuyCardViewModel>().Single()) + " OnDrawCardButtonClicked");
+
+            Assert.True(Game.WaitUntil(() => CardDealer() == CardDealerState.PurchasedCard, 20));
+            var purchased = (PurchasedCardViewModel)Game.Screen.Find("PurchasedCardViewModel");
+            var after = Cards();
+            Assert.True(after[purchased.CardType] > before.GetValueOrDefault(purchased.CardType));
+            Assert.Equal(!before.ContainsKey(purchased.CardType), purchased.IsCardNew);
+            Assert.True(Game.WaitUntil(() => purchased.CurrentCount == after[purchased.CardType], 5));
+        }
+
+        [Fact]
+        public void ScoutedBaseAttackedWithTroopsOnItsNodesEndsOnTheServersVictoryWithItsStars()
+        {
+            BootToMap("6000000000000003");
+            // On the tile of a barbarian camp, which is then the nearest base to scout.
+            Walk<BaseBuilding>(bb => bb.Entity.BuildingSkin == BuildingSkinEnum.Barbarian);
+            Call("NearbyButtonViewModel OnNearbyButtonPressed");
+            Call("MatchmakingViewModel OnScoutButtonClicked");
+            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.EnemyBaseView, 20));
+
+            Attack();
+            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.Victory, 130));
+
+            var victory = (VictoryViewModel)Game.Screen.Find("VictoryViewModel");
+            Assert.True(victory.IsVictory);
+            Assert.True(victory.FirstStarIsLit && victory.SecondStarIsLit && victory.ThirdStarIsLit);
+        }
+
+        [Fact]
+        public void AttackOnThePlayersBaseWhileAwayShowsTheBattleResultWhenTheyComeHome()
+        {
+            const string attacker = "6000000000000004", defender = "6000000000000005";
+
+            BootToMap(attacker);
+            // The defender lives far away, where the attacker's scout then finds no other base.
+            LocationService.SetPosition(-33.8688f, 151.2093f);
+            SwitchTo(defender);
+            PlayTutorialToTheLastStage();
+            Call("TutorialViewModel OnContinuePressed");
+            OnTheMap();
+            SwitchTo(attacker);
+            OnTheMap();
+            Call("NearbyButtonViewModel OnNearbyButtonPressed");
+            Call("MatchmakingViewModel OnScoutButtonClicked");
+            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.EnemyBaseView, 20));
+            Attack(surrender: true);
+            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.Victory, 20));
+
+            SwitchTo(defender);
+            OnTheMap();
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+
+            var popup = Game.Resolve<NotificationPopupMainViewModel>();
+            var result = Game.Resolve<BattleResultViewModel>();
+            Assert.True(Game.WaitUntil(() => popup.ActiveViews.Contains(result), 30));
+            Assert.True(Assert.Single(result.BattleRaidEntrys).WasDefeated);
+        }
+
+        [Fact]
+        public void StarsComeForTheTowerHalfAndAllBuildingsButWallsAndTheLastOneEndsTheBattle()
+        {
+            var battle = new SimpleBattle(120f);
+            var hall = Building(BattleBuildingTargetType.GreatHall, 10, ItemTypeEnum.Gold);
+            var house = Building(BattleBuildingTargetType.Resource, 2, ItemTypeEnum.None);
+            var storage = Building(BattleBuildingTargetType.Resource, 20, ItemTypeEnum.Gold);
+            var wall = Building(BattleBuildingTargetType.Wall, 5, ItemTypeEnum.None);
+            battle.Initialize(new Dictionary<ItemTypeEnum, int> { [ItemTypeEnum.Gold] = 1000 }, 1, new List<IBattleUnit>(), new[] { hall, house, storage, wall });
+            var stars = new List<(int Star, BattleOutcome Outcome)>();
+            battle.OnStarEarnedEvent += (star, outcome) => stars.Add((star, outcome));
+
+            foreach (var building in new[] { hall, house, storage })
+            {
+                building.Damage(building.MaxHealth);
+                battle.Tick(0.1f);
+            }
+            battle.Tick(0.1f);
+
+            Assert.Equal(new[] { (Reward.Tower, BattleOutcome.OneStarVictory), (Reward.FiftyPercent, BattleOutcome.TwoStarVictory), (Reward.HundredPercent, BattleOutcome.ThreeStarVictory) }, stars);
+            Assert.True(wall.IsAlive);
+            Assert.Equal(BattleState.Finished, battle.BattleState);
+            Assert.Equal(BattleOutcome.ThreeStarVictory, battle.BattleOutcome);
+        }
+
+        [Fact]
+        public void PlunderIsHalfTheTowersDamageAndHalfTheAverageDamageOfTheBuildingsHoldingTheResource()
+        {
+            var battle = new SimpleBattle(120f);
+            var hall = Building(BattleBuildingTargetType.GreatHall, 10, ItemTypeEnum.Gold);
+            var treasury = Building(BattleBuildingTargetType.Resource, 2, ItemTypeEnum.Gold);
+            var lumberYard = Building(BattleBuildingTargetType.Resource, 20, ItemTypeEnum.Wood);
+            battle.Initialize(new Dictionary<ItemTypeEnum, int> { [ItemTypeEnum.Gold] = 1000, [ItemTypeEnum.Wood] = 400, [ItemTypeEnum.Stone] = 100 }, 1, new List<IBattleUnit>(), new[] { hall, treasury, lumberYard });
+
+            hall.Damage(150f);
+            treasury.Damage(60f);
+            battle.Tick(0.1f);
+
+            // Gold: 500 x 50 % + 500 x (50 % + 20 %) / 2; wood: 200 x 50 % + 200 x 0 %; stone, in
+            // no building, by the tower alone: 100 x 50 %.
+            Assert.Equal(new Dictionary<ItemTypeEnum, int> { [ItemTypeEnum.Gold] = 425, [ItemTypeEnum.Wood] = 100, [ItemTypeEnum.Stone] = 50 }, battle.ResourcesPlundered);
+        }
+
+        [Fact]
+        public async Task DefenceHitsAnAttackerInRangeOnceASecondTillItDiesAndTheBattleIsLost()
+        {
+            var battle = new SimpleBattle(120f);
+            var turret = new SimpleBattleBuilding(battle, new GridPosition(10, 10), BattleBuildingTargetType.Defense, 2, 400f, 7f, 1f, 15f, 0f, new[] { AttackTypeEnum.Ground });
+            battle.Initialize(new Dictionary<ItemTypeEnum, int>(), 1, new List<IBattleUnit>(), new IBattleBuilding[] { turret, Building(BattleBuildingTargetType.GreatHall, 25, ItemTypeEnum.Gold) });
+            // An axeman that does no harm, placed as SimpleBattleHandler places one.
+            var axeman = new AsyncPathfindingAttackUnit(battle, new GridPosition(13, 13), 30f, 1f, 1.5f, 0f, 1f, PreferredTargetEnum.Defense, 0f, AttackTypeEnum.Ground);
+            battle.AddAttackingUnit(axeman);
+
+            // Off the test's thread, as the game runs its battles (SimpleBattleHandler).
+            await Task.Run(() => battle.QuickRun(1f / 60f));
+
+            Assert.False(axeman.IsAlive);
+            Assert.Equal(0f, axeman.CurHealth);
+            Assert.InRange(battle.CurBattleTime, 1f, 2f);
+            Assert.Equal(BattleOutcome.Defeat, battle.BattleOutcome);
+        }
+
+        /// <summary>Nodes far apart on the edges of the base, away from its buildings.</summary>
+        private static readonly string[] Corners = { "node 1 1", "node 30 30", "node 1 30", "node 30 1", "node 1 15", "node 15 1", "node 30 15", "node 15 30" };
+
+        /// <summary>A building that does not fight back, as SimpleBattleHandler makes one: 300 hit points.</summary>
+        private static PassiveBattleBuilding Building(BattleBuildingTargetType type, int at, ItemTypeEnum loot)
+        {
+            return new PassiveBattleBuilding(type, new GridPosition(at, at), 2, 300f, loot);
+        }
+
+        /// <summary>
+        /// From the scouted base: the attack button, every ready troop selected in turn and placed
+        /// on an empty node, and, if asked, the white flag.
+        /// </summary>
+        private void Attack(bool surrender = false)
+        {
+            Call("EnemyBaseViewModel OnAttackButtonPressed");
+            var battle = (BattleViewModel)Game.Screen.Find("BattleViewModel");
+            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.Battle && battle.Battle != null, 10));
+            var placed = 0;
+            foreach (var type in battle.PreparedTroops.Select(troop => troop.TroopType).ToList())
+            {
+                // The troops on screen are read anew: the battle may set them up again.
+                PreparedTroopViewModel Troop() => battle.PreparedTroops.First(troop => troop.TroopType == type);
+                Call(Ref(Troop()) + " OnTroopPressed");
+                while (Troop().Count > 0)
+                {
+                    // A node of its own for each troop, on the corner of the grid away from the buildings.
+                    var count = Troop().Count;
+                    Assert.StartsWith("touched", Game.Execute(Corners[placed++])[0]);
+                    Assert.True(Game.WaitUntil(() => Troop().Count < count, 5));
+                    // A moment between taps: the camera takes taps in a row for a finger dragged.
+                    Game.Wait(0.2f);
+                }
+            }
+            if (surrender)
+            {
+                Call("BattleViewModel SurrenderFromBattle");
+            }
+        }
+
+        /// <summary>Another phone: a player signs in afresh, from the user agreement.</summary>
+        private void SwitchTo(string facebookUserId)
+        {
+            PlayerPrefs.DeleteAll();
+            FacebookHost.UserId = facebookUserId;
+            Game.Execute("reload");
+            Assert.True(Game.WaitUntil(() => Auth() == AuthenticationState.UserAgreement, 60));
+            Call("UserAgreementViewModel OnAgreeButtonPressed");
+            Assert.True(Game.WaitUntil(() => Auth() == AuthenticationState.LoggedOut, 5));
+            Call("LoggedOutViewModel OnFacebookLoginButtonClicked");
+        }
+
+        /// <summary>The player walks (the phone's GPS) to a building on the map, until it shows.</summary>
+        private T Walk<T>(Func<T, bool> which) where T : MapBuilding
+        {
+            T building = null;
+            Assert.True(Game.WaitUntil(() => (building = Buildings<T>().FirstOrDefault(which)) != null, 20));
+            var location = (LocationManagerPromise)Host.Find<MappingStateMachine>().GetComponent<GameObjectContext>().Container.Resolve<ILocationService>();
+            var there = location.ConvertVectorToCoordinates(building.transform.position);
+            Game.Execute(FormattableString.Invariant($"gps {there.x} {there.y}"));
+            Assert.True(Game.WaitUntil(() => building.gameObject.activeInHierarchy, 10));
+            return building;
+        }
+
+        /// <summary>A finger on the building where the map camera shows it.</summary>
+        private void Tap(Component target)
+        {
+            var point = UnityEngine.Camera.main.WorldToScreenPoint(target.transform.position);
+            Assert.Contains($"on '{target.name}'", Game.Execute(FormattableString.Invariant($"touch {point.x:0} {point.y:0}"))[0]);
+        }
+
+        /// <summary>The map buildings of a type placed from the server's entities.</summary>
+        private static IEnumerable<T> Buildings<T>() where T : MapBuilding
+        {
+            return Resources.FindObjectsOfTypeAll(typeof(T)).OfType<T>().Where(bb => bb.Entity != null);
+        }
+
+        /// <summary>The player's troop cards by type, and how many of each.</summary>
+        private Dictionary<ItemTypeEnum, uint> Cards()
+        {
+            Dictionary<ItemTypeEnum, uint> cards = null;
+            Game.Run(() => Game.Resolve<IPlayerInventory>().GetCardItems().Done(items => cards = items.ToDictionary(cc => cc.MercenaryType, cc => cc.Count)));
+            Assert.True(Game.WaitUntil(() => cards != null, 5));
+            return cards;
+        }
+
+        /// <summary>The screen's reference ("#id") of a view model.</summary>
+        private string Ref(object viewModel)
+        {
+            return Game.Screen.List().Select(line => line.Split(' ')[0]).First(id => Game.Screen.Find(id) == viewModel);
+        }
+
+        private static BaseViewState? BaseView()
+        {
+            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
+        }
+
+        private static CardDealerState? CardDealer()
+        {
+            return Host.Find<CardDealerStateMachine>()?.StateMachine?.State;
+        }
+    }
+}

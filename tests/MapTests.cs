@@ -1,0 +1,329 @@
+using System.Globalization;
+using System.Linq;
+using Example;
+using Ixnovio.Communication.Protobuf;
+using Ixnovio.Mobile.Modules.Baseview;
+using Ixnovio.Mobile.Modules.Main;
+using Ixnovio.Mobile.Modules.Mapping;
+using Ixnovio.Mobile.StateMachine;
+using Ixnovio.Mobile.UI.DialogService.ViewModels;
+using Ixnovio.Tutorial.UI;
+using Mapbox.Unity.Utilities;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+namespace Ixnovio.Tests
+{
+    /// <summary>
+    /// The world map: claiming land, outposts, moving with the phone, loot crates, the daily chest,
+    /// the player's tasks and profile.
+    /// </summary>
+    public class MapTests : GameTest
+    {
+        // Land claims and outposts.
+
+        [Fact]
+        public void ClaimedLandGetsTheOutpostChosenOnTheParcelTapped()
+        {
+            BootToMap("5000000000000001");
+
+            ClaimLand(BuildingTypeEnum.LumberMillOutpost);
+
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
+            Assert.Equal(1, ((LandClaimButtonViewModel)Game.Screen.Find("LandClaimButtonViewModel")).CurVacancyCount);
+        }
+
+        [Fact]
+        public void OutpostUnderConstructionIsFinishedWithRunesFromItsPanel()
+        {
+            BootToMap("5000000000000002");
+            var outpost = BuildOutpost();
+
+            OpenOutpost(outpost);
+            Assert.True(((PlayerOutpostViewModel)Game.Screen.Find("PlayerOutpostViewModel")).UnderConstruction);
+            FinishWithRunes();
+            Reload();
+
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
+            Assert.False(OwnOutposts().Single().IsUnderConstruction);
+        }
+
+        [Fact]
+        public void OutpostUpgradeWaitsForTheGreatHallLevelItsNextLevelNeeds()
+        {
+            BootToMap("5000000000000008");
+            var outpost = BuildOutpost();
+            OpenOutpost(outpost);
+            FinishWithRunes();
+            OpenOutpost(outpost);
+
+            Call("PlayerOutpostViewModel ShowUpgrade");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.OutpostUpgrade, 5));
+            var upgrade = (OutpostUpgradeViewModel)Game.Screen.Find("OutpostUpgradeViewModel");
+            Assert.True(upgrade.GHUpgradeRequired);
+            Assert.Equal(2, upgrade.GHLevelRequired);
+            Assert.False(upgrade.EnableUpgradeButton);
+            Call("OutpostUpgradeViewModel OnUpgradePressed");
+            Game.Wait(1);
+
+            Assert.Equal(MappingState.OutpostUpgrade, Mapping());
+            Assert.Equal(1, outpost.Entity.BuildingLevel);
+        }
+
+        [Fact]
+        public void BaseOutpostListPadsTheOutpostsWithOpenThenLockedPlotsToTwelveRows()
+        {
+            BootToMap("5000000000000009");
+            BuildOutpost();
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+            Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.ShowTaxCollectionAlert, 30));
+            Call("TaxCollectionAlertViewModel OnExitButtonPressed");
+            Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.PlayerBaseView, 5));
+
+            Call("OutpostsButtonViewModel OnOutpostsButtonPressed");
+
+            Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.Outposts, 5));
+            var list = ((OutpostsViewModel)Game.Screen.Find("OutpostsViewModel")).OutpostEntryList;
+            Assert.True(Game.WaitUntil(() => list.Count == 12, 5));
+            // Three land claims, one of them the base's: the outpost, one open plot, then locked ones.
+            Assert.Equal(BuildingTypeEnum.LumberMillOutpost, list[0].BuildingTypeEnum);
+            Assert.True(list[1].IsVacancy && !list[1].IsLocked);
+            Assert.All(list.Skip(2), ee => Assert.True(ee.IsVacancy && ee.IsLocked));
+        }
+
+        // Moving on the map.
+
+        [Fact]
+        public void MovingThePhoneWalksThePlayerOntoTheNewTileWithItsNeighbours()
+        {
+            BootToMap("5000000000000003");
+            var player = Host.Find<MapPlayer>().transform;
+            var start = player.position;
+
+            // Two tiles east (a tile at zoom 16 spans 360 / 2^16 degrees of longitude).
+            Game.Execute("gps 52.5212 13.4171");
+
+            Assert.True(Game.WaitUntil(() => Vector3.Distance(player.position, start + East(13.4061, 13.4171)) < 1f, 15));
+            var tile = Conversions.MetersToTile(Conversions.LatLonToMeters(52.5212, 13.4171), 16);
+            Assert.True(Shown(tile) && Shown(tile + new Vector2(1, 0)) && Shown(tile + new Vector2(0, 1)));
+            Assert.False(Shown(tile - new Vector2(3, 0)));
+            Call("NearbyButtonViewModel OnNearbyButtonPressed");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.Nearby && Shows<MatchmakingViewModel>(), 5));
+        }
+
+        [Fact]
+        public void MapStopsFollowingThePhoneWhileItTravelsFast()
+        {
+            BootToMap("5000000000000010");
+            var player = Host.Find<MapPlayer>().transform;
+            var start = player.position;
+
+            // Fixes 20 m apart a few milliseconds from each other: far faster than on foot.
+            for (var step = 1; step <= 4; step++)
+            {
+                Game.Execute($"gps 52.5212 {(13.4061 + step * 0.0003).ToString(CultureInfo.InvariantCulture)}");
+                Game.Wait(0.2f);
+            }
+            Game.Wait(3);
+            Assert.True(Vector3.Distance(player.position, start + East(13.4061, 13.4073)) < 1f);
+            Game.Execute("gps 52.5212 13.4091");
+            Game.Wait(5);
+
+            Assert.True(Vector3.Distance(player.position, start + East(13.4061, 13.4073)) < 1f);
+        }
+
+        // Loot.
+
+        [Fact]
+        public void TappedLootCrateOpensWithItsLootInTheInventory()
+        {
+            BootToMap("5000000000000004");
+            Assert.True(Game.WaitUntil(() => Crates().Any(), 10));
+            var crate = Crates().First();
+            WalkTo(crate.transform.position);
+
+            Tap(crate);
+
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.LootCrate && Bars().Gold == 550 && Bars().Wood == 550, 10));
+        }
+
+        [Fact]
+        public void DailyChestOpenedFromTheProfileFillsTheInventory()
+        {
+            BootToMap("5000000000000005");
+            var profile = OpenProfile();
+            Assert.True(Game.WaitUntil(() => profile.DailyChestList.Any(cc => cc.CanClaim), 5));
+
+            Game.Run(() => profile.DailyChestList.First(cc => cc.CanClaim).OnChestPressed());
+
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.LootCrate && Bars().Gold == 600 && Bars().Runes == 51, 10));
+            Assert.True(Game.WaitUntil(() => profile.DailyChestList.First().Claimed, 5));
+            Assert.DoesNotContain(profile.DailyChestList, cc => cc.CanClaim);
+        }
+
+        // The profile.
+
+        [Fact]
+        public void ReachedTaskPaysItsTierRewardAndMovesToTheNextTier()
+        {
+            BootToMap("5000000000000006");
+            var profile = OpenProfile();
+            Assert.True(Game.WaitUntil(() => profile.TaskList.Any(), 5));
+            var task = profile.TaskList.Single(tt => tt.AchievementType == AchievementTypeEnum.EmpireBuilder);
+            Assert.True(task.CanCollect);
+
+            Game.Run(() => task.OnCollectButtonPressed());
+
+            Assert.True(Game.WaitUntil(() => Bars().Gold == 600 && task.Tier == 2 && !task.CanCollect, 5));
+        }
+
+        [Fact]
+        public void AvatarChosenInTheProfileIsThePlayersAfterAReload()
+        {
+            BootToMap("5000000000000007");
+            OpenProfile();
+            Call("UserProfileViewModel OnAvatarButtonPressed");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.UserAvatarSelection, 5));
+            var avatars = (AvatarSelectionViewModel)Game.Screen.Find("AvatarSelectionViewModel");
+            Assert.True(Game.WaitUntil(() => avatars.PortraitList.Any(pp => pp.IsSelected), 5));
+
+            Call("AvatarSelectionViewModel OnRightArrowPressed");
+            Assert.True(Game.WaitUntil(() => avatars.PortraitList.Single(pp => pp.IsSelected).PortraitID == 2, 5));
+            Call("AvatarSelectionViewModel Continue");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.UserProfile, 5));
+            Reload();
+
+            var profile = OpenProfile();
+            Assert.True(Game.WaitUntil(() => profile.ProfilePicture?.name == "avatar2", 5));
+        }
+
+        /// <summary>The scene loaded anew: the game reads the player and the map from the server again.</summary>
+        private void Reload()
+        {
+            Game.Execute("reload");
+            OnTheMap();
+        }
+
+        /// <summary>
+        /// The land claim button, its alert accepted, the outpost chosen in the build menu, a
+        /// parcel around the player tapped and the claim confirmed.
+        /// </summary>
+        private void ClaimLand(BuildingTypeEnum outpost)
+        {
+            Assert.True(Game.WaitUntil(() => ((LandClaimButtonViewModel)Game.Screen.Find("LandClaimButtonViewModel")).LandClaimButtonActive, 10));
+            Call("LandClaimButtonViewModel OnLandClaimButtonPressed");
+            Accept("Claim Land");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.MapBuildMenu, 5));
+            var menu = (OutpostBuildMenuViewModel)Game.Screen.Find("OutpostBuildMenuViewModel");
+            Game.Run(() => menu.BuildListEntries.First(ee => ee.EntryType == outpost).OnPurchaseButtonPressed());
+            // The parcels' price tags come up one ring after the other.
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.LandClaim && Parcels().Any(), 5));
+            Game.Run(() => Parcels().First().GetComponentInChildren<Button>().onClick.Invoke());
+            Call("LandClaimViewModel OnConfirmButtonPressed");
+        }
+
+        private static ParcelPriceViewModel[] Parcels()
+        {
+            return Resources.FindObjectsOfTypeAll(typeof(ParcelPriceViewModel)).OfType<ParcelPriceViewModel>()
+                .Where(pp => pp.gameObject.activeInHierarchy).ToArray();
+        }
+
+        /// <summary>A lumber mill on land claimed next to the player, as it stands on the map.</summary>
+        private Outpost BuildOutpost()
+        {
+            ClaimLand(BuildingTypeEnum.LumberMillOutpost);
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
+            return OwnOutposts().Single();
+        }
+
+        private void OpenOutpost(Outpost outpost)
+        {
+            Tap(outpost);
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.PlayerOutpost, 5));
+        }
+
+        /// <summary>The outpost panel's speed-up, its alert accepted; the map is back to its default state.</summary>
+        private void FinishWithRunes()
+        {
+            Call("PlayerOutpostViewModel OnSpeedUpButtonPressed");
+            Accept("Complete Construction?");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.Default, 5));
+        }
+
+        private UserProfileViewModel OpenProfile()
+        {
+            Call("UserProfileButtonViewModel OnUserProfileButtonPressed");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.UserProfile, 5));
+            return (UserProfileViewModel)Game.Screen.Find("UserProfileViewModel");
+        }
+
+        /// <summary>Waits for the alert with this title and presses its accept button.</summary>
+        private void Accept(string title)
+        {
+            Assert.True(Game.WaitUntil(() => (Game.Screen.Find("AlertViewModel") as AlertViewModel)?.Title == title, 5));
+            Call("AlertViewModel OnAcceptButtonPressed");
+        }
+
+        /// <summary>A finger on the building where the map camera shows it, once the camera has settled.</summary>
+        private void Tap(MapBuilding building)
+        {
+            Game.Wait(3);
+            var screen = Camera.main.WorldToScreenPoint(building.transform.position);
+            Assert.Contains($"on '{building.name}'", Game.Execute($"touch {screen.x} {screen.y}")[0]);
+        }
+
+        /// <summary>The phone carried to a point of the map (the GPS fix there), the player walked there.</summary>
+        private void WalkTo(Vector3 point)
+        {
+            var location = Host.Find<Mapper>().GetComponent<GameObjectContext>().Container.Resolve<ILocationService>();
+            var fix = location.ConvertVectorToCoordinates(point);
+            Game.Execute($"gps {fix.x.ToString(CultureInfo.InvariantCulture)} {fix.y.ToString(CultureInfo.InvariantCulture)}");
+            Assert.True(Game.WaitUntil(() => Vector3.Distance(Host.Find<MapPlayer>().transform.position, new Vector3(point.x, 0f, point.z)) < 5f, 10));
+        }
+
+        /// <summary>How far east on the map a move from one longitude to another is, at the start's latitude.</summary>
+        private static Vector3 East(double fromLongitude, double toLongitude)
+        {
+            return new Vector3((float)(Conversions.LatLonToMeters(52.5212, toLongitude).x - Conversions.LatLonToMeters(52.5212, fromLongitude).x), 0f, 0f);
+        }
+
+        private static bool Shown(Vector2 tile)
+        {
+            return Host.Find<Mapper>().TryGetTile(tile, out var mapTile) && mapTile.GameObject.activeInHierarchy;
+        }
+
+        private static BaseViewState? BaseState()
+        {
+            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
+        }
+
+        /// <summary>Whether the main UI shows a view of this type.</summary>
+        private bool Shows<T>()
+        {
+            return ((MainUIViewModel)Game.Screen.Find("MainUIViewModel")).ActiveViews.OfType<T>().Any();
+        }
+
+        private ResourceBarsViewModel Bars()
+        {
+            return (ResourceBarsViewModel)Game.Screen.Find("ResourceBarsViewModel");
+        }
+
+        private static T[] MapBuildings<T>() where T : MapBuilding
+        {
+            return Resources.FindObjectsOfTypeAll(typeof(T)).OfType<T>().ToArray();
+        }
+
+        private static Outpost[] OwnOutposts()
+        {
+            return MapBuildings<Outpost>().Where(oo => oo.Entity.IsPlayers).ToArray();
+        }
+
+        /// <summary>The loot crates on the map (the daily one is the profile's).</summary>
+        private static LootCrate[] Crates()
+        {
+            return MapBuildings<LootCrate>().Where(cc => !(cc is DailyLootCrate) && cc.gameObject.activeInHierarchy).ToArray();
+        }
+    }
+}

@@ -1,0 +1,336 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Advertisements;
+using BestHTTP;
+using Example;
+using Facebook.Unity;
+using Ixnovio.Common;
+using Ixnovio.Communication.Protobuf;
+using Ixnovio.Communication.Protobuf.NotificationData;
+using Ixnovio.Mobile.Bridge;
+using Ixnovio.Mobile.Modules.Authentication;
+using Ixnovio.Mobile.Modules.Baseview;
+using Ixnovio.Mobile.Modules.Main;
+using Ixnovio.Mobile.Modules.Mapping;
+using Ixnovio.Mobile.UI;
+using Ixnovio.Mobile.UI.DialogService.ViewModels;
+using Ixnovio.Tutorial.UI;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Ixnovio.Tests
+{
+    /// <summary>
+    /// The session around the game: boot and the version gate, the user agreement, logging out,
+    /// purchases, reward ads, pushes and the connectivity reset.
+    /// </summary>
+    public class SessionTests : GameTest
+    {
+        // Boot, asset download and version gate.
+
+        [Fact]
+        public void NewDeviceDownloadsTheAssetsAndAsksForTheUserAgreement()
+        {
+            FacebookHost.UserId = "3000000000000001";
+            Game.Load();
+
+            Until(() => Auth() == AuthenticationState.UserAgreement && !Game.Resolve<LoadingScreenViewModel>().IsActive, 60);
+            Assert.Contains("UserAgreementViewModel", Game.Execute("get AuthenticationUIViewModel ActiveViews")[0]);
+            string title = null;
+            Game.Resolve<ITextProvider>().GetText("TutorialNameTitle").Done(text => title = text);
+            Assert.Equal("Your name", title);
+        }
+
+        [Fact]
+        public void OutdatedClientIsSentToTheStore()
+        {
+            // No configured route: the version manifest decides, and the server wants 1.0.0.
+            WithClient("0.9.0", Configuration.CurApiManifestUrl, () =>
+            {
+                FacebookHost.UserId = "3000000000000002";
+                Game.Load();
+                Until(() => Auth() == AuthenticationState.ClientRequiresUpdate, 60);
+                Assert.Contains("UpgradeRequiredViewModel", Game.Execute("get AuthenticationUIViewModel ActiveViews")[0]);
+
+                Call("UpgradeRequiredViewModel OnUpgradeButtonClicked");
+                Until(() => Application.OpenedUrls.LastOrDefault() == "market://details?id=" + Application.identifier, 5);
+            });
+        }
+
+        [Fact]
+        public void UnreachableVersionManifestBlocksTheGame()
+        {
+            WithClient(Application.version, Configuration.CurApiManifestUrl + "missing/", () =>
+            {
+                FacebookHost.UserId = "3000000000000003";
+                Game.Load();
+                Until(() => Auth() == AuthenticationState.ClientRequiresUpdate, 60);
+                Assert.Contains("UpgradeRequiredViewModel", Game.Execute("get AuthenticationUIViewModel ActiveViews")[0]);
+            });
+        }
+
+        // User agreement.
+
+        [Fact]
+        public void AgreementIsRememberedAfterReload()
+        {
+            FacebookHost.UserId = "3000000000000004";
+            Game.Load();
+            Until(() => Auth() == AuthenticationState.UserAgreement, 60);
+            Call("UserAgreementViewModel OnAgreeButtonPressed");
+
+            Game.Execute("reload");
+
+            Until(() => Auth() == AuthenticationState.LoggedOut, 60);
+            Assert.Contains("LoggedOutViewModel", Game.Execute("get AuthenticationUIViewModel ActiveViews")[0]);
+        }
+
+        // Log out.
+
+        [Fact]
+        public void LogoutFromTheSettingsDropsTheTokenAndShowsTheLogin()
+        {
+            BootToMap("3000000000000005");
+            Call("UserProfileButtonViewModel OnUserProfileButtonPressed");
+            Until(() => Mapping() == MappingState.UserProfile, 10);
+            Call("UserProfileViewModel OnSettingsButtonPressed");
+            Call("UserSettingsViewModel OnLogoutButtonPressed");
+            Until(() => (Game.Screen.Find("AlertViewModel") as AlertViewModel)?.Title == "Log Out", 5);
+            Call("AlertViewModel OnAcceptButtonPressed");
+
+            Until(() => Auth() == AuthenticationState.LoggedOut, 30);
+            Assert.Contains("LoggedOutViewModel", Game.Execute("get AuthenticationUIViewModel ActiveViews")[0]);
+            Assert.False(Game.Resolve<IJwtProvider>().HasJwt);
+        }
+
+        [Fact]
+        public void KeptTokenTheServerRefusesLogsOut()
+        {
+            SignIn("3000000000000006");
+            Until(() => Stage() == 1, 60);
+            Game.Resolve<IJwtProvider>().PlayerJwt = "a.token.the-server-never-issued";
+
+            Game.Execute("reload");
+
+            Until(() => Auth() == AuthenticationState.LoggedOut, 60);
+            Assert.False(Game.Resolve<IJwtProvider>().HasJwt);
+        }
+
+        // In-app purchase.
+
+        [Fact]
+        public void PaidRunePurchaseIsKeptByTheServer()
+        {
+            BootToMap("3000000000000007");
+            var runes = Runes();
+            OpenShop();
+
+            StandardPurchasingModule.NextPurchasePaid = true;
+            Buy(InAppPurchaseTypeEnum.HandfulOfRunes);
+            Until(() => Runes() == runes + 80 && Game.Resolve<InAppPurchaseShopViewModel>().IsAllowedToPurchase, 10);
+
+            Game.Execute("reload");
+            Until(() => Mapping() == MappingState.Default && Runes() == runes + 80, 60);
+        }
+
+        [Fact]
+        public void UnpaidPurchaseLeavesTheRunes()
+        {
+            BootToMap("3000000000000008");
+            var runes = Runes();
+            OpenShop();
+
+            Buy(InAppPurchaseTypeEnum.BagOfRunes);
+
+            Game.Wait(2);
+            Assert.Equal(runes, Runes());
+            Assert.True(Game.Resolve<InAppPurchaseShopViewModel>().IsAllowedToPurchase);
+        }
+
+        // Reward ads (the Great Hall's tax collection).
+
+        [Fact]
+        public void WatchedTaxAdCollectsTheTax()
+        {
+            var gold = OpenTaxAlert("3000000000000009");
+            var tax = TaxAlert().GoldAmount;
+            var shown = AdNetwork.Shown.Count;
+            Assert.True(tax > 0);
+
+            Call("TaxCollectionAlertViewModel WatchAd");
+
+            Until(() => BaseView() == BaseViewState.PlayerBaseView && Gold() == gold + tax, 10);
+            Assert.Equal(shown + 1, AdNetwork.Shown.Count);
+        }
+
+        [Fact]
+        public void NoAdReadyCollectsNothing()
+        {
+            var gold = OpenTaxAlert("3000000000000010");
+            AdNetwork.Ready = false;
+            try
+            {
+                Call("TaxCollectionAlertViewModel WatchAd");
+                Game.Wait(2);
+            }
+            finally
+            {
+                AdNetwork.Ready = true;
+            }
+
+            Assert.Equal(gold, Gold());
+            Assert.Equal(BaseViewState.ShowTaxCollectionAlert, BaseView());
+            Assert.False(TaxAlert().HasCollected);
+        }
+
+        // Notifications.
+
+        [Fact]
+        public void PushOfAnAttackOnTheBaseShowsTheBattleResult()
+        {
+            BootToMap("3000000000000011");
+            var attack = new NotificationDataProto
+            {
+                NotificationType = (uint)NotificationTypeEnum.PlayerBaseAttacked,
+                Identifier = Guid.NewGuid().ToString(),
+                RaiderUserName = "Raider",
+                RaidedAt = DateTime.UtcNow,
+                Outcome = (uint)Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Defeat
+            };
+
+            Game.Run(() => OneSignal.Deliver(new Dictionary<string, object>
+            {
+                [((int)NotificationTypeEnum.PlayerBaseAttacked).ToString()] = Convert.ToBase64String(ProtobufSerializer.Serialize(attack))
+            }));
+
+            var popup = Game.Resolve<BattleResultViewModel>();
+            Until(() => Game.Resolve<NotificationPopupMainViewModel>().ActiveViews.Contains(popup), 10);
+            Assert.Equal("Raider", Assert.Single(popup.BattleRaidEntrys).UserName);
+        }
+
+        // Connectivity and reset.
+
+        [Fact]
+        public void RetryAfterTheNetworkReturnsSignsInWithTheKeptToken()
+        {
+            SignIn("3000000000000012");
+            Until(() => Game.Resolve<IJwtProvider>().HasJwt, 30);
+            var connectivity = Host.Find<InternetConnectivityViewModel>();
+            Offline(true);
+            try
+            {
+                Until(() => connectivity.ScreenIsActive, 30);
+            }
+            finally
+            {
+                Offline(false);
+            }
+            Until(() => connectivity.ButtonIsActive, 15);
+
+            // A new Facebook sign-in would be refused: only the kept token can sign in.
+            FacebookHost.CancelLogin = true;
+            Call("InternetConnectivityViewModel OnRetryButtonPressed");
+
+            Until(() => Stage() == 1 && Page() == "Welcome, chieftain!", 60);
+            Assert.NotSame(connectivity, Host.Find<InternetConnectivityViewModel>());
+            Assert.False(Host.Find<InternetConnectivityViewModel>().ScreenIsActive);
+        }
+
+        [Fact]
+        public void NetworkLostInPlayShowsTheOverlayAfterTwoFailedChecksAndRetryOnlyHidesIt()
+        {
+            BootToMap("3000000000000013");
+            var connectivity = Host.Find<InternetConnectivityViewModel>();
+            Offline(true);
+            try
+            {
+                // A check every 5 s: one failed check is not enough.
+                Game.Wait(4.9f);
+                Assert.False(connectivity.ScreenIsActive);
+                Until(() => connectivity.ScreenIsActive, 6);
+            }
+            finally
+            {
+                Offline(false);
+            }
+            Until(() => connectivity.ButtonIsActive, 10);
+
+            Call("InternetConnectivityViewModel OnRetryButtonPressed");
+
+            Game.Wait(1);
+            Assert.False(connectivity.ScreenIsActive);
+            Assert.Same(connectivity, Host.Find<InternetConnectivityViewModel>());
+            Assert.Equal(MappingState.Default, Mapping());
+        }
+
+        /// <summary>Runs the steps as another client version against another version manifest, with no configured route.</summary>
+        private static void WithClient(string version, string manifestUrl, Action steps)
+        {
+            var (oldVersion, oldManifest, oldApi) = (Application.version, Configuration.CurApiManifestUrl, Configuration.CurBaseAPIUrl);
+            Application.version = version;
+            Configuration.CurApiManifestUrl = manifestUrl;
+            Configuration.CurBaseAPIUrl = null;
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                (Application.version, Configuration.CurApiManifestUrl, Configuration.CurBaseAPIUrl) = (oldVersion, oldManifest, oldApi);
+            }
+        }
+
+        /// <summary>The phone loses its network (or gets it back): it reports none, and nothing it sends arrives.</summary>
+        private static void Offline(bool offline)
+        {
+            Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+            // All traffic goes through a proxy on a port where nothing listens.
+            HTTPManager.Proxy = offline ? new HTTPProxy(new Uri("http://127.0.0.1:9/")) : null;
+        }
+
+        /// <summary>A new player on the map goes to their base, where the tax alert offers the reserve.</summary>
+        private int OpenTaxAlert(string facebookUserId)
+        {
+            BootToMap(facebookUserId);
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+            Until(() => BaseView() == BaseViewState.ShowTaxCollectionAlert, 30);
+            return Gold();
+        }
+
+        private void OpenShop()
+        {
+            Call("ResourceBarsViewModel OnRuneIconPressed");
+            Until(() => Mapping() == MappingState.InAppPurchaseShop && Game.Resolve<InAppPurchaseShopViewModel>().ShopEntries.Count == 6, 10);
+        }
+
+        /// <summary>Presses the purchase button of the shop's entry of that type.</summary>
+        private void Buy(InAppPurchaseTypeEnum type)
+        {
+            var entry = Game.Resolve<InAppPurchaseShopViewModel>().ShopEntries.Single(ee => ee.InAppPurchaseType == type);
+            var id = Game.Screen.List(true).Select(line => line.Split(' ')[0]).First(vm => Game.Screen.Find(vm) == entry);
+            Call(id + " OnPurchaseButtonClicked");
+        }
+
+        private TaxCollectionAlertViewModel TaxAlert()
+        {
+            return (TaxCollectionAlertViewModel)Game.Screen.Find("TaxCollectionAlertViewModel");
+        }
+
+        private int Runes()
+        {
+            return Game.Resolve<ResourceBarsViewModel>().Runes;
+        }
+
+        private int Gold()
+        {
+            return Game.Resolve<ResourceBarsViewModel>().Gold;
+        }
+
+        private static BaseViewState? BaseView()
+        {
+            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
+        }
+    }
+}
