@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Ixnovio.Battle;
 using Ixnovio.Battle.Pathfinding;
 using Ixnovio.Communication.Protobuf;
@@ -32,12 +33,12 @@ namespace Ixnovio.Tests
         }
 
         [Fact]
-        public void PathGoesAroundAWallAndFailsWhereTheWallIsClosed()
+        public async Task PathGoesAroundAWallAndFailsWhereTheWallIsClosed()
         {
             var wall = Enumerable.Range(0, 4).Select(y => new GridPosition(2, y)).ToArray();
             var walker = new Walker { PathingStart = new GridPosition(0, 0), PathingEnd = new GridPosition(4, 0) };
 
-            var path = Battlefield(wall).GetPath(walker).Result;
+            var path = await Battlefield(wall).GetPath(walker);
 
             Assert.Equal(walker.PathingStart, path.First());
             Assert.Equal(walker.PathingEnd, path.Last());
@@ -47,7 +48,7 @@ namespace Ixnovio.Tests
                 Assert.True(path[i].Distance(path[i - 1]) < 1.5f, "each step goes to a neighbouring cell");
 
             var closed = wall.Append(new GridPosition(2, 4)).ToArray();
-            Assert.Empty(Battlefield(closed).GetPath(walker).Result);
+            Assert.Empty(await Battlefield(closed).GetPath(walker));
         }
     }
 }
