@@ -1,7 +1,7 @@
 // The host's part: what Unity and the phone do around the game. Starts the server stand-in in this
 // process and points Configuration at it, loads the scene (Scene.Build, also on every reload), runs
-// the player loop, and turns typed commands into what the screen, the GPS and the clock would give
-// the game: touches, pointer events on the touched object, fixes, time, and the bound screen
+// the player loop, and turns typed commands into what the screen, the GPS, the network and the clock
+// would give the game: touches, pointer events on the touched object, fixes, time, and the bound screen
 // (UnityWeld's stand-in, fed by Zenject's ObjectInjected hook and the live MonoBehaviours).
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
+using BestHTTP;
+using Facebook.Unity;
 using Ixnovio.Common;
 using Ixnovio.Grid;
 using Ixnovio.Mobile.Modules.Baseview;
@@ -80,7 +83,6 @@ namespace Example
                     }
                 }
             }
-            Configuration.CurBaseAPIUrl = $"http://127.0.0.1:{port}/";
             Configuration.CurApiManifestUrl = $"http://127.0.0.1:{port}/manifest/";
             Configuration.CurBaseAssetUrl = $"http://127.0.0.1:{port}/assets/";
             Configuration.CurNtpHost = "127.0.0.1";
@@ -213,6 +215,11 @@ namespace Example
                         return new[] { $"waited {Number(1)} s (game time {Time.time:0.0} s)" };
                     case "state":
                         return State();
+                    case "net" when words.Length == 2 && (words[1] == "on" || words[1] == "off"):
+                        Network(words[1] == "on");
+                        return new[] { "network " + words[1] };
+                    case "phone":
+                        return Phone();
                     case "reload":
                         SceneManager.LoadScene(Scene.Name);
                         return new[] { "scene loaded anew" };
@@ -235,6 +242,8 @@ namespace Example
                 "gps LAT LON                move the phone to a GPS position",
                 "wait SECONDS               let time pass",
                 "state                      the main and module state machines' states",
+                "net on|off                 turn the phone's network on or off",
+                "phone                      the phone's network, push id, reminders and opened addresses",
                 "reload                     load the scene anew, as the game's reset does (PlayerPrefs stay)",
                 "quit"
             }).ToList();
@@ -300,6 +309,48 @@ namespace Example
             {
                 lines.Add($"tutorial: stage {tutorial.CurrentStage?.TutorialStage} ({tutorial.CurrentStage?.GetType().Name})");
             }
+            return lines;
+        }
+
+        /// <summary>The phone loses its network (or gets it back): it reports none, and nothing it sends arrives.</summary>
+        private static void Network(bool on)
+        {
+            Application.internetReachability = on ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+            // All traffic goes through a proxy on a port where nothing listens.
+            HTTPManager.Proxy = on ? null : new HTTPProxy(new Uri("http://127.0.0.1:9/"));
+        }
+
+        /// <summary>
+        /// What the phone shows: its network, its push id (and whether the server keeps it for the
+        /// player; the server stand-in runs in this process and no route lists the ids), the local
+        /// reminders the game scheduled (received once due), and the addresses it opened.
+        /// </summary>
+        private static IList<string> Phone()
+        {
+            var lines = new List<string> { "network: " + (Application.internetReachability == NetworkReachability.NotReachable ? "off" : "on") };
+            var push = OneSignal.GetPermissionSubscriptionState();
+            var world = (GameServer.World)typeof(GameServer.Program).GetField("_world", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var registered = false;
+            if (world != null)
+            {
+                lock (world.Lock)
+                {
+                    registered = world.PlayersByFb.TryGetValue(FacebookHost.UserId, out var player) && player.NotificationIds.Contains(push.subscriptionStatus.userId ?? "");
+                }
+            }
+            lines.Add($"push id: {push.subscriptionStatus.userId ?? "none"} ({push.permissionStatus.status}); the server "
+                + (registered ? "keeps it" : "does not keep it") + $" for player {FacebookHost.UserId}");
+            foreach (var reminder in LocalNotification.Scheduled)
+            {
+                var due = reminder.Sent + reminder.Delay - DateTime.UtcNow;
+                lines.Add($"reminder #{reminder.Id} '{reminder.Title}': '{reminder.Message}' ({reminder.Channel}), "
+                    + (due > TimeSpan.Zero ? $"scheduled, due in {due:hh\\:mm\\:ss}" : "received"));
+            }
+            if (LocalNotification.Scheduled.Count == 0)
+            {
+                lines.Add("no reminders");
+            }
+            lines.AddRange(Application.OpenedUrls.Select(url => "opened: " + url));
             return lines;
         }
 

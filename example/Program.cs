@@ -2,7 +2,7 @@
 // runs the game, reading typed commands between frames (see Host.Execute; "help" lists them).
 //
 //   dotnet run --project example -- [--port N] [--ntp-port N] [--user FACEBOOK_ID] [--cancel-login]
-//                                   [--gps LAT LON] [--script FILE] [--quiet]
+//                                   [--gps LAT LON] [--client-version V] [--script FILE] [--quiet]
 //
 // From a terminal the frames run in real time and commands are read as typed. With --script, or
 // when standard input is not a terminal, the commands are read in turn and "wait" runs its frames
@@ -39,6 +39,7 @@ namespace Example
             EngineHost.LogSink = (type, message) => Console.WriteLine(type == LogType.Log ? message : $"[{type}] {message}");
             FacebookHost.UserId = Option("--user") ?? FacebookHost.UserId;
             FacebookHost.CancelLogin = args.Contains("--cancel-login");
+            Application.version = Option("--client-version") ?? Application.version;
             LocationService.SetPosition(Number(Option("--gps"), 52.5212f), Number(Option("--gps", 2), 13.4061f));
 
             var (port, ntpPort) = Host.StartServer((int)Number(Option("--port"), 0), (int)Number(Option("--ntp-port"), 0));

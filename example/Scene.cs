@@ -62,6 +62,8 @@ namespace Example
             Add<AuthenticationStateMachine>(authentication);
             Add<AuthenticationUIViewModel>(authentication);
             Fill(authenticator);
+            Set(authenticationInstaller, "_termsOfServiceUrl", "https://ixnovio.example/terms-of-service");
+            Set(authenticationInstaller, "_privacyPolicyUrl", "https://ixnovio.example/privacy-policy");
             Fill(authenticationInstaller);
 
             var mapping = Module<MappingInstaller>("Mapping", out var mappingInstaller);

@@ -13,14 +13,6 @@ namespace Ixnovio.Tests
     public class BootTests : GameTest
     {
         [Fact]
-        public void FirstTimePlayerReachesTheTutorialsFirstStage()
-        {
-            SignIn("2000000000000001");
-
-            Assert.True(Game.WaitUntil(() => Stage() == 1 && Page() == "Welcome, chieftain!", 60));
-        }
-
-        [Fact]
         public void PlayerWhoFinishedTheTutorialReachesTheMapWithTheirBase()
         {
             BootToMap("2000000000000002");

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Advertisements;
-using BestHTTP;
 using Example;
 using Facebook.Unity;
 using Ixnovio.Common;
@@ -46,7 +45,7 @@ namespace Ixnovio.Tests
         [Fact]
         public void OutdatedClientIsSentToTheStore()
         {
-            // No configured route: the version manifest decides, and the server wants 1.0.0.
+            // The version manifest decides, and the server wants 1.0.0.
             WithClient("0.9.0", Configuration.CurApiManifestUrl, () =>
             {
                 FacebookHost.UserId = "3000000000000002";
@@ -85,6 +84,18 @@ namespace Ixnovio.Tests
 
             Until(() => Auth() == AuthenticationState.LoggedOut, 60);
             Assert.Contains("LoggedOutViewModel", Game.Execute("get AuthenticationUIViewModel ActiveViews")[0]);
+        }
+
+        [Fact]
+        public void TermsOfServiceOpensItsAddress()
+        {
+            FacebookHost.UserId = "3000000000000014";
+            Game.Load();
+            Until(() => Auth() == AuthenticationState.UserAgreement, 60);
+
+            Call("UserAgreementViewModel OnTermsOfServicePressed");
+
+            Assert.Equal("https://ixnovio.example/terms-of-service", Application.OpenedUrls.LastOrDefault());
         }
 
         // Log out.
@@ -210,6 +221,16 @@ namespace Ixnovio.Tests
             Assert.Equal("Raider", Assert.Single(popup.BattleRaidEntrys).UserName);
         }
 
+        [Fact]
+        public void NewDevicesPushIdReachesTheServerAfterSignIn()
+        {
+            // A device that has not subscribed yet: the game is told its id once it has one.
+            OneSignal.SetUserId(null);
+            SignIn("3000000000000015");
+
+            Until(() => Game.Execute("phone").Any(line => line.StartsWith("push id: ") && line.Contains("the server keeps it")), 30);
+        }
+
         // Connectivity and reset.
 
         [Fact]
@@ -265,29 +286,26 @@ namespace Ixnovio.Tests
             Assert.Equal(MappingState.Default, Mapping());
         }
 
-        /// <summary>Runs the steps as another client version against another version manifest, with no configured route.</summary>
+        /// <summary>Runs the steps as another client version against another version manifest.</summary>
         private static void WithClient(string version, string manifestUrl, Action steps)
         {
-            var (oldVersion, oldManifest, oldApi) = (Application.version, Configuration.CurApiManifestUrl, Configuration.CurBaseAPIUrl);
+            var (oldVersion, oldManifest) = (Application.version, Configuration.CurApiManifestUrl);
             Application.version = version;
             Configuration.CurApiManifestUrl = manifestUrl;
-            Configuration.CurBaseAPIUrl = null;
             try
             {
                 steps();
             }
             finally
             {
-                (Application.version, Configuration.CurApiManifestUrl, Configuration.CurBaseAPIUrl) = (oldVersion, oldManifest, oldApi);
+                (Application.version, Configuration.CurApiManifestUrl) = (oldVersion, oldManifest);
             }
         }
 
-        /// <summary>The phone loses its network (or gets it back): it reports none, and nothing it sends arrives.</summary>
-        private static void Offline(bool offline)
+        /// <summary>The phone loses its network (or gets it back), as the start's command turns it.</summary>
+        private void Offline(bool offline)
         {
-            Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
-            // All traffic goes through a proxy on a port where nothing listens.
-            HTTPManager.Proxy = offline ? new HTTPProxy(new Uri("http://127.0.0.1:9/")) : null;
+            Game.Execute(offline ? "net off" : "net on");
         }
 
         /// <summary>A new player on the map goes to their base, where the tax alert offers the reserve.</summary>

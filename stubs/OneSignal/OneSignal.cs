@@ -134,14 +134,16 @@ public class OneSignal
         }
 
         /// <summary>
-        /// Starts the SDK; a device with no subscription id yet is given one.
+        /// Starts the SDK; a device with no subscription id yet subscribes, and its new id reaches
+        /// the observers on the next frame, as the device's subscription would report it.
         /// </summary>
         public void EndInit()
         {
             _initialized = true;
             if (_userId == null)
             {
-                _userId = Guid.NewGuid().ToString();
+                var userId = Guid.NewGuid().ToString();
+                UnityEngine.EngineHost.Post(() => SetUserId(userId));
             }
         }
     }

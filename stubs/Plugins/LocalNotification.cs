@@ -14,6 +14,7 @@ public static class LocalNotification
     public class Notification
     {
         public int Id;
+        public DateTime Sent;
         public TimeSpan Delay;
         public string Title;
         public string Message;
@@ -30,7 +31,7 @@ public static class LocalNotification
         bool sound, bool vibrate, bool lights, string bigIcon, string soundName, string channel)
     {
         CancelNotification(id);
-        Scheduled.Add(new Notification { Id = id, Delay = delay, Title = title, Message = message, Channel = channel });
+        Scheduled.Add(new Notification { Id = id, Sent = DateTime.UtcNow, Delay = delay, Title = title, Message = message, Channel = channel });
     }
 
     public static void CancelNotification(int id)
