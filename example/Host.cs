@@ -11,7 +11,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using BestHTTP;
 using Facebook.Unity;
@@ -329,7 +328,7 @@ namespace Example
         {
             var lines = new List<string> { "network: " + (Application.internetReachability == NetworkReachability.NotReachable ? "off" : "on") };
             var push = OneSignal.GetPermissionSubscriptionState();
-            var world = (GameServer.World)typeof(GameServer.Program).GetField("_world", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var world = GameServer.Program.World;
             var registered = false;
             if (world != null)
             {

@@ -96,6 +96,8 @@ namespace GameServer
     {
         private static readonly List<Route> Routes = new List<Route>();
         private static World _world;
+        // The world of a server run in this process (the start's phone shows what it keeps).
+        public static World World => _world;
         private static bool _verbose;
         public static int Port;
 
