@@ -51,9 +51,10 @@ namespace Example
 
         /// <summary>
         /// Starts the server stand-in on a background thread of this process (once; free ports
-        /// unless given), waits until it answers, and points Configuration at it.
+        /// unless given), or with running uses the one already on those ports, waits until it
+        /// answers, and points Configuration at it.
         /// </summary>
-        public static (int Port, int NtpPort) StartServer(int port = 0, int ntpPort = 0)
+        public static (int Port, int NtpPort) StartServer(int port = 0, int ntpPort = 0, bool running = false)
         {
             if (_server.HasValue)
             {
@@ -62,7 +63,10 @@ namespace Example
             port = port > 0 ? port : FreePort(new TcpListener(IPAddress.Loopback, 0));
             ntpPort = ntpPort > 0 ? ntpPort : FreePort(null);
             var args = new[] { port.ToString(), ntpPort.ToString() };
-            new Thread(() => GameServer.Program.Main(args)) { IsBackground = true, Name = "GameServer" }.Start();
+            if (!running)
+            {
+                new Thread(() => GameServer.Program.Main(args)) { IsBackground = true, Name = "GameServer" }.Start();
+            }
             using (var http = new HttpClient { Timeout = TimeSpan.FromSeconds(1) })
             {
                 for (var tries = 0; ; tries++)

@@ -1,9 +1,11 @@
 // The host's part, the program: starts the server stand-in in this process, loads the scene and
 // runs the game, reading typed commands between frames (see Host.Execute; "help" lists them).
 //
-//   dotnet run --project example -- [--port N] [--ntp-port N] [--user FACEBOOK_ID] [--cancel-login]
-//                                   [--gps LAT LON] [--script FILE] [--quiet]
+//   dotnet run --project example -- [--port N] [--ntp-port N] [--server PORT NTP_PORT] [--user FACEBOOK_ID]
+//                                   [--cancel-login] [--gps LAT LON] [--script FILE] [--quiet]
 //
+// With --server the start uses a server stand-in already running on those ports (one shared by
+// several starts) instead of starting its own.
 // From a terminal the frames run in real time and commands are read as typed. With --script, or
 // when standard input is not a terminal, the commands are read in turn and "wait" runs its frames
 // as fast as the game allows; the program ends after the last command.
@@ -41,7 +43,10 @@ namespace Example
             FacebookHost.CancelLogin = args.Contains("--cancel-login");
             LocationService.SetPosition(Number(Option("--gps"), 52.5212f), Number(Option("--gps", 2), 13.4061f));
 
-            var (port, ntpPort) = Host.StartServer((int)Number(Option("--port"), 0), (int)Number(Option("--ntp-port"), 0));
+            var running = Option("--server") != null;
+            var (port, ntpPort) = running
+                ? Host.StartServer((int)Number(Option("--server"), 0), (int)Number(Option("--server", 2), 0), true)
+                : Host.StartServer((int)Number(Option("--port"), 0), (int)Number(Option("--ntp-port"), 0));
             output.WriteLine($"server stand-in on http://127.0.0.1:{port}/ (NTP {ntpPort}); player {FacebookHost.UserId}; 'help' lists the commands");
             using var host = new Host(interactive);
             host.Load();
