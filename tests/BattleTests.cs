@@ -106,7 +106,7 @@ namespace Ixnovio.Tests
             var popup = Game.Resolve<NotificationPopupMainViewModel>();
             var result = Game.Resolve<BattleResultViewModel>();
             Assert.True(Game.WaitUntil(() => popup.ActiveViews.Contains(result), 30));
-            Assert.True(Assert.Single(result.BattleRaidEntrys).WasDefeated);
+            Assert.False(Assert.Single(result.BattleRaidEntrys).WasDefeated);
         }
 
         [Fact]

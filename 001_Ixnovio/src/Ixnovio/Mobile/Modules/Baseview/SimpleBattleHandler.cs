@@ -196,7 +196,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
                 // Building counters leave out the Great Hall. For example, 12 buildings including
                 // the hall give 11.
-                _battleViewModel.TotalBuildings = _battleViewModel.CurrentBuildings = battleBuildings.Count(building => building.BuildingType != BattleBuildingTargetType.GreatHall);
+                _battleViewModel.CurrentBuildings = _battleViewModel.TotalBuildings = battleBuildings.Count(building => building.BuildingType != BattleBuildingTargetType.GreatHall);
                 _battleViewModel.Battle = _battle;
 
                 _canTickBattle = true;

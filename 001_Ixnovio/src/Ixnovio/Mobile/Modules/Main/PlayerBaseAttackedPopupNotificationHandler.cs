@@ -89,7 +89,7 @@ namespace Ixnovio.Mobile.Modules.Main
 				{
 					TimeAgo = IxnovioTime.UtcNow - queuedNotification.AttackedAt,
 					UserName = queuedNotification.RaiderUsername,
-					WasDefeated = queuedNotification.BattleOutcome == Communication.Protobuf.Battle.BattleOutcome.Defeat
+					WasDefeated = queuedNotification.BattleOutcome != Communication.Protobuf.Battle.BattleOutcome.Defeat
 				};
 
 				_battleResultViewModel.BattleRaidEntrys.Add(raidEntryViewModel);
