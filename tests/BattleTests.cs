@@ -62,7 +62,7 @@ namespace Ixnovio.Tests
         }
 
         [Fact]
-        public void ScoutedBaseAttackedWithTroopsOnItsNodesEndsOnTheServersVictoryWithItsStars()
+        public void ScoutedCampGivenUpBeforeAnythingFallsIsADefeatWithoutLoot()
         {
             BootToMap("6000000000000003");
             // On the tile of a barbarian camp, which is then the nearest base to scout.
@@ -70,13 +70,18 @@ namespace Ixnovio.Tests
             Call("NearbyButtonViewModel OnNearbyButtonPressed");
             Call("MatchmakingViewModel OnScoutButtonClicked");
             Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.EnemyBaseView, 20));
+            var gold = Gold();
 
-            Attack();
-            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.Victory, 130));
+            // The white flag goes up before the troops, on the corners, reach a building.
+            Attack(surrender: true);
+            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.Victory, 20));
 
-            var victory = (VictoryViewModel)Game.Screen.Find("VictoryViewModel");
-            Assert.True(victory.IsVictory);
-            Assert.True(victory.FirstStarIsLit && victory.SecondStarIsLit && victory.ThirdStarIsLit);
+            var result = (VictoryViewModel)Game.Screen.Find("VictoryViewModel");
+            Game.Wait(4);
+            Assert.Equal(BattleOutcome.Defeat, result.BattleOutcome);
+            Assert.False(result.FirstStarIsLit);
+            Assert.Empty(result.WonResources);
+            Assert.Equal(gold, Gold());
         }
 
         [Fact]
@@ -91,22 +96,35 @@ namespace Ixnovio.Tests
             PlayTutorialToTheLastStage();
             Call("TutorialViewModel OnContinuePressed");
             OnTheMap();
+            var defendersGold = Gold();
             SwitchTo(attacker);
             OnTheMap();
+            var attackersGold = Gold();
             Call("NearbyButtonViewModel OnNearbyButtonPressed");
             Call("MatchmakingViewModel OnScoutButtonClicked");
             Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.EnemyBaseView, 20));
-            Attack(surrender: true);
-            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.Victory, 20));
+
+            // The base has no defence: the troops bring buildings down, and the replay gives stars and gold.
+            Attack();
+            UntilTheResult();
+            var victory = (VictoryViewModel)Game.Screen.Find("VictoryViewModel");
+            Assert.True(Game.WaitUntil(() => victory.WonResources.Count > 0, 5));
+            var won = victory.WonResources.Single(rr => rr.ResourceType == ItemTypeEnum.Gold).Quantity;
+            Assert.True(victory.IsVictory && victory.FirstStarIsLit);
+            Assert.InRange(won, 1, defendersGold);
+            Assert.Equal(attackersGold + won, Gold());
 
             SwitchTo(defender);
             OnTheMap();
+            Assert.Equal(defendersGold - won, Gold());
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
 
             var popup = Game.Resolve<NotificationPopupMainViewModel>();
             var result = Game.Resolve<BattleResultViewModel>();
             Assert.True(Game.WaitUntil(() => popup.ActiveViews.Contains(result), 30));
-            Assert.False(Assert.Single(result.BattleRaidEntrys).WasDefeated);
+            var entry = Assert.Single(result.BattleRaidEntrys);
+            Assert.Equal("Chief" + attacker, entry.UserName);
+            Assert.Equal("Defeat", entry.OutcomeText);
         }
 
         [Fact]
@@ -209,6 +227,31 @@ namespace Ixnovio.Tests
             {
                 Call("BattleViewModel SurrenderFromBattle");
             }
+        }
+
+        /// <summary>
+        /// Runs the battle to its result screen; each star banner ends as its animation's events
+        /// would (the start plays no animations).
+        /// </summary>
+        private void UntilTheResult()
+        {
+            var battle = (BattleViewModel)Game.Screen.Find("BattleViewModel");
+            Assert.True(Game.WaitUntil(() =>
+            {
+                if (!battle.CanShowNextBanner)
+                {
+                    Call("BattleViewModel SetCanShowNextBanner");
+                    Call("BattleViewModel LightNextStar");
+                    Call("BattleViewModel SetStarFinishedMoving");
+                }
+                return BaseView() == BaseViewState.Victory;
+            }, 130));
+        }
+
+        /// <summary>The gold on the resource bar.</summary>
+        private int Gold()
+        {
+            return ((ResourceBarsViewModel)Game.Screen.Find("ResourceBarsViewModel")).Gold;
         }
 
         /// <summary>Another phone: a player signs in afresh, from the user agreement.</summary>

@@ -1,13 +1,16 @@
 // Stand-in for the game's server: the API routes (shared/gaps/routes.md), answered from the state
-// in State.cs. It computes no game rules: costs are not taken, battles are not replayed; what the
+// in State.cs. Costs are not taken; battles are replayed with part 002's battle code; what the
 // client sends is stored, and times come from the data file's tables (zero where none is given).
 // Tile buildings carry Location "x,y" (the tile); lots are ids x*32+y on the base's 32x32 grid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Ixnovio.Api.Poco;
+using Ixnovio.Battle;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Communication.Protobuf.NotificationData;
 using Ixnovio.Communication.Protobuf.Rune;
+using Ixnovio.Grid;
 
 namespace GameServer
 {
@@ -521,7 +524,7 @@ namespace GameServer
                 return Resources(call.Player, new PurchaseDealerProtoResponse { NextReset = call.Now.Date.AddDays(1), Cost = dealer.Cost, Card = card, NewCard = isNew, AlertIcons = call.Player.Data.AlertIcons });
             });
 
-            // Battles: scouting, starting and ending; the outcome is not replayed (see Validate).
+            // Battles: scouting, starting and ending; the end replays the battle (see Validate).
             Program.On("GET", "api/battle/matchmaking/tile/{x},{y}", call =>
             {
                 int x = call.Int("x"), y = call.Int("y");
@@ -537,7 +540,7 @@ namespace GameServer
             {
                 var target = Target(call, call.Query["baseId"]);
                 var view = W.View(target, call.Player);
-                return new BattleScoutProtoResponse { AvailableResources = target.Loot, DefendersNickName = view.UserNickName, BattleCost = BattleCost(call.Player), CooldownElapsedAt = target.CooldownUntil };
+                return new BattleScoutProtoResponse { AvailableResources = LootOf(target), DefendersNickName = view.UserNickName, BattleCost = BattleCost(call.Player), CooldownElapsedAt = target.CooldownUntil };
             });
             Program.On("POST", "api/battle/tile/{x},{y}/parcel/{parcel}", call =>
             {
@@ -558,9 +561,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Ends a battle the player started. The client plays the battle; this stand-in does not
-        /// replay it: a surrender or a battle without units deployed is a defeat, any other a
-        /// three-star victory that gains the target's stored loot. Deployed units are spent.
+        /// Ends a battle the player started: replays it with part 002's battle code from what the
+        /// client sends (each deployed unit's type, grid slot and time, and the surrender time) and
+        /// answers the replay's outcome and plunder; the plunder leaves the target. Deployed units
+        /// are spent; a unit the player does not hold is refused.
         /// </summary>
         private static BattleValidateProtoResponse Validate(Call call)
         {
@@ -572,17 +576,23 @@ namespace GameServer
             var request = call.Read<BattleValidateProtoRequest>();
             var deployed = request.DeployedBattleUnits ?? new List<DeployedBattleUnit>();
             var data = player.Data;
+            var held = data.AvailableTroopUnits.ToList();
             foreach (var unit in deployed)
             {
-                var spent = data.AvailableTroopUnits.FirstOrDefault(uu => uu.UnitType == unit.UnitType);
-                data.AvailableTroopUnits = data.AvailableTroopUnits.Where(uu => uu != spent).ToList();
+                held.Remove(held.FirstOrDefault(uu => uu.UnitType == unit.UnitType) ?? throw new ApiError(ErrorTypeEnum.AvailableTroopToRemoveNotFoundException));
             }
-            var won = !request.SurrenderAt.HasValue && deployed.Count > 0;
-            var gained = won ? target.Loot ?? new List<ResourceProto>() : new List<ResourceProto>();
+            var battle = Replay(player, target, deployed, request.SurrenderAt);
+            data.AvailableTroopUnits = held;
+            var gained = battle.ResourcesPlundered.Where(rr => rr.Value > 0).Select(rr => new ResourceProto { ResourceType = (uint)rr.Key, ResourceValue = rr.Value }).ToList();
+            var loot = LootOf(target);
+            foreach (var resource in gained)
+            {
+                loot.First(rr => rr.ResourceType == resource.ResourceType).ResourceValue -= resource.ResourceValue;
+            }
             W.Add(player, gained);
             target.CooldownUntil = call.Now + W.Data.BattleCooldown;
             var view = W.View(target, player);
-            var outcome = won ? Ixnovio.Communication.Protobuf.Battle.BattleOutcome.ThreeStarVictory : Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Defeat;
+            var outcome = battle.BattleOutcome;
             if (target.OwnerId != null && W.Players.TryGetValue(target.OwnerId, out var defender))
             {
                 defender.Notifications.Add(new NotificationDataProto
@@ -610,6 +620,102 @@ namespace GameServer
                 DefenderTileLocation = view.Location,
                 AlertIcons = data.AlertIcons
             });
+        }
+
+        /// <summary>
+        /// The battle as the client plays it (SimpleBattleHandler): the target's buildings, each
+        /// deployed unit added at its time with the stats of the player's card level, the surrender
+        /// at its time; then run to its end.
+        /// </summary>
+        private static SimpleBattle Replay(Player player, Entity target, IEnumerable<DeployedBattleUnit> deployed, float? surrenderAt)
+        {
+            var battle = new SimpleBattle(120f);
+            var available = LootOf(target).ToDictionary(rr => (ItemTypeEnum)rr.ResourceType, rr => rr.ResourceValue);
+            battle.Initialize(available, player.Data.AvailableTroopUnits.Count(), new List<IBattleUnit>(), BattleBuildings(battle, player, target));
+            var size = battle.TileGrid.grid.GetLength(0);
+            foreach (var unit in deployed)
+            {
+                // The client places no unit it has no stats for.
+                var stats = Stats(player, unit.UnitType, Card(player, unit.UnitType)?.CurrentLevel ?? 0);
+                if (stats != null)
+                {
+                    battle.AddAttackingUnitAtTime(new AsyncPathfindingAttackUnit(battle, new GridPosition((int)unit.LotPlacement, size, size), stats.Hp, stats.Range, stats.Speed,
+                        stats.Damage, stats.HitSpeed, stats.PreferredTarget, stats.DamageDelay, stats.AttackType), unit.DeployAt);
+                }
+            }
+            if (surrenderAt.HasValue)
+            {
+                battle.SurrenderAtTime(surrenderAt.Value);
+            }
+            battle.QuickRun(1f / 60f);
+            return battle;
+        }
+
+        /// <summary>
+        /// The target's lot buildings as SimpleBattleHandler.GetBattleBuildings makes them from the
+        /// same lots (no buffs: the battle start sends none).
+        /// </summary>
+        private static List<IBattleBuilding> BattleBuildings(SimpleBattle battle, Player player, Entity target)
+        {
+            var buildings = new List<IBattleBuilding>();
+            foreach (var building in target.Lots.Select(ll => (ParcelBuilding)ll))
+            {
+                var level = building.BuildingLevel;
+                var position = (GridPosition)building.GridPos;
+                var size = (int)building.BuildingSize;
+                building.DefenseTargetRange.TryGetValue(level, out var range);
+                building.BuildingHp.TryGetValue(level, out var hitPoints);
+                var damageFrequency = building.DefenseDamageFrequency.TryGetValue(level, out var frequency) ? (float)frequency.TotalSeconds : 1f;
+                building.DefenseDamageValue.TryGetValue(level, out var damage);
+                building.DefenseDamageDelay.TryGetValue(level, out var damageDelay);
+                if (building.IsUpgrading || !building.IsDoneBuilding || range <= 0f)
+                {
+                    var entry = W.Data.LotBuildMenu?.FirstOrDefault(mm => mm.ParcelBuildingType == (uint)building.ParcelBuildingType);
+                    var targetType = building.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower ? BattleBuildingTargetType.GreatHall
+                        : building.ParcelBuildingType != ParcelBuildingTypeEnum.Barrack && entry?.BuildingListEntry == (uint)ParcelBuildingListEntryEnum.Resource ? BattleBuildingTargetType.Resource
+                        : BattleBuildingTargetType.None;
+                    building.StorageItems.TryGetValue(building.StorageItems.Keys.Count > 0 ? building.StorageItems.Keys.Min() : 1, out var resources);
+                    buildings.Add(new PassiveBattleBuilding(targetType, position, size, hitPoints, resources?.FirstOrDefault()?.ResourceType ?? ItemTypeEnum.None));
+                }
+                else if (building.ParcelBuildingType == ParcelBuildingTypeEnum.SentryPost)
+                {
+                    var spawns = building.DefenseUnitsGenerationTimeSpans.TryGetValue(level, out var times) ? times : new List<TimeSpan> { TimeSpan.FromSeconds(30) };
+                    var sentry = Stats(player, (uint)TroopTypeEnum.SentryUnit, 1) ?? new TroopUnit { TroopType = TroopTypeEnum.SentryUnit, Speed = 0.5f, HitSpeed = 1.43f, Hp = 61,
+                        Damage = 12.87f, Range = 1, AttackType = AttackTypeEnum.Ground, PreferredTarget = PreferredTargetEnum.Nearest };
+                    buildings.Add(new SentryBattleBuilding(battle, position, size, hitPoints, range, 2, spawns, sentry));
+                }
+                else if (building.ParcelBuildingType == ParcelBuildingTypeEnum.Mortar)
+                {
+                    var splashRange = building.DefenseSplashRadius.TryGetValue(level, out var radius) ? radius : 1f;
+                    buildings.Add(new SplashDamageBattleBuilding(battle, position, size, hitPoints, range, damageFrequency, damage, splashRange, damageDelay, 2.5f));
+                }
+                else
+                {
+                    var attacks = building.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket ? new List<AttackTypeEnum> { AttackTypeEnum.Air, AttackTypeEnum.Ground } : new List<AttackTypeEnum> { AttackTypeEnum.Ground };
+                    buildings.Add(new SimpleBattleBuilding(battle, position, BattleBuildingTargetType.Defense, size, hitPoints, range, damageFrequency, damage, damageDelay, attacks));
+                }
+            }
+            return buildings;
+        }
+
+        /// <summary>A troop's stats at a level from the player's data, as the client's army provider gives them.</summary>
+        private static TroopUnit Stats(Player player, uint type, uint level)
+        {
+            var stats = player.Data.TroopStats;
+            return stats != null && stats.TryGetValue(type, out var levels) && levels.TryGetValue(level, out var unit) ? (TroopUnit)unit : null;
+        }
+
+        /// <summary>
+        /// What a base can be plundered for, as the scout shows it: a camp's loot, or the owning
+        /// player's gold, wood and stone.
+        /// </summary>
+        private static List<ResourceProto> LootOf(Entity target)
+        {
+            if (target.OwnerId == null || !W.Players.TryGetValue(target.OwnerId, out var owner))
+            {
+                return target.Loot ?? new List<ResourceProto>();
+            }
+            return new[] { ItemTypeEnum.Gold, ItemTypeEnum.Wood, ItemTypeEnum.Stone }.Select(type => W.Resource(owner, type)).ToList();
         }
 
         /// <summary>The whole player, as GET api/player and its sibling reads answer.</summary>
