@@ -436,12 +436,12 @@ namespace GameServer
             });
             Program.On("PATCH", "api/tile/{x},{y}/parcel/{parcel}", call =>
             {
-                var entity = Mine(call, call.Read<TileBuildingProtoRequest>().BuildingId);
+                var entity = Target(call, call.Read<TileBuildingProtoRequest>().BuildingId);
                 if (!IsOutpost(entity))
                 {
                     throw new ApiError(ErrorTypeEnum.CollectingFromUnavailableOutpostException);
                 }
-                var collected = CollectOutpost(call.Player, entity);
+                var collected = entity.OwnerId == call.Player.Id ? CollectOutpost(call.Player, entity) : RaidOutpost(call, entity);
                 return Resources(call.Player, new BuildingPatchProtoResponse { CollectedResources = new List<ResourceProto> { collected }, UpdatedBuilding = W.View(entity, call.Player), AlertIcons = call.Player.Data.AlertIcons });
             });
             Program.On("DELETE", "api/tile/{x},{y}/parcel/{parcel}", call =>
@@ -702,6 +702,46 @@ namespace GameServer
             outpost.Building.BuildingResource = new ResourceProto { ResourceType = stored.ResourceType, MaxCapacityValue = stored.MaxCapacityValue };
             outpost.Building.LastInteraction = DateTime.UtcNow;
             return collected;
+        }
+
+        /// <summary>
+        /// Another player's outpost: unless it is shielded or the raider's great hall is below the
+        /// level its level requires, its store goes to the raider, a shield goes up and its owner
+        /// is told.
+        /// </summary>
+        private static ResourceProto RaidOutpost(Call call, Entity outpost)
+        {
+            var building = outpost.Building;
+            if (building.NextAvailableRaid > call.Now)
+            {
+                throw new ApiError(ErrorTypeEnum.RaidingShieldedOutpostException);
+            }
+            if (building.RaidableLevelRequired != null && building.RaidableLevelRequired.TryGetValue((uint)building.BuildingLevel, out var level) && (W.GreatHall(call.Player)?.BuildingLevel ?? 0) < level)
+            {
+                throw new ApiError(ErrorTypeEnum.GreatHallNotAtRequiredLevelForOutpostRaidingException);
+            }
+            var plunder = CollectOutpost(call.Player, outpost);
+            if (plunder.ResourceValue <= 0)
+            {
+                throw new ApiError(ErrorTypeEnum.NoResourcesToRaidFromOutpostException);
+            }
+            building.NextAvailableRaid = call.Now + W.Data.OutpostRaidShield;
+            if (outpost.OwnerId != null && W.Players.TryGetValue(outpost.OwnerId, out var owner))
+            {
+                owner.Notifications.Add(new NotificationDataProto
+                {
+                    NotificationType = (uint)NotificationTypeEnum.PlayerOutpostRaided,
+                    Identifier = World.NewId(),
+                    PlayerId = call.Player.Id,
+                    RaiderUserName = call.Player.Data.NickName,
+                    RaidedAt = call.Now,
+                    ResourcesRaided = new List<ResourceProto> { plunder },
+                    OutpostCityName = building.CityName,
+                    ResourceReserve = building.BuildingResource.ResourceValue,
+                    OutpostId = outpost.Id
+                });
+            }
+            return plunder;
         }
 
         private static CardProto Card(Player player, uint type)

@@ -40,6 +40,8 @@ namespace GameServer
         public List<ResourceProto> DailyCrate { get; set; }
         public TimeSpan DailyCrateInterval { get; set; }
         public TimeSpan BattleCooldown { get; set; }
+        // How long a raided outpost is shielded from the next raid.
+        public TimeSpan OutpostRaidShield { get; set; }
         // InAppPurchaseTypeEnum value -> what the purchase adds.
         public Dictionary<uint, List<ResourceProto>> Purchases { get; set; }
 

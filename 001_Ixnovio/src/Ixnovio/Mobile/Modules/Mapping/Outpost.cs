@@ -46,6 +46,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private IProfilePicSpriteProvider _profilePicSpriteProvider;
         private ITextProvider _textProvider;
         private IDialogService _dialogService;
+        private IUniversityProvider _universityProvider;
 
         private GameObject _model;
         private OutpostLoadingBarViewModel _loadingBar;
@@ -65,7 +66,8 @@ namespace Ixnovio.Mobile.Modules.Mapping
             IGreatHallProvider greatHallProvider,
             IProfilePicSpriteProvider profilePicSpriteProvider,
             ITextProvider textProvider,
-            IDialogService dialogService)
+            IDialogService dialogService,
+            IUniversityProvider universityProvider)
         {
             _playerOutpostViewModel = playerOutpostViewModel;
             _enemyOutpostViewModel = enemyOutpostViewModel;
@@ -78,6 +80,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             _profilePicSpriteProvider = profilePicSpriteProvider;
             _textProvider = textProvider;
             _dialogService = dialogService;
+            _universityProvider = universityProvider;
         }
 
         protected override void Start()
@@ -329,6 +332,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private void SetupEnemyOutpostViewModel()
         {
             var resource = Entity.BuildingResource;
+            _enemyOutpostViewModel.EnemyOutpost = Entity;
             _enemyOutpostViewModel.ResourceType = resource.ResourceType;
             _enemyOutpostViewModel.ResourceAmount = resource.ResourceValue;
             _enemyOutpostViewModel.HasNoResources = resource.ResourceValue <= 0;
@@ -348,6 +352,10 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 _enemyOutpostViewModel.MaxInventoryAmount = owned.ResourceMaxCapacity;
                 _enemyOutpostViewModel.IsAtMaxCapacity = owned.ResourceValue >= owned.ResourceMaxCapacity;
             }, ex => Log.Exception(ex.Message, "Outpost.SetupEnemyOutpostViewModel"));
+            // Stone is raided once discovered, as the scout screen shows it; wood needs no research.
+            _universityProvider.HasResearched(resource.ResourceType == ItemTypeEnum.Stone ? new[] { ResearchTypeEnum.DiscoverStone } : new ResearchTypeEnum[0]).Done(
+                hasResearched => _enemyOutpostViewModel.HasResearch = hasResearched,
+                ex => Log.Exception(ex.Message, "Outpost.SetupEnemyOutpostViewModel"));
             _greatHallProvider.GetGreatHallLevel().Done(greatHallLevel =>
             {
                 // Without a requirement for the outpost's level, any great hall may raid it.
