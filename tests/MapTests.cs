@@ -93,6 +93,31 @@ namespace Ixnovio.Tests
             Assert.All(list.Skip(2), ee => Assert.True(ee.IsVacancy && ee.IsLocked));
         }
 
+        [Fact]
+        public void RaidedOutpostOfAnotherPlayerGivesItsStoreAndIsShieldedFromTheNextRaid()
+        {
+            BootToMap("5000000000000011");
+            Outpost outpost = null;
+            Assert.True(Game.WaitUntil(() => (outpost = MapBuildings<Outpost>().FirstOrDefault(oo => !oo.Entity.IsPlayers)) != null, 10));
+            WalkTo(outpost.transform.position);
+            Tap(outpost);
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.Outposts, 5));
+            var panel = (EnemyOutpostViewModel)Game.Screen.Find("EnemyOutpostViewModel");
+            Assert.True(Game.WaitUntil(() => panel.CanRaid, 5));
+            var wood = Bars().Wood + (int)panel.ResourceAmount;
+
+            Call("EnemyOutpostViewModel Raid");
+            Accept("Raid Outpost?");
+
+            Assert.True(Game.WaitUntil(() => Bars().Wood == wood && panel.HasShield && !panel.CanRaid, 10));
+            // The answered alert has left before the next raid's comes up.
+            Assert.True(Game.WaitUntil(() => Game.Screen.Find("AlertViewModel") == null, 5));
+            Call("EnemyOutpostViewModel Raid");
+            Accept("Raid Outpost?");
+            Assert.True(Game.WaitUntil(() => (Game.Screen.Find("AlertViewModel") as AlertViewModel)?.Message?.EndsWith(nameof(ErrorTypeEnum.RaidingShieldedOutpostException)) == true, 5));
+            Assert.Equal(wood, Bars().Wood);
+        }
+
         // Moving on the map.
 
         [Fact]

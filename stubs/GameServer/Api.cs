@@ -720,13 +720,19 @@ namespace GameServer
             {
                 throw new ApiError(ErrorTypeEnum.GreatHallNotAtRequiredLevelForOutpostRaidingException);
             }
+            // The owner's side as time has left it, as each call settles the caller's.
+            var owner = outpost.OwnerId != null && W.Players.TryGetValue(outpost.OwnerId, out var pp) ? pp : null;
+            if (owner != null)
+            {
+                W.Settle(owner, call.Now);
+            }
             var plunder = CollectOutpost(call.Player, outpost);
             if (plunder.ResourceValue <= 0)
             {
                 throw new ApiError(ErrorTypeEnum.NoResourcesToRaidFromOutpostException);
             }
             building.NextAvailableRaid = call.Now + W.Data.OutpostRaidShield;
-            if (outpost.OwnerId != null && W.Players.TryGetValue(outpost.OwnerId, out var owner))
+            if (owner != null)
             {
                 owner.Notifications.Add(new NotificationDataProto
                 {
