@@ -210,6 +210,29 @@ namespace Ixnovio.Tests
             Assert.Equal("Raider", Assert.Single(popup.BattleRaidEntrys).UserName);
         }
 
+        [Fact]
+        public void PushOfARaidOnAnOutpostShowsWhatWasLooted()
+        {
+            BootToMap("3000000000000020");
+            var raid = new NotificationDataProto
+            {
+                NotificationType = (uint)NotificationTypeEnum.PlayerOutpostRaided,
+                Identifier = Guid.NewGuid().ToString(),
+                RaiderUserName = "Raider",
+                RaidedAt = DateTime.UtcNow,
+                ResourcesRaided = new List<ResourceProto> { new ResourceProto { ResourceType = (uint)ItemTypeEnum.Wood, ResourceValue = 200 } }
+            };
+
+            Game.Run(() => OneSignal.Deliver(new Dictionary<string, object>
+            {
+                [((int)NotificationTypeEnum.PlayerOutpostRaided).ToString()] = Convert.ToBase64String(ProtobufSerializer.Serialize(raid))
+            }));
+
+            var popup = Game.Resolve<OutpostLootedViewModel>();
+            Until(() => Game.Resolve<NotificationPopupMainViewModel>().ActiveViews.Contains(popup), 10);
+            Assert.Equal(200, Assert.Single(popup.LootedEntrys).LootedAmount);
+        }
+
         // Connectivity and reset.
 
         [Fact]

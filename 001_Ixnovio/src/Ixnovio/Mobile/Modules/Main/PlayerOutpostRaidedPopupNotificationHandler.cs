@@ -41,12 +41,10 @@ namespace Ixnovio.Mobile.Modules.Main
 		{
 			try
 			{
-				if (OnPlayerOutpostRaided == null)
+				if (OnPlayerOutpostRaided != null)
 				{
-					return;
+					OnPlayerOutpostRaided(notifcation.OutpostId, notifcation.ResourceReserve);
 				}
-
-				OnPlayerOutpostRaided(notifcation.OutpostId, notifcation.ResourceReserve);
 			}
 			catch (Exception ex)
 			{
