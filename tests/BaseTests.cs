@@ -44,6 +44,7 @@ namespace Ixnovio.Tests
             Reload();
 
             Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.Turret && bb.LotId == lot);
+            Assert.Equal(500 - 250, View<ResourceBarsViewModel>().Gold);
         }
 
         [Fact]
@@ -80,7 +81,9 @@ namespace Ixnovio.Tests
             FinishWithRunes(GreatHall());
             Reload();
 
-            Assert.Equal((2u, true), (GreatHall().BuildingLevel, GreatHall().IsDoneBuilding));
+            // Level 2 costs 500 gold and 300 wood; its five minutes cost five runes.
+            var bars = View<ResourceBarsViewModel>();
+            Assert.Equal((2u, true, 0, 200, 45), (GreatHall().BuildingLevel, GreatHall().IsDoneBuilding, bars.Gold, bars.Wood, bars.Runes));
         }
 
         [Fact]
@@ -127,7 +130,7 @@ namespace Ixnovio.Tests
             OpenBarracks();
 
             var recruiting = View<BarracksViewModel>().CurrentlyRecruiting;
-            Assert.Equal((TroopTypeEnum.Axeman, 1), (recruiting.MercenaryType, recruiting.SoldierAmount));
+            Assert.Equal((TroopTypeEnum.Axeman, 1, 4f, 475), (recruiting.MercenaryType, recruiting.SoldierAmount, View<BarracksViewModel>().ArmySize, View<ResourceBarsViewModel>().Gold));
         }
 
         [Fact]
@@ -146,9 +149,10 @@ namespace Ixnovio.Tests
             Until(() => State() == BaseViewState.TroopUpgrading, 5);
             Reload();
 
-            uint level = 0;
-            Game.Resolve<IPlayerInventory>().GetCard(ItemTypeEnum.Axeman).Done(card => level = card.CurrentLevel);
-            Assert.Equal(2u, level);
+            // The five cards and 200 gold are spent; level 2 asks for ten cards and 500 gold.
+            Card axemen = null;
+            Game.Resolve<IPlayerInventory>().GetCard(ItemTypeEnum.Axeman).Done(card => axemen = card);
+            Assert.Equal((2u, 0u, 10u, 500, 500 - 250 - 200), (axemen.CurrentLevel, axemen.Count, axemen.NextLevelCount, axemen.UpgradeCost.Single().ResourceValue, View<ResourceBarsViewModel>().Gold));
         }
 
         [Fact]
@@ -165,8 +169,10 @@ namespace Ixnovio.Tests
             Reload();
             Open(Building(ParcelBuildingTypeEnum.University), BaseViewState.University);
 
+            // The scholar at 200 gold and the research at 100; the third scholar's 400 is next.
             var universityView = View<UniversityViewModel>();
-            Assert.Equal((2, ResearchTypeEnum.DiscoverStone), (universityView.ScholarCount, universityView.CurrentResearchItem?.ItemType));
+            Assert.Equal((2, ResearchTypeEnum.DiscoverStone, 200), (universityView.ScholarCount, universityView.CurrentResearchItem?.ItemType, View<ResourceBarsViewModel>().Gold));
+            Assert.Equal(new[] { (true, 0), (true, 0), (false, 400) }, universityView.ScholarEntries.Select(ee => (ee.Unlocked, ee.Cost)));
         }
 
         // Building and editing: one construction at a time, the build limit, no overlaps.
@@ -197,6 +203,20 @@ namespace Ixnovio.Tests
         }
 
         [Fact]
+        public void BuildingThePlayerCannotPayForIsUnavailable()
+        {
+            EnterBase("4000000000000017");
+            Build(ParcelBuildingTypeEnum.House);
+            Until(() => View<ResourceBarsViewModel>().Wood == 400, 5);
+
+            var university = MenuEntry(ParcelBuildingTypeEnum.University);
+            Call(Id(university) + " OnPurchaseButtonPressed");
+
+            Until(() => university.PurchaseText == "Unavailable", 5);
+            Assert.Equal((450, BaseViewState.BuildMenu), (university.WoodCost, State()));
+        }
+
+        [Fact]
         public void BuildingIsNotDraggedOntoAnother()
         {
             EnterBase("4000000000000012");
@@ -205,6 +225,26 @@ namespace Ixnovio.Tests
             Drag(new GridPosition(18, 14), new GridPosition(16, 15));
 
             Assert.Equal(new Vector2(18, 14), Building(ParcelBuildingTypeEnum.House).GridPos);
+        }
+
+        // The barracks: army space.
+
+        [Fact]
+        public void RecruitBeyondTheArmysSpaceIsRefused()
+        {
+            EnterBase("4000000000000018");
+            OpenBarracks();
+            var axeman = Id(View<BarracksViewModel>().RecruitListEntries.Single(ee => ee.MercenaryType == TroopTypeEnum.Axeman));
+
+            // Three of the ten places are taken.
+            for (var ii = 0; ii < 8; ii++)
+            {
+                Call(axeman + " OnRecruitIconPressed");
+                Game.Wait(0.2f);
+            }
+
+            Until(() => View<PopupTextViewModel>().PopupTextEntries.Any(ee => ee.Text.StartsWith("Not enough army space")), 5);
+            Until(() => View<BarracksViewModel>().CanClickMinus && View<ResourceBarsViewModel>().Gold == 500 - 7 * 25, 10);
         }
 
         // Upgrades: the great hall's citizens.

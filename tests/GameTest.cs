@@ -89,11 +89,19 @@ namespace Ixnovio.Tests
         /// <summary>
         /// The map in its default state, out from under its loading screen: the tile under the
         /// player stands (a new player's base is placed there), and the buttons can be pressed.
+        /// The alert to collect from all outposts (a new player's first outpost is full) is closed.
         /// </summary>
         protected void OnTheMap()
         {
             Until(() => Host.Find<MainStateMachine>().MainGameStateMachine.State == GameState.MappingView
-                && Mapping() == MappingState.Default && !Game.Resolve<ILoadingScreenService>().IsActive, 60);
+                && (Mapping() == MappingState.Default || Mapping() == MappingState.ShowOutpostCollectAlert) && !Game.Resolve<ILoadingScreenService>().IsActive, 60);
+            if (Game.WaitUntil(() => Mapping() == MappingState.ShowOutpostCollectAlert, 2))
+            {
+                Call("OutpostCollectionAlertViewModel OnExitButtonClicked");
+                Until(() => Mapping() == MappingState.Default, 5);
+                // The map's buildings take no taps for a moment after a state change.
+                Game.Wait(0.5f);
+            }
         }
 
         /// <summary>Runs frames until the condition holds; fails with the states and the views shown.</summary>

@@ -31,8 +31,9 @@ namespace Ixnovio.Tests
 
             ClaimLand(BuildingTypeEnum.LumberMillOutpost);
 
-            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
-            Assert.Equal(1, ((LandClaimButtonViewModel)Game.Screen.Find("LandClaimButtonViewModel")).CurVacancyCount);
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(oo => oo.IsUnderConstruction), 10));
+            // The new player's first outpost and this one.
+            Assert.Equal(2, ((LandClaimButtonViewModel)Game.Screen.Find("LandClaimButtonViewModel")).CurVacancyCount);
         }
 
         [Fact]
@@ -46,8 +47,10 @@ namespace Ixnovio.Tests
             FinishWithRunes();
             Reload();
 
-            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
-            Assert.False(OwnOutposts().Single().IsUnderConstruction);
+            // Beside the new player's first outpost; the lumber mill cost 100 gold, its minute a rune.
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Length == 2, 10));
+            Assert.DoesNotContain(OwnOutposts(), oo => oo.IsUnderConstruction);
+            Assert.Equal((400, 49), (Bars().Gold, Bars().Runes));
         }
 
         [Fact]
@@ -87,9 +90,8 @@ namespace Ixnovio.Tests
             Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.Outposts, 5));
             var list = ((OutpostsViewModel)Game.Screen.Find("OutpostsViewModel")).OutpostEntryList;
             Assert.True(Game.WaitUntil(() => list.Count == 12, 5));
-            // Three land claims, one of them the base's: the outpost, one open plot, then locked ones.
-            Assert.Equal(BuildingTypeEnum.LumberMillOutpost, list[0].BuildingTypeEnum);
-            Assert.True(list[1].IsVacancy && !list[1].IsLocked);
+            // Three land claims, one of them the base's: the first outpost and the new one, then locked plots.
+            Assert.All(list.Take(2), ee => Assert.Equal(BuildingTypeEnum.LumberMillOutpost, ee.BuildingTypeEnum));
             Assert.All(list.Skip(2), ee => Assert.True(ee.IsVacancy && ee.IsLocked));
         }
 
@@ -234,8 +236,8 @@ namespace Ixnovio.Tests
         private Outpost BuildOutpost()
         {
             ClaimLand(BuildingTypeEnum.LumberMillOutpost);
-            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
-            return OwnOutposts().Single();
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(oo => oo.IsUnderConstruction), 10));
+            return OwnOutposts().Single(oo => oo.IsUnderConstruction);
         }
 
         private void OpenOutpost(Outpost outpost)

@@ -132,7 +132,8 @@ namespace Ixnovio.Tests
             Until(() => Runes() == runes + 80 && Game.Resolve<InAppPurchaseShopViewModel>().IsAllowedToPurchase, 10);
 
             Game.Execute("reload");
-            Until(() => Mapping() == MappingState.Default && Runes() == runes + 80, 60);
+            OnTheMap();
+            Until(() => Runes() == runes + 80, 10);
         }
 
         [Fact]

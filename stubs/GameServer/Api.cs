@@ -1,6 +1,10 @@
-// Stand-in for the game's server: the API routes (shared/gaps/routes.md), answered from the state
-// in State.cs. It computes no game rules: costs are not taken, battles are not replayed; what the
-// client sends is stored, and times come from the data file's tables (zero where none is given).
+// Stand-in for the game's server: the API routes the client calls, answered from the state in
+// State.cs. Costs come from the data file's tables (building, research, troop, card, scholar,
+// claim, dealer, scouting and battle costs; runes a started minute left) and are taken, or the
+// call is refused with part 003's ErrorTypeEnum when the player has too little. Taxes and
+// outposts fill over time at their rates up to their caps; achievements count what they track.
+// Battles are not replayed; what the client sends is stored, and times come from the data file's
+// tables (zero where none is given).
 // Tile buildings carry Location "x,y" (the tile); lots are ids x*32+y on the base's 32x32 grid.
 using System;
 using System.Collections.Generic;
@@ -92,6 +96,10 @@ namespace GameServer
             Program.On("POST", "api/player/inventory/{itemType}", call =>
             {
                 var type = (ItemTypeEnum)call.Int("itemType");
+                if (type == ItemTypeEnum.Scholar)
+                {
+                    W.Take(call.Player, call.Player.Data.ScholarCostList?.Take(1), ErrorTypeEnum.InsufficientResoucesForResearchException);
+                }
                 W.Resource(call.Player, type).ResourceValue += 1;
                 if (type == ItemTypeEnum.Scholar)
                 {
@@ -102,8 +110,19 @@ namespace GameServer
             });
             Program.On("PUT", "api/player/inventory/{itemType}", call =>
             {
-                var card = Card(call.Player, call.UInt("itemType")) ?? throw new ApiError(ErrorTypeEnum.InsufficientCardCountForTroopUpgradeException);
+                var card = Card(call.Player, call.UInt("itemType"));
+                if (card == null || card.Count < card.NextLevelCount)
+                {
+                    throw new ApiError(ErrorTypeEnum.InsufficientCardCountForTroopUpgradeException);
+                }
+                W.Take(call.Player, card.UpgradeCost, ErrorTypeEnum.InsufficientResoucesForTroopUpgradingException);
+                card.Count -= card.NextLevelCount;
                 card.CurrentLevel += 1;
+                if (W.Data.CardLevels != null && W.Data.CardLevels.TryGetValue(card.CurrentLevel, out var next))
+                {
+                    card.NextLevelCount = next.NextLevelCount;
+                    card.UpgradeCost = next.UpgradeCost;
+                }
                 return Retrieve(call);
             });
             Program.On("PUT", "api/player/inventory/troop/{troopType}/InBarracks", call =>
@@ -125,7 +144,7 @@ namespace GameServer
                 data.DailyCrateAvailableAt = call.Now + W.Data.DailyCrateInterval;
                 // One more chest of the week's streak claimed (the client shows it claimed).
                 data.DailyCrateBonusStack += 1;
-                return Resources(call.Player, new CollectedDailyCrateProtoResponse { NextAvailableDailyCrateAt = data.DailyCrateAvailableAt, UpdatedBonusStack = data.DailyCrateBonusStack, ResourcesCollected = W.Data.DailyCrate, AlertIcons = data.AlertIcons });
+                return Resources(call.Player, new CollectedDailyCrateProtoResponse { NextAvailableDailyCrateAt = data.DailyCrateAvailableAt, UpdatedBonusStack = data.DailyCrateBonusStack, ResourcesCollected = W.Data.DailyCrate, AlertIcons = data.AlertIcons, UpdatedAchievements = Achieve(call.Player, AchievementTypeEnum.TreasureHunter) });
             });
             Program.On("POST", "api/player/inventory/collect/{itemId}", call =>
             {
@@ -154,7 +173,7 @@ namespace GameServer
                 {
                     newCard |= W.AddCard(call.Player, card, out _);
                 }
-                return Resources(call.Player, new CollectResourceProtoResponse { ResourcesFound = crate.Loot ?? new List<ResourceProto>(), CardsFound = crate.Cards, NewTroopCard = newCard, AlertIcons = call.Player.Data.AlertIcons });
+                return Resources(call.Player, new CollectResourceProtoResponse { ResourcesFound = crate.Loot ?? new List<ResourceProto>(), CardsFound = crate.Cards, NewTroopCard = newCard, AlertIcons = call.Player.Data.AlertIcons, UpdatedAchievements = Achieve(call.Player, AchievementTypeEnum.TreasureHunter) });
             });
 
             // Great hall: citizens and tax.
@@ -184,6 +203,7 @@ namespace GameServer
                 {
                     throw new ApiError(ErrorTypeEnum.ResearchingResearchAlreadyAppliedException);
                 }
+                W.Take(call.Player, new[] { item.ResearchCost }, ErrorTypeEnum.InsufficientResoucesForResearchException);
                 item.StartedAt = call.Now;
                 item.AvailableAt = call.Now + item.WaitTime;
                 data.CurrentResearchItem = item;
@@ -198,7 +218,13 @@ namespace GameServer
                 foreach (var type in call.Read<AddTroopsProtoRequest>().TroopTypes ?? new List<uint>())
                 {
                     var card = Card(call.Player, type) ?? throw new ApiError(ErrorTypeEnum.TrainingTroopWithoutTroopCardException);
-                    var stats = data.TroopStats != null && data.TroopStats.TryGetValue(type, out var byLevel) && byLevel.TryGetValue(card.CurrentLevel, out var unit) ? unit : null;
+                    var stats = W.Stats(call.Player, type);
+                    var army = W.Army(call.Player);
+                    if (army.ResourceValue + (stats?.ArmySpace ?? 1) > army.MaxCapacityValue)
+                    {
+                        throw new ApiError(ErrorTypeEnum.InsufficientArmySpaceException);
+                    }
+                    W.Take(call.Player, stats?.InventoryCost, ErrorTypeEnum.InsufficientResoucesForTroopTrainingException);
                     var wait = stats?.WaitTime?.OrderBy(ww => ww.Key).Select(ww => ww.Value).FirstOrDefault() ?? TimeSpan.Zero;
                     data.TrainingTroopUnits = data.TrainingTroopUnits.Append(new BarrackUnitProto { Id = World.NewId(), UnitType = type, CreatedAt = call.Now, AvailableAfter = call.Now + wait }).ToList();
                 }
@@ -229,6 +255,7 @@ namespace GameServer
                 {
                     throw new ApiError(ErrorTypeEnum.RuneCompleteNonTrainingTroopsException);
                 }
+                W.Take(call.Player, Runes(data.TrainingTroopUnits.Max(unit => unit.AvailableAfter), call.Now), ErrorTypeEnum.InsufficientRunesException);
                 foreach (var unit in data.TrainingTroopUnits)
                 {
                     unit.AvailableAfter = call.Now;
@@ -243,7 +270,8 @@ namespace GameServer
                 {
                     throw new ApiError(ErrorTypeEnum.RuneCompleteNonUpgradingTileBuildingException);
                 }
-                entity.Building.LevelAvailableAt = call.Now;
+                W.Take(call.Player, Runes(entity.Building.LevelAvailableAt, call.Now), ErrorTypeEnum.InsufficientRunesException);
+                entity.Building.LevelAvailableAt = entity.Building.LastInteraction = call.Now;
                 return Resources(call.Player, new Ixnovio.Communication.Protobuf.Rune.AppliedRunesTileBuildingProtoResponse { UpdatedBuilding = W.View(entity, call.Player), AlertIcons = call.Player.Data.AlertIcons });
             });
             Program.On("POST", "api/player/rune/tile/{x},{y}/parcel/{parcel}/lot/{lot}", call =>
@@ -254,6 +282,7 @@ namespace GameServer
                 {
                     throw new ApiError(ErrorTypeEnum.RuneCompleteNonUpgradingLotBuildingException);
                 }
+                W.Take(call.Player, Runes(lot.LevelAvailableAt, call.Now), ErrorTypeEnum.InsufficientRunesException);
                 lot.LevelAvailableAt = call.Now;
                 return Resources(call.Player, new AppliedRunesParcelBulidingProtoResponse { UpdatedParcelBuilding = lot, UpdatedCitizenAvailableAt = call.Player.Data.NextCitizenAvailableAt, AlertIcons = call.Player.Data.AlertIcons });
             });
@@ -383,10 +412,6 @@ namespace GameServer
                 {
                     throw new ApiError(ErrorTypeEnum.BuildOnUnavailableParcelException);
                 }
-                if (there != null)
-                {
-                    W.Entities.Remove(there.Id);
-                }
                 Entity entity;
                 if (type == (uint)BuildingTypeEnum.Base)
                 {
@@ -395,10 +420,16 @@ namespace GameServer
                 else
                 {
                     entity = new Entity { OwnerId = player.Id, Building = W.Prepare(new BuildingProto { BuildingType = type, BuildingLevel = 1 }) };
+                    // A claim costs the vacancy price, an outpost its first level.
+                    W.Take(player, type == (uint)BuildingTypeEnum.Vacancy ? player.Data.VacantCost : Cost(entity.Building.BuildCost, 1), ErrorTypeEnum.InsufficientResoucesForTileBuildingConstructionException);
                     W.Entities[entity.Id] = entity;
                 }
+                if (there != null)
+                {
+                    W.Entities.Remove(there.Id);
+                }
                 entity.Building.CreatedAt = entity.Building.LevelStartAt = call.Now;
-                entity.Building.LevelAvailableAt = call.Now + World.Wait(entity.Building.BuildWaitTime, (uint)entity.Building.BuildingLevel);
+                entity.Building.LevelAvailableAt = entity.Building.LastInteraction = call.Now + World.Wait(entity.Building.BuildWaitTime, (uint)entity.Building.BuildingLevel);
                 W.Move(entity, x, y, parcel);
                 W.CountClaims(player);
                 return Resources(player, new BuildingCreateProtoResponse { CreatedBuilding = W.View(entity, player), NextVacantCost = player.Data.VacantCost, AlertIcons = player.Data.AlertIcons });
@@ -411,8 +442,9 @@ namespace GameServer
                 if (request.BuildingType.HasValue && request.BuildingType.Value != building.BuildingType)
                 {
                     var changed = W.Prepare(new BuildingProto { BuildingType = request.BuildingType.Value, ItemId = building.ItemId, BuildingLevel = 1, Rotation = building.Rotation, BuildingName = building.BuildingName });
+                    W.Take(call.Player, Cost(changed.BuildCost, 1), ErrorTypeEnum.InsufficientResoucesForTileBuildingConstructionException);
                     changed.CreatedAt = changed.LevelStartAt = call.Now;
-                    changed.LevelAvailableAt = call.Now + World.Wait(changed.BuildWaitTime, 1);
+                    changed.LevelAvailableAt = changed.LastInteraction = call.Now + World.Wait(changed.BuildWaitTime, 1);
                     var parcel = building.ParcelId;
                     entity.Building = building = changed;
                     W.Move(entity, entity.TileX, entity.TileY, parcel);
@@ -428,9 +460,13 @@ namespace GameServer
                 }
                 if (request.UpgradeLevel || request.DowngradeLevel)
                 {
+                    if (request.UpgradeLevel)
+                    {
+                        W.Take(call.Player, Cost(building.BuildCost, (uint)building.BuildingLevel + 1), ErrorTypeEnum.InsufficientResoucesForTileBuildingConstructionException);
+                    }
                     building.BuildingLevel = Math.Max(1, building.BuildingLevel + (request.UpgradeLevel ? 1 : -1));
                     building.LevelStartAt = call.Now;
-                    building.LevelAvailableAt = call.Now + World.Wait(building.BuildWaitTime, (uint)building.BuildingLevel);
+                    building.LevelAvailableAt = building.LastInteraction = call.Now + World.Wait(building.BuildWaitTime, (uint)building.BuildingLevel);
                 }
                 return Resources(call.Player, new BuildingUpdateProtoResponse { UpdatedBuilding = W.View(entity, call.Player), AlertIcons = call.Player.Data.AlertIcons });
             });
@@ -467,6 +503,7 @@ namespace GameServer
                     throw new ApiError(ErrorTypeEnum.CreateLotBuildingOnUnavailableLotException);
                 }
                 var lot = W.Prepare(new ParcelBuildingProto { ParcelBuildingType = request.ParcelBuildingType, Rotation = request.Rotation, LotId = lotId, BuildingLevel = 1, LevelStartAt = call.Now });
+                W.Take(call.Player, Cost(lot.BuildCost, 1), ErrorTypeEnum.InsufficientResoucesForLotBuildingConstructionException);
                 lot.LevelAvailableAt = call.Now + World.Wait(lot.BuildWaitTime, 1);
                 baseEntity.Lots.Add(lot);
                 return Resources(call.Player, new ParcelBuildingCreateProtoResponse { UpdatedParcelBuildingProto = lot, UpdatedNextCitizenStartAt = call.Now, UpdatedNextCitizenAvailableAt = call.Player.Data.NextCitizenAvailableAt, AlertIcons = call.Player.Data.AlertIcons });
@@ -496,6 +533,7 @@ namespace GameServer
                 }
                 if (request.UpgradeLevel)
                 {
+                    W.Take(call.Player, Cost(lot.BuildCost, lot.BuildingLevel + 1), ErrorTypeEnum.InsufficientResoucesForLotBuildingConstructionException);
                     lot.BuildingLevel += 1;
                     lot.LevelStartAt = call.Now;
                     lot.LevelAvailableAt = call.Now + World.Wait(lot.BuildWaitTime, lot.BuildingLevel);
@@ -516,6 +554,8 @@ namespace GameServer
             Program.On("POST", "api/dealer/tile/{x},{y}/parcel/{parcel}", call =>
             {
                 var dealer = Dealer(call, call.Read<TileBuildingProtoRequest>().BuildingId);
+                // Part 003 has no refusal of its own for a draw the player cannot pay.
+                W.Take(call.Player, dealer.Cost, ErrorTypeEnum.None);
                 var offered = dealer.Cards[dealer.NextCard++ % dealer.Cards.Count];
                 var isNew = W.AddCard(call.Player, offered, out var card);
                 return Resources(call.Player, new PurchaseDealerProtoResponse { NextReset = call.Now.Date.AddDays(1), Cost = dealer.Cost, Card = card, NewCard = isNew, AlertIcons = call.Player.Data.AlertIcons });
@@ -529,6 +569,7 @@ namespace GameServer
                 var bases = W.Entities.Values.Where(ee => ee.Placed && ee.Type == BuildingTypeEnum.Base && ee.OwnerId != call.Player.Id)
                     .OrderBy(ee => Math.Abs(ee.TileX - x) + Math.Abs(ee.TileY - y)).ToList();
                 var opponent = bases.FirstOrDefault(ee => ee.Id != call.Player.LastOpponentId) ?? bases.FirstOrDefault() ?? throw new ApiError(ErrorTypeEnum.None, "No opponent found");
+                W.Take(call.Player, call.Player.Data.MatchMakingCost, ErrorTypeEnum.InsufficientResoucesForMatchMakingException);
                 call.Player.LastOpponentId = opponent.Id;
                 var view = W.View(opponent, call.Player);
                 return Resources(call.Player, new MatchmakingOpponentResponse { Location = view.Location, ParcelID = view.ParcelId, BaseName = view.BuildingName, BaseId = opponent.Id });
@@ -550,6 +591,7 @@ namespace GameServer
                 {
                     throw new ApiError(target.OwnerId == null ? ErrorTypeEnum.AttackingNpcBaseStillUnderBattleCooldownException : ErrorTypeEnum.AttackingPlayerBaseStillUnderBattleCooldownException);
                 }
+                W.Take(call.Player, BattleCost(call.Player), ErrorTypeEnum.InsufficientResoucesForMatchMakingException);
                 var battleId = World.NewId();
                 call.Player.Battles[battleId] = target.Id;
                 return Resources(call.Player, new BattleCreateProtoResponse { BattleId = battleId });
@@ -618,6 +660,8 @@ namespace GameServer
             var player = call.Player;
             var data = player.Data;
             W.CountClaims(player);
+            W.Army(player);
+            data.PendingPushNotifications = player.Notifications.Count > 0;
             data.TileBuildings = W.Owned(player).Select(ee => W.View(ee, player)).ToList();
             data.TileBuildingList = BuildMenu(player);
             var greatHall = W.GreatHall(player);
@@ -632,8 +676,10 @@ namespace GameServer
         }
 
         /// <summary>Fills the inventory members that most replies carry (the client applies them).</summary>
-        private static T Resources<T>(Player player, T answer) where T : IResourceResponse
+        private static T Resources<T>(Player player, T answer) where T : IResourceResponse, IProtoResponseBase
         {
+            W.Army(player);
+            answer.PendingPushNotifications = player.Notifications.Count > 0;
             answer.UpdatedPlayerInventory = player.Data.UpdatedPlayerInventory;
             answer.UpdatedCardInventory = player.Data.UpdatedCardInventory;
             answer.InventoryQueue = new List<TransactionProto>();
@@ -676,6 +722,36 @@ namespace GameServer
             var costs = player.Data.BattleCost;
             var level = W.GreatHall(player)?.BuildingLevel ?? 1;
             return costs != null && costs.TryGetValue(level, out var cost) ? new List<ResourceProto> { cost } : new List<ResourceProto>();
+        }
+
+        /// <summary>A level's cost from a building's cost table (none when the table has no such level).</summary>
+        private static List<ResourceProto> Cost(Dictionary<uint, List<ResourceProto>> costs, uint level)
+        {
+            return costs != null && costs.TryGetValue(level, out var cost) ? cost : null;
+        }
+
+        /// <summary>Finishing now costs a rune a started minute left, as the client's RuneConversion prices it.</summary>
+        private static List<ResourceProto> Runes(DateTime until, DateTime now)
+        {
+            return new List<ResourceProto> { new ResourceProto { ResourceType = (uint)ItemTypeEnum.Rune, ResourceValue = (int)Math.Ceiling(Math.Max(0, (until - now).TotalSeconds) / 60) } };
+        }
+
+        /// <summary>
+        /// One more of what an achievement counts; its tier can be collected once the count reaches
+        /// the tier's task. The banner shows once: the answer that unlocks it says not shown yet.
+        /// </summary>
+        private static List<UpdatedAchievementProto> Achieve(Player player, AchievementTypeEnum type)
+        {
+            if (!player.Data.PlayerAchievements.TryGetValue((uint)type, out var achievement))
+            {
+                return new List<UpdatedAchievementProto>();
+            }
+            achievement.TierValue += 1;
+            var reached = achievement.TieredTasks != null && achievement.TieredTasks.TryGetValue(achievement.CurrentTier, out var task) && achievement.TierValue >= task;
+            var updated = new UpdatedAchievementProto { AchievementType = (uint)type, CurrentTier = achievement.CurrentTier, UpdatedValue = achievement.TierValue, CanCollect = reached, BannerShown = achievement.CanCollect && achievement.BannerShown };
+            achievement.CanCollect = reached;
+            achievement.BannerShown = reached;
+            return new List<UpdatedAchievementProto> { updated };
         }
 
         private static ResourceProto CollectTax(Player player, DateTime now)

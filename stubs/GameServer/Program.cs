@@ -1,6 +1,7 @@
-// Stand-in for the game's server (issue 9): answers the client of parts 002/001 over HTTP on
-// 127.0.0.1, with protobuf bodies read and written by part 004's Serializer, and runs a small NTP
-// responder for the client's NtpClient.
+// Stand-in for the game's server: answers the client of parts 002/001 over HTTP on 127.0.0.1,
+// with protobuf bodies read and written by part 004's Serializer, keeps each player in memory
+// (taking what things cost, filling taxes and outposts over time; see Api.cs), and runs a small
+// NTP responder for the client's NtpClient.
 //
 //   dotnet run --project stubs/GameServer -- PORT [NTP_PORT] [--data FILE] [--verbose]
 //
@@ -15,7 +16,7 @@
 //   GET  assets/manifest.json            the bundle manifest: {AssetBundleManifests: [{Name, VersionMaps, LatestAssetBundleVersion}]}
 //   GET  assets/{platform}/{version}/{name}   a bundle's bytes (see Assets.cs); platform is
 //                                        Android, iOS or Windows (any case), version as in the manifest
-//   api/...                              every route of shared/gaps/routes.md (see Api.cs)
+//   api/...                              every route the client calls (see Api.cs)
 // API calls but the login carry "Authorization: Bearer JWT" (HS256, claim "nameid" = player id);
 // a missing, forged, expired or unknown one is answered 401. Refused requests that reach a
 // handler are answered 200 with Success = false and the ErrorType the client reads.

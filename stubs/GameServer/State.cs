@@ -42,6 +42,11 @@ namespace GameServer
         public TimeSpan BattleCooldown { get; set; }
         // InAppPurchaseTypeEnum value -> what the purchase adds.
         public Dictionary<uint, List<ResourceProto>> Purchases { get; set; }
+        // Card level -> the cards and the cost its next level-up asks (NextLevelCount, UpgradeCost).
+        public Dictionary<uint, CardProto> CardLevels { get; set; }
+        // The new player's outposts, placed beside the base when it is placed; LastInteraction
+        // is how long before the player's start they began to produce.
+        public List<WorldEntry> NewOutposts { get; set; }
 
         public static GameData Load(string path)
         {
@@ -193,6 +198,12 @@ namespace GameServer
             player.Base.Building.CreatedAt = DateTime.UtcNow;
             player.Base.Building.ParcelId = Data.BaseParcel;
             Entities[player.Base.Id] = player.Base;
+            foreach (var entry in Data.NewOutposts ?? new List<WorldEntry>())
+            {
+                var outpost = new Entity { Building = Prepare(entry.Building), OwnerId = player.Id, TileX = entry.Dx, TileY = entry.Dy };
+                outpost.Building.CreatedAt = outpost.Building.LastInteraction = DateTime.UtcNow;
+                Entities[outpost.Id] = outpost;
+            }
             Players[player.Id] = player;
             PlayersByFb[fbUserId] = player;
             return player;
@@ -217,12 +228,17 @@ namespace GameServer
                     Move(entity, tileX + entity.TileX, tileY + entity.TileY, entity.Building.ParcelId);
                 }
             }
-            var parcel = Data.BaseParcel;
-            while (At(tileX, tileY, parcel) != null)
+            // The player's first outposts go beside the base, each on a free parcel of its tile.
+            foreach (var entity in Owned(player).Where(ee => !ee.Placed).OrderBy(ee => ee != player.Base))
             {
-                parcel = (parcel + 1) % 6400;
+                int x = tileX + entity.TileX, y = tileY + entity.TileY;
+                var parcel = entity == player.Base ? Data.BaseParcel : entity.Building.ParcelId;
+                while (At(x, y, parcel) != null)
+                {
+                    parcel = (parcel + 1) % 6400;
+                }
+                Move(entity, x, y, parcel);
             }
-            Move(player.Base, tileX, tileY, parcel);
         }
 
         public void Move(Entity entity, int tileX, int tileY, uint parcel)
@@ -259,10 +275,25 @@ namespace GameServer
             return building;
         }
 
-        /// <summary>What time alone settles: trained troops join the army, research finishes.</summary>
+        /// <summary>
+        /// What time alone settles: trained troops join the army, research finishes, taxes and
+        /// outposts fill.
+        /// </summary>
         public void Settle(Player player, DateTime now)
         {
             var data = player.Data;
+            var boost = data.TaxBoostStartAt <= now && now < data.TaxBoostEndAt ? data.TaxBoostMultiplier : 1;
+            (data.TaxReserve, data.TaxLastCollectedAt) = Accrue(data.TaxReserve, data.TaxLastCollectedAt, data.CitizenTaxProductionRate * boost, (int)(data.CitizenTaxProductionRate * data.TaxMaxDuration), now);
+            foreach (var outpost in Owned(player).Where(ee => ee.Building.BuildingResource != null && ee.Building.OutpostProduction != null))
+            {
+                var building = outpost.Building;
+                if (building.OutpostProduction.TryGetValue((uint)building.BuildingLevel, out var rate))
+                {
+                    int stored;
+                    (stored, building.LastInteraction) = Accrue(building.BuildingResource.ResourceValue, building.LastInteraction, rate.ResourceValue, rate.MaxCapacityValue, now);
+                    building.BuildingResource = new ResourceProto { ResourceType = rate.ResourceType, ResourceValue = stored, MaxCapacityValue = rate.MaxCapacityValue };
+                }
+            }
             var done = data.TrainingTroopUnits.Where(unit => unit.AvailableAfter <= now).ToList();
             if (done.Count > 0)
             {
@@ -273,6 +304,45 @@ namespace GameServer
             {
                 data.CurrentResearchItem = null;
             }
+        }
+
+        /// <summary>
+        /// A store filling at a rate an hour since a time, up to a cap: the whole units made are
+        /// stored and the time moves on by what they took (to now once full).
+        /// </summary>
+        public static (int, DateTime) Accrue(int stored, DateTime since, double perHour, int cap, DateTime now)
+        {
+            if (since >= now)
+            {
+                return (stored, since);
+            }
+            if (stored >= cap)
+            {
+                return (stored, now);
+            }
+            var made = (int)((now - since).TotalHours * perHour);
+            if (made <= 0)
+            {
+                return (stored, since);
+            }
+            return stored + made >= cap ? (cap, now) : (stored + made, since + TimeSpan.FromHours(made / perHour));
+        }
+
+        /// <summary>The army space in use: what the available and training units take.</summary>
+        public ResourceProto Army(Player player)
+        {
+            var data = player.Data;
+            var army = Resource(player, ItemTypeEnum.Troop);
+            army.ResourceValue = data.AvailableTroopUnits.Concat(data.TrainingTroopUnits).Sum(unit => Stats(player, unit.UnitType)?.ArmySpace ?? 1);
+            return army;
+        }
+
+        /// <summary>A troop's stats at the level of the player's card of it.</summary>
+        public TroopUnitProto Stats(Player player, uint type)
+        {
+            var card = player.Data.UpdatedCardInventory.FirstOrDefault(cc => cc.MercenaryType == type);
+            var stats = player.Data.TroopStats;
+            return card != null && stats != null && stats.TryGetValue(type, out var byLevel) && byLevel.TryGetValue(card.CurrentLevel, out var unit) ? unit : null;
         }
 
         public ResourceProto Resource(Player player, ItemTypeEnum type)
@@ -291,6 +361,20 @@ namespace GameServer
             foreach (var resource in resources ?? Enumerable.Empty<ResourceProto>())
             {
                 Resource(player, (ItemTypeEnum)resource.ResourceType).ResourceValue += resource.ResourceValue;
+            }
+        }
+
+        /// <summary>Takes a cost from the player's resources; refuses all of it when one falls short.</summary>
+        public void Take(Player player, IEnumerable<ResourceProto> cost, ErrorTypeEnum refusal)
+        {
+            var needed = (cost ?? Enumerable.Empty<ResourceProto>()).Where(rr => rr != null).ToList();
+            if (needed.Any(rr => Resource(player, (ItemTypeEnum)rr.ResourceType).ResourceValue < rr.ResourceValue))
+            {
+                throw new ApiError(refusal);
+            }
+            foreach (var resource in needed)
+            {
+                Resource(player, (ItemTypeEnum)resource.ResourceType).ResourceValue -= resource.ResourceValue;
             }
         }
 

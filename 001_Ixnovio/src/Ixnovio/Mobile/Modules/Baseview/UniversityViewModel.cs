@@ -361,15 +361,16 @@ namespace Ixnovio.Mobile.Modules.Baseview
         }
 
         /// <summary>
-        /// One entry per scholar cost, numbered from 1; the first ScholarCount are owned.
+        /// The owned scholars, then one entry per price still to pay (the next first), numbered
+        /// from 1.
         /// </summary>
         private void UpdateScholarEntries()
         {
             OnPropertyChanged(nameof(ScholarCount));
-            ScholarEntries = _scholarCosts.Select((cost, index) =>
+            ScholarEntries = Enumerable.Repeat(0, (int)_scholarCount).Concat(_scholarCosts.Select(cost => cost.ResourceValue)).Select((cost, index) =>
             {
                 ScholarEntryViewModel entry = _scholarEntryViewModelFactory.Create(index + 1);
-                entry.Cost = cost.ResourceValue;
+                entry.Cost = cost;
                 entry.Unlocked = index < _scholarCount;
                 return entry;
             }).ToObservableList();
