@@ -108,7 +108,8 @@ namespace Ixnovio.Tests
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
             Until(() => State() == BaseViewState.ShowTaxCollectionAlert, 30);
             Call("TaxCollectionAlertViewModel CollectTaxes");
-            Until(() => State() == BaseViewState.PlayerBaseView && View<ResourceBarsViewModel>().Gold == 550, 10);
+            // The stored 50, and a tenth of a coin a second since the player's start.
+            Until(() => State() == BaseViewState.PlayerBaseView && View<ResourceBarsViewModel>().Gold >= 550, 10);
 
             Open(GreatHall(), BaseViewState.TownHall);
             ClaimCitizen();

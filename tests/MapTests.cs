@@ -76,6 +76,20 @@ namespace Ixnovio.Tests
         }
 
         [Fact]
+        public void FullOutpostIsCollectedFromTheAlertOnTheFirstMap()
+        {
+            SignIn("5000000000000011");
+            PlayTutorialToTheLastStage();
+            Call("TutorialViewModel OnContinuePressed");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.ShowOutpostCollectAlert, 60));
+            Assert.Equal(500, ((OutpostCollectionAlertViewModel)Game.Screen.Find("OutpostCollectionAlertViewModel")).WoodAmount);
+
+            Call("OutpostCollectionAlertViewModel CollectAllOutposts");
+
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.Default && Bars().Wood == 1000, 10));
+        }
+
+        [Fact]
         public void BaseOutpostListPadsTheOutpostsWithOpenThenLockedPlotsToTwelveRows()
         {
             BootToMap("5000000000000009");

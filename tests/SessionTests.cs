@@ -162,7 +162,8 @@ namespace Ixnovio.Tests
 
             Call("TaxCollectionAlertViewModel WatchAd");
 
-            Until(() => BaseView() == BaseViewState.PlayerBaseView && Gold() == gold + tax, 10);
+            // What the alert showed and what built up since.
+            Until(() => BaseView() == BaseViewState.PlayerBaseView && Gold() >= gold + tax, 10);
             Assert.Equal(shown + 1, AdNetwork.Shown.Count);
         }
 

@@ -226,7 +226,9 @@ namespace GameServer
                     }
                     W.Take(call.Player, stats?.InventoryCost, ErrorTypeEnum.InsufficientResoucesForTroopTrainingException);
                     var wait = stats?.WaitTime?.OrderBy(ww => ww.Key).Select(ww => ww.Value).FirstOrDefault() ?? TimeSpan.Zero;
-                    data.TrainingTroopUnits = data.TrainingTroopUnits.Append(new BarrackUnitProto { Id = World.NewId(), UnitType = type, CreatedAt = call.Now, AvailableAfter = call.Now + wait }).ToList();
+                    // Units train one after another, as the barracks shows them.
+                    var start = data.TrainingTroopUnits.Select(uu => uu.AvailableAfter).Append(call.Now).Max();
+                    data.TrainingTroopUnits = data.TrainingTroopUnits.Append(new BarrackUnitProto { Id = World.NewId(), UnitType = type, CreatedAt = call.Now, AvailableAfter = start + wait }).ToList();
                 }
                 W.Settle(call.Player, call.Now);
                 return Retrieve(call);
@@ -591,6 +593,7 @@ namespace GameServer
                 {
                     throw new ApiError(target.OwnerId == null ? ErrorTypeEnum.AttackingNpcBaseStillUnderBattleCooldownException : ErrorTypeEnum.AttackingPlayerBaseStillUnderBattleCooldownException);
                 }
+                // Part 003 refuses a battle the player cannot pay as it refuses the matchmaking.
                 W.Take(call.Player, BattleCost(call.Player), ErrorTypeEnum.InsufficientResoucesForMatchMakingException);
                 var battleId = World.NewId();
                 call.Player.Battles[battleId] = target.Id;

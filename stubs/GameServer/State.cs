@@ -44,8 +44,8 @@ namespace GameServer
         public Dictionary<uint, List<ResourceProto>> Purchases { get; set; }
         // Card level -> the cards and the cost its next level-up asks (NextLevelCount, UpgradeCost).
         public Dictionary<uint, CardProto> CardLevels { get; set; }
-        // The new player's outposts, placed beside the base when it is placed; LastInteraction
-        // is how long before the player's start they began to produce.
+        // The new player's first outposts (tile offset from the base, what they hold), placed
+        // beside the base when it is placed.
         public List<WorldEntry> NewOutposts { get; set; }
 
         public static GameData Load(string path)
