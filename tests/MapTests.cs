@@ -47,10 +47,11 @@ namespace Ixnovio.Tests
             FinishWithRunes();
             Reload();
 
-            // Beside the new player's first outpost; the lumber mill cost 100 gold, its minute a rune.
+            // Beside the new player's first outpost; the land and the lumber mill cost 100 gold
+            // each, its minute a rune.
             Assert.True(Game.WaitUntil(() => OwnOutposts().Length == 2, 10));
             Assert.DoesNotContain(OwnOutposts(), oo => oo.IsUnderConstruction);
-            Assert.Equal((400, 49), (Bars().Gold, Bars().Runes));
+            Assert.Equal((300, 49), (Bars().Gold, Bars().Runes));
         }
 
         [Fact]

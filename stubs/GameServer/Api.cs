@@ -422,8 +422,9 @@ namespace GameServer
                 else
                 {
                     entity = new Entity { OwnerId = player.Id, Building = W.Prepare(new BuildingProto { BuildingType = type, BuildingLevel = 1 }) };
-                    // A claim costs the vacancy price, an outpost its first level.
-                    W.Take(player, type == (uint)BuildingTypeEnum.Vacancy ? player.Data.VacantCost : Cost(entity.Building.BuildCost, 1), ErrorTypeEnum.InsufficientResoucesForTileBuildingConstructionException);
+                    // New land costs the vacancy price; an outpost costs its first level too.
+                    var cost = (there == null ? player.Data.VacantCost : null) ?? new List<ResourceProto>();
+                    W.Take(player, type == (uint)BuildingTypeEnum.Vacancy ? cost : cost.Concat(Cost(entity.Building.BuildCost, 1) ?? new List<ResourceProto>()), ErrorTypeEnum.InsufficientResoucesForTileBuildingConstructionException);
                     W.Entities[entity.Id] = entity;
                 }
                 if (there != null)

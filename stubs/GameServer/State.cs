@@ -368,7 +368,7 @@ namespace GameServer
         public void Take(Player player, IEnumerable<ResourceProto> cost, ErrorTypeEnum refusal)
         {
             var needed = (cost ?? Enumerable.Empty<ResourceProto>()).Where(rr => rr != null).ToList();
-            if (needed.Any(rr => Resource(player, (ItemTypeEnum)rr.ResourceType).ResourceValue < rr.ResourceValue))
+            if (needed.GroupBy(rr => rr.ResourceType).Any(gg => Resource(player, (ItemTypeEnum)gg.Key).ResourceValue < gg.Sum(rr => rr.ResourceValue)))
             {
                 throw new ApiError(refusal);
             }
