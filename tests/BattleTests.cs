@@ -81,7 +81,8 @@ namespace Ixnovio.Tests
             Assert.Equal(BattleOutcome.Defeat, result.BattleOutcome);
             Assert.False(result.FirstStarIsLit);
             Assert.Empty(result.WonResources);
-            Assert.Equal(gold, Gold());
+            // Only the battle's cost at great hall level 1 (the data file's 50 gold) is gone.
+            Assert.Equal(gold - 50, Gold());
         }
 
         [Fact]
@@ -99,10 +100,11 @@ namespace Ixnovio.Tests
             var defendersGold = Gold();
             SwitchTo(attacker);
             OnTheMap();
-            var attackersGold = Gold();
             Call("NearbyButtonViewModel OnNearbyButtonPressed");
             Call("MatchmakingViewModel OnScoutButtonClicked");
             Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.EnemyBaseView, 20));
+            // After the scout's cost, before the battle's (50 gold at great hall level 1).
+            var attackersGold = Gold() - 50;
 
             // The base has no defence: the troops bring buildings down, and the replay gives stars and gold.
             Attack();

@@ -31,8 +31,9 @@ namespace Ixnovio.Tests
 
             ClaimLand(BuildingTypeEnum.LumberMillOutpost);
 
-            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
-            Assert.Equal(1, ((LandClaimButtonViewModel)Game.Screen.Find("LandClaimButtonViewModel")).CurVacancyCount);
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(oo => oo.IsUnderConstruction), 10));
+            // The new player's first outpost and this one.
+            Assert.Equal(2, ((LandClaimButtonViewModel)Game.Screen.Find("LandClaimButtonViewModel")).CurVacancyCount);
         }
 
         [Fact]
@@ -46,8 +47,11 @@ namespace Ixnovio.Tests
             FinishWithRunes();
             Reload();
 
-            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
-            Assert.False(OwnOutposts().Single().IsUnderConstruction);
+            // Beside the new player's first outpost; the land and the lumber mill cost 100 gold
+            // each, its minute a rune.
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Length == 2, 10));
+            Assert.DoesNotContain(OwnOutposts(), oo => oo.IsUnderConstruction);
+            Assert.Equal((300, 49), (Bars().Gold, Bars().Runes));
         }
 
         [Fact]
@@ -73,6 +77,20 @@ namespace Ixnovio.Tests
         }
 
         [Fact]
+        public void FullOutpostIsCollectedFromTheAlertOnTheFirstMap()
+        {
+            SignIn("5000000000000011");
+            PlayTutorialToTheLastStage();
+            Call("TutorialViewModel OnContinuePressed");
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.ShowOutpostCollectAlert, 60));
+            Assert.Equal(500, ((OutpostCollectionAlertViewModel)Game.Screen.Find("OutpostCollectionAlertViewModel")).WoodAmount);
+
+            Call("OutpostCollectionAlertViewModel CollectAllOutposts");
+
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.Default && Bars().Wood == 1000, 10));
+        }
+
+        [Fact]
         public void BaseOutpostListPadsTheOutpostsWithOpenThenLockedPlotsToTwelveRows()
         {
             BootToMap("5000000000000009");
@@ -87,16 +105,15 @@ namespace Ixnovio.Tests
             Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.Outposts, 5));
             var list = ((OutpostsViewModel)Game.Screen.Find("OutpostsViewModel")).OutpostEntryList;
             Assert.True(Game.WaitUntil(() => list.Count == 12, 5));
-            // Three land claims, one of them the base's: the outpost, one open plot, then locked ones.
-            Assert.Equal(BuildingTypeEnum.LumberMillOutpost, list[0].BuildingTypeEnum);
-            Assert.True(list[1].IsVacancy && !list[1].IsLocked);
+            // Three land claims, one of them the base's: the first outpost and the new one, then locked plots.
+            Assert.All(list.Take(2), ee => Assert.Equal(BuildingTypeEnum.LumberMillOutpost, ee.BuildingTypeEnum));
             Assert.All(list.Skip(2), ee => Assert.True(ee.IsVacancy && ee.IsLocked));
         }
 
         [Fact]
         public void RaidedOutpostOfAnotherPlayerGivesItsStoreAndIsShieldedFromTheNextRaid()
         {
-            BootToMap("5000000000000011");
+            BootToMap("5000000000000012");
             Outpost outpost = null;
             Assert.True(Game.WaitUntil(() => (outpost = MapBuildings<Outpost>().FirstOrDefault(oo => !oo.Entity.IsPlayers)) != null, 10));
             WalkTo(outpost.transform.position);
@@ -259,8 +276,8 @@ namespace Ixnovio.Tests
         private Outpost BuildOutpost()
         {
             ClaimLand(BuildingTypeEnum.LumberMillOutpost);
-            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(), 10));
-            return OwnOutposts().Single();
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(oo => oo.IsUnderConstruction), 10));
+            return OwnOutposts().Single(oo => oo.IsUnderConstruction);
         }
 
         private void OpenOutpost(Outpost outpost)

@@ -143,7 +143,8 @@ namespace Ixnovio.Tests
             Until(() => Runes() == runes + 80 && Game.Resolve<InAppPurchaseShopViewModel>().IsAllowedToPurchase, 10);
 
             Game.Execute("reload");
-            Until(() => Mapping() == MappingState.Default && Runes() == runes + 80, 60);
+            OnTheMap();
+            Until(() => Runes() == runes + 80, 10);
         }
 
         [Fact]
@@ -172,7 +173,8 @@ namespace Ixnovio.Tests
 
             Call("TaxCollectionAlertViewModel WatchAd");
 
-            Until(() => BaseView() == BaseViewState.PlayerBaseView && Gold() == gold + tax, 10);
+            // What the alert showed and what built up since.
+            Until(() => BaseView() == BaseViewState.PlayerBaseView && Gold() >= gold + tax, 10);
             Assert.Equal(shown + 1, AdNetwork.Shown.Count);
         }
 
