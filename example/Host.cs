@@ -20,6 +20,7 @@ using Ixnovio.Tutorial;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using UnityWeld.Binding;
 using Zenject;
 
@@ -243,15 +244,18 @@ namespace Example
         /// <summary>
         /// A finger down and up at a screen point, one frame each, as the game's input code reads
         /// them; as the EventSystem's physics raycaster would, the object under the finger (or the
-        /// one given) gets its pointer events.
+        /// one given) gets its pointer events, and a button there its click.
         /// </summary>
         private IList<string> Touch(Vector2 position, EventTrigger target)
         {
             var camera = Camera.main;
             var under = target != null ? target.name : null;
-            if (target == null && camera != null && Physics.Raycast(camera.ScreenPointToRay(position), out var hit, 5000f))
+            Button button = null;
+            // Not the UI layer: the scene's cameras leave it to the UI's own (the daily crate waits there).
+            if (target == null && camera != null && Physics.Raycast(camera.ScreenPointToRay(position), out var hit, 5000f, ~(1 << LayerMask.NameToLayer("UI"))))
             {
                 target = hit.collider.GetComponentInParent<EventTrigger>();
+                button = hit.collider.GetComponentInParent<Button>();
                 under = hit.collider.name;
             }
             var data = new PointerEventData(EventSystem.current) { position = position };
@@ -261,6 +265,7 @@ namespace Example
             Step();
             Input.SetTouches(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 });
             target?.OnPointerUp(data);
+            button?.onClick.Invoke();
             Step();
             Input.SetTouches();
             return new[] { $"touched {position.x:0}, {position.y:0}" + (under != null ? $" on '{under}'" : "") };

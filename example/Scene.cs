@@ -69,7 +69,10 @@ namespace Example
             Add<MappingStateMachine>(mapping);
             var landClaimer = Add<TiledLandClaimer>(mapping);
             landClaimer.nodeSelectorPrefab = Prefab<ParcelPriceViewModel>("NodeSelector");
-            Add<Button>(EngineHost.NewAsset("Button", landClaimer.nodeSelectorPrefab.transform));
+            // The parcel's button, with a collider for a touch to hit.
+            var parcelButton = EngineHost.NewAsset("Button", landClaimer.nodeSelectorPrefab.transform);
+            Add<Button>(parcelButton);
+            Add<BoxCollider>(parcelButton);
             Fill(Add<MapPlayer>(Child(mapping, "MapPlayer")));
             Add<MapCamera>(Camera(Child(mapping, "MapCamera")).gameObject);
             Set(mappingInstaller, "_baseBuilding", Building<BaseBuilding>("BaseBuilding"));
@@ -78,6 +81,8 @@ namespace Example
             Set(mappingInstaller, "_lootcrate", Building<LootCrate>("LootCrate"));
             Set(mappingInstaller, "_mapCardDealer", Building<MapCardDealer>("MapCardDealer"));
             var dailyLootCrate = Building<DailyLootCrate>("DailyLootCrate");
+            // On the UI layer, where the game keeps the daily crate while it is not shown.
+            dailyLootCrate.layer = (int)GameLayer.UI;
             EngineHost.NewAsset("Camera", dailyLootCrate.transform).SetActive(false);
             Set(mappingInstaller, "_dailyLootCratePrefab", dailyLootCrate.GetComponent<DailyLootCrate>());
             Set(mappingInstaller, "_outpostLoadingBarPrefab", Prefab<OutpostLoadingBarViewModel>("OutpostLoadingBar"));
@@ -91,6 +96,8 @@ namespace Example
             Add<EditArrowsViewModel>(Child(baseView, "EditArrows"));
             Add<BaseViewStateMachine>(baseView);
             var ground = Child(baseView, "Ground");
+            // The flat ground the editing ray from the screen centre hits, under the grid and around it.
+            Add<BoxCollider>(ground).size = new Vector3(1000f, 0f, 1000f);
             Child(ground, "BuildingParent");
             Set(baseViewer, "_ground", ground.transform);
             baseViewer.NodeOutline = EngineHost.NewAsset("NodeOutline");

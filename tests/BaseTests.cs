@@ -47,6 +47,20 @@ namespace Ixnovio.Tests
         }
 
         [Fact]
+        public void SecondBuildingBoughtIsOnTheBaseWithTheFirstAfterAReload()
+        {
+            EnterBase("4000000000000017");
+            var house = Build(ParcelBuildingTypeEnum.House).LotId;
+            // The camera glides to the new house; the turret is placed from where it then looks.
+            Game.Wait(2);
+            var turret = Build(ParcelBuildingTypeEnum.Turret, finishingTheLast: true).LotId;
+            Reload();
+
+            Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.House && bb.LotId == house);
+            Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.Turret && bb.LotId == turret);
+        }
+
+        [Fact]
         public void MovedAndTurnedBuildingKeepsItsPlaceAfterAReload()
         {
             EnterBase("4000000000000003");
@@ -348,14 +362,23 @@ namespace Ixnovio.Tests
             Call(Id(MenuEntry(type)) + " OnPurchaseButtonPressed");
         }
 
-        /// <summary>Buys a building the base has none of and confirms it where the game places it.</summary>
-        private ParcelBuilding Build(ParcelBuildingTypeEnum type)
+        /// <summary>
+        /// Buys a building and confirms it where the game places it; with one still being built,
+        /// first accepts to finish that one with runes (one construction at a time).
+        /// </summary>
+        private ParcelBuilding Build(ParcelBuildingTypeEnum type, bool finishingTheLast = false)
         {
+            var lots = Buildings().Select(bb => bb.LotId).ToArray();
             Purchase(type);
+            if (finishingTheLast)
+            {
+                Until(() => View<AlertViewModel>() != null, 5);
+                Call("AlertViewModel OnAcceptButtonPressed");
+            }
             Until(() => State() == BaseViewState.EditingBase && Host.Find<EditCancelConfirmViewModel>().IsShowing, 5);
             Call("EditCancelConfirmViewModel OnConfirmButtonPressed");
             ParcelBuilding built = null;
-            Until(() => (built = Buildings().FirstOrDefault(bb => bb.ParcelBuildingType == type && bb.BuildingId != null)) != null, 10);
+            Until(() => (built = Buildings().FirstOrDefault(bb => bb.ParcelBuildingType == type && bb.BuildingId != null && !lots.Contains(bb.LotId))) != null, 10);
             return built;
         }
 

@@ -10,7 +10,6 @@ using Ixnovio.Mobile.UI.DialogService.ViewModels;
 using Ixnovio.Tutorial.UI;
 using Mapbox.Unity.Utilities;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Zenject;
 
@@ -163,6 +162,19 @@ namespace Ixnovio.Tests
             Assert.DoesNotContain(profile.DailyChestList, cc => cc.CanClaim);
         }
 
+        [Fact]
+        public void TapOnThePlayersOwnSpotLeavesTheDailyChestShut()
+        {
+            BootToMap("5000000000000011");
+            Game.Wait(3);
+
+            var spot = Camera.main.WorldToScreenPoint(Host.Find<MapPlayer>().transform.position);
+            Game.Execute($"touch {spot.x} {spot.y}");
+            Game.Wait(2);
+
+            Assert.NotEqual(MappingState.LootCrate, Mapping());
+        }
+
         // The profile.
 
         [Fact]
@@ -208,7 +220,7 @@ namespace Ixnovio.Tests
 
         /// <summary>
         /// The land claim button, its alert accepted, the outpost chosen in the build menu, a
-        /// parcel around the player tapped and the claim confirmed.
+        /// parcel around the player touched and the claim confirmed.
         /// </summary>
         private void ClaimLand(BuildingTypeEnum outpost)
         {
@@ -220,7 +232,12 @@ namespace Ixnovio.Tests
             Game.Run(() => menu.BuildListEntries.First(ee => ee.EntryType == outpost).OnPurchaseButtonPressed());
             // The parcels' price tags come up one ring after the other.
             Assert.True(Game.WaitUntil(() => Mapping() == MappingState.LandClaim && Parcels().Any(), 5));
-            Game.Run(() => Parcels().First().GetComponentInChildren<Button>().onClick.Invoke());
+            Game.Wait(2);
+            // A parcel no building on the map (other players' too) stands in front of.
+            var parcel = Parcels().Select(pp => Camera.main.WorldToScreenPoint(pp.transform.position))
+                .First(ss => Physics.Raycast(Camera.main.ScreenPointToRay(ss), out var hit, 5000f, ~(1 << LayerMask.NameToLayer("UI"))) && hit.collider.name == "Button");
+            Assert.Contains("on 'Button'", Game.Execute($"touch {parcel.x} {parcel.y}")[0]);
+            Assert.True(((LandClaimViewModel)Game.Screen.Find("LandClaimViewModel")).ConfirmButtonActive);
             Call("LandClaimViewModel OnConfirmButtonPressed");
         }
 

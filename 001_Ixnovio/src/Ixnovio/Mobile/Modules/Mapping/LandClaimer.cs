@@ -353,7 +353,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             {
                 try
                 {
-                    vm.gameObject.GetComponentInChildren<Button>().onClick.AddListener(() =>
+                    vm.gameObject.GetComponentInChildren<Button>(true).onClick.AddListener(() =>
                     {
                         vm.IsSelected = true;
                         _selectNodeSignal.Fire(vm);

@@ -210,7 +210,9 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private void Tap(Vector2 screenPosition)
         {
             var ray = _camera.ScreenPointToRay(screenPosition);
-            if (Physics.Raycast(ray, out var hit, 5000f))
+            // The Default layer only, as the base camera's ground rays: the daily crate, kept on the
+            // UI layer, is no building on the map.
+            if (Physics.Raycast(ray, out var hit, 5000f, 1))
             {
                 var mapBuilding = hit.collider.GetComponentInParent<MapBuilding>();
                 if (mapBuilding != null)
