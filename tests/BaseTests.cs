@@ -50,7 +50,7 @@ namespace Ixnovio.Tests
         [Fact]
         public void SecondBuildingBoughtIsOnTheBaseWithTheFirstAfterAReload()
         {
-            EnterBase("4000000000000017");
+            EnterBase("4000000000000030");
             var house = Build(ParcelBuildingTypeEnum.House).LotId;
             // The camera glides to the new house; the turret is placed from where it then looks.
             Game.Wait(2);

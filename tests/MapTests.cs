@@ -182,7 +182,7 @@ namespace Ixnovio.Tests
         [Fact]
         public void TapOnThePlayersOwnSpotLeavesTheDailyChestShut()
         {
-            BootToMap("5000000000000011");
+            BootToMap("5000000000000030");
             Game.Wait(3);
 
             var spot = Camera.main.WorldToScreenPoint(Host.Find<MapPlayer>().transform.position);
