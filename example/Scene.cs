@@ -16,6 +16,7 @@ using Ixnovio.Mobile.Modules.CardDealer;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Modules.Mapping;
 using Ixnovio.Mobile.StateMachine;
+using Ixnovio.Mobile.UI.DialogService;
 using Ixnovio.Mobile.UI.DialogService.ViewModels;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -168,17 +169,22 @@ namespace Example
             return sceneContext;
         }
 
-        /// <summary>The sprites of the sheets the code reads by name: the player portraits (avatar1..6).</summary>
+        /// <summary>
+        /// The sprites of the sheets the code reads by name: the player portraits (avatar1..6) and
+        /// the story's characters (named after CharacterPortraitEnum, in lower case).
+        /// </summary>
         private static UnityEngine.Object[] SubAssets(AssetBundle bundle, string name)
         {
             if (name.StartsWith("Illustrations_Portraits"))
             {
-                return Enumerable.Range(1, 6).Select(id =>
-                {
-                    var portrait = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
-                    portrait.name = "avatar" + id;
-                    return (UnityEngine.Object)portrait;
-                }).ToArray();
+                return Enumerable.Range(1, 6).Select(id => "avatar" + id)
+                    .Concat(Enum.GetNames(typeof(CharacterPortraitEnum)).Select(character => character.ToLowerInvariant()))
+                    .Select(portraitName =>
+                    {
+                        var portrait = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+                        portrait.name = portraitName;
+                        return (UnityEngine.Object)portrait;
+                    }).ToArray();
             }
             return null;
         }

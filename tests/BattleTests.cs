@@ -15,6 +15,7 @@ using Ixnovio.Mobile.Modules.CardDealer;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Modules.Mapping;
 using Ixnovio.Mobile.UI.LoadingScreen;
+using Ixnovio.Tutorial;
 using Ixnovio.Tutorial.UI;
 using UnityEngine;
 using Xunit;
@@ -29,16 +30,58 @@ namespace Ixnovio.Tests
     public class BattleTests : GameTest
     {
         [Fact]
-        public void TutorialResumesAtTheCheckpointSavedBeforeAReload()
+        public void NewPlayerGoesThroughEveryTutorialStageToTheMap()
         {
             SignIn("6000000000000001");
-            PlayTutorialToTheLastStage();
-            // Time for the checkpoint, saved on entering the stage, to reach the server.
-            Game.Wait(1);
+            PlayTutorialToTheCity();
+            Call("TutorialViewModel OnContinuePressed");
+
+            // The crate the tutorial puts up beside the player (the server has no id for it),
+            // opened item by item as its view would: each item leaves, its bar counts up and goes.
+            Until(() => Stage() == 6, 30);
+            var crate = Walk<LootCrate>(cc => cc.Entity.EntityId == "" && !(cc is DailyLootCrate));
+            var bars = Game.Resolve<ResourceBarsViewModel>();
+            var gold = bars.Gold;
+            // The camera follows the player there.
+            Game.Wait(2);
+            Tap(crate);
+            Assert.True(Game.WaitUntil(() => Mapping() == MappingState.LootCrate, 5));
+            while (Mapping() == MappingState.LootCrate)
+            {
+                foreach (var view in new[] { "OnNextTap", "ResourceRemoved", "BarHidden" })
+                {
+                    Game.Wait(1);
+                    Call("LootCrateViewModel " + view);
+                }
+            }
+            Assert.Equal(gold + 100, bars.Gold);
+            Until(() => Mapping() == MappingState.TutorialDynamic, 10);
+            ReadTheLootCratePage();
+
+            PlayTutorialsBaseStages();
+            var baseProvider = Host.Find<BaseViewStateMachine>().GetComponent<GameObjectContext>().Container.Resolve<IBaseProvider>();
+            Assert.Contains(baseProvider.LoadedBase.ParcelBuildings.Values, bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.Turret);
+            Call("BuyCardViewModel OnDrawCardButtonClicked");
+            Assert.True(Game.WaitUntil(() => CardDealer() == CardDealerState.TutorialReceivedFirstAxeman, 10));
+            Call("PurchasedCardViewModel OnContinueClicked");
+
+            OnTheMap();
+            Assert.False(Game.Resolve<ITutorialService>().IsInTutorial);
+        }
+
+        [Fact]
+        public void TutorialResumesAtTheCheckpointSavedBeforeAReload()
+        {
+            SignIn("6000000000000006");
+            PlayTutorialToTheCity();
+            Call("TutorialViewModel OnContinuePressed");
+            ReadTheLootCratePage();
+            // The turret's stage, a checkpoint, is saved on entering it; the build menu's are not.
+            Assert.True(Game.WaitUntil(() => Stage() == 8, 30));
 
             Game.Execute("reload");
 
-            Assert.True(Game.WaitUntil(() => Stage() == 3 && Game.Resolve<TutorialViewModel>().CenterText == "Your city awaits. Tap to begin.", 60));
+            Assert.True(Game.WaitUntil(() => Stage() == 7 && BaseView() == BaseViewState.TutorialBuildMenuTurret, 60));
         }
 
         [Fact]
@@ -88,9 +131,7 @@ namespace Ixnovio.Tests
             // The defender lives far away, where the attacker's scout then finds no other base.
             LocationService.SetPosition(-33.8688f, 151.2093f);
             SwitchTo(defender);
-            PlayTutorialToTheLastStage();
-            Call("TutorialViewModel OnContinuePressed");
-            OnTheMap();
+            PlayTutorial();
             SwitchTo(attacker);
             OnTheMap();
             Call("NearbyButtonViewModel OnNearbyButtonPressed");

@@ -7,7 +7,10 @@ using System.IO;
 using System.Linq;
 using Example;
 using Facebook.Unity;
+using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Modules.Authentication;
+using Ixnovio.Mobile.Modules.Baseview;
+using Ixnovio.Mobile.Modules.CardDealer;
 using Ixnovio.Mobile.Modules.Mapping;
 using Ixnovio.Mobile.StateMachine;
 using Ixnovio.Mobile.UI.LoadingScreen;
@@ -62,10 +65,11 @@ namespace Ixnovio.Tests
         }
 
         /// <summary>
-        /// The data file's stages up to the last one's tap: two pages of story, then a nickname of
-        /// the player's own (the server refuses one another player has, and the tutorial asks again).
+        /// The data file's stages up to the city's tap: two pages of story, then a nickname of the
+        /// player's own (the server refuses one another player has, and the tutorial asks again),
+        /// then the avatar.
         /// </summary>
-        protected void PlayTutorialToTheLastStage()
+        protected void PlayTutorialToTheCity()
         {
             Until(() => Page() == "Welcome, chieftain!", 60);
             Call("CharacterTextViewModel OnButtonPressed");
@@ -74,16 +78,54 @@ namespace Ixnovio.Tests
             Until(() => Stage() == 2 && Game.Screen.Find("AlertViewModel") != null, 10);
             Game.Execute("set AlertViewModel InputText Chief" + FacebookHost.UserId);
             Call("AlertViewModel OnAcceptButtonPressed");
-            Until(() => Stage() == 3 && Game.Resolve<TutorialViewModel>().CenterText == "Your city awaits. Tap to begin.", 10);
+            Until(() => Auth() == AuthenticationState.TutorialUserAvatarSelection, 10);
+            Call("AvatarSelectionViewModel Continue");
+            Until(() => Stage() == 4 && Game.Resolve<TutorialViewModel>().CenterText == "Your city awaits. Tap to begin.", 10);
+        }
+
+        /// <summary>The map's page on the loot crate the tutorial puts up, read.</summary>
+        protected void ReadTheLootCratePage()
+        {
+            Until(() => Stage() == 6 && Page() == "A loot crate! Tap it to see what is inside.", 30);
+            Call("CharacterTextViewModel OnButtonPressed");
+        }
+
+        /// <summary>
+        /// The base's stages, from the turret in the build menu (its tab opened anew) placed where
+        /// the game puts it, through the barbarians' attack, which the defence ends, and the heal,
+        /// to the card dealer's free card.
+        /// </summary>
+        protected void PlayTutorialsBaseStages()
+        {
+            Until(() => Stage() == 8 && Host.Find<BaseViewStateMachine>().StateMachine.State == BaseViewState.TutorialStandby
+                && !Game.Resolve<ILoadingScreenService>().IsActive, 30);
+            var menu = (BuildMenuViewModel)Game.Screen.Find("BuildMenuViewModel");
+            Call("BuildMenuViewModel ResourceTabPressed");
+            Call("BuildMenuViewModel DefenseTabPressed");
+            Game.Run(() => menu.ListEntries.Single(ee => ee.BuildingType.ParcelBuildingType == ParcelBuildingTypeEnum.Turret).OnPurchaseButtonPressed());
+            Until(() => Stage() == 9 && Host.Find<BaseViewStateMachine>().StateMachine.State == BaseViewState.TutorialEditingBase && Host.Find<EditCancelConfirmViewModel>().IsShowing, 10);
+            Call("EditCancelConfirmViewModel OnConfirmButtonPressed");
+            Until(() => Stage() == 13 && Host.Find<CardDealerStateMachine>()?.StateMachine?.State == CardDealerState.TutorialDrawFreeCard, 150);
+        }
+
+        /// <summary>The whole tutorial (its loot crate left closed), to the map.</summary>
+        protected void PlayTutorial()
+        {
+            PlayTutorialToTheCity();
+            Call("TutorialViewModel OnContinuePressed");
+            ReadTheLootCratePage();
+            PlayTutorialsBaseStages();
+            Call("BuyCardViewModel OnDrawCardButtonClicked");
+            Until(() => Host.Find<CardDealerStateMachine>().StateMachine.State == CardDealerState.TutorialReceivedFirstAxeman, 10);
+            Call("PurchasedCardViewModel OnContinueClicked");
+            OnTheMap();
         }
 
         /// <summary>A new player signed in, through the tutorial, on the map.</summary>
         protected void BootToMap(string facebookUserId)
         {
             SignIn(facebookUserId);
-            PlayTutorialToTheLastStage();
-            Call("TutorialViewModel OnContinuePressed");
-            OnTheMap();
+            PlayTutorial();
         }
 
         /// <summary>

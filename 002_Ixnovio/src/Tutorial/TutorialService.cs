@@ -22,9 +22,8 @@ namespace Ixnovio.Tutorial
     /// at the end) through ITutorialInfoService.
     /// The story, popup, input and text stages are shown here and end their
     /// WaitForStageFinishedStageTrigger when the player is done with them (slot 0 for accept, 1 for
-    /// decline). Any other stage asks the modules, through OnTutorialWantsSubState, for its
-    /// ExpectedNextLocalState as their sub-state, and ends when the module calls Finish on the
-    /// watcher.
+    /// decline). A SubStateTutorialStage asks the modules, through OnTutorialWantsSubState, for its
+    /// WantedSubState, and ends when the module calls Finish on the watcher.
     /// </summary>
     public class TutorialService : ITutorialService, ITickable
     {
@@ -231,10 +230,10 @@ namespace Ixnovio.Tutorial
             {
                 ShowScreen(textWithBackground.BackgroundImage, textWithBackground.CenterText, run);
             }
-            else
+            else if (stage is SubStateTutorialStage subState)
             {
                 ShowScreen(null, null, run);
-                RequestSubState(stage);
+                RequestSubState(subState);
             }
         }
 
@@ -350,15 +349,15 @@ namespace Ixnovio.Tutorial
             }
         }
 
-        private void RequestSubState(ITutorialStage stage)
+        private void RequestSubState(SubStateTutorialStage stage)
         {
-            if (stage.ExpectedNextLocalState == 0)
+            if (stage.WantedSubState == 0)
             {
                 // 0 is every module's Init: nothing to ask, the stage waits for its own triggers.
                 return;
             }
 
-            _subStateWatcher = new TutorialWantSubStateWatcher { WantedSubState = stage.ExpectedNextLocalState };
+            _subStateWatcher = new TutorialWantSubStateWatcher { WantedSubState = stage.WantedSubState };
             OnTutorialWantsSubState?.Invoke(_subStateWatcher);
         }
 

@@ -181,7 +181,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
                     BattleBuildingTargetType battleBuildingTargetType = BattleBuildingTargetType.None;
 
-                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.LumberYard)
+                    // The battle's tower win condition and plunder read the great hall.
+                    if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.CenterTower)
+                    {
+                        battleBuildingTargetType = BattleBuildingTargetType.GreatHall;
+                    }
+                    else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.LumberYard)
                     {
                         battleBuildingTargetType = BattleBuildingTargetType.Resource;
                     }

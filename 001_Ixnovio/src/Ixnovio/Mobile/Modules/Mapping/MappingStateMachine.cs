@@ -740,11 +740,26 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private void DiscoverTutorialBuilding(BuildingTypeEnum buildingType)
         {
             ShowTutorialViews();
+            // The map just entered may still be placing the player and loading the tile under them.
+            var tileTimer = new PromiseTimer().Run();
+            tileTimer.WaitUntil(timeData => TutorialTile() != null || timeData.elapsedTime >= 30f)
+                .Then(() => tileTimer.Stop())
+                .Done(() => PlaceTutorialBuilding(buildingType));
+        }
+
+        private IMapTile TutorialTile()
+        {
+            var tileCoordinates = CIGM.MetersToTile(CIGM.LatLonToMeters(_locationService.PlayerCoordinates.x, _locationService.PlayerCoordinates.y), _locationService.Zoom);
+            IMapTile tile;
+            return _mapper.TryGetTile(tileCoordinates, out tile) && tile.TileGrid != null && tile.TileGrid.grid != null ? tile : null;
+        }
+
+        private void PlaceTutorialBuilding(BuildingTypeEnum buildingType)
+        {
             var playerPosition = CIGPSEncoder.GPSToUCS(_locationService.PlayerCoordinates);
             var tileCoordinates = CIGM.MetersToTile(CIGM.LatLonToMeters(_locationService.PlayerCoordinates.x, _locationService.PlayerCoordinates.y), _locationService.Zoom);
-
-            IMapTile tile;
-            if (!_mapper.TryGetTile(tileCoordinates, out tile) || tile.TileGrid == null || tile.TileGrid.grid == null)
+            var tile = TutorialTile();
+            if (tile == null)
             {
                 Log.Exception($"No tile under the player for the tutorial's {buildingType}", "MappingStateMachine.DiscoverTutorialBuilding");
                 ReturnToTutorialDynamic();
