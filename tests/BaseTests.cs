@@ -31,7 +31,7 @@ namespace Ixnovio.Tests
         {
             EnterBase("4000000000000001");
 
-            Assert.Equal(new[] { ParcelBuildingTypeEnum.CenterTower, ParcelBuildingTypeEnum.LumberYard, ParcelBuildingTypeEnum.House, ParcelBuildingTypeEnum.Barrack },
+            Assert.Equal(new[] { ParcelBuildingTypeEnum.CenterTower, ParcelBuildingTypeEnum.LumberYard, ParcelBuildingTypeEnum.House, ParcelBuildingTypeEnum.Barrack, ParcelBuildingTypeEnum.Turret },
                 Buildings().Select(bb => bb.ParcelBuildingType).OrderBy(tt => tt));
         }
 
@@ -40,10 +40,10 @@ namespace Ixnovio.Tests
         {
             EnterBase("4000000000000002");
 
-            var lot = Build(ParcelBuildingTypeEnum.Turret).LotId;
+            var lot = Build(ParcelBuildingTypeEnum.University).LotId;
             Reload();
 
-            Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.Turret && bb.LotId == lot);
+            Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.University && bb.LotId == lot);
         }
 
         [Fact]
@@ -175,22 +175,22 @@ namespace Ixnovio.Tests
         public void SecondConstructionIsOfferedARuneFinishOfTheFirst()
         {
             EnterBase("4000000000000010");
-            Build(ParcelBuildingTypeEnum.Turret);
+            Build(ParcelBuildingTypeEnum.University);
 
             Purchase(ParcelBuildingTypeEnum.Wall);
             Until(() => View<AlertViewModel>()?.Message == "Only one building may be built or upgraded at a time! Spend 1 runes to finish current construction?", 5);
             Call("AlertViewModel OnAcceptButtonPressed");
             Until(() => State() == BaseViewState.EditingBase, 5);
 
-            Assert.Equal((true, ParcelBuildingTypeEnum.Wall), (Building(ParcelBuildingTypeEnum.Turret).IsDoneBuilding, View<EditBuildingViewModel>().ParcelBuildingType));
+            Assert.Equal((true, ParcelBuildingTypeEnum.Wall), (Building(ParcelBuildingTypeEnum.University).IsDoneBuilding, View<EditBuildingViewModel>().ParcelBuildingType));
         }
 
         [Fact]
         public void BuildMenuEntryAtItsLimitIsUnavailable()
         {
             EnterBase("4000000000000011");
-            Build(ParcelBuildingTypeEnum.Turret);
 
+            // The tutorial's turret.
             var turret = MenuEntry(ParcelBuildingTypeEnum.Turret);
 
             Assert.Equal(("1/1", false, "Unavailable"), (turret.LimitText, turret.Unlocked, turret.PurchaseText));
@@ -303,11 +303,15 @@ namespace Ixnovio.Tests
 
         // What the player does.
 
-        /// <summary>A new player on the map presses the base button and closes the tax alert.</summary>
+        /// <summary>
+        /// A new player on the map presses the base button and closes the tax alert, then finishes
+        /// the turret the tutorial had them build with runes.
+        /// </summary>
         private void EnterBase(string facebookUserId)
         {
             BootToMap(facebookUserId);
             OpenBase();
+            FinishWithRunes(Building(ParcelBuildingTypeEnum.Turret));
         }
 
         private void OpenBase()
@@ -401,7 +405,7 @@ namespace Ixnovio.Tests
             Call("EditBuildingViewModel OnRuneCompleteButtonPressed");
             Until(() => View<AlertViewModel>() != null, 5);
             Call("AlertViewModel OnAcceptButtonPressed");
-            Until(() => Buildings().All(bb => bb.IsDoneBuilding), 10);
+            Until(() => Buildings().All(bb => bb.IsDoneBuilding) && View<AlertViewModel>() == null, 10);
         }
 
         /// <summary>Claims the citizen once the town hall says one is due.</summary>
