@@ -120,8 +120,9 @@ namespace Ixnovio.Tests
             var player = Host.Find<MapPlayer>().transform;
             var start = player.position;
 
-            // Fixes 20 m apart a few milliseconds from each other: far faster than on foot.
-            for (var step = 1; step <= 4; step++)
+            // A fix where the player stands (the speed is measured from the fix before), then fixes
+            // 20 m apart a few milliseconds from each other: far faster than on foot.
+            for (var step = 0; step <= 4; step++)
             {
                 Game.Execute($"gps 52.5212 {(13.4061 + step * 0.0003).ToString(CultureInfo.InvariantCulture)}");
                 Game.Wait(0.2f);
