@@ -24,7 +24,7 @@ using Zenject;
 namespace Ixnovio.Tests
 {
     /// <summary>
-    /// The tutorial's checkpoint, the card dealer, attacking a scouted base and being attacked,
+    /// The tutorial, every stage of it, and its checkpoint, the card dealer, attacking a scouted base and being attacked,
     /// then the battle rules of 002/src/Battle that the attack rests on.
     /// </summary>
     public class BattleTests : GameTest
@@ -58,14 +58,10 @@ namespace Ixnovio.Tests
             Until(() => Mapping() == MappingState.TutorialDynamic, 10);
             ReadTheLootCratePage();
 
-            PlayTutorialsBaseStages();
+            PlayTutorialFromTheBase();
+
             var baseProvider = Host.Find<BaseViewStateMachine>().GetComponent<GameObjectContext>().Container.Resolve<IBaseProvider>();
             Assert.Contains(baseProvider.LoadedBase.ParcelBuildings.Values, bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.Turret);
-            Call("BuyCardViewModel OnDrawCardButtonClicked");
-            Assert.True(Game.WaitUntil(() => CardDealer() == CardDealerState.TutorialReceivedFirstAxeman, 10));
-            Call("PurchasedCardViewModel OnContinueClicked");
-
-            OnTheMap();
             Assert.False(Game.Resolve<ITutorialService>().IsInTutorial);
         }
 
@@ -76,8 +72,10 @@ namespace Ixnovio.Tests
             PlayTutorialToTheCity();
             Call("TutorialViewModel OnContinuePressed");
             ReadTheLootCratePage();
-            // The turret's stage, a checkpoint, is saved on entering it; the build menu's are not.
+            // The build menu's turret stage, a checkpoint, is saved on entering it; the wait for the
+            // purchase after it is not. Time for the checkpoint to reach the server.
             Assert.True(Game.WaitUntil(() => Stage() == 8, 30));
+            Game.Wait(1);
 
             Game.Execute("reload");
 

@@ -91,11 +91,11 @@ namespace Ixnovio.Tests
         }
 
         /// <summary>
-        /// The base's stages, from the turret in the build menu (its tab opened anew) placed where
-        /// the game puts it, through the barbarians' attack, which the defence ends, and the heal,
-        /// to the card dealer's free card.
+        /// The stages from the base on: the turret in the build menu (its tab opened anew) placed
+        /// where the game puts it, the barbarians' attack, which the defence ends, and the heal, then
+        /// the card dealer's free card, to the map.
         /// </summary>
-        protected void PlayTutorialsBaseStages()
+        protected void PlayTutorialFromTheBase()
         {
             Until(() => Stage() == 8 && Host.Find<BaseViewStateMachine>().StateMachine.State == BaseViewState.TutorialStandby
                 && !Game.Resolve<ILoadingScreenService>().IsActive, 30);
@@ -106,6 +106,10 @@ namespace Ixnovio.Tests
             Until(() => Stage() == 9 && Host.Find<BaseViewStateMachine>().StateMachine.State == BaseViewState.TutorialEditingBase && Host.Find<EditCancelConfirmViewModel>().IsShowing, 10);
             Call("EditCancelConfirmViewModel OnConfirmButtonPressed");
             Until(() => Stage() == 13 && Host.Find<CardDealerStateMachine>()?.StateMachine?.State == CardDealerState.TutorialDrawFreeCard, 150);
+            Call("BuyCardViewModel OnDrawCardButtonClicked");
+            Until(() => Host.Find<CardDealerStateMachine>().StateMachine.State == CardDealerState.TutorialReceivedFirstAxeman, 10);
+            Call("PurchasedCardViewModel OnContinueClicked");
+            OnTheMap();
         }
 
         /// <summary>The whole tutorial (its loot crate left closed), to the map.</summary>
@@ -114,11 +118,7 @@ namespace Ixnovio.Tests
             PlayTutorialToTheCity();
             Call("TutorialViewModel OnContinuePressed");
             ReadTheLootCratePage();
-            PlayTutorialsBaseStages();
-            Call("BuyCardViewModel OnDrawCardButtonClicked");
-            Until(() => Host.Find<CardDealerStateMachine>().StateMachine.State == CardDealerState.TutorialReceivedFirstAxeman, 10);
-            Call("PurchasedCardViewModel OnContinueClicked");
-            OnTheMap();
+            PlayTutorialFromTheBase();
         }
 
         /// <summary>A new player signed in, through the tutorial, on the map.</summary>
