@@ -119,6 +119,7 @@ namespace Ixnovio.Tests
         public void TaxesAreCollectedAndACitizenIsClaimedAtTheTownHall()
         {
             BootToMap("4000000000000006");
+            NextSession();
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
             Until(() => State() == BaseViewState.ShowTaxCollectionAlert, 30);
             Call("TaxCollectionAlertViewModel CollectTaxes");
@@ -292,7 +293,11 @@ namespace Ixnovio.Tests
         [Fact]
         public void TaxAlertIsOfferedOnceASession()
         {
-            EnterBase("4000000000000015");
+            BootToMap("4000000000000015");
+            NextSession();
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+            Until(() => State() == BaseViewState.ShowTaxCollectionAlert, 30);
+            Call("TaxCollectionAlertViewModel OnExitButtonPressed");
 
             Call("WorldButtonViewModel OnWorldButtonPressed");
             OnTheMap();
@@ -372,9 +377,12 @@ namespace Ixnovio.Tests
         private void OpenBase()
         {
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
-            Until(() => State() == BaseViewState.ShowTaxCollectionAlert, 30);
-            Call("TaxCollectionAlertViewModel OnExitButtonPressed");
-            Until(() => State() == BaseViewState.PlayerBaseView, 5);
+            Until(() => State() == BaseViewState.ShowTaxCollectionAlert || State() == BaseViewState.PlayerBaseView && !Game.Resolve<LoadingScreenViewModel>().IsActive, 30);
+            if (Game.WaitUntil(() => State() == BaseViewState.ShowTaxCollectionAlert, 2))
+            {
+                Call("TaxCollectionAlertViewModel OnExitButtonPressed");
+                Until(() => State() == BaseViewState.PlayerBaseView, 5);
+            }
         }
 
         /// <summary>The scene loaded anew, as the game's reset does: the game reads the player from the server again.</summary>

@@ -146,6 +146,16 @@ namespace Ixnovio.Tests
             }
         }
 
+        /// <summary>
+        /// The next session, as a player who comes back: the base offers its taxes once a session,
+        /// and a new player's first session spent that offer on the tutorial's visit to the base.
+        /// </summary>
+        protected void NextSession()
+        {
+            Game.Execute("reload");
+            OnTheMap();
+        }
+
         /// <summary>Runs frames until the condition holds; fails with the states and the views shown.</summary>
         protected void Until(Func<bool> condition, float seconds)
         {

@@ -95,9 +95,7 @@ namespace Ixnovio.Tests
             BootToMap("5000000000000009");
             BuildOutpost();
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
-            Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.ShowTaxCollectionAlert, 30));
-            Call("TaxCollectionAlertViewModel OnExitButtonPressed");
-            Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.PlayerBaseView, 5));
+            Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.PlayerBaseView, 30));
 
             Call("OutpostsButtonViewModel OnOutpostsButtonPressed");
 

@@ -337,6 +337,7 @@ namespace Ixnovio.Tests
         private int OpenTaxAlert(string facebookUserId)
         {
             BootToMap(facebookUserId);
+            NextSession();
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
             Until(() => BaseView() == BaseViewState.ShowTaxCollectionAlert, 30);
             return Gold();

@@ -541,8 +541,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
             );
 
             // The tax alert is offered at most once per lifetime of this component, even if the
-            // reserve is zero on the first check; not in the tutorial, whose steps it would hold.
-            if (!_hasShownTaxCollectionAlert && !_tutorialService.IsInTutorial)
+            // reserve is zero on the first check.
+            if (!_hasShownTaxCollectionAlert)
             {
                 _hasShownTaxCollectionAlert = true;
 
