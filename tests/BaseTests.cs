@@ -95,9 +95,9 @@ namespace Ixnovio.Tests
             FinishWithRunes(GreatHall());
             Reload();
 
-            // Level 2 costs 500 gold and 300 wood; its five minutes cost five runes (one went on the tutorial's turret).
+            // Level 2 costs 100 gold and 300 wood; its five minutes cost five runes (one went on the tutorial's turret).
             var bars = View<ResourceBarsViewModel>();
-            Assert.Equal((2u, true, 0, 200, 50 - 1 - 5), (GreatHall().BuildingLevel, GreatHall().IsDoneBuilding, bars.Gold, bars.Wood, bars.Runes));
+            Assert.Equal((2u, true, 400, 200, 50 - 1 - 5), (GreatHall().BuildingLevel, GreatHall().IsDoneBuilding, bars.Gold, bars.Wood, bars.Runes));
         }
 
         [Fact]
