@@ -213,10 +213,7 @@ namespace Ixnovio.Tests
                 Outcome = (uint)Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Defeat
             };
 
-            Game.Run(() => OneSignal.Deliver(new Dictionary<string, object>
-            {
-                [((int)NotificationTypeEnum.PlayerBaseAttacked).ToString()] = Convert.ToBase64String(ProtobufSerializer.Serialize(attack))
-            }));
+            Push(attack);
 
             var popup = Game.Resolve<BattleResultViewModel>();
             Until(() => Game.Resolve<NotificationPopupMainViewModel>().ActiveViews.Contains(popup), 10);
@@ -246,10 +243,7 @@ namespace Ixnovio.Tests
                 ResourcesRaided = new List<ResourceProto> { new ResourceProto { ResourceType = (uint)ItemTypeEnum.Wood, ResourceValue = 200 } }
             };
 
-            Game.Run(() => OneSignal.Deliver(new Dictionary<string, object>
-            {
-                [((int)NotificationTypeEnum.PlayerOutpostRaided).ToString()] = Convert.ToBase64String(ProtobufSerializer.Serialize(raid))
-            }));
+            Push(raid);
 
             var popup = Game.Resolve<OutpostLootedViewModel>();
             Until(() => Game.Resolve<NotificationPopupMainViewModel>().ActiveViews.Contains(popup), 10);
@@ -325,6 +319,15 @@ namespace Ixnovio.Tests
             {
                 (Application.version, Configuration.CurApiManifestUrl) = (oldVersion, oldManifest);
             }
+        }
+
+        /// <summary>The push the server sends for a notification, keyed by its type, as the phone receives it.</summary>
+        private void Push(NotificationDataProto notification)
+        {
+            Game.Run(() => OneSignal.Deliver(new Dictionary<string, object>
+            {
+                [notification.NotificationType.ToString()] = Convert.ToBase64String(ProtobufSerializer.Serialize(notification))
+            }));
         }
 
         /// <summary>The phone loses its network (or gets it back), as the start's command turns it.</summary>

@@ -682,9 +682,9 @@ namespace GameServer
             foreach (var unit in deployed)
             {
                 // The client places no unit it has no stats for.
-                var stats = Stats(player, unit.UnitType, Card(player, unit.UnitType)?.CurrentLevel ?? 0);
-                if (stats != null)
+                if (W.Stats(player, unit.UnitType) is { } proto)
                 {
+                    var stats = (TroopUnit)proto;
                     battle.AddAttackingUnitAtTime(new AsyncPathfindingAttackUnit(battle, new GridPosition((int)unit.LotPlacement, size, size), stats.Hp, stats.Range, stats.Speed,
                         stats.Damage, stats.HitSpeed, stats.PreferredTarget, stats.DamageDelay, stats.AttackType), unit.DeployAt);
                 }
@@ -726,7 +726,7 @@ namespace GameServer
                 else if (building.ParcelBuildingType == ParcelBuildingTypeEnum.SentryPost)
                 {
                     var spawns = building.DefenseUnitsGenerationTimeSpans.TryGetValue(level, out var times) ? times : new List<TimeSpan> { TimeSpan.FromSeconds(30) };
-                    var sentry = Stats(player, (uint)TroopTypeEnum.SentryUnit, 1) ?? new TroopUnit { TroopType = TroopTypeEnum.SentryUnit, Speed = 0.5f, HitSpeed = 1.43f, Hp = 61,
+                    var sentry = W.Stats(player, (uint)TroopTypeEnum.SentryUnit, 1) is { } proto ? (TroopUnit)proto : new TroopUnit { TroopType = TroopTypeEnum.SentryUnit, Speed = 0.5f, HitSpeed = 1.43f, Hp = 61,
                         Damage = 12.87f, Range = 1, AttackType = AttackTypeEnum.Ground, PreferredTarget = PreferredTargetEnum.Nearest };
                     buildings.Add(new SentryBattleBuilding(battle, position, size, hitPoints, range, 2, spawns, sentry));
                 }
@@ -742,13 +742,6 @@ namespace GameServer
                 }
             }
             return buildings;
-        }
-
-        /// <summary>A troop's stats at a level from the player's data, as the client's army provider gives them.</summary>
-        private static TroopUnit Stats(Player player, uint type, uint level)
-        {
-            var stats = player.Data.TroopStats;
-            return stats != null && stats.TryGetValue(type, out var levels) && levels.TryGetValue(level, out var unit) ? (TroopUnit)unit : null;
         }
 
         /// <summary>

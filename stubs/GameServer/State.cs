@@ -343,8 +343,14 @@ namespace GameServer
         public TroopUnitProto Stats(Player player, uint type)
         {
             var card = player.Data.UpdatedCardInventory.FirstOrDefault(cc => cc.MercenaryType == type);
+            return card != null ? Stats(player, type, card.CurrentLevel) : null;
+        }
+
+        /// <summary>A troop's stats at a level from the player's data.</summary>
+        public TroopUnitProto Stats(Player player, uint type, uint level)
+        {
             var stats = player.Data.TroopStats;
-            return card != null && stats != null && stats.TryGetValue(type, out var byLevel) && byLevel.TryGetValue(card.CurrentLevel, out var unit) ? unit : null;
+            return stats != null && stats.TryGetValue(type, out var byLevel) && byLevel.TryGetValue(level, out var unit) ? unit : null;
         }
 
         public ResourceProto Resource(Player player, ItemTypeEnum type)
