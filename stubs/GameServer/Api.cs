@@ -1,8 +1,10 @@
 // Stand-in for the game's server: the API routes the client calls, answered from the state in
 // State.cs. Costs come from the data file's tables (building, research, troop, card, scholar,
 // claim, dealer, scouting and battle costs; runes a started minute left) and are taken, or the
-// call is refused with part 003's ErrorTypeEnum when the player has too little. Taxes and
-// outposts fill over time at their rates up to their caps; achievements count what they track.
+// call is refused with part 003's ErrorTypeEnum when the player has too little, or lacks what the
+// tables ask (a citizen's wait and capacity, the great hall's level and citizens an upgrade
+// needs, a reached task tier). Taxes and outposts fill over time at their rates up to their caps;
+// an ad's collection pays the boost multiplier times a plain one; achievements count what they track.
 // Battles are replayed with part 002's battle code; what the client sends is stored, and times
 // come from the data file's tables (zero where none is given).
 // Tile buildings carry Location "x,y" (the tile); lots are ids x*32+y on the base's 32x32 grid.
@@ -180,10 +182,22 @@ namespace GameServer
             });
 
             // Great hall: citizens and tax.
+            // A citizen comes once the last one's time (the data's CitizenWait) is up, within the houses' capacity.
             Program.On("POST", "api/player/inventory/citizen", call =>
             {
-                call.Player.Data.CitizenCount += 1;
-                W.Resource(call.Player, ItemTypeEnum.Citizen).ResourceValue = (int)call.Player.Data.CitizenCount;
+                var data = call.Player.Data;
+                var citizens = W.Resource(call.Player, ItemTypeEnum.Citizen);
+                if (data.NextCitizenAvailableAt > call.Now)
+                {
+                    throw new ApiError(ErrorTypeEnum.ClaimingCitizenCurrentlyGeneratingException);
+                }
+                if (data.CitizenCount >= citizens.MaxCapacityValue)
+                {
+                    throw new ApiError(data.CitizenCount > citizens.MaxCapacityValue ? ErrorTypeEnum.ClaimingCitizenBeyondMaxCitizenCountException : ErrorTypeEnum.ClaimingCitizenWhileAtCitizenCapacityException);
+                }
+                data.CitizenCount += 1;
+                data.NextCitizenAvailableAt = call.Now + W.Data.CitizenWait;
+                citizens.ResourceValue = (int)data.CitizenCount;
                 return Retrieve(call);
             });
             Program.On("PATCH", "api/player/inventory/citizen", call =>
@@ -300,6 +314,11 @@ namespace GameServer
                 {
                     throw new ApiError(ErrorTypeEnum.None, "No such achievement");
                 }
+                // Part 003 has no refusal of its own for a tier whose task is not reached.
+                if (!achievement.CanCollect)
+                {
+                    throw new ApiError(ErrorTypeEnum.None, "Tier not reached");
+                }
                 if (achievement.TieredRewards != null && achievement.TieredRewards.TryGetValue(achievement.CurrentTier, out var rewards))
                 {
                     W.Add(call.Player, rewards);
@@ -350,12 +369,13 @@ namespace GameServer
                         data.TaxBoostStartAt = call.Now;
                         data.TaxBoostEndAt = call.Now + data.TaxBoostDuration;
                         break;
+                    // The collections' ads pay the data's boost multiplier times a plain collection.
                     case AdTypeEnum.BoostTaxCollection:
-                        answer.CollectedResources = new List<ResourceProto> { CollectTax(call.Player, call.Now) };
+                        answer.CollectedResources = new List<ResourceProto> { CollectTax(call.Player, call.Now, (int)data.TaxBoostMultiplier) };
                         break;
                     case AdTypeEnum.BoostOutpostCollection:
                         var outposts = W.Owned(call.Player).Where(IsOutpost).ToList();
-                        answer.CollectedResources = outposts.Select(ee => CollectOutpost(call.Player, ee)).ToList();
+                        answer.CollectedResources = outposts.Select(ee => CollectOutpost(call.Player, ee, call.Now, (int)data.TaxBoostMultiplier)).ToList();
                         answer.UpdatedOutposts = outposts.Select(ee => W.View(ee, call.Player)).ToList();
                         break;
                 }
@@ -390,7 +410,7 @@ namespace GameServer
             Program.On("PUT", "api/tile/collectFromAllOutposts", call =>
             {
                 var outposts = W.Owned(call.Player).Where(IsOutpost).ToList();
-                var collected = outposts.Select(ee => CollectOutpost(call.Player, ee)).ToList();
+                var collected = outposts.Select(ee => CollectOutpost(call.Player, ee, call.Now)).ToList();
                 return Resources(call.Player, new CollectFromAllOutpostsProtoResponse { UpdatedOutposts = outposts.Select(ee => W.View(ee, call.Player)).ToList(), CollectedResources = collected, AlertIcons = call.Player.Data.AlertIcons });
             });
             Program.On("GET", "api/tile/{x},{y}/parcel/{parcel}", call =>
@@ -468,6 +488,14 @@ namespace GameServer
                 {
                     if (request.UpgradeLevel)
                     {
+                        if (building.LevelAvailableAt > call.Now)
+                        {
+                            throw new ApiError(ErrorTypeEnum.UpgradeTileBuildingCurrentlyUpgradingException);
+                        }
+                        if (building.GreatHallLevelRequired != null && building.GreatHallLevelRequired.TryGetValue((uint)building.BuildingLevel + 1, out var level) && (W.GreatHall(call.Player)?.BuildingLevel ?? 0) < level)
+                        {
+                            throw new ApiError(ErrorTypeEnum.GreatHallNotAtRequiredLevelForTileBuildingUpgradeException);
+                        }
                         W.Take(call.Player, Cost(building.BuildCost, (uint)building.BuildingLevel + 1), ErrorTypeEnum.InsufficientResoucesForTileBuildingConstructionException);
                     }
                     building.BuildingLevel = Math.Max(1, building.BuildingLevel + (request.UpgradeLevel ? 1 : -1));
@@ -483,7 +511,7 @@ namespace GameServer
                 {
                     throw new ApiError(ErrorTypeEnum.CollectingFromUnavailableOutpostException);
                 }
-                var collected = entity.OwnerId == call.Player.Id ? CollectOutpost(call.Player, entity) : RaidOutpost(call, entity);
+                var collected = entity.OwnerId == call.Player.Id ? CollectOutpost(call.Player, entity, call.Now) : RaidOutpost(call, entity);
                 return Resources(call.Player, new BuildingPatchProtoResponse { CollectedResources = new List<ResourceProto> { collected }, UpdatedBuilding = W.View(entity, call.Player), AlertIcons = call.Player.Data.AlertIcons });
             });
             Program.On("DELETE", "api/tile/{x},{y}/parcel/{parcel}", call =>
@@ -539,6 +567,15 @@ namespace GameServer
                 }
                 if (request.UpgradeLevel)
                 {
+                    // The next level asks the great hall's level and, of the great hall, the citizens its tables give.
+                    if (lot.UpgradeGhLevelRequired != null && lot.UpgradeGhLevelRequired.TryGetValue(lot.BuildingLevel + 1, out var level) && (W.GreatHall(call.Player)?.BuildingLevel ?? 0) < level)
+                    {
+                        throw new ApiError(ErrorTypeEnum.GreatHallNotAtRequiredLevelForLotBuildingUpgradeException);
+                    }
+                    if (lot == W.GreatHall(call.Player) && lot.CitizenCountRequired != null && lot.CitizenCountRequired.TryGetValue(lot.BuildingLevel + 1, out var citizens) && call.Player.Data.CitizenCount < citizens)
+                    {
+                        throw new ApiError(ErrorTypeEnum.CitizenNotAtRequiredCountForGreatHallUpgradeException);
+                    }
                     W.Take(call.Player, Cost(lot.BuildCost, lot.BuildingLevel + 1), ErrorTypeEnum.InsufficientResoucesForLotBuildingConstructionException);
                     lot.BuildingLevel += 1;
                     lot.LevelStartAt = call.Now;
@@ -726,8 +763,7 @@ namespace GameServer
                 else if (building.ParcelBuildingType == ParcelBuildingTypeEnum.SentryPost)
                 {
                     var spawns = building.DefenseUnitsGenerationTimeSpans.TryGetValue(level, out var times) ? times : new List<TimeSpan> { TimeSpan.FromSeconds(30) };
-                    var sentry = W.Stats(player, (uint)TroopTypeEnum.SentryUnit, 1) is { } proto ? (TroopUnit)proto : new TroopUnit { TroopType = TroopTypeEnum.SentryUnit, Speed = 0.5f, HitSpeed = 1.43f, Hp = 61,
-                        Damage = 12.87f, Range = 1, AttackType = AttackTypeEnum.Ground, PreferredTarget = PreferredTargetEnum.Nearest };
+                    var sentry = (TroopUnit)W.Stats(player, (uint)TroopTypeEnum.SentryUnit, 1);
                     buildings.Add(new SentryBattleBuilding(battle, position, size, hitPoints, range, 2, spawns, sentry));
                 }
                 else if (building.ParcelBuildingType == ParcelBuildingTypeEnum.Mortar)
@@ -857,10 +893,10 @@ namespace GameServer
             return new List<UpdatedAchievementProto> { updated };
         }
 
-        private static ResourceProto CollectTax(Player player, DateTime now)
+        private static ResourceProto CollectTax(Player player, DateTime now, int boost = 1)
         {
             var data = player.Data;
-            var tax = new ResourceProto { ResourceType = (uint)ItemTypeEnum.Gold, ResourceValue = data.TaxReserve };
+            var tax = new ResourceProto { ResourceType = (uint)ItemTypeEnum.Gold, ResourceValue = data.TaxReserve * boost };
             W.Add(player, new[] { tax });
             data.TaxReserve = 0;
             data.TaxLastCollectedAt = now;
@@ -873,13 +909,13 @@ namespace GameServer
         }
 
         // Moves what an outpost has stored into the inventory.
-        private static ResourceProto CollectOutpost(Player player, Entity outpost)
+        private static ResourceProto CollectOutpost(Player player, Entity outpost, DateTime now, int boost = 1)
         {
             var stored = outpost.Building.BuildingResource ?? new ResourceProto { ResourceType = (uint)ItemTypeEnum.Wood };
-            var collected = new ResourceProto { ResourceType = stored.ResourceType, ResourceValue = stored.ResourceValue };
+            var collected = new ResourceProto { ResourceType = stored.ResourceType, ResourceValue = stored.ResourceValue * boost };
             W.Add(player, new[] { collected });
             outpost.Building.BuildingResource = new ResourceProto { ResourceType = stored.ResourceType, MaxCapacityValue = stored.MaxCapacityValue };
-            outpost.Building.LastInteraction = DateTime.UtcNow;
+            outpost.Building.LastInteraction = now;
             return collected;
         }
 
@@ -905,7 +941,7 @@ namespace GameServer
             {
                 W.Settle(owner, call.Now);
             }
-            var plunder = CollectOutpost(call.Player, outpost);
+            var plunder = CollectOutpost(call.Player, outpost, call.Now);
             if (plunder.ResourceValue <= 0)
             {
                 throw new ApiError(ErrorTypeEnum.NoResourcesToRaidFromOutpostException);

@@ -42,6 +42,8 @@ namespace GameServer
         public TimeSpan BattleCooldown { get; set; }
         // How long a raided outpost is shielded from the next raid.
         public TimeSpan OutpostRaidShield { get; set; }
+        // How long after a citizen is claimed the next one comes.
+        public TimeSpan CitizenWait { get; set; }
         // InAppPurchaseTypeEnum value -> what the purchase adds.
         public Dictionary<uint, List<ResourceProto>> Purchases { get; set; }
         // Card level -> the cards and the cost its next level-up asks (NextLevelCount, UpgradeCost).
