@@ -14,6 +14,7 @@ using Ixnovio.Tutorial.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using Zenject;
 
 namespace Ixnovio.Tests
 {
@@ -85,7 +86,6 @@ namespace Ixnovio.Tests
             EnterBase("4000000000000004");
             Open(GreatHall(), BaseViewState.TownHall);
             ClaimCitizen();
-            ClaimCitizen();
             Call("TownHallViewModel OnExitButtonPressed");
 
             OpenUpgrade(GreatHall());
@@ -129,7 +129,10 @@ namespace Ixnovio.Tests
             Open(GreatHall(), BaseViewState.TownHall);
             ClaimCitizen();
 
+            // The next citizen comes after the data file's wait: the town hall counts it down, and the server refuses it before.
             Assert.Equal(1, View<TownHallViewModel>().CitizenCount);
+            Assert.NotEqual("Claim!", View<TownHallViewModel>().TimeUntilNextCitizenText);
+            Assert.Equal(ErrorTypeEnum.ClaimingCitizenCurrentlyGeneratingException, Refusal(() => Game.Resolve<IGreatHallProvider>().CreateCitizen()));
         }
 
         [Fact]
@@ -263,17 +266,21 @@ namespace Ixnovio.Tests
             Until(() => View<BarracksViewModel>().CanClickMinus && View<ResourceBarsViewModel>().Gold == 500 - 7 * 25, 10);
         }
 
-        // Upgrades: the great hall's citizens.
+        // Upgrades: the great hall's citizens and level.
 
         [Fact]
-        public void GreatHallUpgradeWaitsForItsCitizens()
+        public void UpgradesWaitForTheGreatHallsCitizensAndLevel()
         {
             EnterBase("4000000000000013");
 
             OpenUpgrade(GreatHall());
 
             var citizens = View<UpgradeViewModel>().UpgradeRequirementsList.Single(rr => rr.ResourceType == ItemTypeEnum.Citizen);
-            Assert.Equal((false, false, 0u, 2u), (View<UpgradeViewModel>().EnableUpgradeButton, citizens.MeetsRequirement, citizens.CurrentAmount, citizens.RequiredAmount));
+            Assert.Equal((false, false, 0u, 1u), (View<UpgradeViewModel>().EnableUpgradeButton, citizens.MeetsRequirement, citizens.CurrentAmount, citizens.RequiredAmount));
+            // Past the disabled buttons the server refuses too: the great hall without its citizen, the house's second level before the great hall's.
+            var bases = Host.Find<BaseViewStateMachine>().GetComponent<GameObjectContext>().Container.Resolve<IBaseProvider>();
+            Assert.Equal(ErrorTypeEnum.CitizenNotAtRequiredCountForGreatHallUpgradeException, Refusal(() => bases.UpgradeBuilding(GreatHall()).Then(_ => { })));
+            Assert.Equal(ErrorTypeEnum.GreatHallNotAtRequiredLevelForLotBuildingUpgradeException, Refusal(() => bases.UpgradeBuilding(Building(ParcelBuildingTypeEnum.House)).Then(_ => { })));
         }
 
         // Town hall: the name, the tax alert.

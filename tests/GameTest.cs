@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using Example;
 using Facebook.Unity;
+using Ixnovio.Api.Exceptions;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Modules.Authentication;
 using Ixnovio.Mobile.Modules.Baseview;
@@ -17,6 +18,7 @@ using Ixnovio.Mobile.UI.LoadingScreen;
 using Ixnovio.Mobile.UI.DialogService.ViewModels;
 using Ixnovio.Tutorial;
 using Ixnovio.Tutorial.UI;
+using RSG;
 using UnityEngine;
 using Xunit;
 
@@ -160,6 +162,19 @@ namespace Ixnovio.Tests
         protected void Until(Func<bool> condition, float seconds)
         {
             Assert.True(Game.WaitUntil(condition, seconds), string.Join("\n", Game.Execute("state").Concat(Game.Execute("list shown"))));
+        }
+
+        /// <summary>
+        /// The server's refusal of a request the game's own code sends, made where the screen would
+        /// not let the player (past a disabled button); null if the server took it.
+        /// </summary>
+        protected ErrorTypeEnum? Refusal(Func<IPromise> request)
+        {
+            ErrorTypeEnum? refusal = null;
+            var answered = false;
+            Game.Run(() => request().Done(() => answered = true, ex => { refusal = ((ApiResponseException)ex).ApiErrorType; answered = true; }));
+            Until(() => answered, 10);
+            return refusal;
         }
 
         /// <summary>Presses a bound method's button.</summary>

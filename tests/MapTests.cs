@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using Example;
 using Ixnovio.Communication.Protobuf;
+using Ixnovio.Mobile.Bridge;
 using Ixnovio.Mobile.Modules.Baseview;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Modules.Mapping;
@@ -58,6 +59,9 @@ namespace Ixnovio.Tests
         {
             BootToMap("5000000000000008");
             var outpost = BuildOutpost();
+            // Past the panel the server refuses too: an outpost still being built, then one the great hall's level does not allow.
+            ErrorTypeEnum? Upgrade() => Refusal(() => Game.Resolve<IPlayerBuildingsProvider>().UpgradeBuilding((int)outpost.Entity.Location.x, (int)outpost.Entity.Location.y, (int)outpost.Entity.ParcelId, outpost.Entity.EntityId).Then(_ => { }));
+            Assert.Equal(ErrorTypeEnum.UpgradeTileBuildingCurrentlyUpgradingException, Upgrade());
             OpenOutpost(outpost);
             FinishWithRunes();
             OpenOutpost(outpost);
@@ -73,6 +77,7 @@ namespace Ixnovio.Tests
 
             Assert.Equal(MappingState.OutpostUpgrade, Mapping());
             Assert.Equal(1, outpost.Entity.BuildingLevel);
+            Assert.Equal(ErrorTypeEnum.GreatHallNotAtRequiredLevelForTileBuildingUpgradeException, Upgrade());
         }
 
         [Fact]
@@ -230,6 +235,8 @@ namespace Ixnovio.Tests
             Game.Run(() => task.OnCollectButtonPressed());
 
             Assert.True(Game.WaitUntil(() => Bars().Gold == 600 && task.Tier == 2 && !task.CanCollect, 5));
+            // The next tier, not reached, is refused past the button too (part 003 has no code of its own for it).
+            Assert.Equal(ErrorTypeEnum.None, Refusal(() => Game.Resolve<IAchievementsProvider>().CollectAchievement(AchievementTypeEnum.EmpireBuilder).Then(_ => { })));
         }
 
         [Fact]

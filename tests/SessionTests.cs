@@ -173,8 +173,8 @@ namespace Ixnovio.Tests
 
             Call("TaxCollectionAlertViewModel WatchAd");
 
-            // What the alert showed and what built up since.
-            Until(() => BaseView() == BaseViewState.PlayerBaseView && Gold() >= gold + tax, 10);
+            // The data file's boost multiplier (2) times what the alert showed and what built up since.
+            Until(() => BaseView() == BaseViewState.PlayerBaseView && Gold() >= gold + 2 * tax, 10);
             Assert.Equal(shown + 1, AdNetwork.Shown.Count);
         }
 
