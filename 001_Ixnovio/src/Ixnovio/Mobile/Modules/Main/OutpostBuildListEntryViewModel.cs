@@ -554,6 +554,8 @@ namespace Ixnovio.Mobile.Modules.Main
                     // refresh run against the new entry.
                     BuildingType = found;
                     BuildingAmount = found.CurrentBuildingCount;
+                    // The count decides Unlocked; a deletion changes nothing else that checks it again.
+                    UpdatePurchasable();
                 }
             }
             catch (Exception ex)

@@ -13,9 +13,7 @@ using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Signals;
 using Ixnovio.Mobile.Sounds;
 using Ixnovio.Mobile.StateMachine;
-using Ixnovio.Mobile.Time;
 using Ixnovio.Mobile.UI;
-using Ixnovio.Mobile.UI.DialogService;
 using Ixnovio.Tutorial;
 using UnityEngine;
 using Zenject;
@@ -37,7 +35,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private IMapBuildingProvider _mapBuildingProvider;
         private IPlayerBuildingsProvider _playerBuildingsProvider;
         private IAlertIconService _alertIconService;
-        private IDialogService _dialogService;
         private GameStateSignal _gameStateSignal;
         private ISoundProvider _soundProvider;
         private ISoundService _soundService;
@@ -96,7 +93,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
             IMapBuildingProvider mapBuildingProvider,
             IPlayerBuildingsProvider playerBuildingsProvider,
             IAlertIconService alertIconService,
-            IDialogService dialogService,
             GameStateSignal gameStateSignal,
             ISoundProvider soundProvider,
             ISoundService soundService,
@@ -110,7 +106,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
             _mapBuildingProvider = mapBuildingProvider;
             _playerBuildingsProvider = playerBuildingsProvider;
             _alertIconService = alertIconService;
-            _dialogService = dialogService;
             _gameStateSignal = gameStateSignal;
             _soundProvider = soundProvider;
             _soundService = soundService;
@@ -304,7 +299,8 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
         /// <summary>
         /// Once a session, on the map: when an outpost is full, the alert offers to collect from
-        /// all of them.
+        /// all of them. The player's buildings are read again first: the server places a new
+        /// player's base and first outposts when the map first asks for a tile, after sign-in.
         /// </summary>
         private void CheckOutpostCollection()
         {
@@ -314,7 +310,8 @@ namespace Ixnovio.Mobile.Modules.Mapping
             }
 
             _hasCheckedOutpostCollection = true;
-            _playerBuildingsProvider.GetPlayerOutposts()
+            _playerBuildingsProvider.Setup()
+                .Then(() => _playerBuildingsProvider.GetPlayerOutposts())
                 .Done(outposts =>
                 {
                     var allOutposts = outposts.ToList();
@@ -468,40 +465,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private void OnEnemyOutpostExitPressed()
         {
             ChangeGameStateSignal.Fire(MappingState.Default);
-        }
-
-        /// <summary>
-        /// Once the alert is accepted, the outpost is raided through the route that collects from
-        /// outposts. The answer's inventory reaches the player's inventory through the API's
-        /// response handler; the panel shows it, and what the outpost holds after the raid.
-        /// </summary>
-        private void OnEnemyOutpostRaidPressed()
-        {
-            var outpost = _enemyOutpostViewModel.EnemyOutpost;
-            _dialogService.DisplayAlert("Raid Outpost?", $"Steal the <color=yellow>{outpost.BuildingResource.ResourceType}</color> of {outpost.UserNickName}?", true)
-                .Done(accepted =>
-                {
-                    if (!accepted)
-                    {
-                        return;
-                    }
-
-                    _playerBuildingsProvider.CollectOutpost((int)outpost.Location.x, (int)outpost.Location.y, (int)outpost.ParcelId, outpost.EntityId)
-                        .Done(collection =>
-                        {
-                            // The map's outpost shares this entity, so it shows the raid too.
-                            var raided = collection.UpdatedBuildings.First();
-                            outpost.BuildingResource = raided.BuildingResource;
-                            outpost.NextAvailableRaid = raided.NextAvailableRaid;
-                            _enemyOutpostViewModel.ResourceAmount = raided.BuildingResource.ResourceValue;
-                            _enemyOutpostViewModel.HasNoResources = raided.BuildingResource.ResourceValue <= 0;
-                            _enemyOutpostViewModel.HasShield = raided.NextAvailableRaid > IxnovioTime.UtcNow;
-                            var owned = collection.UpdatedPlayerInventory.First(resource => resource.ResourceType == raided.BuildingResource.ResourceType);
-                            _enemyOutpostViewModel.InventoryAmount = owned.ResourceValue;
-                            _enemyOutpostViewModel.IsAtMaxCapacity = owned.ResourceValue >= owned.ResourceMaxCapacity;
-                            _enemyOutpostViewModel.CollectResource();
-                        }, ex => _dialogService.DisplayAlert(string.Empty, ex.Message, "Ok", false));
-                });
         }
 
         /// <summary>
@@ -959,7 +922,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
             _resourceBarsViewModel.OnRuneIconPressedAction += OnRuneIconClicked;
             _playerOutpostViewModel.ExitEvent += OnPlayerOutpostExitPressed;
             _enemyOutpostViewModel.ExitEvent += OnEnemyOutpostExitPressed;
-            _enemyOutpostViewModel.RaidEvent += OnEnemyOutpostRaidPressed;
             // The panel's tabs: back to the outpost's details, and to the loot it added.
             _enemyOutpostViewModel.OnNextTapEvent += _enemyOutpostViewModel.ReturnDetails;
             _enemyOutpostViewModel.LootAddedEvent += _enemyOutpostViewModel.RemoveResourceBar;
@@ -971,7 +933,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
             _resourceBarsViewModel.OnRuneIconPressedAction -= OnRuneIconClicked;
             _playerOutpostViewModel.ExitEvent -= OnPlayerOutpostExitPressed;
             _enemyOutpostViewModel.ExitEvent -= OnEnemyOutpostExitPressed;
-            _enemyOutpostViewModel.RaidEvent -= OnEnemyOutpostRaidPressed;
             _enemyOutpostViewModel.OnNextTapEvent -= _enemyOutpostViewModel.ReturnDetails;
             _enemyOutpostViewModel.LootAddedEvent -= _enemyOutpostViewModel.RemoveResourceBar;
             _outpostUpgradeViewModel.ExitEvent -= OnOutpostUpgradeExitPressed;
