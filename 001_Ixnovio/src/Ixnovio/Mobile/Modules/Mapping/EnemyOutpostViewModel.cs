@@ -1,4 +1,3 @@
-using Ixnovio.Api.Poco;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.UI;
 using UnityEngine;
@@ -47,11 +46,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
         #endregion
 
         #region Properties
-
-        /// <summary>
-        ///     The outpost shown, set when it is tapped
-        /// </summary>
-        public MapEntity EnemyOutpost { get; set; }
 
         /// <summary>
         ///     The type of resource that is in the enemy outpost

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using RSG;
 using Ixnovio.Api.Poco;
 using Ixnovio.Common;
@@ -19,7 +20,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
     /// Map building for an outpost (a lumber mill or a stone quarry). While it is being built or
     /// upgraded a loading bar stands over it; once built, the player's own outpost shows a bubble
     /// to collect what it produced. Tapping the player's outpost opens its panel (rotate, upgrade,
-    /// finish with runes); tapping another player's shows what it holds.
+    /// finish with runes); tapping another player's shows what it holds, to raid.
     /// </summary>
     public class Outpost : MapBuilding
     {
@@ -221,6 +222,10 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 _playerOutpostViewModel.RotateEvent += Rotate;
                 _playerOutpostViewModel.ShowUpgradeEvent += ShowUpgrade;
             }
+            else
+            {
+                _enemyOutpostViewModel.RaidEvent += Raid;
+            }
             _mappingStateSignal += OnMappingStateChanged;
         }
 
@@ -245,6 +250,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             _isSelected = false;
             _playerOutpostViewModel.RotateEvent -= Rotate;
             _playerOutpostViewModel.ShowUpgradeEvent -= ShowUpgrade;
+            _enemyOutpostViewModel.RaidEvent -= Raid;
             _mappingStateSignal -= OnMappingStateChanged;
             if (_outpostUpgradeViewModel.OnUpgradeCallback == (Action)Upgrade)
             {
@@ -300,6 +306,24 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 });
         }
 
+        /// <summary>
+        /// Another player's outpost is raided through the route that collects from outposts; the
+        /// answer's inventory reaches the player's inventory through the API's response handler,
+        /// and the panel shows what both hold after the raid.
+        /// </summary>
+        private void Raid()
+        {
+            _playerBuildingsProvider.CollectOutpost((int)Entity.Location.x, (int)Entity.Location.y, (int)Entity.ParcelId, Entity.EntityId)
+                .Done(collection =>
+                {
+                    var raided = collection.UpdatedBuildings.First();
+                    Entity.BuildingResource = raided.BuildingResource;
+                    Entity.NextAvailableRaid = raided.NextAvailableRaid;
+                    SetupEnemyOutpostViewModel();
+                    _enemyOutpostViewModel.CollectResource();
+                }, ex => _dialogService.DisplayAlert(string.Empty, ex.Message, "Ok", false));
+        }
+
         private void OnBuildingChanged(MapEntity changed)
         {
             // A destroyed outpost stops listening.
@@ -332,7 +356,6 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private void SetupEnemyOutpostViewModel()
         {
             var resource = Entity.BuildingResource;
-            _enemyOutpostViewModel.EnemyOutpost = Entity;
             _enemyOutpostViewModel.ResourceType = resource.ResourceType;
             _enemyOutpostViewModel.ResourceAmount = resource.ResourceValue;
             _enemyOutpostViewModel.HasNoResources = resource.ResourceValue <= 0;
