@@ -93,7 +93,10 @@ namespace Ixnovio.Tests
         public void BaseOutpostListPadsTheOutpostsWithOpenThenLockedPlotsToTwelveRows()
         {
             BootToMap("5000000000000009");
-            BuildOutpost();
+            // The first outpost collected on the map stays one row.
+            Call("ResourceCollectionBubbleViewModel OnBubblePressed");
+            Assert.True(Game.WaitUntil(() => Bars().Wood == 1000, 5));
+            var outpost = BuildOutpost();
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
             Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.PlayerBaseView, 30));
 
@@ -105,6 +108,18 @@ namespace Ixnovio.Tests
             // Three land claims, one of them the base's: the first outpost and the new one, then locked plots.
             Assert.All(list.Take(2), ee => Assert.Equal(BuildingTypeEnum.LumberMillOutpost, ee.BuildingTypeEnum));
             Assert.All(list.Skip(2), ee => Assert.True(ee.IsVacancy && ee.IsLocked));
+
+            // The new outpost deleted, its parcel is claimed again at once.
+            Game.Run(() => list[1].OnDeleteButtonPressed());
+            Accept("Question?");
+            Call("OutpostsViewModel OnExitButtonPressed");
+            // The base done loading, its view is back before the map is chosen.
+            Assert.True(Game.WaitUntil(() => !Game.Resolve<LoadingScreenViewModel>().IsActive, 30));
+            Game.Wait(0.5f);
+            Call("WorldButtonViewModel OnWorldButtonPressed");
+            OnTheMap();
+            ClaimLand(BuildingTypeEnum.LumberMillOutpost);
+            Assert.True(Game.WaitUntil(() => OwnOutposts().Any(oo => oo != outpost && oo.Entity.ParcelId == outpost.Entity.ParcelId), 10));
         }
 
         [Fact]
@@ -121,13 +136,9 @@ namespace Ixnovio.Tests
             var wood = Bars().Wood + (int)panel.ResourceAmount;
 
             Call("EnemyOutpostViewModel Raid");
-            Accept("Raid Outpost?");
 
             Assert.True(Game.WaitUntil(() => Bars().Wood == wood && panel.HasShield && !panel.CanRaid, 10));
-            // The answered alert has left before the next raid's comes up.
-            Assert.True(Game.WaitUntil(() => Game.Screen.Find("AlertViewModel") == null, 5));
             Call("EnemyOutpostViewModel Raid");
-            Accept("Raid Outpost?");
             Assert.True(Game.WaitUntil(() => (Game.Screen.Find("AlertViewModel") as AlertViewModel)?.Message?.EndsWith(nameof(ErrorTypeEnum.RaidingShieldedOutpostException)) == true, 5));
             Assert.Equal(wood, Bars().Wood);
         }
