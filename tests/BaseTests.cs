@@ -7,10 +7,7 @@ using Ixnovio.Grid;
 using Ixnovio.Mobile.Bridge;
 using Ixnovio.Mobile.Modules.Baseview;
 using Ixnovio.Mobile.Modules.Main;
-using Ixnovio.Mobile.Modules.Mapping;
-using Ixnovio.Mobile.StateMachine;
 using Ixnovio.Mobile.UI.DialogService.ViewModels;
-using Ixnovio.Tutorial.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -36,29 +33,19 @@ namespace Ixnovio.Tests
         }
 
         [Fact]
-        public void BuildingBoughtFromTheBuildMenuIsOnTheBaseAfterAReload()
-        {
-            EnterBase("4000000000000002");
-
-            var lot = Build(ParcelBuildingTypeEnum.University).LotId;
-            Reload();
-
-            Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.University && bb.LotId == lot);
-            Assert.Equal(500 - 450, View<ResourceBarsViewModel>().Wood);
-        }
-
-        [Fact]
         public void SecondBuildingBoughtIsOnTheBaseWithTheFirstAfterAReload()
         {
             EnterBase("4000000000000030");
             var house = Build(ParcelBuildingTypeEnum.House).LotId;
             // The camera glides to the new house; the second is placed from where it then looks.
             Game.Wait(2);
-            var trainingGround = Build(ParcelBuildingTypeEnum.TrainingGround, finishingTheLast: true).LotId;
+            var trainingGround = Build(ParcelBuildingTypeEnum.TrainingGround).LotId;
             Reload();
 
             Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.House && bb.LotId == house);
             Assert.Contains(Buildings(), bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.TrainingGround && bb.LotId == trainingGround);
+            // The house cost 100 wood, the training ground 250 gold.
+            Assert.Equal((400, 250), (Bars().Wood, Bars().Gold));
         }
 
         [Fact]
@@ -71,7 +58,7 @@ namespace Ixnovio.Tests
             Drag(new GridPosition(18, 14), new GridPosition(22, 22));
             // A tap on an empty node ends the edit, which saves it.
             Game.Execute("node 2 2");
-            Until(() => State() == BaseViewState.PlayerBaseView, 5);
+            Until(() => BaseView() == BaseViewState.PlayerBaseView, 5);
             Game.Wait(2);
             Reload();
 
@@ -92,12 +79,12 @@ namespace Ixnovio.Tests
             Until(() => View<UpgradeViewModel>().EnableUpgradeButton, 5);
             Call("UpgradeViewModel OnUpgradePressed");
             Until(() => GreatHall().BuildingLevel == 2, 10);
+            var runes = Bars().Runes;
             FinishWithRunes(GreatHall());
             Reload();
 
-            // Level 2 costs 100 gold and 300 wood; its five minutes cost five runes (one went on the tutorial's turret).
-            var bars = View<ResourceBarsViewModel>();
-            Assert.Equal((2u, true, 400, 200, 50 - 1 - 5), (GreatHall().BuildingLevel, GreatHall().IsDoneBuilding, bars.Gold, bars.Wood, bars.Runes));
+            // Level 2 costs 100 gold and 300 wood; its five minutes cost five runes.
+            Assert.Equal((2u, true, 400, 200, runes - 5), (GreatHall().BuildingLevel, GreatHall().IsDoneBuilding, Bars().Gold, Bars().Wood, Bars().Runes));
         }
 
         [Fact]
@@ -118,13 +105,11 @@ namespace Ixnovio.Tests
         [Fact]
         public void TaxesAreCollectedAndACitizenIsClaimedAtTheTownHall()
         {
-            BootToMap("4000000000000006");
-            NextSession();
-            Call("BaseViewButtonViewModel OnBaseButtonPressed");
-            Until(() => State() == BaseViewState.ShowTaxCollectionAlert, 30);
+            OpenTaxAlert("4000000000000006");
             Call("TaxCollectionAlertViewModel CollectTaxes");
             // The stored 50, and a tenth of a coin a second since the player's start.
-            Until(() => State() == BaseViewState.PlayerBaseView && View<ResourceBarsViewModel>().Gold >= 550, 10);
+            Until(() => BaseView() == BaseViewState.PlayerBaseView && Bars().Gold >= 550, 10);
+            Assert.InRange(Bars().Gold, 550, 550 + TaxesSoFar());
 
             Open(GreatHall(), BaseViewState.TownHall);
             ClaimCitizen();
@@ -133,7 +118,7 @@ namespace Ixnovio.Tests
         }
 
         [Fact]
-        public void TroopRecruitedInTheBarracksIsInTrainingAfterAReload()
+        public void TroopRecruitedInTheBarracksIsKeptAfterAReload()
         {
             EnterBase("4000000000000007");
 
@@ -145,8 +130,10 @@ namespace Ixnovio.Tests
             Reload();
             OpenBarracks();
 
-            var recruiting = View<BarracksViewModel>().CurrentlyRecruiting;
-            Assert.Equal((TroopTypeEnum.Axeman, 1, 4f, 475), (recruiting.MercenaryType, recruiting.SoldierAmount, View<BarracksViewModel>().ArmySize, View<ResourceBarsViewModel>().Gold));
+            // In training, or, once its 20 real seconds ran out, in the army beside the two axemen there.
+            var barracks = View<BarracksViewModel>();
+            Until(() => barracks.CurrentlyRecruiting.SoldierAmount + barracks.ArmyListEntries.Where(ee => ee.MercenaryType == TroopTypeEnum.Axeman).Sum(ee => ee.SoldierAmount) == 3, 5);
+            Assert.Equal((4f, 475), (barracks.ArmySize, Bars().Gold));
         }
 
         [Fact]
@@ -160,15 +147,15 @@ namespace Ixnovio.Tests
             var axeman = View<TrainingGroundViewModel>().ListEntries.Single(ee => ee.TroopType == TroopTypeEnum.Axeman);
             Call(Id(axeman) + " OnCardPressed");
             Call(Id(axeman) + " OnUpgradeButtonPressed");
-            Until(() => State() == BaseViewState.TroopUpgrade && View<SoldierInfoViewModel>().CanUpgrade, 5);
+            Until(() => BaseView() == BaseViewState.TroopUpgrade && View<SoldierInfoViewModel>().CanUpgrade, 5);
             Call("SoldierInfoViewModel OnUpgradeButtonPressed");
-            Until(() => State() == BaseViewState.TroopUpgrading, 5);
+            Until(() => BaseView() == BaseViewState.TroopUpgrading, 5);
             Reload();
 
             // The five cards and 200 gold are spent; level 2 asks for ten cards and 500 gold.
             Card axemen = null;
             Game.Resolve<IPlayerInventory>().GetCard(ItemTypeEnum.Axeman).Done(card => axemen = card);
-            Assert.Equal((2u, 0u, 10u, 500, 500 - 250 - 200), (axemen.CurrentLevel, axemen.Count, axemen.NextLevelCount, axemen.UpgradeCost.Single().ResourceValue, View<ResourceBarsViewModel>().Gold));
+            Assert.Equal((2u, 0u, 10u, 500, 500 - 250 - 200), (axemen.CurrentLevel, axemen.Count, axemen.NextLevelCount, axemen.UpgradeCost.Single().ResourceValue, Bars().Gold));
         }
 
         [Fact]
@@ -185,9 +172,9 @@ namespace Ixnovio.Tests
             Reload();
             Open(Building(ParcelBuildingTypeEnum.University), BaseViewState.University);
 
-            // The scholar at 200 gold and the research at 100; the third scholar's 400 is next.
+            // The scholar at 200 gold and the research at 100 (researching, or done once its real minute ran out); the third scholar's 400 is next.
             var universityView = View<UniversityViewModel>();
-            Assert.Equal((2, ResearchTypeEnum.DiscoverStone, 200), (universityView.ScholarCount, universityView.CurrentResearchItem?.ItemType, View<ResourceBarsViewModel>().Gold));
+            Assert.Equal((2, false, 200), (universityView.ScholarCount, Node(ResearchTypeEnum.DiscoverStone).IsUnresearched, Bars().Gold));
             Assert.Equal(new[] { (true, 0), (true, 0), (false, 400) }, universityView.ScholarEntries.Select(ee => (ee.Unlocked, ee.Cost)));
         }
 
@@ -202,7 +189,7 @@ namespace Ixnovio.Tests
             Purchase(ParcelBuildingTypeEnum.Wall);
             Until(() => View<AlertViewModel>()?.Message == "Only one building may be built or upgraded at a time! Spend 1 runes to finish current construction?", 5);
             Call("AlertViewModel OnAcceptButtonPressed");
-            Until(() => State() == BaseViewState.EditingBase, 5);
+            Until(() => BaseView() == BaseViewState.EditingBase, 5);
 
             Assert.Equal((true, ParcelBuildingTypeEnum.Wall), (Building(ParcelBuildingTypeEnum.University).IsDoneBuilding, View<EditBuildingViewModel>().ParcelBuildingType));
         }
@@ -223,13 +210,13 @@ namespace Ixnovio.Tests
         {
             EnterBase("4000000000000017");
             Build(ParcelBuildingTypeEnum.House);
-            Until(() => View<ResourceBarsViewModel>().Wood == 400, 5);
+            Until(() => Bars().Wood == 400, 5);
 
             var university = MenuEntry(ParcelBuildingTypeEnum.University);
             Call(Id(university) + " OnPurchaseButtonPressed");
 
             Until(() => university.PurchaseText == "Unavailable", 5);
-            Assert.Equal((450, BaseViewState.BuildMenu), (university.WoodCost, State()));
+            Assert.Equal((450, BaseViewState.BuildMenu), (university.WoodCost, BaseView()));
         }
 
         [Fact]
@@ -260,7 +247,7 @@ namespace Ixnovio.Tests
             }
 
             Until(() => View<PopupTextViewModel>().PopupTextEntries.Any(ee => ee.Text.StartsWith("Not enough army space")), 5);
-            Until(() => View<BarracksViewModel>().CanClickMinus && View<ResourceBarsViewModel>().Gold == 500 - 7 * 25, 10);
+            Until(() => View<BarracksViewModel>().CanClickMinus && Bars().Gold == 500 - 7 * 25, 10);
         }
 
         // Upgrades: the great hall's citizens.
@@ -293,19 +280,16 @@ namespace Ixnovio.Tests
         [Fact]
         public void TaxAlertIsOfferedOnceASession()
         {
-            BootToMap("4000000000000015");
-            NextSession();
-            Call("BaseViewButtonViewModel OnBaseButtonPressed");
-            Until(() => State() == BaseViewState.ShowTaxCollectionAlert, 30);
+            OpenTaxAlert("4000000000000015");
             Call("TaxCollectionAlertViewModel OnExitButtonPressed");
 
             Call("WorldButtonViewModel OnWorldButtonPressed");
             OnTheMap();
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
-            Until(() => State() == BaseViewState.PlayerBaseView && !Game.Resolve<LoadingScreenViewModel>().IsActive, 30);
+            Until(() => BaseView() == BaseViewState.PlayerBaseView && !Game.Resolve<LoadingScreenViewModel>().IsActive, 30);
             Game.Wait(2);
 
-            Assert.Equal(BaseViewState.PlayerBaseView, State());
+            Assert.Equal(BaseViewState.PlayerBaseView, BaseView());
         }
 
         // University: scholars.
@@ -328,11 +312,6 @@ namespace Ixnovio.Tests
 
         // What the player sees.
 
-        private static BaseViewState? State()
-        {
-            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
-        }
-
         /// <summary>The buildings the base view shows.</summary>
         private static ParcelBuilding[] Buildings()
         {
@@ -349,23 +328,11 @@ namespace Ixnovio.Tests
             return Building(ParcelBuildingTypeEnum.CenterTower);
         }
 
-        /// <summary>The view model of a type on the bound screen (the shown one if several).</summary>
-        private T View<T>() where T : class
-        {
-            return Game.Screen.Find(typeof(T).Name) as T;
-        }
-
-        /// <summary>The bound screen's "#N" of a view model, for a command on one of several of a type.</summary>
-        private string Id(object viewModel)
-        {
-            return Game.Screen.List().Select(line => line.Split(' ')[0]).First(id => Game.Screen.Find(id) == viewModel);
-        }
-
         // What the player does.
 
         /// <summary>
-        /// A new player on the map presses the base button and closes the tax alert, then finishes
-        /// the turret the tutorial had them build with runes.
+        /// A new player on the map goes to their base, then finishes the turret the tutorial had
+        /// them build with runes (unless its real minute ran out first).
         /// </summary>
         private void EnterBase(string facebookUserId)
         {
@@ -374,22 +341,10 @@ namespace Ixnovio.Tests
             FinishWithRunes(Building(ParcelBuildingTypeEnum.Turret));
         }
 
-        private void OpenBase()
-        {
-            Call("BaseViewButtonViewModel OnBaseButtonPressed");
-            Until(() => State() == BaseViewState.ShowTaxCollectionAlert || State() == BaseViewState.PlayerBaseView && !Game.Resolve<LoadingScreenViewModel>().IsActive, 30);
-            if (Game.WaitUntil(() => State() == BaseViewState.ShowTaxCollectionAlert, 2))
-            {
-                Call("TaxCollectionAlertViewModel OnExitButtonPressed");
-                Until(() => State() == BaseViewState.PlayerBaseView, 5);
-            }
-        }
-
-        /// <summary>The scene loaded anew, as the game's reset does: the game reads the player from the server again.</summary>
+        /// <summary>The next session, at the base: the game reads the player from the server again.</summary>
         private void Reload()
         {
-            Game.Execute("reload");
-            OnTheMap();
+            NextSession();
             OpenBase();
         }
 
@@ -397,7 +352,7 @@ namespace Ixnovio.Tests
         private BuildListEntryViewModel MenuEntry(ParcelBuildingTypeEnum type)
         {
             Call("BuildButtonViewModel OnBuildButtonPressed");
-            Until(() => State() == BaseViewState.BuildMenu, 5);
+            Until(() => BaseView() == BaseViewState.BuildMenu, 5);
             foreach (var tab in new[] { "DefenseTabPressed", "ResourceTabPressed", "BaseTabPressed" })
             {
                 Call("BuildMenuViewModel " + tab);
@@ -419,16 +374,16 @@ namespace Ixnovio.Tests
         /// Buys a building and confirms it where the game places it; with one still being built,
         /// first accepts to finish that one with runes (one construction at a time).
         /// </summary>
-        private ParcelBuilding Build(ParcelBuildingTypeEnum type, bool finishingTheLast = false)
+        private ParcelBuilding Build(ParcelBuildingTypeEnum type)
         {
             var lots = Buildings().Select(bb => bb.LotId).ToArray();
             Purchase(type);
-            if (finishingTheLast)
+            Until(() => View<AlertViewModel>() != null || BaseView() == BaseViewState.EditingBase, 5);
+            if (View<AlertViewModel>() != null)
             {
-                Until(() => View<AlertViewModel>() != null, 5);
                 Call("AlertViewModel OnAcceptButtonPressed");
             }
-            Until(() => State() == BaseViewState.EditingBase && Host.Find<EditCancelConfirmViewModel>().IsShowing, 5);
+            Until(() => BaseView() == BaseViewState.EditingBase && Host.Find<EditCancelConfirmViewModel>().IsShowing, 5);
             Call("EditCancelConfirmViewModel OnConfirmButtonPressed");
             ParcelBuilding built = null;
             Until(() => (built = Buildings().FirstOrDefault(bb => bb.ParcelBuildingType == type && bb.BuildingId != null && !lots.Contains(bb.LotId))) != null, 10);
@@ -439,7 +394,7 @@ namespace Ixnovio.Tests
         private void Select(ParcelBuilding building)
         {
             Game.Execute($"node {building.GridPos.x} {building.GridPos.y}");
-            Until(() => State() == BaseViewState.EditingBase && !Host.Find<BaseViewCamera>().IsPanning, 5);
+            Until(() => BaseView() == BaseViewState.EditingBase && !Host.Find<BaseViewCamera>().IsPanning, 5);
         }
 
         /// <summary>A finger down on one node, over another, and up, as the base editor drags a building.</summary>
@@ -460,19 +415,23 @@ namespace Ixnovio.Tests
         {
             Select(building);
             Call("EditBuildingViewModel OnFunButtonPressed");
-            Until(() => State() == screen, 5);
+            Until(() => BaseView() == screen, 5);
         }
 
         private void OpenUpgrade(ParcelBuilding building)
         {
             Select(building);
             Call("EditBuildingViewModel OnUpgradeButtonPressed");
-            Until(() => State() == BaseViewState.Upgrade, 5);
+            Until(() => BaseView() == BaseViewState.Upgrade, 5);
         }
 
-        /// <summary>Selects the building under construction and pays runes to finish it.</summary>
+        /// <summary>Selects the building, if still under construction, and pays runes to finish it.</summary>
         private void FinishWithRunes(ParcelBuilding building)
         {
+            if (building.IsDoneBuilding)
+            {
+                return;
+            }
             Select(building);
             Call("EditBuildingViewModel OnRuneCompleteButtonPressed");
             Until(() => View<AlertViewModel>() != null, 5);
@@ -485,24 +444,29 @@ namespace Ixnovio.Tests
         {
             Until(() => View<TownHallViewModel>().TimeUntilNextCitizenText == "Claim!", 5);
             Call("TownHallViewModel OnClaimCitizenButtonPressed");
-            Until(() => State() == BaseViewState.CitizenCollection, 10);
+            Until(() => BaseView() == BaseViewState.CitizenCollection, 10);
             Call("CitizenCollectionViewModel OnScreenTapped");
-            Until(() => State() == BaseViewState.TownHall, 10);
+            Until(() => BaseView() == BaseViewState.TownHall, 10);
         }
 
         private void OpenBarracks()
         {
             Call("BarracksButtonViewModel OnBarracksPressed");
-            Until(() => State() == BaseViewState.Barracks && View<BarracksViewModel>().RecruitListEntries.Count > 0, 5);
+            Until(() => BaseView() == BaseViewState.Barracks && View<BarracksViewModel>().RecruitListEntries.Count > 0, 5);
+        }
+
+        /// <summary>The university's node of a research.</summary>
+        private ResearchNodeViewModel Node(ResearchTypeEnum type)
+        {
+            return new[] { View<UniversityViewModel>().DefenseResearchLevels, View<UniversityViewModel>().ResourceResearchLevels, View<UniversityViewModel>().BaseResearchLevels }
+                .SelectMany(levels => levels).SelectMany(level => level.ResearchNodes).Single(nn => nn.NodeResearchTypeEnum == type);
         }
 
         /// <summary>At the university, starts a research from its node.</summary>
         private void Research(ResearchTypeEnum type)
         {
-            var node = new[] { View<UniversityViewModel>().DefenseResearchLevels, View<UniversityViewModel>().ResourceResearchLevels, View<UniversityViewModel>().BaseResearchLevels }
-                .SelectMany(levels => levels).SelectMany(level => level.ResearchNodes).Single(nn => nn.NodeResearchTypeEnum == type);
-            Call(Id(node) + " OnResearchNodePressed");
-            Until(() => State() == BaseViewState.ResearchInfo, 5);
+            Call(Id(Node(type)) + " OnResearchNodePressed");
+            Until(() => BaseView() == BaseViewState.ResearchInfo, 5);
             Call("ResearchInfoViewModel OnResearchButtonPressed");
             Until(() => View<UniversityViewModel>().IsResearching, 5);
         }

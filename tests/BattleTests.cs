@@ -3,20 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Example;
-using Facebook.Unity;
 using Ixnovio.Battle;
 using Ixnovio.Communication.Protobuf;
 using Ixnovio.Communication.Protobuf.Battle;
 using Ixnovio.Grid;
 using Ixnovio.Mobile.Bridge;
-using Ixnovio.Mobile.Modules.Authentication;
 using Ixnovio.Mobile.Modules.Baseview;
 using Ixnovio.Mobile.Modules.CardDealer;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Modules.Mapping;
-using Ixnovio.Mobile.UI.LoadingScreen;
 using Ixnovio.Tutorial;
-using Ixnovio.Tutorial.UI;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -42,8 +38,6 @@ namespace Ixnovio.Tests
             var crate = Walk<LootCrate>(cc => cc.Entity.EntityId == "" && !(cc is DailyLootCrate));
             var bars = Game.Resolve<ResourceBarsViewModel>();
             var gold = bars.Gold;
-            // The camera follows the player there.
-            Game.Wait(2);
             Tap(crate);
             Assert.True(Game.WaitUntil(() => Mapping() == MappingState.LootCrate, 5));
             while (Mapping() == MappingState.LootCrate)
@@ -63,6 +57,8 @@ namespace Ixnovio.Tests
             var baseProvider = Host.Find<BaseViewStateMachine>().GetComponent<GameObjectContext>().Container.Resolve<IBaseProvider>();
             Assert.Contains(baseProvider.LoadedBase.ParcelBuildings.Values, bb => bb.ParcelBuildingType == ParcelBuildingTypeEnum.Turret);
             Assert.False(Game.Resolve<ITutorialService>().IsInTutorial);
+            // The player's base stands on the map.
+            Until(() => MapBuildings<BaseBuilding>().Any(bb => bb.Entity.IsPlayers), 60);
         }
 
         [Fact]
@@ -92,7 +88,7 @@ namespace Ixnovio.Tests
 
             var before = Cards();
 
-            Call(Ref(Game.Resolve<MainUIViewModel>().ActiveViews.OfType<BuyCardViewModel>().Single()) + " OnDrawCardButtonClicked");
+            Call(Id(Game.Resolve<MainUIViewModel>().ActiveViews.OfType<BuyCardViewModel>().Single()) + " OnDrawCardButtonClicked");
 
             Assert.True(Game.WaitUntil(() => CardDealer() == CardDealerState.PurchasedCard, 20));
             var purchased = (PurchasedCardViewModel)Game.Screen.Find("PurchasedCardViewModel");
@@ -111,7 +107,7 @@ namespace Ixnovio.Tests
             Call("NearbyButtonViewModel OnNearbyButtonPressed");
             Call("MatchmakingViewModel OnScoutButtonClicked");
             Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.EnemyBaseView, 20));
-            var gold = Gold();
+            var gold = Bars().Gold;
 
             // The white flag goes up before the troops, on the corners, reach a building.
             Attack(surrender: true);
@@ -123,7 +119,7 @@ namespace Ixnovio.Tests
             Assert.False(result.FirstStarIsLit);
             Assert.Empty(result.WonResources);
             // Only the battle's cost at great hall level 1 (the data file's 50 gold) is gone.
-            Assert.Equal(gold - 50, Gold());
+            Assert.Equal(gold - 50, Bars().Gold);
         }
 
         [Fact]
@@ -136,14 +132,14 @@ namespace Ixnovio.Tests
             LocationService.SetPosition(-33.8688f, 151.2093f);
             SwitchTo(defender);
             PlayTutorial();
-            var defendersGold = Gold();
+            var defendersGold = Bars().Gold;
             SwitchTo(attacker);
             OnTheMap();
             Call("NearbyButtonViewModel OnNearbyButtonPressed");
             Call("MatchmakingViewModel OnScoutButtonClicked");
             Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.EnemyBaseView, 20));
             // After the scout's cost, before the battle's (50 gold at great hall level 1).
-            var attackersGold = Gold() - 50;
+            var attackersGold = Bars().Gold - 50;
 
             // The base has no defence: the troops bring buildings down, and the replay gives stars and gold.
             Attack();
@@ -153,11 +149,11 @@ namespace Ixnovio.Tests
             var won = victory.WonResources.Single(rr => rr.ResourceType == ItemTypeEnum.Gold).Quantity;
             Assert.True(victory.IsVictory && victory.FirstStarIsLit);
             Assert.InRange(won, 1, defendersGold);
-            Assert.Equal(attackersGold + won, Gold());
+            Assert.Equal(attackersGold + won, Bars().Gold);
 
             SwitchTo(defender);
             OnTheMap();
-            Assert.Equal(defendersGold - won, Gold());
+            Assert.Equal(defendersGold - won, Bars().Gold);
             Call("BaseViewButtonViewModel OnBaseButtonPressed");
 
             var popup = Game.Resolve<NotificationPopupMainViewModel>();
@@ -253,7 +249,7 @@ namespace Ixnovio.Tests
             {
                 // The troops on screen are read anew: the battle may set them up again.
                 PreparedTroopViewModel Troop() => battle.PreparedTroops.First(troop => troop.TroopType == type);
-                Call(Ref(Troop()) + " OnTroopPressed");
+                Call(Id(Troop()) + " OnTroopPressed");
                 while (Troop().Count > 0)
                 {
                     // A node of its own for each troop, on the corner of the grid away from the buildings.
@@ -289,47 +285,20 @@ namespace Ixnovio.Tests
             }, 130));
         }
 
-        /// <summary>The gold on the resource bar.</summary>
-        private int Gold()
-        {
-            return ((ResourceBarsViewModel)Game.Screen.Find("ResourceBarsViewModel")).Gold;
-        }
-
         /// <summary>Another phone: a player signs in afresh, from the user agreement.</summary>
         private void SwitchTo(string facebookUserId)
         {
             PlayerPrefs.DeleteAll();
-            FacebookHost.UserId = facebookUserId;
-            Game.Execute("reload");
-            Assert.True(Game.WaitUntil(() => Auth() == AuthenticationState.UserAgreement, 60));
-            Call("UserAgreementViewModel OnAgreeButtonPressed");
-            Assert.True(Game.WaitUntil(() => Auth() == AuthenticationState.LoggedOut, 5));
-            Call("LoggedOutViewModel OnFacebookLoginButtonClicked");
+            SignIn(facebookUserId);
         }
 
-        /// <summary>The player walks (the phone's GPS) to a building on the map, until it shows.</summary>
+        /// <summary>The player walks (the phone's GPS) to a building on the map.</summary>
         private T Walk<T>(Func<T, bool> which) where T : MapBuilding
         {
             T building = null;
-            Assert.True(Game.WaitUntil(() => (building = Buildings<T>().FirstOrDefault(which)) != null, 20));
-            var location = (LocationManagerPromise)Host.Find<MappingStateMachine>().GetComponent<GameObjectContext>().Container.Resolve<ILocationService>();
-            var there = location.ConvertVectorToCoordinates(building.transform.position);
-            Game.Execute(FormattableString.Invariant($"gps {there.x} {there.y}"));
-            Assert.True(Game.WaitUntil(() => building.gameObject.activeInHierarchy, 10));
+            Until(() => (building = MapBuildings<T>().FirstOrDefault(which)) != null, 20);
+            WalkTo(building.transform.position);
             return building;
-        }
-
-        /// <summary>A finger on the building where the map camera shows it.</summary>
-        private void Tap(Component target)
-        {
-            var point = UnityEngine.Camera.main.WorldToScreenPoint(target.transform.position);
-            Assert.Contains($"on '{target.name}'", Game.Execute(FormattableString.Invariant($"touch {point.x:0} {point.y:0}"))[0]);
-        }
-
-        /// <summary>The map buildings of a type placed from the server's entities.</summary>
-        private static IEnumerable<T> Buildings<T>() where T : MapBuilding
-        {
-            return Resources.FindObjectsOfTypeAll(typeof(T)).OfType<T>().Where(bb => bb.Entity != null);
         }
 
         /// <summary>The player's troop cards by type, and how many of each.</summary>
@@ -339,17 +308,6 @@ namespace Ixnovio.Tests
             Game.Run(() => Game.Resolve<IPlayerInventory>().GetCardItems().Done(items => cards = items.ToDictionary(cc => cc.MercenaryType, cc => cc.Count)));
             Assert.True(Game.WaitUntil(() => cards != null, 5));
             return cards;
-        }
-
-        /// <summary>The screen's reference ("#id") of a view model.</summary>
-        private string Ref(object viewModel)
-        {
-            return Game.Screen.List().Select(line => line.Split(' ')[0]).First(id => Game.Screen.Find(id) == viewModel);
-        }
-
-        private static BaseViewState? BaseView()
-        {
-            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
         }
 
         private static CardDealerState? CardDealer()

@@ -11,6 +11,7 @@ using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Modules.Authentication;
 using Ixnovio.Mobile.Modules.Baseview;
 using Ixnovio.Mobile.Modules.CardDealer;
+using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Modules.Mapping;
 using Ixnovio.Mobile.StateMachine;
 using Ixnovio.Mobile.UI.LoadingScreen;
@@ -19,6 +20,7 @@ using Ixnovio.Tutorial;
 using Ixnovio.Tutorial.UI;
 using UnityEngine;
 using Xunit;
+using Zenject;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -40,6 +42,7 @@ namespace Ixnovio.Tests
     public abstract class GameTest : IClassFixture<Server>, IDisposable
     {
         protected readonly Host Game = new Host(paced: false);
+        private readonly DateTime _start = DateTime.UtcNow;
 
         protected GameTest()
         {
@@ -53,11 +56,11 @@ namespace Ixnovio.Tests
             Game.Dispose();
         }
 
-        /// <summary>Boots a new player through the user agreement to the Facebook sign-in button.</summary>
+        /// <summary>Boots a new player (loads the scene anew) through the user agreement to the Facebook sign-in button.</summary>
         protected void SignIn(string facebookUserId)
         {
             FacebookHost.UserId = facebookUserId;
-            Game.Load();
+            Game.Execute("reload");
             Until(() => Auth() == AuthenticationState.UserAgreement, 60);
             Call("UserAgreementViewModel OnAgreeButtonPressed");
             Until(() => Auth() == AuthenticationState.LoggedOut, 5);
@@ -156,6 +159,33 @@ namespace Ixnovio.Tests
             OnTheMap();
         }
 
+        /// <summary>A new player on the map goes to their base in the next session, where the tax alert offers the reserve.</summary>
+        protected void OpenTaxAlert(string facebookUserId)
+        {
+            BootToMap(facebookUserId);
+            NextSession();
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+            Until(() => BaseView() == BaseViewState.ShowTaxCollectionAlert, 30);
+        }
+
+        /// <summary>The base button pressed; the tax alert, if it comes up, closed.</summary>
+        protected void OpenBase()
+        {
+            Call("BaseViewButtonViewModel OnBaseButtonPressed");
+            Until(() => BaseView() == BaseViewState.ShowTaxCollectionAlert || BaseView() == BaseViewState.PlayerBaseView && !Game.Resolve<LoadingScreenViewModel>().IsActive, 30);
+            if (Game.WaitUntil(() => BaseView() == BaseViewState.ShowTaxCollectionAlert, 2))
+            {
+                Call("TaxCollectionAlertViewModel OnExitButtonPressed");
+                Until(() => BaseView() == BaseViewState.PlayerBaseView, 5);
+            }
+        }
+
+        /// <summary>The most gold the great hall's taxes can have built up in the real time this test has run: a tenth of a coin a second.</summary>
+        protected int TaxesSoFar()
+        {
+            return (int)(DateTime.UtcNow - _start).TotalSeconds / 10;
+        }
+
         /// <summary>Runs frames until the condition holds; fails with the states and the views shown.</summary>
         protected void Until(Func<bool> condition, float seconds)
         {
@@ -167,6 +197,58 @@ namespace Ixnovio.Tests
         {
             var answer = Game.Execute("call " + command)[0];
             Assert.StartsWith("called", answer);
+        }
+
+        /// <summary>Waits for the alert with this title and presses its accept button.</summary>
+        protected void Accept(string title)
+        {
+            Until(() => View<AlertViewModel>()?.Title == title, 5);
+            Call("AlertViewModel OnAcceptButtonPressed");
+        }
+
+        /// <summary>The view model of a type on the bound screen (the shown one if several).</summary>
+        protected T View<T>() where T : class
+        {
+            return Game.Screen.Find(typeof(T).Name) as T;
+        }
+
+        protected ResourceBarsViewModel Bars()
+        {
+            return View<ResourceBarsViewModel>();
+        }
+
+        /// <summary>The bound screen's "#N" of a view model, for a command on one of several of a type.</summary>
+        protected string Id(object viewModel)
+        {
+            return Game.Screen.List().Select(line => line.Split(' ')[0]).First(id => Game.Screen.Find(id) == viewModel);
+        }
+
+        /// <summary>The map buildings of a type placed from the server's entities.</summary>
+        protected static T[] MapBuildings<T>() where T : MapBuilding
+        {
+            return Resources.FindObjectsOfTypeAll(typeof(T)).OfType<T>().Where(bb => bb.Entity != null).ToArray();
+        }
+
+        /// <summary>The phone carried to a point of the map (the GPS fix there), the player walked there.</summary>
+        protected void WalkTo(Vector3 point)
+        {
+            var location = Host.Find<Mapper>().GetComponent<GameObjectContext>().Container.Resolve<ILocationService>();
+            var fix = location.ConvertVectorToCoordinates(point);
+            Game.Execute(FormattableString.Invariant($"gps {fix.x} {fix.y}"));
+            Until(() => Vector3.Distance(Host.Find<MapPlayer>().transform.position, new Vector3(point.x, 0f, point.z)) < 5f, 10);
+        }
+
+        /// <summary>A finger on the map building where the map camera shows it, once the camera has settled.</summary>
+        protected void Tap(Component building)
+        {
+            Game.Wait(3);
+            var screen = Camera.main.WorldToScreenPoint(building.transform.position);
+            Assert.Contains($"on '{building.name}'", Game.Execute(FormattableString.Invariant($"touch {screen.x} {screen.y}"))[0]);
+        }
+
+        protected static BaseViewState? BaseView()
+        {
+            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
         }
 
         protected static MappingState? Mapping()

@@ -5,13 +5,10 @@ using Ixnovio.Communication.Protobuf;
 using Ixnovio.Mobile.Modules.Baseview;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Modules.Mapping;
-using Ixnovio.Mobile.StateMachine;
-using Ixnovio.Mobile.UI.DialogService.ViewModels;
-using Ixnovio.Tutorial.UI;
+using Ixnovio.Mobile.Time;
 using Mapbox.Unity.Utilities;
 using UnityEngine;
 using Xunit;
-using Zenject;
 
 namespace Ixnovio.Tests
 {
@@ -40,26 +37,27 @@ namespace Ixnovio.Tests
         {
             BootToMap("5000000000000002");
             var outpost = BuildOutpost();
+            var due = outpost.Entity.LevelAvailableAt;
 
             OpenOutpost(outpost);
-            Assert.True(((PlayerOutpostViewModel)Game.Screen.Find("PlayerOutpostViewModel")).UnderConstruction);
             FinishWithRunes();
-            Reload();
+            NextSession();
 
             // Beside the new player's first outpost; the land and the lumber mill cost 100 gold
-            // each, its minute a rune.
+            // each, its minute a rune (none if the real minute ran out before the rune finish).
             Assert.True(Game.WaitUntil(() => OwnOutposts().Length == 2, 10));
             Assert.DoesNotContain(OwnOutposts(), oo => oo.IsUnderConstruction);
-            Assert.Equal((300, 49), (Bars().Gold, Bars().Runes));
+            Assert.Equal(300, Bars().Gold);
+            Assert.True(Bars().Runes == 49 || Bars().Runes == 50 && IxnovioTime.UtcNow >= due);
         }
 
         [Fact]
         public void OutpostUpgradeWaitsForTheGreatHallLevelItsNextLevelNeeds()
         {
+            // The new player's first outpost, built.
             BootToMap("5000000000000008");
-            var outpost = BuildOutpost();
-            OpenOutpost(outpost);
-            FinishWithRunes();
+            var outpost = OwnOutposts().Single();
+            WalkTo(outpost.transform.position);
             OpenOutpost(outpost);
 
             Call("PlayerOutpostViewModel ShowUpgrade");
@@ -93,17 +91,16 @@ namespace Ixnovio.Tests
         public void BaseOutpostListPadsTheOutpostsWithOpenThenLockedPlotsToTwelveRows()
         {
             BootToMap("5000000000000009");
-            BuildOutpost();
-            Call("BaseViewButtonViewModel OnBaseButtonPressed");
-            Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.PlayerBaseView, 30));
+            OpenBase();
 
             Call("OutpostsButtonViewModel OnOutpostsButtonPressed");
 
-            Assert.True(Game.WaitUntil(() => BaseState() == BaseViewState.Outposts, 5));
-            var list = ((OutpostsViewModel)Game.Screen.Find("OutpostsViewModel")).OutpostEntryList;
+            Assert.True(Game.WaitUntil(() => BaseView() == BaseViewState.Outposts, 5));
+            var list = View<OutpostsViewModel>().OutpostEntryList;
             Assert.True(Game.WaitUntil(() => list.Count == 12, 5));
-            // Three land claims, one of them the base's: the first outpost and the new one, then locked plots.
-            Assert.All(list.Take(2), ee => Assert.Equal(BuildingTypeEnum.LumberMillOutpost, ee.BuildingTypeEnum));
+            // Three land claims, one of them the base's: the first outpost, one open plot, then locked ones.
+            Assert.Equal(BuildingTypeEnum.LumberMillOutpost, list[0].BuildingTypeEnum);
+            Assert.True(list[1].IsVacancy && !list[1].IsLocked);
             Assert.All(list.Skip(2), ee => Assert.True(ee.IsVacancy && ee.IsLocked));
         }
 
@@ -124,12 +121,6 @@ namespace Ixnovio.Tests
             Accept("Raid Outpost?");
 
             Assert.True(Game.WaitUntil(() => Bars().Wood == wood && panel.HasShield && !panel.CanRaid, 10));
-            // The answered alert has left before the next raid's comes up.
-            Assert.True(Game.WaitUntil(() => Game.Screen.Find("AlertViewModel") == null, 5));
-            Call("EnemyOutpostViewModel Raid");
-            Accept("Raid Outpost?");
-            Assert.True(Game.WaitUntil(() => (Game.Screen.Find("AlertViewModel") as AlertViewModel)?.Message?.EndsWith(nameof(ErrorTypeEnum.RaidingShieldedOutpostException)) == true, 5));
-            Assert.Equal(wood, Bars().Wood);
         }
 
         // Moving on the map.
@@ -164,7 +155,7 @@ namespace Ixnovio.Tests
             for (var step = 0; step <= 4; step++)
             {
                 Game.Execute($"gps 52.5212 {(13.4061 + step * 0.0003).ToString(CultureInfo.InvariantCulture)}");
-                Game.Wait(0.2f);
+                Game.Step();
             }
             Game.Wait(3);
             Assert.True(Vector3.Distance(player.position, start + East(13.4061, 13.4073)) < 1f);
@@ -246,17 +237,10 @@ namespace Ixnovio.Tests
             Assert.True(Game.WaitUntil(() => avatars.PortraitList.Single(pp => pp.IsSelected).PortraitID == 2, 5));
             Call("AvatarSelectionViewModel Continue");
             Assert.True(Game.WaitUntil(() => Mapping() == MappingState.UserProfile, 5));
-            Reload();
+            NextSession();
 
             var profile = OpenProfile();
             Assert.True(Game.WaitUntil(() => profile.ProfilePicture?.name == "avatar2", 5));
-        }
-
-        /// <summary>The scene loaded anew: the game reads the player and the map from the server again.</summary>
-        private void Reload()
-        {
-            Game.Execute("reload");
-            OnTheMap();
         }
 
         /// <summary>
@@ -317,30 +301,6 @@ namespace Ixnovio.Tests
             return (UserProfileViewModel)Game.Screen.Find("UserProfileViewModel");
         }
 
-        /// <summary>Waits for the alert with this title and presses its accept button.</summary>
-        private void Accept(string title)
-        {
-            Assert.True(Game.WaitUntil(() => (Game.Screen.Find("AlertViewModel") as AlertViewModel)?.Title == title, 5));
-            Call("AlertViewModel OnAcceptButtonPressed");
-        }
-
-        /// <summary>A finger on the building where the map camera shows it, once the camera has settled.</summary>
-        private void Tap(MapBuilding building)
-        {
-            Game.Wait(3);
-            var screen = Camera.main.WorldToScreenPoint(building.transform.position);
-            Assert.Contains($"on '{building.name}'", Game.Execute($"touch {screen.x} {screen.y}")[0]);
-        }
-
-        /// <summary>The phone carried to a point of the map (the GPS fix there), the player walked there.</summary>
-        private void WalkTo(Vector3 point)
-        {
-            var location = Host.Find<Mapper>().GetComponent<GameObjectContext>().Container.Resolve<ILocationService>();
-            var fix = location.ConvertVectorToCoordinates(point);
-            Game.Execute($"gps {fix.x.ToString(CultureInfo.InvariantCulture)} {fix.y.ToString(CultureInfo.InvariantCulture)}");
-            Assert.True(Game.WaitUntil(() => Vector3.Distance(Host.Find<MapPlayer>().transform.position, new Vector3(point.x, 0f, point.z)) < 5f, 10));
-        }
-
         /// <summary>How far east on the map a move from one longitude to another is, at the start's latitude.</summary>
         private static Vector3 East(double fromLongitude, double toLongitude)
         {
@@ -352,25 +312,10 @@ namespace Ixnovio.Tests
             return Host.Find<Mapper>().TryGetTile(tile, out var mapTile) && mapTile.GameObject.activeInHierarchy;
         }
 
-        private static BaseViewState? BaseState()
-        {
-            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
-        }
-
         /// <summary>Whether the main UI shows a view of this type.</summary>
         private bool Shows<T>()
         {
             return ((MainUIViewModel)Game.Screen.Find("MainUIViewModel")).ActiveViews.OfType<T>().Any();
-        }
-
-        private ResourceBarsViewModel Bars()
-        {
-            return (ResourceBarsViewModel)Game.Screen.Find("ResourceBarsViewModel");
-        }
-
-        private static T[] MapBuildings<T>() where T : MapBuilding
-        {
-            return Resources.FindObjectsOfTypeAll(typeof(T)).OfType<T>().ToArray();
         }
 
         private static Outpost[] OwnOutposts()

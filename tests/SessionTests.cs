@@ -13,8 +13,6 @@ using Ixnovio.Mobile.Modules.Baseview;
 using Ixnovio.Mobile.Modules.Main;
 using Ixnovio.Mobile.Modules.Mapping;
 using Ixnovio.Mobile.UI;
-using Ixnovio.Mobile.UI.DialogService.ViewModels;
-using Ixnovio.Tutorial.UI;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -70,6 +68,18 @@ namespace Ixnovio.Tests
             });
         }
 
+        [Fact]
+        public void RefusedSignInEndsLoggedOut()
+        {
+            FacebookHost.CancelLogin = true;
+            SignIn("2000000000000004");
+
+            Game.Wait(3);
+            Assert.Equal(AuthenticationState.LoggedOut, Auth());
+            Assert.Contains("LoggedOutViewModel", Game.Execute("get AuthenticationUIViewModel ActiveViews")[0]);
+            Assert.False(Game.Resolve<IJwtProvider>().HasJwt);
+        }
+
         // User agreement.
 
         [Fact]
@@ -108,8 +118,7 @@ namespace Ixnovio.Tests
             Until(() => Mapping() == MappingState.UserProfile, 10);
             Call("UserProfileViewModel OnSettingsButtonPressed");
             Call("UserSettingsViewModel OnLogoutButtonPressed");
-            Until(() => (Game.Screen.Find("AlertViewModel") as AlertViewModel)?.Title == "Log Out", 5);
-            Call("AlertViewModel OnAcceptButtonPressed");
+            Accept("Log Out");
 
             Until(() => Auth() == AuthenticationState.LoggedOut, 30);
             Assert.Contains("LoggedOutViewModel", Game.Execute("get AuthenticationUIViewModel ActiveViews")[0]);
@@ -135,29 +144,28 @@ namespace Ixnovio.Tests
         public void PaidRunePurchaseIsKeptByTheServer()
         {
             BootToMap("3000000000000007");
-            var runes = Runes();
+            var runes = Bars().Runes;
             OpenShop();
 
             StandardPurchasingModule.NextPurchasePaid = true;
             Buy(InAppPurchaseTypeEnum.HandfulOfRunes);
-            Until(() => Runes() == runes + 80 && Game.Resolve<InAppPurchaseShopViewModel>().IsAllowedToPurchase, 10);
+            Until(() => Bars().Runes == runes + 80 && Game.Resolve<InAppPurchaseShopViewModel>().IsAllowedToPurchase, 10);
 
-            Game.Execute("reload");
-            OnTheMap();
-            Until(() => Runes() == runes + 80, 10);
+            NextSession();
+            Until(() => Bars().Runes == runes + 80, 10);
         }
 
         [Fact]
         public void UnpaidPurchaseLeavesTheRunes()
         {
             BootToMap("3000000000000008");
-            var runes = Runes();
+            var runes = Bars().Runes;
             OpenShop();
 
             Buy(InAppPurchaseTypeEnum.BagOfRunes);
 
             Game.Wait(2);
-            Assert.Equal(runes, Runes());
+            Assert.Equal(runes, Bars().Runes);
             Assert.True(Game.Resolve<InAppPurchaseShopViewModel>().IsAllowedToPurchase);
         }
 
@@ -166,7 +174,8 @@ namespace Ixnovio.Tests
         [Fact]
         public void WatchedTaxAdCollectsTheTax()
         {
-            var gold = OpenTaxAlert("3000000000000009");
+            OpenTaxAlert("3000000000000009");
+            var gold = Bars().Gold;
             var tax = TaxAlert().GoldAmount;
             var shown = AdNetwork.Shown.Count;
             Assert.True(tax > 0);
@@ -174,14 +183,16 @@ namespace Ixnovio.Tests
             Call("TaxCollectionAlertViewModel WatchAd");
 
             // What the alert showed and what built up since.
-            Until(() => BaseView() == BaseViewState.PlayerBaseView && Gold() >= gold + tax, 10);
+            Until(() => BaseView() == BaseViewState.PlayerBaseView && Bars().Gold >= gold + tax, 10);
+            Assert.InRange(Bars().Gold, gold + tax, gold + tax + TaxesSoFar());
             Assert.Equal(shown + 1, AdNetwork.Shown.Count);
         }
 
         [Fact]
         public void NoAdReadyCollectsNothing()
         {
-            var gold = OpenTaxAlert("3000000000000010");
+            OpenTaxAlert("3000000000000010");
+            var gold = Bars().Gold;
             AdNetwork.Ready = false;
             try
             {
@@ -193,7 +204,7 @@ namespace Ixnovio.Tests
                 AdNetwork.Ready = true;
             }
 
-            Assert.Equal(gold, Gold());
+            Assert.Equal(gold, Bars().Gold);
             Assert.Equal(BaseViewState.ShowTaxCollectionAlert, BaseView());
             Assert.False(TaxAlert().HasCollected);
         }
@@ -336,16 +347,6 @@ namespace Ixnovio.Tests
             Game.Execute(offline ? "net off" : "net on");
         }
 
-        /// <summary>A new player on the map goes to their base, where the tax alert offers the reserve.</summary>
-        private int OpenTaxAlert(string facebookUserId)
-        {
-            BootToMap(facebookUserId);
-            NextSession();
-            Call("BaseViewButtonViewModel OnBaseButtonPressed");
-            Until(() => BaseView() == BaseViewState.ShowTaxCollectionAlert, 30);
-            return Gold();
-        }
-
         private void OpenShop()
         {
             Call("ResourceBarsViewModel OnRuneIconPressed");
@@ -355,29 +356,12 @@ namespace Ixnovio.Tests
         /// <summary>Presses the purchase button of the shop's entry of that type.</summary>
         private void Buy(InAppPurchaseTypeEnum type)
         {
-            var entry = Game.Resolve<InAppPurchaseShopViewModel>().ShopEntries.Single(ee => ee.InAppPurchaseType == type);
-            var id = Game.Screen.List(true).Select(line => line.Split(' ')[0]).First(vm => Game.Screen.Find(vm) == entry);
-            Call(id + " OnPurchaseButtonClicked");
+            Call(Id(Game.Resolve<InAppPurchaseShopViewModel>().ShopEntries.Single(ee => ee.InAppPurchaseType == type)) + " OnPurchaseButtonClicked");
         }
 
         private TaxCollectionAlertViewModel TaxAlert()
         {
             return (TaxCollectionAlertViewModel)Game.Screen.Find("TaxCollectionAlertViewModel");
-        }
-
-        private int Runes()
-        {
-            return Game.Resolve<ResourceBarsViewModel>().Runes;
-        }
-
-        private int Gold()
-        {
-            return Game.Resolve<ResourceBarsViewModel>().Gold;
-        }
-
-        private static BaseViewState? BaseView()
-        {
-            return Host.Find<BaseViewStateMachine>()?.StateMachine?.State;
         }
     }
 }
