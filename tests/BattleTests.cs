@@ -141,7 +141,8 @@ namespace Ixnovio.Tests
             // After the scout's cost, before the battle's (50 gold at great hall level 1).
             var attackersGold = Bars().Gold - 50;
 
-            // The base has no defence: the troops bring buildings down, and the replay gives stars and gold.
+            // The tutorial's turret, built in real time, holds the troops off neither while built nor
+            // after: they bring buildings down, and the replay gives stars and gold.
             Attack();
             UntilTheResult();
             var victory = (VictoryViewModel)Game.Screen.Find("VictoryViewModel");
