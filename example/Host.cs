@@ -211,6 +211,10 @@ namespace Example
                         return Touch(new Vector2(Number(1), Number(2)), null);
                     case "node" when words.Length == 3:
                         return Node((int)Number(1), (int)Number(2));
+                    case "drag" when words.Length == 5:
+                        return Touch(new Vector2(Number(1), Number(2)), null, new Vector2(Number(3), Number(4)));
+                    case "drag" when words.Length == 6 && words[1] == "node":
+                        return Node((int)Number(2), (int)Number(3), (int)Number(4), (int)Number(5));
                     case "gps" when words.Length == 3:
                         LocationService.SetPosition(Number(1), Number(2));
                         return new[] { $"gps at {Number(1)}, {Number(2)}" };
@@ -243,6 +247,8 @@ namespace Example
             {
                 "touch X Y                  touch the screen at pixel X, Y (a Began then an Ended touch)",
                 "node X Y                   touch grid node X, Y of the base view",
+                "drag X Y TO_X TO_Y         a finger down at pixel X, Y, moved to TO_X, TO_Y and lifted",
+                "drag node X Y TO_X TO_Y    the same from grid node X, Y to grid node TO_X, TO_Y",
                 "gps LAT LON                move the phone to a GPS position",
                 "wait SECONDS               let time pass",
                 "state                      the main and module state machines' states",
@@ -254,45 +260,74 @@ namespace Example
         }
 
         /// <summary>
-        /// A finger down and up at a screen point, one frame each, as the game's input code reads
-        /// them; as the EventSystem's physics raycaster would, the object under the finger (or the
-        /// one given) gets its pointer events, and a button there its click.
+        /// A finger down and up at a screen point, one frame each, then a frame with it off, as the
+        /// game's input code reads them; as the EventSystem's physics raycaster would, the object
+        /// under the finger (or the one given) gets its pointer events, and a button there its
+        /// click. With a second point (a drag), the finger moves over it for a frame before it
+        /// lifts: what lies there gets the pointer's entry, the pressed object its release, and no
+        /// button is clicked.
         /// </summary>
-        private IList<string> Touch(Vector2 position, EventTrigger target)
+        private IList<string> Touch(Vector2 position, EventTrigger target, Vector2? to = null, EventTrigger over = null)
         {
-            var camera = Camera.main;
-            var under = target != null ? target.name : null;
-            Button button = null;
-            // Not the UI layer: the scene's cameras leave it to the UI's own (the daily crate waits there).
-            if (target == null && camera != null && Physics.Raycast(camera.ScreenPointToRay(position), out var hit, 5000f, ~(1 << LayerMask.NameToLayer("UI"))))
-            {
-                target = hit.collider.GetComponentInParent<EventTrigger>();
-                button = hit.collider.GetComponentInParent<Button>();
-                under = hit.collider.name;
-            }
+            var under = Under(position, ref target, out var button);
             var data = new PointerEventData(EventSystem.current) { position = position };
             Input.SetTouches(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 });
             target?.OnPointerEnter(data);
             target?.OnPointerDown(data);
             Step();
-            Input.SetTouches(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 });
+            var answer = $"touched {position.x:0}, {position.y:0}" + (under != null ? $" on '{under}'" : "");
+            if (to.HasValue)
+            {
+                var moved = Under(to.Value, ref over, out _);
+                data.position = to.Value;
+                Input.SetTouches(new Touch { position = to.Value, deltaPosition = to.Value - position, phase = TouchPhase.Moved, tapCount = 1 });
+                over?.OnPointerEnter(data);
+                Step();
+                answer += $", dragged to {to.Value.x:0}, {to.Value.y:0}" + (moved != null ? $" on '{moved}'" : "");
+                button = null;
+            }
+            Input.SetTouches(new Touch { position = data.position, phase = TouchPhase.Ended, tapCount = 1 });
             target?.OnPointerUp(data);
             button?.onClick.Invoke();
             Step();
+            // A frame with the finger off, as between two touches.
             Input.SetTouches();
-            return new[] { $"touched {position.x:0}, {position.y:0}" + (under != null ? $" on '{under}'" : "") };
+            Step();
+            return new[] { answer };
         }
 
-        private IList<string> Node(int x, int y)
+        /// <summary>The name of what lies under a screen point (or of the target given), its event trigger and its button.</summary>
+        private static string Under(Vector2 position, ref EventTrigger target, out Button button)
+        {
+            var camera = Camera.main;
+            button = null;
+            // Not the UI layer: the scene's cameras leave it to the UI's own (the daily crate waits there).
+            if (target == null && camera != null && Physics.Raycast(camera.ScreenPointToRay(position), out var hit, 5000f, ~(1 << LayerMask.NameToLayer("UI"))))
+            {
+                target = hit.collider.GetComponentInParent<EventTrigger>();
+                button = hit.collider.GetComponentInParent<Button>();
+                return hit.collider.name;
+            }
+            return target?.name;
+        }
+
+        /// <summary>Touches a grid node of the base view, or drags from it to another.</summary>
+        private IList<string> Node(int x, int y, int? toX = null, int? toY = null)
         {
             var baseViewer = Find<BaseViewer>();
-            if (baseViewer == null || !baseViewer.gameObject.activeInHierarchy || baseViewer.GridOutlines == null
-                || !baseViewer.GridOutlines.TryGetValue(new GridPosition(x, y), out var node) || Camera.main == null)
+            GameObject node = null, over = null;
+            if (baseViewer == null || !baseViewer.gameObject.activeInHierarchy || baseViewer.GridOutlines == null || Camera.main == null
+                || !baseViewer.GridOutlines.TryGetValue(new GridPosition(x, y), out node)
+                || (toX.HasValue && !baseViewer.GridOutlines.TryGetValue(new GridPosition(toX.Value, toY.Value), out over)))
             {
-                return new[] { $"no grid node {x}, {y} on screen (the base view shows none)" };
+                return new[] { $"no grid node {(node == null ? $"{x}, {y}" : $"{toX}, {toY}")} on screen (the base view shows none)" };
             }
-            var screen = Camera.main.WorldToScreenPoint(node.transform.position);
-            return Touch(new Vector2(screen.x, screen.y), node.GetComponentInChildren<EventTrigger>());
+            Vector2 Point(GameObject at)
+            {
+                var screen = Camera.main.WorldToScreenPoint(at.transform.position);
+                return new Vector2(screen.x, screen.y);
+            }
+            return Touch(Point(node), node.GetComponentInChildren<EventTrigger>(), over != null ? Point(over) : (Vector2?)null, over?.GetComponentInChildren<EventTrigger>());
         }
 
         private IList<string> State()

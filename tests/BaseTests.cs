@@ -12,7 +12,6 @@ using Ixnovio.Mobile.StateMachine;
 using Ixnovio.Mobile.UI.DialogService.ViewModels;
 using Ixnovio.Tutorial.UI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Ixnovio.Tests
@@ -445,14 +444,7 @@ namespace Ixnovio.Tests
         /// <summary>A finger down on one node, over another, and up, as the base editor drags a building.</summary>
         private void Drag(GridPosition from, GridPosition to)
         {
-            EventTrigger Node(GridPosition at) => Host.Find<BaseViewer>().GridOutlines[at].GetComponentInChildren<EventTrigger>();
-            var finger = new PointerEventData(EventSystem.current);
-            Game.Run(() => Node(from).OnPointerDown(finger));
-            Game.Step();
-            Game.Run(() => Node(to).OnPointerEnter(finger));
-            Game.Step();
-            Game.Run(() => Node(from).OnPointerUp(finger));
-            Game.Step();
+            Game.Execute($"drag node {from.X} {from.Y} {to.X} {to.Y}");
         }
 
         /// <summary>Selects a building and presses its own button (the great hall's opens the town hall).</summary>

@@ -91,7 +91,7 @@ namespace Ixnovio.Tests
         }
 
         /// <summary>
-        /// The stages from the base on: the turret in the build menu (its tab opened anew) placed
+        /// The stages from the base on: the turret in the build menu placed
         /// where the game puts it, the barbarians' attack, which the defence ends, and the heal, then
         /// the card dealer's free card, to the map.
         /// </summary>
@@ -100,8 +100,6 @@ namespace Ixnovio.Tests
             Until(() => Stage() == 8 && Host.Find<BaseViewStateMachine>().StateMachine.State == BaseViewState.TutorialStandby
                 && !Game.Resolve<ILoadingScreenService>().IsActive, 30);
             var menu = (BuildMenuViewModel)Game.Screen.Find("BuildMenuViewModel");
-            Call("BuildMenuViewModel ResourceTabPressed");
-            Call("BuildMenuViewModel DefenseTabPressed");
             Game.Run(() => menu.ListEntries.Single(ee => ee.BuildingType.ParcelBuildingType == ParcelBuildingTypeEnum.Turret).OnPurchaseButtonPressed());
             Until(() => Stage() == 9 && Host.Find<BaseViewStateMachine>().StateMachine.State == BaseViewState.TutorialEditingBase && Host.Find<EditCancelConfirmViewModel>().IsShowing, 10);
             Call("EditCancelConfirmViewModel OnConfirmButtonPressed");

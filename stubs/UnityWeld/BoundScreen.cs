@@ -4,8 +4,10 @@
 // UnityWeld.Binding.BoundScreen
 // - View models: objects given with Add(vm), plus those returned by each AddSource(() => ...) at
 //   every look (only objects that are view models are taken from sources), plus every view model
-//   reachable from them through [Binding] properties (a nested view model, or the items of a
-//   collection such as ActiveViews or an ObservableList), as bound UI would reach them. A view
+//   reachable from shown ones through [Binding] properties (a nested view model, or the items of a
+//   collection such as ActiveViews or an ObservableList), as bound UI would reach them. A look
+//   reads the properties of shown view models only, as only a shown view reads its bindings; of a
+//   hidden one just its visibility flag (Show and Read still read the one they name). A view
 //   model is an object whose class carries [Binding] or that has [Binding] members. Destroyed
 //   Unity objects are left out.
 // - Ids: "#N", given at first sight and kept for the object's life. Commands accept "#N", "N", or a
@@ -286,6 +288,7 @@ namespace UnityWeld.Binding
             public string FlagName;
             public readonly List<(Node Parent, string Property)> Parents = new List<(Node, string)>();
             public bool Shown;
+            public bool Read;
             public string Reason;
         }
 
@@ -325,6 +328,16 @@ namespace UnityWeld.Binding
                 return node;
             }
 
+            // A view model reached from a shown one is looked at again.
+            void Reached(Node child, Node parent, string property)
+            {
+                if (child != null)
+                {
+                    child.Parents.Add((parent, property));
+                    queue.Enqueue(child);
+                }
+            }
+
             _sourceError = null;
             var roots = new List<object>(_added);
             foreach (var source in _sources)
@@ -343,9 +356,33 @@ namespace UnityWeld.Binding
                 Visit(root, true);
             }
 
+            // As in Unity, only a shown view reads its bindings: a hidden view model gives its
+            // visibility flag alone, and what it holds is not reached through it.
             while (queue.Count > 0)
             {
                 var node = queue.Dequeue();
+                if (node.Read)
+                {
+                    continue;
+                }
+                var flag = GetBoundType(node.ViewModel.GetType()).Properties.FirstOrDefault(p => p.PropertyType == typeof(bool) && VisibilityNames.Contains(p.Name));
+                if (node.Flag == null && flag != null)
+                {
+                    try
+                    {
+                        node.Flag = (bool)flag.GetValue(node.ViewModel);
+                        node.FlagName = flag.Name;
+                    }
+                    catch
+                    {
+                    }
+                }
+                node.Shown = Reach(node) && node.Flag != false && ComponentActive(node.ViewModel);
+                if (!node.Shown)
+                {
+                    continue;
+                }
+                node.Read = true;
                 foreach (var p in GetBoundType(node.ViewModel.GetType()).Properties)
                 {
                     object value;
@@ -361,36 +398,16 @@ namespace UnityWeld.Binding
                     {
                         continue;
                     }
-                    if (node.Flag == null && p.PropertyType == typeof(bool) && VisibilityNames.Contains(p.Name))
-                    {
-                        node.FlagName = p.Name;
-                        node.Flag = (bool)value;
-                    }
                     if (IsViewModel(value))
                     {
-                        Visit(value, false)?.Parents.Add((node, p.Name));
+                        Reached(Visit(value, false), node, p.Name);
                     }
                     else if (value is IEnumerable items && !(value is string))
                     {
                         foreach (var item in items.Cast<object>().Take(1000).Where(i => i != null && !IsDestroyed(i) && IsViewModel(i)))
                         {
-                            Visit(item, false)?.Parents.Add((node, p.Name));
+                            Reached(Visit(item, false), node, p.Name);
                         }
-                    }
-                }
-            }
-
-            // Shown spreads from the roots along the edges until nothing changes (cycles settle at hidden).
-            for (var changed = true; changed;)
-            {
-                changed = false;
-                foreach (var node in order)
-                {
-                    var shown = Reach(node) && node.Flag != false && ComponentActive(node.ViewModel);
-                    if (shown != node.Shown)
-                    {
-                        node.Shown = shown;
-                        changed = true;
                     }
                 }
             }
