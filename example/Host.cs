@@ -1,8 +1,9 @@
 // The host's part: what Unity and the phone do around the game. Starts the server stand-in in this
 // process and points Configuration at it, loads the scene (Scene.Build, also on every reload), runs
 // the player loop, and turns typed commands into what the screen, the GPS, the network and the clock
-// would give the game: touches, pointer events on the touched object, fixes, time, and the bound screen
-// (UnityWeld's stand-in, fed by Zenject's ObjectInjected hook and the live MonoBehaviours).
+// would give the game: touches, pointer events on the touched object, fixes, time, the pushes sent to
+// the phone's push id (fetched from the server stand-in as the push service would deliver them), and
+// the bound screen (UnityWeld's stand-in, fed by Zenject's ObjectInjected hook and the live MonoBehaviours).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,10 +12,14 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
+using System.Threading.Tasks;
 using BestHTTP;
 using Facebook.Unity;
 using Ixnovio.Common;
+using Ixnovio.Communication.Protobuf;
+using Ixnovio.Communication.Protobuf.NotificationData;
 using Ixnovio.Grid;
 using Ixnovio.Mobile.Modules.Baseview;
 using Ixnovio.Mobile.StateMachine;
@@ -32,11 +37,15 @@ namespace Example
     {
         public const float FrameTime = 1f / 30f;
         private static (int Port, int NtpPort)? _server;
+        private static readonly HttpClient PushService = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
         private readonly List<object> _injected = new List<object>();
         private readonly bool _paced;
         private readonly Stopwatch _clock = Stopwatch.StartNew();
         private double _frameDue;
+        private readonly List<string> _pushes = new List<string>();
+        private Task<string> _fetch;
+        private int _frames;
 
         /// <param name="paced">Frames in real time (interactive); otherwise as fast as the game lets.</param>
         public Host(bool paced)
@@ -137,6 +146,7 @@ namespace Example
         public void Step()
         {
             EngineHost.Step(FrameTime);
+            ReceivePushes();
             if (_paced)
             {
                 _frameDue += FrameTime * 1000;
@@ -150,6 +160,32 @@ namespace Example
             {
                 // Time for the server's answers and the NTP reply to come in.
                 Thread.Sleep(1);
+            }
+        }
+
+        /// <summary>
+        /// The push service's delivery: every 3 s of game time (so a script's fast wait fetches too)
+        /// the phone, while its network is on, fetches the pushes the server stand-in sent to its
+        /// push id, and OneSignal hands each to the game's received handler.
+        /// </summary>
+        private void ReceivePushes()
+        {
+            if (_fetch != null && _fetch.IsCompleted)
+            {
+                foreach (var push in _fetch.Status == TaskStatus.RanToCompletion ? JsonSerializer.Deserialize<List<Dictionary<string, string>>>(_fetch.Result) : new List<Dictionary<string, string>>())
+                {
+                    foreach (var data in push.Values.Select(value => ProtobufSerializer.Deserialize<NotificationDataProto>(Convert.FromBase64String(value))))
+                    {
+                        _pushes.Add($"push received (game time {Time.time:0.0} s): {(NotificationTypeEnum)data.NotificationType} by '{data.RaiderUserName}'");
+                    }
+                    Run(() => OneSignal.Deliver(push.ToDictionary(pair => pair.Key, pair => (object)pair.Value)));
+                }
+                _fetch = null;
+            }
+            var id = OneSignal.GetPermissionSubscriptionState().subscriptionStatus.userId;
+            if (++_frames % 90 == 0 && _fetch == null && id != null && _server.HasValue && Application.internetReachability != NetworkReachability.NotReachable)
+            {
+                _fetch = PushService.GetStringAsync($"http://127.0.0.1:{_server.Value.Port}/push/{id}");
             }
         }
 
@@ -253,7 +289,7 @@ namespace Example
                 "wait SECONDS               let time pass",
                 "state                      the main and module state machines' states",
                 "net on|off                 turn the phone's network on or off",
-                "phone                      the phone's network, push id, reminders and opened addresses",
+                "phone                      the phone's network, push id, pushes received, reminders and opened addresses",
                 "reload                     load the scene anew, as the game's reset does (PlayerPrefs stay)",
                 "quit"
             }).ToList();
@@ -365,10 +401,11 @@ namespace Example
 
         /// <summary>
         /// What the phone shows: its network, its push id (and whether the server keeps it for the
-        /// player; the server stand-in runs in this process and no route lists the ids), the local
-        /// reminders the game scheduled (received once due), and the addresses it opened.
+        /// player, when the server stand-in runs in this process: no route lists the ids), the
+        /// pushes received, the local reminders the game scheduled (received once due), and the
+        /// addresses it opened.
         /// </summary>
-        private static IList<string> Phone()
+        private IList<string> Phone()
         {
             var lines = new List<string> { "network: " + (Application.internetReachability == NetworkReachability.NotReachable ? "off" : "on") };
             var push = OneSignal.GetPermissionSubscriptionState();
@@ -381,8 +418,10 @@ namespace Example
                     registered = world.PlayersByFb.TryGetValue(FacebookHost.UserId, out var player) && player.NotificationIds.Contains(push.subscriptionStatus.userId ?? "");
                 }
             }
-            lines.Add($"push id: {push.subscriptionStatus.userId ?? "none"} ({push.permissionStatus.status}); the server "
-                + (registered ? "keeps it" : "does not keep it") + $" for player {FacebookHost.UserId}");
+            lines.Add($"push id: {push.subscriptionStatus.userId ?? "none"} ({push.permissionStatus.status}); "
+                + (world == null ? "the server stand-in runs in another process: whether it keeps the id" : registered ? "the server keeps it" : "the server does not keep it")
+                + $" for player {FacebookHost.UserId}" + (world == null ? " is not seen from here" : ""));
+            lines.AddRange(_pushes.Count > 0 ? _pushes : new List<string> { "no pushes received" });
             foreach (var reminder in LocalNotification.Scheduled)
             {
                 var due = reminder.Sent + reminder.Delay - DateTime.UtcNow;

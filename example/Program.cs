@@ -2,7 +2,7 @@
 // runs the game, reading typed commands between frames (see Host.Execute; "help" lists them).
 //
 //   dotnet run --project example -- [--port N] [--ntp-port N] [--server PORT NTP_PORT] [--user FACEBOOK_ID]
-//                                   [--cancel-login] [--gps LAT LON] [--client-version V] [--script FILE] [--quiet]
+//                                   [--cancel-login] [--no-ads] [--gps LAT LON] [--client-version V] [--script FILE] [--quiet]
 //
 // With --server the start uses a server stand-in already running on those ports (one shared by
 // several starts) instead of starting its own.
@@ -41,6 +41,7 @@ namespace Example
             EngineHost.LogSink = (type, message) => Console.WriteLine(type == LogType.Log ? message : $"[{type}] {message}");
             FacebookHost.UserId = Option("--user") ?? FacebookHost.UserId;
             FacebookHost.CancelLogin = args.Contains("--cancel-login");
+            Advertisements.AdNetwork.Ready = !args.Contains("--no-ads");
             Application.version = Option("--client-version") ?? Application.version;
             LocationService.SetPosition(Number(Option("--gps"), 52.5212f), Number(Option("--gps", 2), 13.4061f));
 

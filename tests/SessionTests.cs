@@ -203,6 +203,8 @@ namespace Ixnovio.Tests
         [Fact]
         public void PushOfAnAttackOnTheBaseShowsTheBattleResult()
         {
+            // A new phone: its push id reaches the server once the player signs in.
+            OneSignal.SetUserId(null);
             BootToMap("3000000000000011");
             var attack = new NotificationDataProto
             {
@@ -233,6 +235,7 @@ namespace Ixnovio.Tests
         [Fact]
         public void PushOfARaidOnAnOutpostShowsWhatWasLooted()
         {
+            OneSignal.SetUserId(null);
             BootToMap("3000000000000020");
             var raid = new NotificationDataProto
             {
@@ -321,13 +324,14 @@ namespace Ixnovio.Tests
             }
         }
 
-        /// <summary>The push the server sends for a notification, keyed by its type, as the phone receives it.</summary>
-        private void Push(NotificationDataProto notification)
+        /// <summary>The server records a notification for the player, as an attack or a raid does, and pushes it to the phone.</summary>
+        private static void Push(NotificationDataProto notification)
         {
-            Game.Run(() => OneSignal.Deliver(new Dictionary<string, object>
+            var world = GameServer.Program.World;
+            lock (world.Lock)
             {
-                [notification.NotificationType.ToString()] = Convert.ToBase64String(ProtobufSerializer.Serialize(notification))
-            }));
+                world.Notify(world.PlayersByFb[FacebookHost.UserId], notification);
+            }
         }
 
         /// <summary>The phone loses its network (or gets it back), as the start's command turns it.</summary>

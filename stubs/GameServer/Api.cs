@@ -641,7 +641,7 @@ namespace GameServer
             var outcome = battle.BattleOutcome;
             if (target.OwnerId != null && W.Players.TryGetValue(target.OwnerId, out var defender))
             {
-                defender.Notifications.Add(new NotificationDataProto
+                W.Notify(defender, new NotificationDataProto
                 {
                     NotificationType = (uint)NotificationTypeEnum.PlayerBaseAttacked,
                     Identifier = World.NewId(),
@@ -913,7 +913,7 @@ namespace GameServer
             building.NextAvailableRaid = call.Now + W.Data.OutpostRaidShield;
             if (owner != null)
             {
-                owner.Notifications.Add(new NotificationDataProto
+                W.Notify(owner, new NotificationDataProto
                 {
                     NotificationType = (uint)NotificationTypeEnum.PlayerOutpostRaided,
                     Identifier = World.NewId(),

@@ -1,7 +1,9 @@
 // Stand-in for the game's server: answers the client of parts 002/001 over HTTP on 127.0.0.1,
 // with protobuf bodies read and written by part 004's Serializer, keeps each player in memory
-// (taking what things cost, filling taxes and outposts over time; see Api.cs), and runs a small
-// NTP responder for the client's NtpClient.
+// (taking what things cost, filling taxes and outposts over time; see Api.cs), sends a push to a
+// player's push ids when it records a notification for them (base attacked, outpost raided), as
+// the push service would hold it for the phone, and runs a small NTP responder for the client's
+// NtpClient.
 //
 //   dotnet run --project stubs/GameServer -- PORT [NTP_PORT] [--data FILE] [--verbose]
 //
@@ -17,6 +19,9 @@
 //   GET  assets/{platform}/{version}/{name}   a bundle's bytes (see Assets.cs); platform is
 //                                        Android, iOS or Windows (any case), version as in the manifest
 //   api/...                              every route the client calls (see Api.cs)
+//   GET  push/{pushId}                   not the game's: the push service's side, the pushes sent to a
+//                                        push id (World.Notify) as a JSON list of their additional data,
+//                                        each handed out once (the start's phone fetches its own)
 // API calls but the login carry "Authorization: Bearer JWT" (HS256, claim "nameid" = player id);
 // a missing, forged, expired or unknown one is answered 401. Refused requests that reach a
 // handler are answered 200 with Success = false and the ErrorType the client reads.
@@ -149,6 +154,17 @@ namespace GameServer
             {
                 if (Assets.TryServe(_world, path, request, response))
                 {
+                    return;
+                }
+                if (path.StartsWith("push/") && request.HttpMethod == "GET")
+                {
+                    List<Dictionary<string, string>> pushes;
+                    lock (_world.Lock)
+                    {
+                        _world.Pushes.Remove(path.Substring(5), out pushes);
+                    }
+                    response.ContentType = "application/json";
+                    Reply(response, 200, System.Text.Json.JsonSerializer.SerializeToUtf8Bytes(pushes ?? new List<Dictionary<string, string>>()));
                     return;
                 }
                 var matches = Routes.Select(rr => (route: rr, match: rr.Path.Match(path))).Where(mm => mm.match.Success).ToList();

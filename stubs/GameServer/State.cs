@@ -109,6 +109,8 @@ namespace GameServer
         public readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();
         public readonly Dictionary<string, Player> PlayersByFb = new Dictionary<string, Player>();
         public readonly Dictionary<string, Entity> Entities = new Dictionary<string, Entity>();
+        // Pushes sent to each push id and not fetched yet (GET push/{id}, see Program.cs).
+        public readonly Dictionary<string, List<Dictionary<string, string>>> Pushes = new Dictionary<string, List<Dictionary<string, string>>>();
         private bool _anchored;
 
         public World(GameData data)
@@ -128,6 +130,23 @@ namespace GameServer
                 };
                 entity.Building.IsNpc = entity.Type == BuildingTypeEnum.Base;
                 Entities[entity.Id] = entity;
+            }
+        }
+
+        /// <summary>
+        /// Records a notification for the player and sends a push of it to each push id the player
+        /// has, in the form the client's push handler decodes: the notification type's number ->
+        /// the base64 of the NotificationDataProto.
+        /// </summary>
+        public void Notify(Player player, NotificationDataProto notification)
+        {
+            player.Notifications.Add(notification);
+            using var stream = new MemoryStream();
+            new Serializer().Serialize(stream, notification);
+            foreach (var id in player.NotificationIds)
+            {
+                Pushes.TryAdd(id, new List<Dictionary<string, string>>());
+                Pushes[id].Add(new Dictionary<string, string> { [notification.NotificationType.ToString()] = Convert.ToBase64String(stream.ToArray()) });
             }
         }
 

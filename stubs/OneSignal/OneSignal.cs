@@ -1,6 +1,7 @@
 // Stand-in for the OneSignal Unity SDK 2.x (global namespace), push notifications. Nothing is
-// contacted: the start or a test hands notifications in with OneSignal.Deliver, and sets the
-// device's subscription id and permission with SetUserId and SetPermission.
+// contacted: the host hands pushes in with OneSignal.Deliver (the start's host, those the server
+// stand-in sent to the device's id, fetched from it every few seconds as the push service would
+// deliver them), and sets the device's subscription id and permission with SetUserId and SetPermission.
 using System;
 using System.Collections.Generic;
 
