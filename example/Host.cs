@@ -172,7 +172,9 @@ namespace Example
         {
             if (_fetch != null && _fetch.IsCompleted)
             {
-                foreach (var push in _fetch.Status == TaskStatus.RanToCompletion ? JsonSerializer.Deserialize<List<Dictionary<string, string>>>(_fetch.Result) : new List<Dictionary<string, string>>())
+                var pushes = _fetch.Status == TaskStatus.RanToCompletion ? JsonSerializer.Deserialize<List<Dictionary<string, string>>>(_fetch.Result) : new List<Dictionary<string, string>>();
+                _fetch = null;
+                foreach (var push in pushes)
                 {
                     foreach (var data in push.Values.Select(value => ProtobufSerializer.Deserialize<NotificationDataProto>(Convert.FromBase64String(value))))
                     {
@@ -180,7 +182,6 @@ namespace Example
                     }
                     Run(() => OneSignal.Deliver(push.ToDictionary(pair => pair.Key, pair => (object)pair.Value)));
                 }
-                _fetch = null;
             }
             var id = OneSignal.GetPermissionSubscriptionState().subscriptionStatus.userId;
             if (++_frames % 90 == 0 && _fetch == null && id != null && _server.HasValue && Application.internetReachability != NetworkReachability.NotReachable)
