@@ -1,8 +1,9 @@
 // The host's part: what Unity and the phone do around the game. Starts the server stand-in in this
 // process and points Configuration at it, loads the scene (Scene.Build, also on every reload), runs
 // the player loop, and turns typed commands into what the screen, the GPS, the network and the clock
-// would give the game: touches, pointer events on the touched object, fixes, time, and the bound screen
-// (UnityWeld's stand-in, fed by Zenject's ObjectInjected hook and the live MonoBehaviours).
+// would give the game: touches, pointer events on the touched object, fixes, time, the pushes sent to
+// the phone's push id (fetched from the server stand-in as the push service would deliver them), and
+// the bound screen (UnityWeld's stand-in, fed by Zenject's ObjectInjected hook and the live MonoBehaviours).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,10 +12,14 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
+using System.Threading.Tasks;
 using BestHTTP;
 using Facebook.Unity;
 using Ixnovio.Common;
+using Ixnovio.Communication.Protobuf;
+using Ixnovio.Communication.Protobuf.NotificationData;
 using Ixnovio.Grid;
 using Ixnovio.Mobile.Modules.Baseview;
 using Ixnovio.Mobile.StateMachine;
@@ -32,11 +37,15 @@ namespace Example
     {
         public const float FrameTime = 1f / 30f;
         private static (int Port, int NtpPort)? _server;
+        private static readonly HttpClient PushService = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
         private readonly List<object> _injected = new List<object>();
         private readonly bool _paced;
         private readonly Stopwatch _clock = Stopwatch.StartNew();
         private double _frameDue;
+        private readonly List<string> _pushes = new List<string>();
+        private Task<string> _fetch;
+        private int _frames;
 
         /// <param name="paced">Frames in real time (interactive); otherwise as fast as the game lets.</param>
         public Host(bool paced)
@@ -137,6 +146,7 @@ namespace Example
         public void Step()
         {
             EngineHost.Step(FrameTime);
+            ReceivePushes();
             if (_paced)
             {
                 _frameDue += FrameTime * 1000;
@@ -150,6 +160,33 @@ namespace Example
             {
                 // Time for the server's answers and the NTP reply to come in.
                 Thread.Sleep(1);
+            }
+        }
+
+        /// <summary>
+        /// The push service's delivery: every 3 s of game time (so a script's fast wait fetches too)
+        /// the phone, while its network is on, fetches the pushes the server stand-in sent to its
+        /// push id, and OneSignal hands each to the game's received handler.
+        /// </summary>
+        private void ReceivePushes()
+        {
+            if (_fetch != null && _fetch.IsCompleted)
+            {
+                var pushes = _fetch.Status == TaskStatus.RanToCompletion ? JsonSerializer.Deserialize<List<Dictionary<string, string>>>(_fetch.Result) : new List<Dictionary<string, string>>();
+                _fetch = null;
+                foreach (var push in pushes)
+                {
+                    foreach (var data in push.Values.Select(value => ProtobufSerializer.Deserialize<NotificationDataProto>(Convert.FromBase64String(value))))
+                    {
+                        _pushes.Add($"push received (game time {Time.time:0.0} s): {(NotificationTypeEnum)data.NotificationType} by '{data.RaiderUserName}'");
+                    }
+                    Run(() => OneSignal.Deliver(push.ToDictionary(pair => pair.Key, pair => (object)pair.Value)));
+                }
+            }
+            var id = OneSignal.GetPermissionSubscriptionState().subscriptionStatus.userId;
+            if (++_frames % 90 == 0 && _fetch == null && id != null && _server.HasValue && Application.internetReachability != NetworkReachability.NotReachable)
+            {
+                _fetch = PushService.GetStringAsync($"http://127.0.0.1:{_server.Value.Port}/push/{id}");
             }
         }
 
@@ -211,6 +248,10 @@ namespace Example
                         return Touch(new Vector2(Number(1), Number(2)), null);
                     case "node" when words.Length == 3:
                         return Node((int)Number(1), (int)Number(2));
+                    case "drag" when words.Length == 5:
+                        return Touch(new Vector2(Number(1), Number(2)), null, new Vector2(Number(3), Number(4)));
+                    case "drag" when words.Length == 6 && words[1] == "node":
+                        return Node((int)Number(2), (int)Number(3), (int)Number(4), (int)Number(5));
                     case "gps" when words.Length == 3:
                         LocationService.SetPosition(Number(1), Number(2));
                         return new[] { $"gps at {Number(1)}, {Number(2)}" };
@@ -243,56 +284,87 @@ namespace Example
             {
                 "touch X Y                  touch the screen at pixel X, Y (a Began then an Ended touch)",
                 "node X Y                   touch grid node X, Y of the base view",
+                "drag X Y TO_X TO_Y         a finger down at pixel X, Y, moved to TO_X, TO_Y and lifted",
+                "drag node X Y TO_X TO_Y    the same from grid node X, Y to grid node TO_X, TO_Y",
                 "gps LAT LON                move the phone to a GPS position",
                 "wait SECONDS               let time pass",
                 "state                      the main and module state machines' states",
                 "net on|off                 turn the phone's network on or off",
-                "phone                      the phone's network, push id, reminders and opened addresses",
+                "phone                      the phone's network, push id, pushes received, reminders and opened addresses",
                 "reload                     load the scene anew, as the game's reset does (PlayerPrefs stay)",
                 "quit"
             }).ToList();
         }
 
         /// <summary>
-        /// A finger down and up at a screen point, one frame each, as the game's input code reads
-        /// them; as the EventSystem's physics raycaster would, the object under the finger (or the
-        /// one given) gets its pointer events, and a button there its click.
+        /// A finger down and up at a screen point, one frame each, then a frame with it off, as the
+        /// game's input code reads them; as the EventSystem's physics raycaster would, the object
+        /// under the finger (or the one given) gets its pointer events, and a button there its
+        /// click. With a second point (a drag), the finger moves over it for a frame before it
+        /// lifts: what lies there gets the pointer's entry, the pressed object its release, and no
+        /// button is clicked.
         /// </summary>
-        private IList<string> Touch(Vector2 position, EventTrigger target)
+        private IList<string> Touch(Vector2 position, EventTrigger target, Vector2? to = null, EventTrigger over = null)
         {
-            var camera = Camera.main;
-            var under = target != null ? target.name : null;
-            Button button = null;
-            // Not the UI layer: the scene's cameras leave it to the UI's own (the daily crate waits there).
-            if (target == null && camera != null && Physics.Raycast(camera.ScreenPointToRay(position), out var hit, 5000f, ~(1 << LayerMask.NameToLayer("UI"))))
-            {
-                target = hit.collider.GetComponentInParent<EventTrigger>();
-                button = hit.collider.GetComponentInParent<Button>();
-                under = hit.collider.name;
-            }
+            var under = Under(position, ref target, out var button);
             var data = new PointerEventData(EventSystem.current) { position = position };
             Input.SetTouches(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 });
             target?.OnPointerEnter(data);
             target?.OnPointerDown(data);
             Step();
-            Input.SetTouches(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 });
+            var answer = $"touched {position.x:0}, {position.y:0}" + (under != null ? $" on '{under}'" : "");
+            if (to.HasValue)
+            {
+                var moved = Under(to.Value, ref over, out _);
+                data.position = to.Value;
+                Input.SetTouches(new Touch { position = to.Value, deltaPosition = to.Value - position, phase = TouchPhase.Moved, tapCount = 1 });
+                over?.OnPointerEnter(data);
+                Step();
+                answer += $", dragged to {to.Value.x:0}, {to.Value.y:0}" + (moved != null ? $" on '{moved}'" : "");
+                button = null;
+            }
+            Input.SetTouches(new Touch { position = data.position, phase = TouchPhase.Ended, tapCount = 1 });
             target?.OnPointerUp(data);
             button?.onClick.Invoke();
             Step();
+            // A frame with the finger off, as between two touches.
             Input.SetTouches();
-            return new[] { $"touched {position.x:0}, {position.y:0}" + (under != null ? $" on '{under}'" : "") };
+            Step();
+            return new[] { answer };
         }
 
-        private IList<string> Node(int x, int y)
+        /// <summary>The name of what lies under a screen point (or of the target given), its event trigger and its button.</summary>
+        private static string Under(Vector2 position, ref EventTrigger target, out Button button)
+        {
+            var camera = Camera.main;
+            button = null;
+            // Not the UI layer: the scene's cameras leave it to the UI's own (the daily crate waits there).
+            if (target == null && camera != null && Physics.Raycast(camera.ScreenPointToRay(position), out var hit, 5000f, ~(1 << LayerMask.NameToLayer("UI"))))
+            {
+                target = hit.collider.GetComponentInParent<EventTrigger>();
+                button = hit.collider.GetComponentInParent<Button>();
+                return hit.collider.name;
+            }
+            return target?.name;
+        }
+
+        /// <summary>Touches a grid node of the base view, or drags from it to another.</summary>
+        private IList<string> Node(int x, int y, int? toX = null, int? toY = null)
         {
             var baseViewer = Find<BaseViewer>();
-            if (baseViewer == null || !baseViewer.gameObject.activeInHierarchy || baseViewer.GridOutlines == null
-                || !baseViewer.GridOutlines.TryGetValue(new GridPosition(x, y), out var node) || Camera.main == null)
+            GameObject node = null, over = null;
+            if (baseViewer == null || !baseViewer.gameObject.activeInHierarchy || baseViewer.GridOutlines == null || Camera.main == null
+                || !baseViewer.GridOutlines.TryGetValue(new GridPosition(x, y), out node)
+                || (toX.HasValue && !baseViewer.GridOutlines.TryGetValue(new GridPosition(toX.Value, toY.Value), out over)))
             {
-                return new[] { $"no grid node {x}, {y} on screen (the base view shows none)" };
+                return new[] { $"no grid node {(node == null ? $"{x}, {y}" : $"{toX}, {toY}")} on screen (the base view shows none)" };
             }
-            var screen = Camera.main.WorldToScreenPoint(node.transform.position);
-            return Touch(new Vector2(screen.x, screen.y), node.GetComponentInChildren<EventTrigger>());
+            Vector2 Point(GameObject at)
+            {
+                var screen = Camera.main.WorldToScreenPoint(at.transform.position);
+                return new Vector2(screen.x, screen.y);
+            }
+            return Touch(Point(node), node.GetComponentInChildren<EventTrigger>(), over != null ? Point(over) : (Vector2?)null, over?.GetComponentInChildren<EventTrigger>());
         }
 
         private IList<string> State()
@@ -330,10 +402,11 @@ namespace Example
 
         /// <summary>
         /// What the phone shows: its network, its push id (and whether the server keeps it for the
-        /// player; the server stand-in runs in this process and no route lists the ids), the local
-        /// reminders the game scheduled (received once due), and the addresses it opened.
+        /// player, when the server stand-in runs in this process: no route lists the ids), the
+        /// pushes received, the local reminders the game scheduled (received once due), and the
+        /// addresses it opened.
         /// </summary>
-        private static IList<string> Phone()
+        private IList<string> Phone()
         {
             var lines = new List<string> { "network: " + (Application.internetReachability == NetworkReachability.NotReachable ? "off" : "on") };
             var push = OneSignal.GetPermissionSubscriptionState();
@@ -346,8 +419,10 @@ namespace Example
                     registered = world.PlayersByFb.TryGetValue(FacebookHost.UserId, out var player) && player.NotificationIds.Contains(push.subscriptionStatus.userId ?? "");
                 }
             }
-            lines.Add($"push id: {push.subscriptionStatus.userId ?? "none"} ({push.permissionStatus.status}); the server "
-                + (registered ? "keeps it" : "does not keep it") + $" for player {FacebookHost.UserId}");
+            lines.Add($"push id: {push.subscriptionStatus.userId ?? "none"} ({push.permissionStatus.status}); "
+                + (world == null ? "the server stand-in runs in another process: whether it keeps the id" : registered ? "the server keeps it" : "the server does not keep it")
+                + $" for player {FacebookHost.UserId}" + (world == null ? " is not seen from here" : ""));
+            lines.AddRange(_pushes.Count > 0 ? _pushes : new List<string> { "no pushes received" });
             foreach (var reminder in LocalNotification.Scheduled)
             {
                 var due = reminder.Sent + reminder.Delay - DateTime.UtcNow;
