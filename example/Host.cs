@@ -183,8 +183,12 @@ namespace Example
                     Run(() => OneSignal.Deliver(push.ToDictionary(pair => pair.Key, pair => (object)pair.Value)));
                 }
             }
+            if (++_frames % 90 != 0 || _fetch != null || !_server.HasValue || Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                return;
+            }
             var id = OneSignal.GetPermissionSubscriptionState().subscriptionStatus.userId;
-            if (++_frames % 90 == 0 && _fetch == null && id != null && _server.HasValue && Application.internetReachability != NetworkReachability.NotReachable)
+            if (id != null)
             {
                 _fetch = PushService.GetStringAsync($"http://127.0.0.1:{_server.Value.Port}/push/{id}");
             }

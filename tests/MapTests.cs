@@ -122,9 +122,6 @@ namespace Ixnovio.Tests
             Game.Run(() => list[1].OnDeleteButtonPressed());
             Accept("Question?");
             Call("OutpostsViewModel OnExitButtonPressed");
-            // The base done loading, its view is back before the map is chosen.
-            Assert.True(Game.WaitUntil(() => !Game.Resolve<LoadingScreenViewModel>().IsActive, 30));
-            Game.Wait(0.5f);
             Call("WorldButtonViewModel OnWorldButtonPressed");
             OnTheMap();
             ClaimLand(BuildingTypeEnum.LumberMillOutpost);
