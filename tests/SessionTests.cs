@@ -223,7 +223,8 @@ namespace Ixnovio.Tests
                 Identifier = Guid.NewGuid().ToString(),
                 RaiderUserName = "Raider",
                 RaidedAt = DateTime.UtcNow,
-                Outcome = (uint)Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Defeat
+                Outcome = (uint)Ixnovio.Communication.Protobuf.Battle.BattleOutcome.Defeat,
+                UpdatedPlayerInventory = new List<ResourceProto> { new ResourceProto { ResourceType = (uint)ItemTypeEnum.Gold, ResourceValue = 32 } }
             };
 
             Push(attack);
@@ -231,6 +232,7 @@ namespace Ixnovio.Tests
             var popup = Game.Resolve<BattleResultViewModel>();
             Until(() => Game.Resolve<NotificationPopupMainViewModel>().ActiveViews.Contains(popup), 10);
             Assert.Equal("Raider", Assert.Single(popup.BattleRaidEntrys).UserName);
+            Assert.Equal(32, Bars().Gold);
         }
 
         [Fact]

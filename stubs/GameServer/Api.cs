@@ -324,8 +324,11 @@ namespace GameServer
                     W.Add(call.Player, rewards);
                 }
                 achievement.CurrentTier += 1;
-                achievement.CanCollect = false;
-                var updated = new UpdatedAchievementProto { AchievementType = type, CurrentTier = achievement.CurrentTier, UpdatedValue = achievement.TierValue, CanCollect = false, BannerShown = achievement.BannerShown };
+                // The next tier may be reached already; its banner has not been shown.
+                var reached = TierReached(achievement);
+                var updated = new UpdatedAchievementProto { AchievementType = type, CurrentTier = achievement.CurrentTier, UpdatedValue = achievement.TierValue, CanCollect = reached, BannerShown = false };
+                achievement.CanCollect = reached;
+                achievement.BannerShown = reached;
                 return Resources(call.Player, new CollectTierRewardProtoResponse { UpdatedAchievements = new List<UpdatedAchievementProto> { updated }, AlertIcons = call.Player.Data.AlertIcons });
             });
 
@@ -686,7 +689,8 @@ namespace GameServer
                     RaiderUserName = data.NickName,
                     RaidedAt = call.Now,
                     Outcome = (uint)outcome,
-                    ResourcesRaided = gained
+                    ResourcesRaided = gained,
+                    UpdatedPlayerInventory = World.Clone(defender.Data.UpdatedPlayerInventory)
                 });
             }
             return Resources(player, new BattleValidateProtoResponse
@@ -886,11 +890,16 @@ namespace GameServer
                 return new List<UpdatedAchievementProto>();
             }
             achievement.TierValue += 1;
-            var reached = achievement.TieredTasks != null && achievement.TieredTasks.TryGetValue(achievement.CurrentTier, out var task) && achievement.TierValue >= task;
+            var reached = TierReached(achievement);
             var updated = new UpdatedAchievementProto { AchievementType = (uint)type, CurrentTier = achievement.CurrentTier, UpdatedValue = achievement.TierValue, CanCollect = reached, BannerShown = achievement.CanCollect && achievement.BannerShown };
             achievement.CanCollect = reached;
             achievement.BannerShown = reached;
             return new List<UpdatedAchievementProto> { updated };
+        }
+
+        private static bool TierReached(PlayerAchievementProto achievement)
+        {
+            return achievement.TieredTasks != null && achievement.TieredTasks.TryGetValue(achievement.CurrentTier, out var task) && achievement.TierValue >= task;
         }
 
         private static ResourceProto CollectTax(Player player, DateTime now, int boost = 1)
