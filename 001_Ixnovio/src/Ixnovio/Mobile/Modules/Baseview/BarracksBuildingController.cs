@@ -59,6 +59,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
          }
       }
 
+      protected override void OnDestroy()
+      {
+         base.OnDestroy();
+         if (_armyProvider != null)
+         {
+            _armyProvider.OnRecruitingBarrackUnitsChanged -= SetupRecruitingEffect;
+         }
+      }
+
       public override void UpdateModel()
       {
          base.UpdateModel();
