@@ -219,7 +219,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             IsPlayers = viableBuildings.IsPlayers,
                             Name = viableBuildings.Name,
-                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value)
+                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value),
+                            ParcelBuildingTypeEntries = viableBuildings.ParcelBuildingTypeEntries.ToList()
                         };
 
                         // Update when the next citizen is available
@@ -254,7 +255,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             IsPlayers = viableBuildings.IsPlayers,
                             Name = viableBuildings.Name,
-                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value)
+                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value),
+                            ParcelBuildingTypeEntries = viableBuildings.ParcelBuildingTypeEntries.ToList()
                         };
                         
                         updateBuildingPromise.Reject(ex);
@@ -320,7 +322,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             IsPlayers = viableBuildings.IsPlayers,
                             Name = viableBuildings.Name,
-                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value)
+                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value),
+                            ParcelBuildingTypeEntries = viableBuildings.ParcelBuildingTypeEntries.ToList()
                         };
 
                         if (upgradedBuildingInfo.UpdatedNextCitizenAvailableAt != default(DateTime))
@@ -374,7 +377,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             IsPlayers = viableBuildings.IsPlayers,
                             Name = viableBuildings.Name,
-                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value)
+                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value),
+                            ParcelBuildingTypeEntries = viableBuildings.ParcelBuildingTypeEntries.ToList()
                         };
                         
                         upgradeBuildingPromise.Reject(ex);
@@ -430,7 +434,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             IsPlayers = viableBuildings.IsPlayers,
                             Name = viableBuildings.Name,
-                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value)
+                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value),
+                            ParcelBuildingTypeEntries = viableBuildings.ParcelBuildingTypeEntries.ToList()
                         };
 
                         // Update when the next citizen is available
@@ -484,7 +489,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             IsPlayers = viableBuildings.IsPlayers,
                             Name = viableBuildings.Name,
-                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value)
+                            ParcelBuildings = viableBuildings.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value),
+                            ParcelBuildingTypeEntries = viableBuildings.ParcelBuildingTypeEntries.ToList()
                         };
                         
                         addNewBuildingPromise.Reject(ex);
@@ -641,7 +647,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             IsPlayers = map.IsPlayers,
                             Name = map.Name,
-                            ParcelBuildings = map.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value)
+                            ParcelBuildings = map.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value),
+                            ParcelBuildingTypeEntries = map.ParcelBuildingTypeEntries.ToList()
                         };
                     }
 
@@ -690,7 +697,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     {
                         IsPlayers = map.IsPlayers,
                         Name = map.Name,
-                        ParcelBuildings = map.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value)
+                        ParcelBuildings = map.ParcelBuildings.ToDictionary(pb => pb.Key, pb => pb.Value),
+                        ParcelBuildingTypeEntries = map.ParcelBuildingTypeEntries.ToList()
                     };
                     
                     ApplyRunePromise.Reject(ex);
