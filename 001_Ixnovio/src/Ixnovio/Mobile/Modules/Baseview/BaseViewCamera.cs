@@ -311,6 +311,9 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 		}
 
 		public void ShakeCamera() {
+			if (!_isShaking) {
+				_preShakePos = transform.localPosition;
+			}
 			_isShaking = true;
 
 			// Ends the shake after 0.5 seconds; a second call runs its own timer, and the first to
@@ -320,14 +323,14 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 
 			promiseTimer.WaitFor(.5f).Done(() => {
 				_isShaking = false;
+				transform.localPosition = _preShakePos;
 				promiseTimer.Stop();
 			});
 		}
 
 		private void ApplyShake(Vector2 noise) {
-			// Offsets add to the current position each frame, so the camera drifts by the summed
-			// noise.
-			Vector3 newPosition = transform.localPosition;
+			// Offsets are applied to the pre-shake position each frame, so they do not accumulate.
+			Vector3 newPosition = _preShakePos;
 			newPosition.x += noise.x;
 			newPosition.y += noise.y;
 			transform.localPosition = newPosition;
