@@ -15,10 +15,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
             {
                 base.Update();
 
-                // The base Update turns nothing, so this 90 degree x offset is added to the
-                // current angles on every frame of flight.
+                // The base Update turns nothing, so the x angle is held at 90 degrees on
+                // every frame of flight.
                 transform.eulerAngles = new Vector3(
-                    (transform.rotation.eulerAngles.x + 90f),
+                    90f,
                     transform.rotation.eulerAngles.y,
                     transform.rotation.eulerAngles.z);
             }
