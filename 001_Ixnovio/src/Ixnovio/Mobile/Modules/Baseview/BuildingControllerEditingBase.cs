@@ -271,7 +271,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 editNewBuildingPromise.Resolve();
             }, ex =>
             {
-                EndEditingNewBuilding(false);
+                _isNewBuilding = false;
+                EndEditing();
                 _baseViewStateSignal.Fire(BaseViewState.PlayerBaseView);
                 editNewBuildingPromise.Reject(ex);
                 
