@@ -129,6 +129,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
 				}, (ex) =>
 				{
 					Ixnovio.Common.Log.Exception(ex.Message, "BuildingTypeProviderBridge Asset Bundle Failure!");
+					PromiseTimerRunner.Stop(initializeBuildingTypesPromiseTimer);
+					initializeBuildingTypesPromise.Reject(ex);
 				});
 
 			// Polled each timer tick; the runner is stopped once both flags are set so the timer
