@@ -159,12 +159,14 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         _soundService.PlayEffect(soundsUnit.AttackSounds[2], new Vector3(transform.position.x, 90f, transform.position.z), 0f, 0f, 0f,1f, 5f, 100f, true)).Done(sound =>
                            {
                                _soundToFadeOut = sound;
-                               promiseTimer.WaitFor(sound.ClipLength).Done(() => { _isOnFire = false; });
+                               promiseTimer.WaitFor(sound.ClipLength).Done(() =>
+                               {
+                                   _isOnFire = false;
+                                   promiseTimer.Stop();
+                               });
                            });
-                        // This stop runs as soon as the fire is spawned, before the sound promise
-                        // has resolved. The wait for ClipLength above is registered on the same
-                        // timer.
-                        promiseTimer.Stop();
+                        // The timer is stopped only after the wait for ClipLength above, which is
+                        // registered on the same timer, has finished.
                     });
                 });
             }
