@@ -46,13 +46,13 @@ namespace Ixnovio.Mobile.Modules.Baseview
         }
 
         /// <summary>
-        /// Reading this assumes the selected troop is a key in CurrentTroops. An absent key throws
-        /// KeyNotFoundException.
+        /// Reading this returns false when the selected troop is not a key in CurrentTroops.
         /// </summary>
         public bool CanPlaceTroop {
             get
             {
-                return _canPlaceTroop && CurrentTroops[SelectedTroop] > 0;
+                int count;
+                return _canPlaceTroop && CurrentTroops.TryGetValue(SelectedTroop, out count) && count > 0;
             }
             set
             {
