@@ -84,9 +84,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             var markers = parent.GetComponentsInChildren<ProjectileMarker>();
 
-            // Indexing throws before the null check if there are fewer than childToUse + 1
-            // markers.
-            var marker = markers[childToUse].transform;
+            // Falls back to the parent if there are fewer than childToUse + 1 markers.
+            var marker = childToUse < markers.Length ? markers[childToUse].transform : null;
             if (marker == null)
             {
                 marker = parent.transform;
