@@ -83,11 +83,13 @@ namespace Ixnovio.Mobile.Modules.Baseview {
             var updateResponsePromise = new Promise<IBase>();
 
             IBase ib = LoadedBase;
-            // Only adds when the position is free; an existing building at that position is kept,
-            // and oldCell is not used.
-            if (!ib.ParcelBuildings.ContainsKey(building.GridPos)) {
-                ib.ParcelBuildings.Add(building.GridPos, building);
+            // Drops the entry at oldCell, then stores the building at its current position,
+            // replacing any building already there.
+            Vector2 oldPos = (Vector2)new GridPosition(oldCell, 32, 32);
+            if (ib.ParcelBuildings.ContainsKey(oldPos)) {
+                ib.ParcelBuildings.Remove(oldPos);
             }
+            ib.ParcelBuildings[building.GridPos] = building;
 
             LoadedBase = ib;
             updateResponsePromise.Resolve(LoadedBase);
