@@ -270,6 +270,8 @@ namespace UnityEngine
         private Dictionary<string, object> _properties = new Dictionary<string, object>();
 
         public Texture mainTexture { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public Vector2 mainTextureOffset { get; set; }
 
         public void SetColor(string name, Color value) => _properties[name] = value;
         public void SetVector(string name, Vector4 value) => _properties[name] = value;

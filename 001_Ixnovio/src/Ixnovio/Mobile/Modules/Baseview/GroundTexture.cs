@@ -25,8 +25,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
         }
 
         /// <summary>
-        /// Writing width and height throws on many textures; the error is only logged and the full
-        /// texture is still assigned.
+        /// Shows only the sprite's region of the sheet by setting the material's texture scale and
+        /// offset.
         /// </summary>
         private void SetTexture(Sprite sprite)
         {
@@ -34,10 +34,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
             
             try
             {
-                texture2D.width = (int)sprite.textureRect.width;
-                texture2D.height = (int) sprite.textureRect.height;
-
-                texture2D.Apply();
+                Rect rect = sprite.textureRect;
+                _renderer.sharedMaterial.mainTextureScale = new Vector2(rect.width / texture2D.width, rect.height / texture2D.height);
+                _renderer.sharedMaterial.mainTextureOffset = new Vector2(rect.x / texture2D.width, rect.y / texture2D.height);
             }
             catch (Exception ex)
             {
