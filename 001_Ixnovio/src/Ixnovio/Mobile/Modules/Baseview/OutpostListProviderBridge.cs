@@ -347,7 +347,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
         /// <summary>
         /// Deleting is optimistic. After confirmation the row is removed at once and a fresh
-        /// vacancy is inserted at index _playerMaxVacancies - 1, the last open slot before the
+        /// vacancy is inserted at index _playerMaxVacancies - 2, the last open slot before the
         /// locked ones. If the server call then fails, that vacancy is removed and the original row
         /// goes back at its old index.
         /// </summary>
@@ -366,7 +366,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     try
                     {
                         _outpostsViewModel.OutpostEntryList.Remove(outpostsEntryViewModel);
-                        _outpostsViewModel.OutpostEntryList.Insert(_playerMaxVacancies-1,
+                        _outpostsViewModel.OutpostEntryList.Insert(_playerMaxVacancies-2,
                             _outpostEntryViewModelFactory.Create(BuildingTypeEnum.Vacancy, default(DateTime),
                                 default(DateTime), default(DateTime)));
                     }
@@ -382,7 +382,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         }, ex =>
                         {
                             Log.Exception(ex.Message, "OutpostListProviderBridge.DeleteOutpost");
-                            _outpostsViewModel.OutpostEntryList.RemoveAt(_playerMaxVacancies - 1);
+                            _outpostsViewModel.OutpostEntryList.RemoveAt(_playerMaxVacancies - 2);
                             _outpostsViewModel.OutpostEntryList.Insert(indexToRemove, outpostsEntryViewModel);
                         });
                 }
