@@ -899,6 +899,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 						// dialog is shown instead.
 						if (playerItem.ResourceValue == playerItem.ResourceMaxCapacity)
 						{
+							LastInteraction = prevLastInteractionDate;
 							_textProvider.GetText(resourceType == ItemTypeEnum.Wood ? "UpgradeYourLumberYard" : "UpgradeYourStoneStorage").Done(
 								(text) =>
 								{
@@ -942,6 +943,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 									ResourceReserve = prevResourceReserve;
 								});
 						}
+					},
+					ex =>
+					{
+						LastInteraction = prevLastInteractionDate;
 					}
 				);
 		}
