@@ -108,10 +108,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 					// parents, so it gets no connectors.
 					foreach (Transform parentNode in node.Key.transform.parent.parent.GetChild(nodeIndex - 1))
 					{
-						// The dictionary lookup throws if an active node in the previous tier was
-						// skipped when it was collected, for example because it was inactive in
-						// the hierarchy.
-						if (parentNode.gameObject.activeSelf && node.Value.ParentNodeEnums.Contains(this.nodeDictionary[parentNode.gameObject].NodeResearchTypeEnum))
+						// Only nodes active in the hierarchy are looked up, matching the ones
+						// that were collected; the dictionary lookup throws for any node that
+						// was skipped when it was collected.
+						if (parentNode.gameObject.activeInHierarchy && node.Value.ParentNodeEnums.Contains(this.nodeDictionary[parentNode.gameObject].NodeResearchTypeEnum))
 						{
 							var mid = new Vector3((parentNode.transform.position.x + node.Key.transform.position.x) / 2, (parentNode.transform.position.y + node.Key.transform.position.y) / 2);
 							var dy = parentNode.transform.position.y - node.Key.transform.position.y;
