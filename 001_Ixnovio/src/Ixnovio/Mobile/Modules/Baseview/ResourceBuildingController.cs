@@ -40,11 +40,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
             {
                 resourceController.SetupResources();
             }
-            if (ParcelBuilding != null)
+            var firstStorageList = ParcelBuilding?.StorageItems.FirstOrDefault().Value;
+            if (firstStorageList != null && firstStorageList.Any())
             {
-                // The pop type comes from the first entry of the first storage list, so this
-                // expects at least one storage entry with one item.
-                _vfxProvider.ResourcePop(ParcelBuilding.StorageItems.FirstOrDefault().Value.FirstOrDefault().ResourceType).Done(go => {
+                // The pop type comes from the first entry of the first storage list, so the pop
+                // is only set up when a storage entry with one item exists.
+                _vfxProvider.ResourcePop(firstStorageList.First().ResourceType).Done(go => {
                     GameObject newGO = Instantiate(go, (transform));
 
                     _resourcePopPS = newGO.GetComponentInChildren<ParticleSystem>();
