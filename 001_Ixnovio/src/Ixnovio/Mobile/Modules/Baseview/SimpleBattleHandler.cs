@@ -265,7 +265,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
                 // Placement is blocked until the unit has been created, so a second tap cannot
                 // start another placement while the card and stat requests are still pending. If
-                // either request fails, this flag is not set back to true.
+                // either request fails, this flag is set back to true.
                 _battleInfoProvider.CanPlaceTroop = false;
 
                 CreateAttackingUnit((GridPosition)gridPos).Done(attackUnit =>
@@ -278,6 +278,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
                     {
                         Debug.Log(ex.Message);
                     }
+                    _battleInfoProvider.CanPlaceTroop = true;
+                }, ex =>
+                {
+                    Debug.Log(ex.Message);
                     _battleInfoProvider.CanPlaceTroop = true;
                 });
                 // The deploy record is added right away, before the unit exists. Its position is
