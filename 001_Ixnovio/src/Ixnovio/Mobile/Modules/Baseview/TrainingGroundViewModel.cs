@@ -256,6 +256,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         private void OnArmyProviderTroopStatsChanged(Dictionary<TroopTypeEnum, Dictionary<uint, TroopUnit>> newTroopUnitCollection)
         {
             SetupPossibleEntries();
+            ActiveTabIndex = -1;
         }
 
         [Binding]
