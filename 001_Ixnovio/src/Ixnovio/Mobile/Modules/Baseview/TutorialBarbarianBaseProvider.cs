@@ -83,7 +83,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
                             BuildingLevel = 1,
                             BuildingSize = defenseBuildingType?.SampleBuilding.BuildingSize ?? 2,
                             BuildingHp = defenseBuildingType?.SampleBuilding.BuildingHp ?? new Dictionary<uint, uint> {{ 1, 400 } },
-                            StorageItems = mainBuildingType?.SampleBuilding.StorageItems ?? new Dictionary<uint, List<Resource>> {},
+                            StorageItems = defenseBuildingType?.SampleBuilding.StorageItems ?? new Dictionary<uint, List<Resource>> {},
                             DefenseDamageDelay = defenseBuildingType?.SampleBuilding.DefenseDamageDelay ?? new Dictionary<uint, float> {{ 1, 1 }},
                             DefenseDamageFrequency = defenseBuildingType?.SampleBuilding.DefenseDamageFrequency ?? new Dictionary<uint, System.TimeSpan> {{ 1, new System.TimeSpan( 0, 0, 1) }},
                             DefenseDamageValue = defenseBuildingType?.SampleBuilding.DefenseDamageValue ?? new Dictionary<uint, uint> {{ 1, 10 }},
