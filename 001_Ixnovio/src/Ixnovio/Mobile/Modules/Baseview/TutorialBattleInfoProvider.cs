@@ -68,9 +68,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
         public bool CanPlaceTroop
         {
-			// Throws if the selected troop type has no entry in CurrentTroops, for example before
+			// Returns false if the selected troop type has no entry in CurrentTroops, for example before
 			// GetReadyTroops has filled it.
-			get { return _canPlaceTroop && CurrentTroops[SelectedTroop] > 0; }
+			get { return _canPlaceTroop && CurrentTroops.ContainsKey(SelectedTroop) && CurrentTroops[SelectedTroop] > 0; }
 			set { _canPlaceTroop = value; }
         }
         public DateTime CooldownElapsedAt => DateTime.MinValue;
