@@ -13,7 +13,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         private ParticleSystem _researchEffect;
         
         /// <summary>
-        /// The handlers are added at injection and never removed here.
+        /// The handlers are added at injection and removed when this controller is destroyed.
         /// </summary>
         [Inject]
         public void UniversityBuildingControllerInject(IUniversityProvider universityProvider)
@@ -21,6 +21,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
             _universityProvider = universityProvider;
             _universityProvider.OnCurrentResearchItemChanged += BeginResearchEffect;
             _universityProvider.OnCurrentResearchItemFinishResearching += DisableResearchEffect;
+        }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (_universityProvider != null)
+            {
+                _universityProvider.OnCurrentResearchItemChanged -= BeginResearchEffect;
+                _universityProvider.OnCurrentResearchItemFinishResearching -= DisableResearchEffect;
+            }
         }
         public override void UpdateModel()
         {
