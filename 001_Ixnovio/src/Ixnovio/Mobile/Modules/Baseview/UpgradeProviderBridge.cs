@@ -216,7 +216,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			healthRecord.MaxStat = max;
 			uint nextHealth;
 			_buildingToUpgrade.BuildingHp.TryGetValue (_buildingToUpgrade.BuildingLevel + 1, out nextHealth);
-			healthRecord.NextStat = nextHealth - currentHealth;
+			healthRecord.NextStat = nextHealth > currentHealth ? nextHealth - currentHealth : 0;
 			// The bonus is a multiplier applied to the current value. For example, 0.1 × 455 =
 			// 45.5, and Math.Ceiling shows 46.
 			var healthResearchBoostApplied = GetResearchBonus (BuffTypeEnum.Health) * currentHealth;
