@@ -55,6 +55,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
                             MeetsRequirement = true;
                         }
                     }
+                    else if (MeetsRequirement)
+                    {
+                        MeetsRequirement = false;
+                    }
 
                     // When a GH upgrade is required, this handler leaves the button state to other
                     // code.
