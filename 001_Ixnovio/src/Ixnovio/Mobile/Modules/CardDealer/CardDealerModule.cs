@@ -51,7 +51,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
 				RenderSettings.skybox = _skyboxMaterial;
 				SetupCameraPosition();
 				promise.Resolve();
-			});
+			}, promise.Reject);
 			return promise;
 		}
 
@@ -77,7 +77,7 @@ namespace Ixnovio.Mobile.Modules.CardDealer
 					dealerSetupInstance.transform.GetChild(0).gameObject.AddComponent<SwamiSigh>();
 					_hasSetupDealer = true;
 					setupCardDealerGameObjectPromise.Resolve();
-				});
+				}, setupCardDealerGameObjectPromise.Reject);
 			}
 			else
 			{
