@@ -47,9 +47,8 @@ namespace Ixnovio.Mobile.Modules.Main
             string memberName;
             Component view;
             ParseViewEndPointReference(ViewEventName, out memberName, out view);
-            // The full end-point string is passed as the event name; the parsed member name goes
-            // unused.
-            _eventWatcher = new UnityEventWatcher(view, ViewEventName, PlaySound);
+            // The parsed member name is passed as the event name.
+            _eventWatcher = new UnityEventWatcher(view, memberName, PlaySound);
             
             // Loading is asynchronous, so events that fire before the clip resolves play nothing.
             SetupSound();
