@@ -162,6 +162,7 @@ namespace Ixnovio.Mobile.Modules.Main
 				{
 					if (isConnected)
 					{
+						_hasFailedPreviousCheck = false;
 						// Retry is offered only once connectivity is back and the screen is
 						// already showing.
 						if (ScreenIsActive)
