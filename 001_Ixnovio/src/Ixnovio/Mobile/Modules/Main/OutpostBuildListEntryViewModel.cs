@@ -600,7 +600,7 @@ namespace Ixnovio.Mobile.Modules.Main
                                     LockedText = "You must build a Great Hall before building an Outpost";
                                 });
                     }
-                    else if (BuildingLimit > 0 && largerCapacities.Any())
+                    else if (largerCapacities.Any())
                     {
                         _textProvider.GetText(new TextWithArgs("MustUpgradeGreatHall", largerCapacities[0].Key.ToString()))
                             .Done(mustUpgradeValue => LockedText = mustUpgradeValue, ex =>
