@@ -42,7 +42,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             
             // SetupTile is not awaited, so the constructor returns at its first await. TileGrid
             // stays null and TileReady stays unset until the setup finishes.
-            SetupTile();
+            SetupTile().ContinueWith(t => Log.Exception($"Issue Setting Up Tile: {t.Exception?.GetBaseException().Message}", "CIMapTile.SetupTile()"), TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously);
         }
         #endregion
 
