@@ -89,6 +89,10 @@ namespace Ixnovio.Mobile.Modules.Mapping
         /// Blocks further taps while a SetModel call is pending.
         /// </summary>
         private bool _canClickChest = true;
+        /// <summary>
+        /// True only on the chest pressed last, so a cancelled claim reopens that chest alone.
+        /// </summary>
+        private bool _claimPressed;
 
         #region Zenject Constructor
 
@@ -101,10 +105,12 @@ namespace Ixnovio.Mobile.Modules.Mapping
             _time = time;
             _mappingStateSignal = mappingStateSignal;
 
-            // Cancelling a claim reopens the chest. CanClaim is set first because the Claimed
+            // Cancelling a claim reopens the chest last pressed. CanClaim is set first because the Claimed
             // setter only changes CanClaim when Claimed is true.
             _dailyLootCrate.OnCancelClaimEvent +=new DailyLootCrateCancelClaimEventHandler((() =>
             {
+                if (!_claimPressed) return;
+                _claimPressed = false;
                 CanClaim = true;
                 Claimed = false;
             }));
@@ -125,7 +131,14 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 _claimedSetup = true;
                 OnPropertyChanged("Claimed");
 
-                AvailableAtText = "Claimed!";
+                if (Claimed)
+                {
+                    AvailableAtText = "Claimed!";
+                }
+                else if (CanClaim)
+                {
+                    AvailableAtText = "Tap to Open!";
+                }
                 // Rebuilt so the bound pair follows the new claim state. The ChestType setter does
                 // the same for the type.
                 ChestTypeStatus = new KeyValuePair<BuildingTypeEnum, bool>(ChestType, Claimed);
@@ -327,6 +340,11 @@ namespace Ixnovio.Mobile.Modules.Mapping
             if (!_canClickChest || !_dailyLootCrate.CanUseDailyLootCrate) return;
 
             _canClickChest = false;
+
+            foreach (var dailyChestViewModel in _userProfileViewModel.DailyChestList)
+            {
+                dailyChestViewModel._claimPressed = dailyChestViewModel == this;
+            }
 
             // The crate entity takes this chest's type before SetModel so the model set up matches
             // the chest pressed.
