@@ -174,9 +174,15 @@ namespace Ixnovio.Mobile.Modules.Mapping
                 case NotifyCollectionChangedAction.Reset:
                     Debug.Log(e.OldItems);
                     Debug.Log(e.NewItems);
-                    // A reset rebuilds every template that is both known and marked loaded, up to
-                    // the current amount.
+                    // A reset re-reads the collection and rebuilds its templates up to the current
+                    // amount.
                     DestroyAllTemplates();
+                    _knownTemplateViewModels.Clear();
+                    var resetItems = viewModelCollectionValue.Cast<object>().ToList();
+                    for (var i = 0; i < resetItems.Count; i++)
+                    {
+                        AddKnownTemplate(resetItems[i], i);
+                    }
                     InstantiateLoadedTemplates();
                     break;
                 default:
@@ -353,8 +359,9 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     PromiseTimerRunner.Stop(instantiateTemplatePromiseTimer);
 
                     // The flag is checked again after the delay; an unbind in the meantime clears
-                    // the dictionary, and this lookup then throws.
-                    if (_knownTemplateViewModels[templateViewModelIndex])
+                    // the dictionary, and the template is then skipped.
+                    bool isLoaded;
+                    if (_knownTemplateViewModels.TryGetValue(templateViewModelIndex, out isLoaded) && isLoaded)
                     {
                         // The template is inserted just before the last child, and the button's
                         // parent is then moved back to last.
