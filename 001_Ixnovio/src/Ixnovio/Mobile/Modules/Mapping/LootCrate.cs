@@ -188,6 +188,13 @@ namespace Ixnovio.Mobile.Modules.Mapping
 					ex =>
 					{
 						Log.Exception (ex.Message, "LootCrate.OnClicked() - _lootCrateProvider.OpenLootCrate()");
+						_mappingStateSignal.Fire (MappingState.Default);
+						_inFocus = false;
+						_hasClicked = false;
+						_lootCrateViewModel.OnNextTapEvent -= ProceedInLootCrateSequence;
+						_lootCrateViewModel.ResourceRemovedEvent -= AddLootToInventory;
+						_lootCrateViewModel.BarHiddenEvent -= DisplayLootItem;
+						_mapCamera.DismissViewTarget();
 					});
 				}
 			});
@@ -252,8 +259,9 @@ namespace Ixnovio.Mobile.Modules.Mapping
 			_lootCrateViewModel.ResourceRemovedEvent -= AddLootToInventory;
 			_lootCrateViewModel.BarHiddenEvent -= DisplayLootItem;
 			_mapCamera.DismissViewTarget();
-			// Assumes the glow was created; it is not null-checked here.
-			_openingGlow.Stop ();
+			// The glow may not have been created, so it is null-checked here.
+			if (_openingGlow != null)
+				_openingGlow.Stop ();
 			OnBuildingDeleted ((int)Entity.Location.x, (int)Entity.Location.y, (int)Entity.ParcelId);
 		}
 
@@ -361,6 +369,8 @@ namespace Ixnovio.Mobile.Modules.Mapping
 			}, 		
 			ex =>
 			{
+				setupResourcePromise.Reject (new Exception (string.Format ("Failed to get inventory item type for {0} \n {1}", lootResource.ResourceType, 
+					ex.Message)));
 			});
 				
 			return setupResourcePromise;
@@ -445,7 +455,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
 		
 		protected virtual void DisplayLootItem()
 		{
-			// If SetupNextItem fails this retries immediately, with no delay or retry limit.
+			// If SetupNextItem fails the chest zooms out.
 			if(_allItemsCount > 0)
 			{
 				SetupNextItem().Done(resourceItem => 
@@ -455,9 +465,9 @@ namespace Ixnovio.Mobile.Modules.Mapping
 				}, 
 				ex =>
 				{
-					// Repeats with the same state, so it keeps calling itself as long as
-					// SetupNextItem keeps failing.
-					DisplayLootItem();
+					// Ends the sequence rather than retrying with the same state.
+					Log.Exception (ex.Message, "LootCrate.DisplayLootItem() - SetupNextItem()");
+					ZoomOut();
 				});
 			}
 			else
@@ -476,6 +486,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
 			if (_inFocus && _hasOpened && _allItemsCount > 0)
 			{
+                _isAnimating = true;
                 RemoveItemAndAddToInventory();
 			}
 		}
