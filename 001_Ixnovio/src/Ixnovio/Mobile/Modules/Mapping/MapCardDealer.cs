@@ -101,8 +101,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
             Promise setModelPromise = new Promise();
 
             // Resolves only after both cart and platform are created. A failure while loading
-            // either model never reaches the outer reject, so the returned promise stays pending
-            // in that case.
+            // either model rejects the returned promise.
             AssetBundleProvider.Models().Done(ab =>
             {
                 Promise<GameObject>.All(LoadCardDealerCartModel(ab),
@@ -121,6 +120,10 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     PlaceOnPlatform(_cartGO, _platformGO);
 
                     setModelPromise.Resolve();
+                },
+                ex =>
+                {
+                    setModelPromise.Reject(ex);
                 });
             },
             ex =>
