@@ -146,14 +146,13 @@ namespace Ixnovio.Battle
 
                 // If the time slice is over but the background path is still running, the
                 // simulation thread blocks on the task. That keeps the results in step with battle
-                // time. It then re-ticks so the now finished state is processed in the same frame.
+                // time. It then falls through so the now finished state is processed in the same frame.
                 if(_isCalculatingPath && _pathCalculateCurTime >= _pathCalculateMaxTime)
                 {
                     if (_calculatingPathTask != null)
                     {
                         _calculatingPathTask.GetAwaiter().GetResult();
                     }
-                    Tick(deltaTime);
                 }
 
                 // Runs once per finished path calculation, on the first tick after both the time
@@ -202,7 +201,7 @@ namespace Ixnovio.Battle
 
                     // Feeds the difference between the time slice and the elapsed time back into
                     // Tick, so the remaining time in this frame goes to the next phase.
-                    float leftOverTime = _pathCalculateMaxTime - _pathCalculateCurTime;
+                    float leftOverTime = _pathCalculateCurTime - _pathCalculateMaxTime;
                     Tick(leftOverTime);
                     return;
                 }
@@ -217,12 +216,11 @@ namespace Ixnovio.Battle
                     {
                         _findingTargetTask.GetAwaiter().GetResult();
                     }
-                    Tick(deltaTime);
                 }
 
                 if(_findTargetCalculateCurTime >= _findTargetCalculateMaxTime && !_isFindingTarget)
                 {
-                    float leftOverTime = _findTargetCalculateMaxTime - _findTargetCalculateCurTime;
+                    float leftOverTime = _findTargetCalculateCurTime - _findTargetCalculateMaxTime;
                     Tick(leftOverTime);
                     return;
                 }
@@ -957,8 +955,8 @@ namespace Ixnovio.Battle
                 else if (ClaimLayer == AttackTypeEnum.Ground && _battle.TryGetBattleBuilding(pos, out var building) && building.IsAlive)
                 {
                     // Any other live building in the way blocks the route entirely. Only the
-                    // target building itself is allowed.
-                    if (BattleTarget == null || BattleTarget != null && (object)building != (object)BattleTarget)
+                    // target building itself, or the building at the end cell, is allowed.
+                    if (pos != end && (BattleTarget == null || BattleTarget != null && (object)building != (object)BattleTarget))
                     {
                         distanceWeight = float.MaxValue;
                         break;
