@@ -126,9 +126,8 @@ namespace Ixnovio.Battle
                 if (_isCalculatingPath && _pathCalculateCurTime >= PathCalculateMaxTime)
                 {
                     // Once the cooldown is up, block on the pending path task so the path is
-                    // complete before it is used, then re-enter Tick.
+                    // complete before it is used below.
                     _calculatingPathTask?.GetAwaiter().GetResult();
-                    Tick(deltaTime);
                 }
 
                 if (_pathCalculateCurTime >= PathCalculateMaxTime && !_isCalculatingPath)
@@ -157,9 +156,9 @@ namespace Ixnovio.Battle
                         }
                     }
 
-                    // Cooldown overshoot makes this zero or negative, so the recursive Tick
-                    // advances no extra time and falls through to the next phase.
-                    var deltaTimeRemaining = PathCalculateMaxTime - _pathCalculateCurTime;
+                    // The cooldown overshoot is handed to the recursive Tick, which spends it in
+                    // the next phase.
+                    var deltaTimeRemaining = _pathCalculateCurTime - PathCalculateMaxTime;
                     Tick(deltaTimeRemaining);
                 }
             }
@@ -168,15 +167,14 @@ namespace Ixnovio.Battle
                 _findTargetCalculateCurTime += deltaTime;
                 if (_isFindingTarget && _findTargetCalculateCurTime >= FindTargetCalculateMaxTime)
                 {
-                    // Block on the pending search so BattleTarget is final before the recursive
-                    // Tick reads it.
+                    // Block on the pending search so BattleTarget is final before it is used
+                    // below.
                     _findingTargetTask?.GetAwaiter().GetResult();
-                    Tick(deltaTime);
                 }
 
                 if (_findTargetCalculateCurTime >= FindTargetCalculateMaxTime && !_isFindingTarget)
                 {
-                    var deltaTimeRemeaining = FindTargetCalculateMaxTime - _findTargetCalculateCurTime;
+                    var deltaTimeRemeaining = _findTargetCalculateCurTime - FindTargetCalculateMaxTime;
                     Tick(deltaTimeRemeaining);
                 }
             }
