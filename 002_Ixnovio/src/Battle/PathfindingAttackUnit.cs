@@ -233,7 +233,8 @@ namespace Ixnovio.Battle
         {
             if(_battle.BattleState == BattleState.Finished)
             {
-                State = BattleUnitState.Idle;
+                if (State != BattleUnitState.Dead)
+                    State = BattleUnitState.Idle;
                 return;
             }
             HandleDelayedAttacks(deltaTime);
@@ -512,6 +513,11 @@ namespace Ixnovio.Battle
                     PathingEnd = pathTargetPosition;
                     _battleTargetPosition = GetClosestBuildingGridPosition(PathingEnd, BattleTarget);
                     _pathingPath = await _battle.Pathfinding.GetPath(this);
+                    if (!IsAlive)
+                    {
+                        _isFindingPath = false;
+                        return;
+                    }
                 }
                 else
                 {
