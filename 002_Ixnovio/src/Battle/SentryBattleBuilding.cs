@@ -204,7 +204,7 @@ namespace Ixnovio.Battle
             // Each call adds at most one wave; leftover time above the interval is discarded when
             // the timer resets to 0.
             _attackTimer += deltaTime;
-            if (_attackTimer >= _attackSpeeds[0])
+            if (_attackSpeeds.Count > 0 && _attackTimer >= _attackSpeeds[0])
             {
                 Attack();
             }
