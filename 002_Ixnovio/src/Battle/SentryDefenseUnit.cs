@@ -38,6 +38,7 @@ namespace Ixnovio.Battle
         private IBattle _battle;
         private Dictionary<GridPosition, IBattleBuilding> _battleBuildings = new Dictionary<GridPosition, IBattleBuilding>();
         private int _setupTryAmount;
+        private bool _isRequestingPath;
 
         /// <summary>
         /// Unlike the guard post, the range check is part of this, so attacking needs the target
@@ -364,19 +365,28 @@ namespace Ixnovio.Battle
 
         /// <summary>
         /// async void: whatever follows the awaited GetPath runs later. Meanwhile Tick sees an
-        /// empty path and may call this again, so overlapping requests can occur.
+        /// empty path and may call this again; such calls return while a request is pending.
         /// </summary>
         private async void SetupPath()
         {
+            if (_isRequestingPath)
+            {
+                return;
+            }
             PathingClaimOld = PathingClaim;
             PathingStart = GridPosition;
             PathingEnd = BattleTarget.GridPosition;
+            _isRequestingPath = true;
             try
             {
                 _pathingPath = await _battle.Pathfinding.GetPath(this);
             }
             catch (Exception e)
             {
+            }
+            finally
+            {
+                _isRequestingPath = false;
             }
 
             if (_pathingPath == null)
