@@ -106,7 +106,7 @@ namespace Ixnovio.Battle
 
         public void Tick(float deltaTime)
         {
-            if (_battle.BattleState == BattleState.Finished)
+            if (_battle.BattleState == BattleState.Finished && State != BattleUnitState.Dead)
             {
                 State = BattleUnitState.Idle;
                 return;
