@@ -47,7 +47,7 @@ namespace Ixnovio.Battle
     private bool _winConditionFiftyPercent => BattleBuildings.Count(bb => bb.BuildingType != BattleBuildingTargetType.Wall && !bb.IsAlive) >= Mathf.CeilToInt((BattleBuildings.Count(bb => bb.BuildingType != BattleBuildingTargetType.Wall)) / 2f);
     private bool _winConditionFiftyPercentComplete;
     // Tower destroyed
-    private bool _winConditionTowerDestroyed => !_centerTowerBattleBuilding.IsAlive;
+    private bool _winConditionTowerDestroyed => _centerTowerBattleBuilding != null && !_centerTowerBattleBuilding.IsAlive;
     private bool _winConditionTowerDestroyedComplete;
     // 100% of buildings destroyed
     private bool _winConditionHundredPercent => BattleBuildings.Count(bb => bb.BuildingType != BattleBuildingTargetType.Wall && !bb.IsAlive) >= BattleBuildings.Count(bb => bb.BuildingType != BattleBuildingTargetType.Wall);
@@ -468,7 +468,7 @@ namespace Ixnovio.Battle
 
         // Uses integer-safe float division only while MaxHealth is nonzero. If MaxHealth is 0, the
         // result is NaN or infinite.
-        var destroyedBuildingPercent = (_centerTowerBattleBuilding.MaxHealth - _centerTowerBattleBuilding.CurHealth) / _centerTowerBattleBuilding.MaxHealth;
+        var destroyedBuildingPercent = _centerTowerBattleBuilding == null ? 0f : (_centerTowerBattleBuilding.MaxHealth - _centerTowerBattleBuilding.CurHealth) / _centerTowerBattleBuilding.MaxHealth;
         var resourceSpecificBuildings = this.BattleBuildings.Where(bb => bb.LootableType == availableResource.Key);
         var resourceSpecificBuildingCount = resourceSpecificBuildings.Count();
 
