@@ -98,7 +98,7 @@ namespace Ixnovio.Common
 			_inTick = true;
 
 			// Pending timers are moved in only on the first Tick after injection; this list is
-			// never cleared here, so a later runner adds them again.
+			// then cleared, so a later runner does not add them again.
 			if (!_hasCheckedNeededTimers)
 			{
 				_hasCheckedNeededTimers = true;
@@ -107,6 +107,8 @@ namespace Ixnovio.Common
 				{
 					_timersToRun.Add(_timersNeededToAdd[i]);
 				}
+
+				_timersNeededToAdd.Clear();
 			}
 
 			for (int i = 0; i < _timersToRun.Count; i++)
