@@ -526,8 +526,8 @@ namespace Ixnovio.Mobile.Bridge
                 }, ex =>
                 {
                     // The first failure rejects the shared promise. A later failure from another
-                    // request would try to reject a promise that is already rejected.
-                    promise.Reject(ex);
+                    // request is ignored because the promise is no longer pending.
+                    if (promise.CurState == PromiseState.Pending) promise.Reject(ex);
                 });
 
             _apiClient.Player.Vacancy.Get()
@@ -541,7 +541,7 @@ namespace Ixnovio.Mobile.Bridge
 
                 }, ex =>
                 {
-                    promise.Reject(ex);
+                    if (promise.CurState == PromiseState.Pending) promise.Reject(ex);
                 });
 
             _apiClient.Player.Building.TileBuildMenu.Get()
@@ -555,7 +555,7 @@ namespace Ixnovio.Mobile.Bridge
 
                 }, ex =>
                 {
-                    promise.Reject(ex);
+                    if (promise.CurState == PromiseState.Pending) promise.Reject(ex);
                 });
 
             IPromiseTimer setupPromiseTimer = new PromiseTimer().Run();
