@@ -488,7 +488,11 @@ namespace Ixnovio.Mobile.Bridge
                         _cards = new ReadOnlyCollection<Card>(mercenaries);
                         setTroopInBarracksPromise.Resolve();
                     },
-                    (ex) => Log.Exception(ex.Message, "PlayerInventory.SetTroopInBarracks")
+                    (ex) =>
+                    {
+                        Log.Exception(ex.Message, "PlayerInventory.SetTroopInBarracks");
+                        setTroopInBarracksPromise.Reject(ex);
+                    }
                 );
 
             return setTroopInBarracksPromise;
