@@ -178,15 +178,15 @@ namespace Ixnovio.Mobile.Bridge
             if (_isSetup)
             {
                 promise.ReportProgress(1f);
-                // A finished item counts as not researching: it is cleared here and the promise is
-                // rejected, the same as when nothing is set.
+                // A finished item counts as not researching: once Tick has handled it, it is cleared
+                // here, and the promise is rejected, the same as when nothing is set.
                 if(_currentResearchItem != null && !(_currentResearchItem.DoneResearching))
                 {
                     promise.Resolve(_currentResearchItem);
                 }
                 else
                 {
-                    if (_currentResearchItem != null && _currentResearchItem.DoneResearching)
+                    if (_currentResearchItem != null && _currentResearchItem.DoneResearching && _currentResearchHasFinished)
                     {
                         _currentResearchItem = null;
                     }
