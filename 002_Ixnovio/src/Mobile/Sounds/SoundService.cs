@@ -295,7 +295,7 @@ namespace Ixnovio.Mobile.Sounds
                      _activeAudioSources.Remove(sound.Identifier);
                   }
 
-                  UnityEngine.Object.Destroy(soundSource.gameObject);
+                  UnityEngine.Object.Destroy(soundGo);
                });
             }
          });
