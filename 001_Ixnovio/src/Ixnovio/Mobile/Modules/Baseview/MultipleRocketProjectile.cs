@@ -132,7 +132,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
             _soundProvider.BarrelRocketBuilding.Done(soundsBuilding =>
             {
                 _soundService.PlayEffect(soundsBuilding.ProjectileDamageSounds[UnityEngine.Random.Range(0, soundsBuilding.ProjectileDamageSounds.Length)],
-                    new Vector3(transform.position.x, 90f, transform.position.y), 0.05f, 0f, 0f, 1f, 5f, 100f, false);
+                    new Vector3(transform.position.x, 90f, transform.position.z), 0.05f, 0f, 0f, 1f, 5f, 100f, false);
             });
             if (_collisionPS != null)
             {
@@ -141,8 +141,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 _collisionPS.transform.SetParent(null);
                 _collisionPS.Play();
             }
+            if (_collisionPS == null)
+                return;
             var promiseTimer = new PromiseTimer().Run();
-            // Uses _collisionPS without a null check, so it throws if the explosion never loaded.
             // The delay is four times the particle duration, for example 4 s for a 1 s system.
             promiseTimer.WaitFor(_collisionPS.main.duration * 4)
                 .Then(() => { promiseTimer.Stop(); })

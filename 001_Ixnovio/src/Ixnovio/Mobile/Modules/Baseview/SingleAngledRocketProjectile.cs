@@ -113,16 +113,17 @@ namespace Ixnovio.Mobile.Modules.Baseview
             _soundProvider.BarrelRocketBuilding.Done(soundsBuilding =>
             {
                 _soundService.PlayEffect(soundsBuilding.ProjectileDamageSounds[UnityEngine.Random.Range(0, soundsBuilding.ProjectileDamageSounds.Length)],
-                    new Vector3(transform.position.x, 90f, transform.position.y), 0.05f, 0f, 0f, 1f, 5f, 100f, false);
+                    new Vector3(transform.position.x, 90f, transform.position.z), 0.05f, 0f, 0f, 1f, 5f, 100f, false);
             });
             if (_collisionPS != null)
             {
                 _collisionPS.transform.SetParent(null);
                 _collisionPS.Play();
             }
+            if (_collisionPS == null)
+                return;
             var promiseTimer = new PromiseTimer().Run();
-            // Throws if _collisionPS is null, since only the Play call above is guarded; destroyed
-            // after four times the duration.
+            // The explosion is destroyed after four times the duration.
             promiseTimer.WaitFor(_collisionPS.main.duration * 4)
                 .Then(() => { promiseTimer.Stop(); })
                 .Done(() => { _destroyer.Destroy(_collisionPS.gameObject); });
