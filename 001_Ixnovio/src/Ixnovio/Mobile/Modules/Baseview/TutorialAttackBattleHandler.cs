@@ -157,8 +157,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
           foreach (BattleOutlineEffect battleOutlineEffect in this._battleOutlineEffects)
             battleOutlineEffect.FadeOut();
         }
-        // Blocks further placements until the unit has been built. If CreateAttackingUnit rejects,
-        // Done has no handler and the flag stays false.
+        // Blocks further placements until the unit has been built, or until CreateAttackingUnit
+        // rejects.
         this._battleInfoProvider.CanPlaceTroop = false;
         this.CreateAttackingUnit((GridPosition) gridPos).Done((Action<IBattleUnit>) (attackUnit =>
         {
@@ -171,6 +171,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
           {
             Debug.Log((object) ex.Message);
           }
+          this._battleInfoProvider.CanPlaceTroop = true;
+        }), (Action<Exception>) (ex =>
+        {
+          Debug.Log((object) ex.Message);
           this._battleInfoProvider.CanPlaceTroop = true;
         }));
         GridPosition gridPosition = (GridPosition) gridPos;
