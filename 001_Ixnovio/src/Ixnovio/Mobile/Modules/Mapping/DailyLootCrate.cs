@@ -251,6 +251,12 @@ namespace Ixnovio.Mobile.Modules.Mapping
                     },
                     ex =>
                     {
+                        Debug.Log(ex.Message);
+                        if (_allLoot.Count > 0)
+                            _allLoot.RemoveAt(0);
+                        else if (_allCards.Count > 0)
+                            _allCards.RemoveAt(0);
+                        _allItemsCount--;
                         DisplayLootItem();
                     });
             }
