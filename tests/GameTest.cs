@@ -198,6 +198,11 @@ namespace Ixnovio.Tests
         }
 
         /// <summary>Waits for the alert with this title and presses its accept button.</summary>
+        protected void Offline(bool offline)
+        {
+            Game.Execute(offline ? "net off" : "net on");
+        }
+
         protected void Accept(string title)
         {
             Until(() => View<AlertViewModel>()?.Title == title, 5);

@@ -121,6 +121,8 @@ namespace Ixnovio.Tests
 
             Game.Run(() => list[1].OnDeleteButtonPressed());
             Accept("Question?");
+            // The freed plot is the last open row, before the locked ones.
+            Assert.True(Game.WaitUntil(() => list.Count == 12 && list[1].IsVacancy && !list[1].IsLocked && list[2].IsLocked, 5));
             Call("OutpostsViewModel OnExitButtonPressed");
             Call("WorldButtonViewModel OnWorldButtonPressed");
             OnTheMap();
@@ -198,6 +200,11 @@ namespace Ixnovio.Tests
             Assert.True(Game.WaitUntil(() => Crates().Any(), 10));
             var crate = Crates().First();
             WalkTo(crate.transform.position);
+            // A crate that could not be opened opens on the next tap.
+            Offline(true);
+            Tap(crate);
+            Game.Wait(3);
+            Offline(false);
 
             Tap(crate);
 
@@ -210,6 +217,13 @@ namespace Ixnovio.Tests
             BootToMap("5000000000000005");
             var profile = OpenProfile();
             Assert.True(Game.WaitUntil(() => profile.DailyChestList.Any(cc => cc.CanClaim), 5));
+            // A claim that fails opens the pressed chest again, and no other.
+            var claimable = profile.DailyChestList.Where(cc => cc.CanClaim).ToList();
+            Offline(true);
+            Game.Run(() => claimable[0].OnChestPressed());
+            Game.Wait(3);
+            Offline(false);
+            Assert.Equal(claimable, profile.DailyChestList.Where(cc => cc.CanClaim));
 
             Game.Run(() => profile.DailyChestList.First(cc => cc.CanClaim).OnChestPressed());
 

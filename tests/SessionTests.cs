@@ -348,11 +348,6 @@ namespace Ixnovio.Tests
         }
 
         /// <summary>The phone loses its network (or gets it back), as the start's command turns it.</summary>
-        private void Offline(bool offline)
-        {
-            Game.Execute(offline ? "net off" : "net on");
-        }
-
         private void OpenShop()
         {
             Call("ResourceBarsViewModel OnRuneIconPressed");
