@@ -197,12 +197,13 @@ namespace Ixnovio.Tests
             Assert.StartsWith("called", answer);
         }
 
-        /// <summary>Waits for the alert with this title and presses its accept button.</summary>
+        /// <summary>The phone loses its network (or gets it back), as the start's command turns it.</summary>
         protected void Offline(bool offline)
         {
             Game.Execute(offline ? "net off" : "net on");
         }
 
+        /// <summary>Waits for the alert with this title and presses its accept button.</summary>
         protected void Accept(string title)
         {
             Until(() => View<AlertViewModel>()?.Title == title, 5);

@@ -347,7 +347,6 @@ namespace Ixnovio.Tests
             }
         }
 
-        /// <summary>The phone loses its network (or gets it back), as the start's command turns it.</summary>
         private void OpenShop()
         {
             Call("ResourceBarsViewModel OnRuneIconPressed");
