@@ -377,7 +377,7 @@ namespace Ixnovio.Api.BestHTTP
             hhttpRequest.AddHeader("User-Agent", $"AtlasEmpires-{platform}/{releaseVersion}");
             // Each attempt gets the full 61 seconds, so a call with n retries can take about
             // 61·(n+1) seconds plus any waits.
-            hhttpRequest.Timeout = TimeSpan.FromSeconds(61);
+            hhttpRequest.Timeout = TimeSpan.FromSeconds(Constants.TimeoutSeconds);
             if (!string.IsNullOrEmpty(_playerJwt))
             {
                 hhttpRequest.AddHeader("Authorization", $"Bearer {_playerJwt}");

@@ -1234,15 +1234,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
             // Don't remove localization without rewriting functionality to still be able to communicate what happened to the user
             // If that isn't possible, load a "Battle Results" info string from the server.
-            if (starID == 0)
+            if (starID == Reward.Tower)
             {
                 _starBannerList.Add("Great Hall Destroyed");
             }
-            else if (starID == 1)
+            else if (starID == Reward.FiftyPercent)
             {
                 _starBannerList.Add("Majority Cleared");
             }
-            else if (starID == 2)
+            else if (starID == Reward.HundredPercent)
             {
                 _starBannerList.Add("Total Victory");
             }
