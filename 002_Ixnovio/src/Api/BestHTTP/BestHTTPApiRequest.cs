@@ -211,7 +211,7 @@ namespace Ixnovio.Api.BestHTTP
                 return postRequestSendPromise;
             }
 
-            var hhttpRequest = new HTTPRequest(uri, _httpMethod, (request, response) =>
+            var httpRequest = new HTTPRequest(uri, _httpMethod, (request, response) =>
             {
                 try 
                 {   
@@ -345,7 +345,7 @@ namespace Ixnovio.Api.BestHTTP
             var lastProgress = 0f;
             // Progress is reported only when it increases. If length is 0, the division gives NaN
             // or infinity; NaN is never reported, and infinity is reported once.
-            hhttpRequest.OnProgress = (request, downloaded, length) =>
+            httpRequest.OnProgress = (request, downloaded, length) =>
             {
                 var percent = (float)downloaded / length;
 
@@ -360,32 +360,32 @@ namespace Ixnovio.Api.BestHTTP
             if (requestDto!=null)
             {
                 var data = ProtobufSerializer.Serialize<Request>(requestDto);
-                hhttpRequest.RawData = data;
+                httpRequest.RawData = data;
                 // Content-Length is set by hand because RawData is assigned directly.
-                hhttpRequest.AddHeader("Content-Length", data.Length.ToString());
+                httpRequest.AddHeader("Content-Length", data.Length.ToString());
             }
             else
             {
-                hhttpRequest.AddHeader("Content-Length", "0");
+                httpRequest.AddHeader("Content-Length", "0");
             }
 
             // Set headers
-            hhttpRequest.AddHeader("Content-Type", "application/x-protobuf");
-            hhttpRequest.AddHeader("Accept", "application/x-protobuf");
+            httpRequest.AddHeader("Content-Type", "application/x-protobuf");
+            httpRequest.AddHeader("Accept", "application/x-protobuf");
             var platform = Application.platform;
             var releaseVersion = Application.version;
-            hhttpRequest.AddHeader("User-Agent", $"AtlasEmpires-{platform}/{releaseVersion}");
+            httpRequest.AddHeader("User-Agent", $"AtlasEmpires-{platform}/{releaseVersion}");
             // Each attempt gets the full 61 seconds, so a call with n retries can take about
             // 61·(n+1) seconds plus any waits.
-            hhttpRequest.Timeout = TimeSpan.FromSeconds(Constants.TimeoutSeconds);
+            httpRequest.Timeout = TimeSpan.FromSeconds(Constants.TimeoutSeconds);
             if (!string.IsNullOrEmpty(_playerJwt))
             {
-                hhttpRequest.AddHeader("Authorization", $"Bearer {_playerJwt}");
+                httpRequest.AddHeader("Authorization", $"Bearer {_playerJwt}");
             }
             // Every request, including retries of the same object, checks the server certificate
             // with the pinning verifier.
-            hhttpRequest.CustomCertificateVerifyer = new SSLPinningCertificateVerifyer();
-            hhttpRequest.Send();
+            httpRequest.CustomCertificateVerifyer = new SSLPinningCertificateVerifyer();
+            httpRequest.Send();
             
             return postRequestSendPromise;
         }
