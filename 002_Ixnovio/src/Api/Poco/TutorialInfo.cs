@@ -13,7 +13,7 @@ namespace Ixnovio.Api.Poco
         {
             return new TutorialInfo
             {
-                TutorialId = dto.TutorialId ?? "Unassigned",
+                TutorialId = dto.TutorialId ?? ProtoConstants.UnassignedTutorial,
                 TutorialCheckpoint = dto.TutorialCheckpoint
             };
         }
