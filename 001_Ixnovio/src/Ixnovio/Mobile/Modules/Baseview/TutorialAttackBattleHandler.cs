@@ -100,8 +100,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
       this.SetupGrid();
       IEnumerable<IBattleBuilding> battleBuildings = this.GetBattleBuildings();
       // The troop budget passed to the battle is the total count over all troop types.
-      int num = this._battleInfoProvider.CurrentTroops.Sum<KeyValuePair<TroopTypeEnum, int>>((Func<KeyValuePair<TroopTypeEnum, int>, int>) (troopEntry => troopEntry.Value));
-      this._battle.Initialize((IDictionary<ItemTypeEnum, int>) this._battleInfoProvider.AvailableResources.ToDictionary<Resource, ItemTypeEnum, int>((Func<Resource, ItemTypeEnum>) (r => r.ResourceType), (Func<Resource, int>) (r => r.ResourceValue)), num, (IEnumerable<IBattleUnit>) new List<IBattleUnit>(), battleBuildings, (IEnumerable<IBattleUnit>) null);
+      int troopCount = this._battleInfoProvider.CurrentTroops.Sum<KeyValuePair<TroopTypeEnum, int>>((Func<KeyValuePair<TroopTypeEnum, int>, int>) (troopEntry => troopEntry.Value));
+      this._battle.Initialize((IDictionary<ItemTypeEnum, int>) this._battleInfoProvider.AvailableResources.ToDictionary<Resource, ItemTypeEnum, int>((Func<Resource, ItemTypeEnum>) (r => r.ResourceType), (Func<Resource, int>) (r => r.ResourceValue)), troopCount, (IEnumerable<IBattleUnit>) new List<IBattleUnit>(), battleBuildings, (IEnumerable<IBattleUnit>) null);
       BattleViewModel bvm = this._battleViewModel;
       // Walls are left out of the building counters shown in the UI, here and in
       // UpdateDeadBuildings, as the battle leaves them out of its win conditions.
@@ -179,11 +179,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
         }));
         GridPosition gridPosition = (GridPosition) gridPos;
         // The grid is treated as square. The tile id uses the first dimension for both sides.
-        int lgth = this._battle.TileGrid.grid.GetLength(0);
+        int size = this._battle.TileGrid.grid.GetLength(0);
         this._battleUnitDeployInfo.Add(new Protobuf.DeployedBattleUnit()
         {
           DeployAt = -1f,
-          LotPlacement = (uint) gridPosition.GridPosID(lgth, lgth),
+          LotPlacement = (uint) gridPosition.GridPosID(size, size),
           UnitType = (uint) this._battleInfoProvider.SelectedTroop
         });
       }
@@ -358,12 +358,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
         {
           ResourceCellViewModel availableResource = enumerator.Current;
           Resource resource = Enumerable.FirstOrDefault<Resource>((IEnumerable<Resource>) this._battleInfoProvider.AvailableResources, (Func<Resource, bool>) (r => r.ResourceType == availableResource.ResourceType));
-          int a;
+          int plundered;
           // Remaining loot is the starting amount minus the amount plundered. With 500 available
           // and 120 plundered, the cell shows 380. Types that have not been plundered yet keep
           // their cell value.
-          if (resource != null && this._battle.ResourcesPlundered.TryGetValue(availableResource.ResourceType, out a))
-            availableResource.SetQuantity(resource.ResourceValue - a);
+          if (resource != null && this._battle.ResourcesPlundered.TryGetValue(availableResource.ResourceType, out plundered))
+            availableResource.SetQuantity(resource.ResourceValue - plundered);
         }
       }
       foreach (GainedResourceBarViewModel resourceBarViewModel in this._battleViewModel.LootGained)
@@ -532,12 +532,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
       Promise FadeAndDeletePromise = new Promise();
       PromiseTimer promiseTimer = new PromiseTimer();
       PromiseTimerRunner.Run((IPromiseTimer) promiseTimer);
-      SpriteRenderer comp = crosshair.GetComponent<SpriteRenderer>();
-      if ((UnityEngine.Object) comp != (UnityEngine.Object) null)
+      SpriteRenderer spriteRenderer = crosshair.GetComponent<SpriteRenderer>();
+      if ((UnityEngine.Object) spriteRenderer != (UnityEngine.Object) null)
       {
         // Waits until the sprite is assigned, then fades alpha from 1 to 0 over 0.6 seconds before
         // destroying the crosshair. At val 0.25, alpha is 0.75.
-        promiseTimer.WaitUntil((Func<TimeData, bool>) (timeDat => comp.sprite != (UnityEngine.Object) null)).Then((Func<IPromise>) (() => this._countLerpController.CountTo((Action<decimal>) (val => comp.color = new Color(1f, 1f, 1f, 1f - (float) val)), new decimal(0), new decimal(1), 0.6f))).Then((Action) (() => promiseTimer.Stop())).Then((Action) (() => UnityEngine.Object.Destroy((UnityEngine.Object) crosshair))).Done((Action) (() => FadeAndDeletePromise.Resolve()), (Action<Exception>) (ex => FadeAndDeletePromise.Reject(ex)));
+        promiseTimer.WaitUntil((Func<TimeData, bool>) (timeDat => spriteRenderer.sprite != (UnityEngine.Object) null)).Then((Func<IPromise>) (() => this._countLerpController.CountTo((Action<decimal>) (val => spriteRenderer.color = new Color(1f, 1f, 1f, 1f - (float) val)), new decimal(0), new decimal(1), 0.6f))).Then((Action) (() => promiseTimer.Stop())).Then((Action) (() => UnityEngine.Object.Destroy((UnityEngine.Object) crosshair))).Done((Action) (() => FadeAndDeletePromise.Resolve()), (Action<Exception>) (ex => FadeAndDeletePromise.Reject(ex)));
       }
       else
       {
@@ -562,15 +562,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
         baseBuildingController.ParcelBuilding.DefenseTargetRange.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out range);
         uint hp;
         baseBuildingController.ParcelBuilding.BuildingHp.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out hp);
-        TimeSpan timeSpan1;
-        if (!baseBuildingController.ParcelBuilding.DefenseDamageFrequency.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out timeSpan1))
+        TimeSpan damageFrequency;
+        if (!baseBuildingController.ParcelBuilding.DefenseDamageFrequency.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out damageFrequency))
         {
-          timeSpan1 = new TimeSpan(0, 0, 1);
+          damageFrequency = new TimeSpan(0, 0, 1);
         }
         uint damage;
         baseBuildingController.ParcelBuilding.DefenseDamageValue.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out damage);
-        float num;
-        baseBuildingController.ParcelBuilding.DefenseDamageDelay.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out num);
+        float damageDelay;
+        baseBuildingController.ParcelBuilding.DefenseDamageDelay.TryGetValue(baseBuildingController.ParcelBuilding.BuildingLevel, out damageDelay);
         // Buildings that are upgrading, unfinished or have no range are passive targets. Their
         // type comes from the building and its list entry, and anything unmatched counts as
         // None.
@@ -630,20 +630,20 @@ namespace Ixnovio.Mobile.Modules.Baseview
             {
               splashRadius = 1f;
             }
-            battleBuilding = (IBattleBuilding) new SplashDamageBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, splashRadius, num, 2.5f, string.Empty);
+            battleBuilding = (IBattleBuilding) new SplashDamageBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) damageFrequency.TotalSeconds, (float) damage, splashRadius, damageDelay, 2.5f, string.Empty);
           }
           else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.None)
           {
             // No building hits air units only (this branch never matches), barrel rockets hit
             // air and ground, and other defences hit ground only.
-            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
+            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) damageFrequency.TotalSeconds, (float) damage, damageDelay, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
             {
               AttackTypeEnum.Air
             }, string.Empty);
           }
           else if (baseBuildingController.ParcelBuilding.ParcelBuildingType == ParcelBuildingTypeEnum.BarrelRocket)
           {
-            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
+            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) damageFrequency.TotalSeconds, (float) damage, damageDelay, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
             {
               AttackTypeEnum.Air,
               AttackTypeEnum.Ground
@@ -651,7 +651,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
           }
           else
           {
-            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) timeSpan1.TotalSeconds, (float) damage, num, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
+            battleBuilding = (IBattleBuilding) new SimpleBattleBuilding(this._battle, (GridPosition) baseBuildingController.ParcelBuilding.GridPos, BattleBuildingTargetType.Defense, (int) baseBuildingController.ParcelBuilding.BuildingSize, (float) hp, range, (float) damageFrequency.TotalSeconds, (float) damage, damageDelay, (IList<AttackTypeEnum>) new List<AttackTypeEnum>()
             {
               AttackTypeEnum.Ground
             }, string.Empty);
