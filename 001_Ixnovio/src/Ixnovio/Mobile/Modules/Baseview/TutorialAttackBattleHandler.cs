@@ -102,17 +102,14 @@ namespace Ixnovio.Mobile.Modules.Baseview
       // The troop budget passed to the battle is the total count over all troop types.
       int troopCount = this._battleInfoProvider.CurrentTroops.Sum<KeyValuePair<TroopTypeEnum, int>>((Func<KeyValuePair<TroopTypeEnum, int>, int>) (troopEntry => troopEntry.Value));
       this._battle.Initialize((IDictionary<ItemTypeEnum, int>) this._battleInfoProvider.AvailableResources.ToDictionary<Resource, ItemTypeEnum, int>((Func<Resource, ItemTypeEnum>) (r => r.ResourceType), (Func<Resource, int>) (r => r.ResourceValue)), troopCount, (IEnumerable<IBattleUnit>) new List<IBattleUnit>(), battleBuildings, (IEnumerable<IBattleUnit>) null);
-      BattleViewModel bvm = this._battleViewModel;
       // Walls are left out of the building counters shown in the UI, here and in
       // UpdateDeadBuildings, as the battle leaves them out of its win conditions.
       int count = battleBuildings.Count<IBattleBuilding>((Func<IBattleBuilding, bool>) (building => building.BuildingType != BattleBuildingTargetType.Wall));
       this._battleViewModel.TotalBuildings = count;
-      int num1 = count;
-      bvm.CurrentBuildings = num1;
+      this._battleViewModel.CurrentBuildings = count;
       // The view model gets a separate SimpleBattle with a 120-second limit. The timer label still
       // reads from _battle in UpdateBattleTime.
-      SimpleBattle battle1 = new SimpleBattle(120f);
-      this._battleViewModel.Battle = (IBattle) battle1;
+      this._battleViewModel.Battle = new SimpleBattle(120f);
       bool sentryUnitStatSetup = false;
       this._armyProvider.GetTroopStat(TroopTypeEnum.SentryUnit, 1U).Done((Action<TroopUnit>) (sentryUnitStats =>
       {
