@@ -47,8 +47,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
     private IBattle _battle;
     private ICountLerpController _countLerpController;
     private TroopUnit _sentryUnitStats;
-    private IDictionary<IBattleBuilding, GameObject> _buildingGameObjects = (IDictionary<IBattleBuilding, GameObject>) new Dictionary<IBattleBuilding, GameObject>();
-    private IDictionary<IBattleEntry, GameObject> _battleUnitGameObjects = (IDictionary<IBattleEntry, GameObject>) new Dictionary<IBattleEntry, GameObject>();
+    private IDictionary<IBattleBuilding, GameObject> _buildingGameObjects = new Dictionary<IBattleBuilding, GameObject>();
+    private IDictionary<IBattleEntry, GameObject> _battleUnitGameObjects = new Dictionary<IBattleEntry, GameObject>();
     private List<string> _starBannerList = new List<string>();
     private IDictionary<ItemTypeEnum, int> _curPlunderedResources;
     private List<IBattleUnit> _defendingUnitsToAdd = new List<IBattleUnit>();
@@ -166,12 +166,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
           }
           catch (Exception ex)
           {
-            Debug.Log((object) ex.Message);
+            Debug.Log(ex.Message);
           }
           this._battleInfoProvider.CanPlaceTroop = true;
         }), (Action<Exception>) (ex =>
         {
-          Debug.Log((object) ex.Message);
+          Debug.Log(ex.Message);
           this._battleInfoProvider.CanPlaceTroop = true;
         }));
         GridPosition gridPosition = (GridPosition) gridPos;
@@ -495,12 +495,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
       {
         AsyncPathfindingAttackUnit attackUnit = new AsyncPathfindingAttackUnit(this._battle, baseNodeGridPos, (float) troopUnit.Hp, troopUnit.Range, troopUnit.Speed, troopUnit.Damage, troopUnit.HitSpeed, troopUnit.PreferredTarget, troopUnit.DamageDelay, troopUnit.AttackType);
         BattleUnit battleUnit = this._battleUnitFactory.Create((IBattleUnit) attackUnit, this._battleInfoProvider.SelectedTroop);
-        ((Component) battleUnit).transform.SetParent(this._baseView.Ground);
+        battleUnit.transform.SetParent(this._baseView.Ground);
         this._battle.AddAttackingUnit((IBattleUnit) attackUnit);
-        this._unityObjectsToDestroy.Add((UnityEngine.Object) ((Component) battleUnit).gameObject);
+        this._unityObjectsToDestroy.Add((UnityEngine.Object) battleUnit.gameObject);
         // Registered so that GetBattleEntryGameObject can find the unit when another unit targets
         // it.
-        this._battleUnitGameObjects.Add((IBattleEntry) attackUnit, ((Component) battleUnit).gameObject);
+        this._battleUnitGameObjects.Add((IBattleEntry) attackUnit, battleUnit.gameObject);
         this.DisplayCrosshair((IBattleUnit) attackUnit).Done((Action<GameObject>) (crosshair =>
         {
           this._unityObjectsToDestroy.Add((UnityEngine.Object) crosshair);
@@ -519,9 +519,9 @@ namespace Ixnovio.Mobile.Modules.Baseview
     private void CreateDefendingUnit(IBattleUnit defendingBattleUnit)
     {
       BattleUnit battleUnit = this._battleUnitFactory.Create(defendingBattleUnit, TroopTypeEnum.SentryUnit);
-      ((Component) battleUnit).transform.SetParent(this._baseView.Ground);
-      this._battleUnitGameObjects.Add((IBattleEntry) defendingBattleUnit, ((Component) battleUnit).gameObject);
-      this._unityObjectsToDestroy.Add((UnityEngine.Object) ((Component) battleUnit).gameObject);
+      battleUnit.transform.SetParent(this._baseView.Ground);
+      this._battleUnitGameObjects.Add((IBattleEntry) defendingBattleUnit, battleUnit.gameObject);
+      this._unityObjectsToDestroy.Add((UnityEngine.Object) battleUnit.gameObject);
     }
 
     private IPromise FadeAndDelete(GameObject crosshair)
@@ -661,7 +661,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         this._buildingGameObjects.Add(battleBuilding, baseBuildingController.GameObject);
         baseBuildingController.SetupHealthBar((IBattleHasHealth) battleBuilding);
       }
-      return (IEnumerable<IBattleBuilding>) battleBuildings;
+      return battleBuildings;
     }
 
     private void SetupGrid()
