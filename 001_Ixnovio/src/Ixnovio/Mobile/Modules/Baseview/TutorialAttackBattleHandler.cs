@@ -723,11 +723,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
     /// </summary>
     private void AddToStarBannerList(int starID, Protobuf.Battle.BattleOutcome battleOutcome)
     {
-      if (starID == 0)
+      if (starID == Reward.Tower)
         this._starBannerList.Add("Great Hall Destroyed");
-      else if (starID == 1)
+      else if (starID == Reward.FiftyPercent)
         this._starBannerList.Add("Majority Cleared");
-      else if (starID == 2)
+      else if (starID == Reward.HundredPercent)
         this._starBannerList.Add("Total Victory");
       ++this._battleViewModel.StarsToFinishMoving;
     }
