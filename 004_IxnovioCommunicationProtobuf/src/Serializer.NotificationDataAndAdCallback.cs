@@ -676,32 +676,32 @@ namespace Ixnovio.Communication.Protobuf
     /// Writes the ad callback message. A null PlayerId or AdInstanceId is left out and reads back
     /// as null.
     /// </summary>
-    private static void Write(Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto a, ProtoBuf.ProtoWriter b)
+    private static void Write(Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto obj, ProtoBuf.ProtoWriter writer)
     {
-      if (a.GetType() != typeof(Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto))
+      if (obj.GetType() != typeof(Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto))
       {
-        ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto), a.GetType());
+        ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Ixnovio.Communication.Protobuf.Ads.AppLovinAdCallbackProto), obj.GetType());
       }
       {
-        var str = a.PlayerId;
+        var str = obj.PlayerId;
         if (str == null)
         {
         }
         else
         {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, b);
-          ProtoBuf.ProtoWriter.WriteString(str, b);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+          ProtoBuf.ProtoWriter.WriteString(str, writer);
         }
       }
       {
-        var str = a.AdInstanceId;
+        var str = obj.AdInstanceId;
         if (str == null)
         {
         }
         else
         {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, b);
-          ProtoBuf.ProtoWriter.WriteString(str, b);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
+          ProtoBuf.ProtoWriter.WriteString(str, writer);
         }
       }
     }
@@ -764,46 +764,46 @@ namespace Ixnovio.Communication.Protobuf
     /// Writes one damaged-building entry: the building id as field 1 when it is not null, and the
     /// damage as field 2 when it is not zero.
     /// </summary>
-    private static void Write(System.Collections.Generic.KeyValuePair<System.String, System.UInt32> a, ProtoBuf.ProtoWriter b)
+    private static void Write(System.Collections.Generic.KeyValuePair<System.String, System.UInt32> obj, ProtoBuf.ProtoWriter writer)
     {
       {
-        var str = a.Key;
+        var str = obj.Key;
         if (str != null)
         {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, b);
-          ProtoBuf.ProtoWriter.WriteString(str, b);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+          ProtoBuf.ProtoWriter.WriteString(str, writer);
         }
       }
       {
-        var value = a.Value;
+        var value = obj.Value;
         if (value != 0U)
         {
-          ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, b);
-          ProtoBuf.ProtoWriter.WriteUInt32(value, b);
+          ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
+          ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
         }
       }
     }
     /// <summary>
     /// Reads one damaged-building entry, starting from the pair passed in.
     /// </summary>
-    private static System.Collections.Generic.KeyValuePair<System.String, System.UInt32> Read(System.Collections.Generic.KeyValuePair<System.String, System.UInt32> a, ProtoBuf.ProtoReader b)
+    private static System.Collections.Generic.KeyValuePair<System.String, System.UInt32> Read(System.Collections.Generic.KeyValuePair<System.String, System.UInt32> obj, ProtoBuf.ProtoReader reader)
     {
-      var key = a.Key;
-      var value = a.Value;
+      var key = obj.Key;
+      var value = obj.Value;
       int num;
-      while ((num = b.ReadFieldHeader()) > 0)
+      while ((num = reader.ReadFieldHeader()) > 0)
       {
         switch (num)
         {
           case 1:
-            key = b.ReadString();
+            key = reader.ReadString();
             continue;
 
           case 2:
-            value = b.ReadUInt32();
+            value = reader.ReadUInt32();
             continue;
         }
-        b.SkipField();
+        reader.SkipField();
       }
       return new System.Collections.Generic.KeyValuePair<System.String, System.UInt32>(key, value);
     }

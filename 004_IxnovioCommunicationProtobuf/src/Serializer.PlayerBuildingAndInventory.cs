@@ -6,41 +6,41 @@ namespace Ixnovio.Communication.Protobuf
 {
 	public sealed partial class Serializer : ProtoBuf.Meta.TypeModel
 	{
-		private static void Write(PlayerBuildingProtoResponse a, ProtoWriter b)
+		private static void Write(PlayerBuildingProtoResponse obj, ProtoWriter writer)
 		{
 			// Only the exact type is accepted. A derived instance makes ThrowUnexpectedSubtype
 			// throw, because this writer knows nothing about a subclass's extra members.
-			if (a.GetType() != typeof(PlayerBuildingProtoResponse))
+			if (obj.GetType() != typeof(PlayerBuildingProtoResponse))
 			{
-				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(PlayerBuildingProtoResponse), a.GetType());
+				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(PlayerBuildingProtoResponse), obj.GetType());
 			}
 			// A field is written only when it differs from its default (false, null, 0). A reader
 			// that finds nothing gets the same default back. As a result, an explicit false or 0
 			// cannot be told apart from an absent field.
-			bool boolean = a.Success;
+			bool boolean = obj.Success;
 			bool flag = boolean;
 			if (flag)
 			{
-				ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-				ProtoWriter.WriteBoolean(boolean, b);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+				ProtoWriter.WriteBoolean(boolean, writer);
 			}
-			string errorDetails = a.ErrorDetails;
+			string errorDetails = obj.ErrorDetails;
 			bool flag2 = errorDetails != null;
 			if (flag2)
 			{
-				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-				ProtoWriter.WriteString(errorDetails, b);
+				ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
+				ProtoWriter.WriteString(errorDetails, writer);
 			}
-			uint uInt = a.ErrorType;
+			uint uInt = obj.ErrorType;
 			bool flag3 = uInt != 0U;
 			if (flag3)
 			{
-				ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
-				ProtoWriter.WriteUInt32(uInt, b);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
+				ProtoWriter.WriteUInt32(uInt, writer);
 			}
 			// A null list writes nothing. An empty list also writes nothing, so the reader leaves
 			// the property unset and empty cannot be told apart from null.
-			IEnumerable<BuildingProto> baseBuildings = a.BaseBuildings;
+			IEnumerable<BuildingProto> baseBuildings = obj.BaseBuildings;
 			bool flag4 = baseBuildings != null;
 			if (flag4)
 			{
@@ -49,48 +49,48 @@ namespace Ixnovio.Communication.Protobuf
 					// Each element gets its own length-delimited header (an unpacked repeated
 					// field). Three buildings produce three field-4 entries, each framed by
 					// StartSubItem/EndSubItem.
-					ProtoWriter.WriteFieldHeader(4, WireType.String, b);
-					SubItemToken subItemToken = ProtoWriter.StartSubItem(buildingProto, b);
-					Serializer.Write(buildingProto, b);
-					ProtoWriter.EndSubItem(subItemToken, b);
+					ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
+					SubItemToken subItemToken = ProtoWriter.StartSubItem(buildingProto, writer);
+					Serializer.Write(buildingProto, writer);
+					ProtoWriter.EndSubItem(subItemToken, writer);
 				}
 			}
-			IEnumerable<AlertIconProto> alertIcons = a.AlertIcons;
+			IEnumerable<AlertIconProto> alertIcons = obj.AlertIcons;
 			bool flag5 = alertIcons != null;
 			if (flag5)
 			{
 				foreach (AlertIconProto alertIconProto in alertIcons)
 				{
-					ProtoWriter.WriteFieldHeader(5, WireType.String, b);
-					SubItemToken subItemToken = ProtoWriter.StartSubItem(alertIconProto, b);
-					Serializer.Write(alertIconProto, b);
-					ProtoWriter.EndSubItem(subItemToken, b);
+					ProtoWriter.WriteFieldHeader(5, WireType.String, writer);
+					SubItemToken subItemToken = ProtoWriter.StartSubItem(alertIconProto, writer);
+					Serializer.Write(alertIconProto, writer);
+					ProtoWriter.EndSubItem(subItemToken, writer);
 				}
 			}
 			// The test uses `!=`, so NaN is still written. Negative zero compares equal to 0.0 and
 			// is dropped, so it comes back as positive zero.
-			double requestUnitCharge = a.RequestUnitCharge;
+			double requestUnitCharge = obj.RequestUnitCharge;
 			bool flag6 = requestUnitCharge != 0.0;
 			if (flag6)
 			{
 				// Fields 50 to 52 use the same numbers and wire types in both responses. Keep them
 				// in step when adding fields, or a shared reader will misread one of the two.
-				ProtoWriter.WriteFieldHeader(50, WireType.Fixed64, b);
-				ProtoWriter.WriteDouble(requestUnitCharge, b);
+				ProtoWriter.WriteFieldHeader(50, WireType.Fixed64, writer);
+				ProtoWriter.WriteDouble(requestUnitCharge, writer);
 			}
-			string correlationId = a.CorrelationId;
+			string correlationId = obj.CorrelationId;
 			bool flag7 = correlationId != null;
 			if (flag7)
 			{
-				ProtoWriter.WriteFieldHeader(51, WireType.String, b);
-				ProtoWriter.WriteString(correlationId, b);
+				ProtoWriter.WriteFieldHeader(51, WireType.String, writer);
+				ProtoWriter.WriteString(correlationId, writer);
 			}
-			bool pendingPushNotifications = a.PendingPushNotifications;
+			bool pendingPushNotifications = obj.PendingPushNotifications;
 			bool flag8 = pendingPushNotifications;
 			if (flag8)
 			{
-				ProtoWriter.WriteFieldHeader(52, WireType.Variant, b);
-				ProtoWriter.WriteBoolean(pendingPushNotifications, b);
+				ProtoWriter.WriteFieldHeader(52, WireType.Variant, writer);
+				ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
 			}
 		}
 
@@ -98,10 +98,10 @@ namespace Ixnovio.Communication.Protobuf
 		/// Passing a non-null `a` merges the stream into that object. Passing null creates a new
 		/// one.
 		/// </summary>
-		private static PlayerBuildingProtoResponse Read(PlayerBuildingProtoResponse a, ProtoReader b)
+		private static PlayerBuildingProtoResponse Read(PlayerBuildingProtoResponse obj, ProtoReader reader)
 		{
 			int fieldNumber;
-			while ((fieldNumber = b.ReadFieldHeader()) > 0)
+			while ((fieldNumber = reader.ReadFieldHeader()) > 0)
 			{
 				switch (fieldNumber)
 				{
@@ -110,68 +110,68 @@ namespace Ixnovio.Communication.Protobuf
 						// The object is created on the first field seen, not up front. NoteObject
 						// registers it with the reader before any member is filled, which keeps
 						// reference tracking in sync with the stream.
-						bool flag = a == null;
+						bool flag = obj == null;
 						bool flag2 = flag;
 						if (flag2)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
 						// A field that appears twice simply overwrites. The last value in the
 						// stream wins.
-						a.Success = b.ReadBoolean();
+						obj.Success = reader.ReadBoolean();
 						break;
 					}
 					case 2:
 					{
-						bool flag3 = a == null;
+						bool flag3 = obj == null;
 						bool flag4 = flag3;
 						if (flag4)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
 						// Only a non-null string is stored, so a null result leaves any value
 						// already on the object untouched.
-						string text = b.ReadString();
+						string text = reader.ReadString();
 						bool flag5 = text != null;
 						bool flag6 = flag5;
 						if (flag6)
 						{
-							a.ErrorDetails = text;
+							obj.ErrorDetails = text;
 						}
 						break;
 					}
 					case 3:
 					{
-						bool flag7 = a == null;
+						bool flag7 = obj == null;
 						bool flag8 = flag7;
 						if (flag8)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
-						a.ErrorType = b.ReadUInt32();
+						obj.ErrorType = reader.ReadUInt32();
 						break;
 					}
 					case 4:
 					{
-						bool flag9 = a == null;
+						bool flag9 = obj == null;
 						bool flag10 = flag9;
 						if (flag10)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
 						IEnumerable<BuildingProto> collection;
 						// `collection` keeps the original reference. If the property already holds
 						// a collection, items are appended to it in place and the property is not
 						// reassigned.
-						IEnumerable<BuildingProto> ienumerable = collection = a.BaseBuildings;
+						IEnumerable<BuildingProto> ienumerable = collection = obj.BaseBuildings;
 						bool flag11 = ienumerable == null;
 						bool flag12 = flag11;
 						// A fresh List is made only when the property is null. The property is set
@@ -184,280 +184,280 @@ namespace Ixnovio.Communication.Protobuf
 						// ReadFieldHeader, so the loop reads one element before testing.
 						// TryReadFieldHeader then takes every immediately following element with
 						// the same field number.
-						int fieldNumber2 = b.FieldNumber;
+						int fieldNumber2 = reader.FieldNumber;
 						do
 						{
-							SubItemToken subItemToken = ProtoReader.StartSubItem(b);
+							SubItemToken subItemToken = ProtoReader.StartSubItem(reader);
 							// Each element is read fresh with a null target, so a nested element
 							// is never merged into an existing one.
-							BuildingProto buildingProto = Serializer.Read((BuildingProto)null, b);
-							ProtoReader.EndSubItem(subItemToken, b);
+							BuildingProto buildingProto = Serializer.Read((BuildingProto)null, reader);
+							ProtoReader.EndSubItem(subItemToken, reader);
 							((ICollection<BuildingProto>)ienumerable).Add(buildingProto);
 						}
-						while (b.TryReadFieldHeader(fieldNumber2));
+						while (reader.TryReadFieldHeader(fieldNumber2));
 						bool flag13 = collection != ienumerable;
 						bool flag14 = flag13;
 						if (flag14)
 						{
-							a.BaseBuildings = ienumerable;
+							obj.BaseBuildings = ienumerable;
 						}
 						break;
 					}
 					case 5:
 					{
-						bool flag15 = a == null;
+						bool flag15 = obj == null;
 						bool flag16 = flag15;
 						if (flag16)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
 						IEnumerable<AlertIconProto> collection2;
-						IEnumerable<AlertIconProto> ienumerable2 = collection2 = a.AlertIcons;
+						IEnumerable<AlertIconProto> ienumerable2 = collection2 = obj.AlertIcons;
 						bool flag17 = ienumerable2 == null;
 						bool flag18 = flag17;
 						if (flag18)
 						{
 							ienumerable2 = new List<AlertIconProto>();
 						}
-						int fieldNumber3 = b.FieldNumber;
+						int fieldNumber3 = reader.FieldNumber;
 						do
 						{
-							SubItemToken subItemToken = ProtoReader.StartSubItem(b);
-							AlertIconProto alertIconProto = Serializer.Read((AlertIconProto)null, b);
-							ProtoReader.EndSubItem(subItemToken, b);
+							SubItemToken subItemToken = ProtoReader.StartSubItem(reader);
+							AlertIconProto alertIconProto = Serializer.Read((AlertIconProto)null, reader);
+							ProtoReader.EndSubItem(subItemToken, reader);
 							((ICollection<AlertIconProto>)ienumerable2).Add(alertIconProto);
 						}
-						while (b.TryReadFieldHeader(fieldNumber3));
+						while (reader.TryReadFieldHeader(fieldNumber3));
 						bool flag19 = collection2 != ienumerable2;
 						bool flag20 = flag19;
 						if (flag20)
 						{
-							a.AlertIcons = ienumerable2;
+							obj.AlertIcons = ienumerable2;
 						}
 						break;
 					}
 					case 50:
 					{
-						bool flag21 = a == null;
+						bool flag21 = obj == null;
 						bool flag22 = flag21;
 						if (flag22)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
-						a.RequestUnitCharge = b.ReadDouble();
+						obj.RequestUnitCharge = reader.ReadDouble();
 						break;
 					}
 					case 51:
 					{
-						bool flag23 = a == null;
+						bool flag23 = obj == null;
 						bool flag24 = flag23;
 						if (flag24)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
-						string text2 = b.ReadString();
+						string text2 = reader.ReadString();
 						bool flag25 = text2 != null;
 						bool flag26 = flag25;
 						if (flag26)
 						{
-							a.CorrelationId = text2;
+							obj.CorrelationId = text2;
 						}
 						break;
 					}
 					case 52:
 					{
-						bool flag27 = a == null;
+						bool flag27 = obj == null;
 						bool flag28 = flag27;
 						if (flag28)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
-						a.PendingPushNotifications = b.ReadBoolean();
+						obj.PendingPushNotifications = reader.ReadBoolean();
 						break;
 					}
 					default:
 					{
-						bool flag29 = a == null;
+						bool flag29 = obj == null;
 						bool flag30 = flag29;
 						if (flag30)
 						{
 							PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-							ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-							a = playerBuildingProtoResponse;
+							ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+							obj = playerBuildingProtoResponse;
 						}
 						// Unknown field numbers are skipped rather than rejected. This lets a
 						// newer sender add fields without breaking this reader.
-						b.SkipField();
+						reader.SkipField();
 						break;
 					}
 				}
 			}
 			// An empty message never enters the loop. This step makes sure a fresh, registered
 			// instance is returned rather than null.
-			bool flag31 = a == null;
+			bool flag31 = obj == null;
 			bool flag32 = flag31;
 			if (flag32)
 			{
 				PlayerBuildingProtoResponse playerBuildingProtoResponse = new PlayerBuildingProtoResponse();
-				ProtoReader.NoteObject(playerBuildingProtoResponse, b);
-				a = playerBuildingProtoResponse;
+				ProtoReader.NoteObject(playerBuildingProtoResponse, reader);
+				obj = playerBuildingProtoResponse;
 			}
-			return a;
+			return obj;
 		}
 
-		private static void Write(PlayerInventoryProtoResponse a, ProtoWriter b)
+		private static void Write(PlayerInventoryProtoResponse obj, ProtoWriter writer)
 		{
 			// Only the exact type is accepted here too. Derived instances make
 			// ThrowUnexpectedSubtype throw.
-			if (a.GetType() != typeof(PlayerInventoryProtoResponse))
+			if (obj.GetType() != typeof(PlayerInventoryProtoResponse))
 			{
-				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(PlayerInventoryProtoResponse), a.GetType());
+				ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(PlayerInventoryProtoResponse), obj.GetType());
 			}
-			bool boolean = a.Success;
+			bool boolean = obj.Success;
 			bool flag = boolean;
 			if (flag)
 			{
-				ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-				ProtoWriter.WriteBoolean(boolean, b);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+				ProtoWriter.WriteBoolean(boolean, writer);
 			}
-			string errorDetails = a.ErrorDetails;
+			string errorDetails = obj.ErrorDetails;
 			bool flag2 = errorDetails != null;
 			if (flag2)
 			{
-				ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-				ProtoWriter.WriteString(errorDetails, b);
+				ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
+				ProtoWriter.WriteString(errorDetails, writer);
 			}
-			uint uInt = a.ErrorType;
+			uint uInt = obj.ErrorType;
 			bool flag3 = uInt != 0U;
 			if (flag3)
 			{
-				ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
-				ProtoWriter.WriteUInt32(uInt, b);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
+				ProtoWriter.WriteUInt32(uInt, writer);
 			}
 			// Null and empty lists both write nothing, so both come back unset.
-			IEnumerable<ResourceProto> resources = a.Resources;
+			IEnumerable<ResourceProto> resources = obj.Resources;
 			bool flag4 = resources != null;
 			if (flag4)
 			{
 				foreach (ResourceProto resourceProto in resources)
 				{
-					ProtoWriter.WriteFieldHeader(4, WireType.String, b);
-					SubItemToken subItemToken = ProtoWriter.StartSubItem(resourceProto, b);
-					Serializer.Write(resourceProto, b);
-					ProtoWriter.EndSubItem(subItemToken, b);
+					ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
+					SubItemToken subItemToken = ProtoWriter.StartSubItem(resourceProto, writer);
+					Serializer.Write(resourceProto, writer);
+					ProtoWriter.EndSubItem(subItemToken, writer);
 				}
 			}
-			IEnumerable<CardProto> mercenaryCards = a.MercenaryCards;
+			IEnumerable<CardProto> mercenaryCards = obj.MercenaryCards;
 			bool flag5 = mercenaryCards != null;
 			if (flag5)
 			{
 				foreach (CardProto cardProto in mercenaryCards)
 				{
-					ProtoWriter.WriteFieldHeader(5, WireType.String, b);
-					SubItemToken subItemToken = ProtoWriter.StartSubItem(cardProto, b);
-					Serializer.Write(cardProto, b);
-					ProtoWriter.EndSubItem(subItemToken, b);
+					ProtoWriter.WriteFieldHeader(5, WireType.String, writer);
+					SubItemToken subItemToken = ProtoWriter.StartSubItem(cardProto, writer);
+					Serializer.Write(cardProto, writer);
+					ProtoWriter.EndSubItem(subItemToken, writer);
 				}
 			}
 			// NaN is written because the test uses `!=`. Negative zero is dropped as if it were
 			// 0.0.
-			double requestUnitCharge = a.RequestUnitCharge;
+			double requestUnitCharge = obj.RequestUnitCharge;
 			bool flag6 = requestUnitCharge != 0.0;
 			if (flag6)
 			{
-				ProtoWriter.WriteFieldHeader(50, WireType.Fixed64, b);
-				ProtoWriter.WriteDouble(requestUnitCharge, b);
+				ProtoWriter.WriteFieldHeader(50, WireType.Fixed64, writer);
+				ProtoWriter.WriteDouble(requestUnitCharge, writer);
 			}
-			string correlationId = a.CorrelationId;
+			string correlationId = obj.CorrelationId;
 			bool flag7 = correlationId != null;
 			if (flag7)
 			{
-				ProtoWriter.WriteFieldHeader(51, WireType.String, b);
-				ProtoWriter.WriteString(correlationId, b);
+				ProtoWriter.WriteFieldHeader(51, WireType.String, writer);
+				ProtoWriter.WriteString(correlationId, writer);
 			}
-			bool pendingPushNotifications = a.PendingPushNotifications;
+			bool pendingPushNotifications = obj.PendingPushNotifications;
 			bool flag8 = pendingPushNotifications;
 			if (flag8)
 			{
-				ProtoWriter.WriteFieldHeader(52, WireType.Variant, b);
-				ProtoWriter.WriteBoolean(pendingPushNotifications, b);
+				ProtoWriter.WriteFieldHeader(52, WireType.Variant, writer);
+				ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
 			}
 		}
 
-		private static PlayerInventoryProtoResponse Read(PlayerInventoryProtoResponse a, ProtoReader b)
+		private static PlayerInventoryProtoResponse Read(PlayerInventoryProtoResponse obj, ProtoReader reader)
 		{
 			int fieldNumber;
-			while ((fieldNumber = b.ReadFieldHeader()) > 0)
+			while ((fieldNumber = reader.ReadFieldHeader()) > 0)
 			{
 				switch (fieldNumber)
 				{
 					case 1:
 					{
-						bool flag = a == null;
+						bool flag = obj == null;
 						bool flag2 = flag;
 						if (flag2)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
-						a.Success = b.ReadBoolean();
+						obj.Success = reader.ReadBoolean();
 						break;
 					}
 					case 2:
 					{
-						bool flag3 = a == null;
+						bool flag3 = obj == null;
 						bool flag4 = flag3;
 						if (flag4)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
-						string text = b.ReadString();
+						string text = reader.ReadString();
 						bool flag5 = text != null;
 						bool flag6 = flag5;
 						if (flag6)
 						{
-							a.ErrorDetails = text;
+							obj.ErrorDetails = text;
 						}
 						break;
 					}
 					case 3:
 					{
-						bool flag7 = a == null;
+						bool flag7 = obj == null;
 						bool flag8 = flag7;
 						if (flag8)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
-						a.ErrorType = b.ReadUInt32();
+						obj.ErrorType = reader.ReadUInt32();
 						break;
 					}
 					case 4:
 					{
-						bool flag9 = a == null;
+						bool flag9 = obj == null;
 						bool flag10 = flag9;
 						if (flag10)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
 						IEnumerable<ResourceProto> collection;
 						// Items are appended to an existing Resources collection. The property is
 						// reassigned only if a new list had to be created.
-						IEnumerable<ResourceProto> ienumerable = collection = a.Resources;
+						IEnumerable<ResourceProto> ienumerable = collection = obj.Resources;
 						bool flag11 = ienumerable == null;
 						bool flag12 = flag11;
 						if (flag12)
@@ -466,130 +466,130 @@ namespace Ixnovio.Communication.Protobuf
 						}
 						// The first element's header is already consumed. Subsequent elements with
 						// the same field number are read in this loop.
-						int fieldNumber2 = b.FieldNumber;
+						int fieldNumber2 = reader.FieldNumber;
 						do
 						{
-							SubItemToken subItemToken = ProtoReader.StartSubItem(b);
-							ResourceProto resourceProto = Serializer.Read((ResourceProto)null, b);
-							ProtoReader.EndSubItem(subItemToken, b);
+							SubItemToken subItemToken = ProtoReader.StartSubItem(reader);
+							ResourceProto resourceProto = Serializer.Read((ResourceProto)null, reader);
+							ProtoReader.EndSubItem(subItemToken, reader);
 							((ICollection<ResourceProto>)ienumerable).Add(resourceProto);
 						}
-						while (b.TryReadFieldHeader(fieldNumber2));
+						while (reader.TryReadFieldHeader(fieldNumber2));
 						bool flag13 = collection != ienumerable;
 						bool flag14 = flag13;
 						if (flag14)
 						{
-							a.Resources = ienumerable;
+							obj.Resources = ienumerable;
 						}
 						break;
 					}
 					case 5:
 					{
-						bool flag15 = a == null;
+						bool flag15 = obj == null;
 						bool flag16 = flag15;
 						if (flag16)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
 						IEnumerable<CardProto> collection2;
 						// MercenaryCards follows the same append-or-create rule as Resources.
-						IEnumerable<CardProto> ienumerable2 = collection2 = a.MercenaryCards;
+						IEnumerable<CardProto> ienumerable2 = collection2 = obj.MercenaryCards;
 						bool flag17 = ienumerable2 == null;
 						bool flag18 = flag17;
 						if (flag18)
 						{
 							ienumerable2 = new List<CardProto>();
 						}
-						int fieldNumber3 = b.FieldNumber;
+						int fieldNumber3 = reader.FieldNumber;
 						do
 						{
-							SubItemToken subItemToken = ProtoReader.StartSubItem(b);
-							CardProto cardProto = Serializer.Read((CardProto)null, b);
-							ProtoReader.EndSubItem(subItemToken, b);
+							SubItemToken subItemToken = ProtoReader.StartSubItem(reader);
+							CardProto cardProto = Serializer.Read((CardProto)null, reader);
+							ProtoReader.EndSubItem(subItemToken, reader);
 							((ICollection<CardProto>)ienumerable2).Add(cardProto);
 						}
-						while (b.TryReadFieldHeader(fieldNumber3));
+						while (reader.TryReadFieldHeader(fieldNumber3));
 						bool flag19 = collection2 != ienumerable2;
 						bool flag20 = flag19;
 						if (flag20)
 						{
-							a.MercenaryCards = ienumerable2;
+							obj.MercenaryCards = ienumerable2;
 						}
 						break;
 					}
 					case 50:
 					{
-						bool flag21 = a == null;
+						bool flag21 = obj == null;
 						bool flag22 = flag21;
 						if (flag22)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
-						a.RequestUnitCharge = b.ReadDouble();
+						obj.RequestUnitCharge = reader.ReadDouble();
 						break;
 					}
 					case 51:
 					{
-						bool flag23 = a == null;
+						bool flag23 = obj == null;
 						bool flag24 = flag23;
 						if (flag24)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
-						string text2 = b.ReadString();
+						string text2 = reader.ReadString();
 						bool flag25 = text2 != null;
 						bool flag26 = flag25;
 						if (flag26)
 						{
-							a.CorrelationId = text2;
+							obj.CorrelationId = text2;
 						}
 						break;
 					}
 					case 52:
 					{
-						bool flag27 = a == null;
+						bool flag27 = obj == null;
 						bool flag28 = flag27;
 						if (flag28)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
-						a.PendingPushNotifications = b.ReadBoolean();
+						obj.PendingPushNotifications = reader.ReadBoolean();
 						break;
 					}
 					default:
 					{
-						bool flag29 = a == null;
+						bool flag29 = obj == null;
 						bool flag30 = flag29;
 						if (flag30)
 						{
 							PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-							ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-							a = playerInventoryProtoResponse;
+							ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+							obj = playerInventoryProtoResponse;
 						}
 						// Unknown fields are skipped, so newer senders remain readable.
-						b.SkipField();
+						reader.SkipField();
 						break;
 					}
 				}
 			}
 			// A message with no fields still yields a new instance, never null.
-			bool flag31 = a == null;
+			bool flag31 = obj == null;
 			bool flag32 = flag31;
 			if (flag32)
 			{
 				PlayerInventoryProtoResponse playerInventoryProtoResponse = new PlayerInventoryProtoResponse();
-				ProtoReader.NoteObject(playerInventoryProtoResponse, b);
-				a = playerInventoryProtoResponse;
+				ProtoReader.NoteObject(playerInventoryProtoResponse, reader);
+				obj = playerInventoryProtoResponse;
 			}
-			return a;
+			return obj;
 		}
 	}
 }

@@ -344,7 +344,7 @@ namespace Ixnovio.Communication.Protobuf
         /// are all omitted, and the reader turns each back into the same default. Fields go out in
         /// ascending number order.
         /// </summary>
-        private static void Write(PlayerProfileProtoResponse value, ProtoBuf.ProtoWriter source)
+        private static void Write(PlayerProfileProtoResponse value, ProtoBuf.ProtoWriter writer)
         {
             // Only the exact type is supported. A derived instance is rejected rather than
             // silently written without its extra members.
@@ -355,34 +355,34 @@ namespace Ixnovio.Communication.Protobuf
             bool success = value.Success;
             if (success)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteBoolean(success, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteBoolean(success, writer);
             }
             string errorDetails = value.ErrorDetails;
             if (errorDetails != null)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, source);
-                ProtoBuf.ProtoWriter.WriteString(errorDetails, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
+                ProtoBuf.ProtoWriter.WriteString(errorDetails, writer);
             }
             uint errorType = value.ErrorType;
             // ErrorType 0 is never written, so 0 cannot be told apart from "not set" on the
             // receiving side.
             if (errorType != 0)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteUInt32(errorType, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteUInt32(errorType, writer);
             }
             string nickName = value.NickName;
             if (nickName != null)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, source);
-                ProtoBuf.ProtoWriter.WriteString(nickName, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
+                ProtoBuf.ProtoWriter.WriteString(nickName, writer);
             }
             int avatar = value.Avatar;
             if (avatar != 0)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteInt32(avatar, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteInt32(avatar, writer);
             }
             double requestUnitCharge = value.RequestUnitCharge;
             // Only an exact 0.0 is skipped. Negative zero compares equal to zero and is also
@@ -391,20 +391,20 @@ namespace Ixnovio.Communication.Protobuf
             {
                 // The wire type must match the read side, which uses ReadDouble for field 50. A
                 // mismatch would make the reader fail or misparse.
-                ProtoBuf.ProtoWriter.WriteFieldHeader(50, ProtoBuf.WireType.Fixed64, source);
-                ProtoBuf.ProtoWriter.WriteDouble(requestUnitCharge, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(50, ProtoBuf.WireType.Fixed64, writer);
+                ProtoBuf.ProtoWriter.WriteDouble(requestUnitCharge, writer);
             }
             string correlationId = value.CorrelationId;
             if (correlationId != null)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(51, ProtoBuf.WireType.String, source);
-                ProtoBuf.ProtoWriter.WriteString(correlationId, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(51, ProtoBuf.WireType.String, writer);
+                ProtoBuf.ProtoWriter.WriteString(correlationId, writer);
             }
             bool pendingPushNotifications = value.PendingPushNotifications;
             if (pendingPushNotifications)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
             }
         }
 
@@ -559,7 +559,7 @@ namespace Ixnovio.Communication.Protobuf
         /// or null collection writes nothing at all. Element order on the wire follows the
         /// collection's enumeration order.
         /// </summary>
-        private static void Write(CollectedDailyCrateProtoResponse value, ProtoBuf.ProtoWriter source)
+        private static void Write(CollectedDailyCrateProtoResponse value, ProtoBuf.ProtoWriter writer)
         {
             if (value.GetType() != typeof(CollectedDailyCrateProtoResponse))
             {
@@ -568,20 +568,20 @@ namespace Ixnovio.Communication.Protobuf
             bool success = value.Success;
             if (success)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteBoolean(success, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteBoolean(success, writer);
             }
             string errorDetails = value.ErrorDetails;
             if (errorDetails != null)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, source);
-                ProtoBuf.ProtoWriter.WriteString(errorDetails, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
+                ProtoBuf.ProtoWriter.WriteString(errorDetails, writer);
             }
             uint errorType = value.ErrorType;
             if (errorType != 0)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteUInt32(errorType, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteUInt32(errorType, writer);
             }
             IEnumerable<ResourceProto> updatedPlayerInventory = value.UpdatedPlayerInventory;
             if (updatedPlayerInventory != null)
@@ -600,10 +600,10 @@ namespace Ixnovio.Communication.Protobuf
                         // Repeated messages are not packed. Each element gets a header with field
                         // number 4 and the length-delimited wire type, which matches the read
                         // loop's use of TryReadFieldHeader on that number.
-                        ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, source);
-                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(dummy4, source);
-                        Write(dummy4, source);
-                        ProtoBuf.ProtoWriter.EndSubItem(token, source);
+                        ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
+                        ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(dummy4, writer);
+                        Write(dummy4, writer);
+                        ProtoBuf.ProtoWriter.EndSubItem(token, writer);
                     }
                 }
                 finally
@@ -623,10 +623,10 @@ namespace Ixnovio.Communication.Protobuf
                     while (enumerator3.MoveNext())
                     {
                         CardProto dummy5 = enumerator3.Current;
-                        ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, source);
-                        ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoWriter.StartSubItem(dummy5, source);
-                        Write(dummy5, source);
-                        ProtoBuf.ProtoWriter.EndSubItem(token2, source);
+                        ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
+                        ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoWriter.StartSubItem(dummy5, writer);
+                        Write(dummy5, writer);
+                        ProtoBuf.ProtoWriter.EndSubItem(token2, writer);
                     }
                 }
                 finally
@@ -646,10 +646,10 @@ namespace Ixnovio.Communication.Protobuf
                     while (enumerator5.MoveNext())
                     {
                         TransactionProto dummy6 = enumerator5.Current;
-                        ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, source);
-                        ProtoBuf.SubItemToken token3 = ProtoBuf.ProtoWriter.StartSubItem(dummy6, source);
-                        Write(dummy6, source);
-                        ProtoBuf.ProtoWriter.EndSubItem(token3, source);
+                        ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, writer);
+                        ProtoBuf.SubItemToken token3 = ProtoBuf.ProtoWriter.StartSubItem(dummy6, writer);
+                        Write(dummy6, writer);
+                        ProtoBuf.ProtoWriter.EndSubItem(token3, writer);
                     }
                 }
                 finally
@@ -664,14 +664,14 @@ namespace Ixnovio.Communication.Protobuf
             // when it holds DateTime.MinValue. BclHelpers writes it as a nested message, which is
             // why its header uses the String (length-delimited) wire type.
             System.DateTime nextAvailableDailyCrateAt = value.NextAvailableDailyCrateAt;
-            ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.String, source);
-            ProtoBuf.BclHelpers.WriteDateTime(nextAvailableDailyCrateAt, source);
+            ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.String, writer);
+            ProtoBuf.BclHelpers.WriteDateTime(nextAvailableDailyCrateAt, writer);
             uint updatedBonusStack = value.UpdatedBonusStack;
             // A bonus stack of 0 is omitted, like the other unsigned scalars.
             if (updatedBonusStack != 0)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteUInt32(updatedBonusStack, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteUInt32(updatedBonusStack, writer);
             }
             List<ResourceProto> resourcesCollected = value.ResourcesCollected;
             if (resourcesCollected != null)
@@ -685,10 +685,10 @@ namespace Ixnovio.Communication.Protobuf
                     while (enumerator7.MoveNext())
                     {
                         ResourceProto dummy7 = enumerator7.Current;
-                        ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.String, source);
-                        ProtoBuf.SubItemToken token4 = ProtoBuf.ProtoWriter.StartSubItem(dummy7, source);
-                        Write(dummy7, source);
-                        ProtoBuf.ProtoWriter.EndSubItem(token4, source);
+                        ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.String, writer);
+                        ProtoBuf.SubItemToken token4 = ProtoBuf.ProtoWriter.StartSubItem(dummy7, writer);
+                        Write(dummy7, writer);
+                        ProtoBuf.ProtoWriter.EndSubItem(token4, writer);
                     }
                 }
                 finally
@@ -705,10 +705,10 @@ namespace Ixnovio.Communication.Protobuf
                     while (enumerator9.MoveNext())
                     {
                         CardProto dummy8 = enumerator9.Current;
-                        ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.String, source);
-                        ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoWriter.StartSubItem(dummy8, source);
-                        Write(dummy8, source);
-                        ProtoBuf.ProtoWriter.EndSubItem(token5, source);
+                        ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.String, writer);
+                        ProtoBuf.SubItemToken token5 = ProtoBuf.ProtoWriter.StartSubItem(dummy8, writer);
+                        Write(dummy8, writer);
+                        ProtoBuf.ProtoWriter.EndSubItem(token5, writer);
                     }
                 }
                 finally
@@ -725,10 +725,10 @@ namespace Ixnovio.Communication.Protobuf
                     while (enumerator11.MoveNext())
                     {
                         AlertIconProto dummy9 = enumerator11.Current;
-                        ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.String, source);
-                        ProtoBuf.SubItemToken token6 = ProtoBuf.ProtoWriter.StartSubItem(dummy9, source);
-                        Write(dummy9, source);
-                        ProtoBuf.ProtoWriter.EndSubItem(token6, source);
+                        ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.String, writer);
+                        ProtoBuf.SubItemToken token6 = ProtoBuf.ProtoWriter.StartSubItem(dummy9, writer);
+                        Write(dummy9, writer);
+                        ProtoBuf.ProtoWriter.EndSubItem(token6, writer);
                     }
                 }
                 finally
@@ -743,8 +743,8 @@ namespace Ixnovio.Communication.Protobuf
             bool newTroopCard = value.NewTroopCard;
             if (newTroopCard)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteBoolean(newTroopCard, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteBoolean(newTroopCard, writer);
             }
             List<UpdatedAchievementProto> updatedAchievements = value.UpdatedAchievements;
             if (updatedAchievements != null)
@@ -755,10 +755,10 @@ namespace Ixnovio.Communication.Protobuf
                     while (enumerator13.MoveNext())
                     {
                         UpdatedAchievementProto dummy10 = enumerator13.Current;
-                        ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, source);
-                        ProtoBuf.SubItemToken token7 = ProtoBuf.ProtoWriter.StartSubItem(dummy10, source);
-                        Write(dummy10, source);
-                        ProtoBuf.ProtoWriter.EndSubItem(token7, source);
+                        ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, writer);
+                        ProtoBuf.SubItemToken token7 = ProtoBuf.ProtoWriter.StartSubItem(dummy10, writer);
+                        Write(dummy10, writer);
+                        ProtoBuf.ProtoWriter.EndSubItem(token7, writer);
                     }
                 }
                 finally
@@ -771,20 +771,20 @@ namespace Ixnovio.Communication.Protobuf
             double requestUnitCharge = value.RequestUnitCharge;
             if (requestUnitCharge != 0)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(50, ProtoBuf.WireType.Fixed64, source);
-                ProtoBuf.ProtoWriter.WriteDouble(requestUnitCharge, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(50, ProtoBuf.WireType.Fixed64, writer);
+                ProtoBuf.ProtoWriter.WriteDouble(requestUnitCharge, writer);
             }
             string correlationId = value.CorrelationId;
             if (correlationId != null)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(51, ProtoBuf.WireType.String, source);
-                ProtoBuf.ProtoWriter.WriteString(correlationId, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(51, ProtoBuf.WireType.String, writer);
+                ProtoBuf.ProtoWriter.WriteString(correlationId, writer);
             }
             bool pendingPushNotifications = value.PendingPushNotifications;
             if (pendingPushNotifications)
             {
-                ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, source);
-                ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, source);
+                ProtoBuf.ProtoWriter.WriteFieldHeader(52, ProtoBuf.WireType.Variant, writer);
+                ProtoBuf.ProtoWriter.WriteBoolean(pendingPushNotifications, writer);
             }
         }
     }

@@ -13,10 +13,10 @@ namespace Ixnovio.Communication.Protobuf
 		/// NoteObject before any nested read. A message with no fields still yields a new empty
 		/// instance, so the result is never null.
 		/// </summary>
-		private static InAppPurchaseCreateProtoResponse Read(InAppPurchaseCreateProtoResponse a, ProtoReader b)
+		private static InAppPurchaseCreateProtoResponse Read(InAppPurchaseCreateProtoResponse obj, ProtoReader reader)
 		{
 			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			while ((num = reader.ReadFieldHeader()) > 0)
 			{
 				bool flag;
 				if (num != 1)
@@ -43,29 +43,29 @@ namespace Ixnovio.Communication.Protobuf
 													// carrying extra fields still read. The instance is
 													// still created first, so the return value is the
 													// same as when only known fields are present.
-													if (a == null)
+													if (obj == null)
 													{
 														InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-														ProtoReader.NoteObject(response, b);
-														a = response;
+														ProtoReader.NoteObject(response, reader);
+														obj = response;
 													}
-													b.SkipField();
+													reader.SkipField();
 												}
 												else
 												{
-													if (a == null)
+													if (obj == null)
 													{
 														InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-														ProtoReader.NoteObject(response, b);
-														a = response;
+														ProtoReader.NoteObject(response, reader);
+														obj = response;
 													}
-													IEnumerable<TransactionProto> inventoryQueue = a.InventoryQueue;
+													IEnumerable<TransactionProto> inventoryQueue = obj.InventoryQueue;
 													IEnumerable<TransactionProto> originalInventoryQueue = inventoryQueue;
 													if (inventoryQueue == null)
 													{
 														inventoryQueue = new List<TransactionProto>();
 													}
-													int fieldNumber = b.FieldNumber;
+													int fieldNumber = reader.FieldNumber;
 													// Repeated items arrive as consecutive
 													// length-delimited entries. TryReadFieldHeader takes
 													// the next header only when it carries the same
@@ -74,14 +74,14 @@ namespace Ixnovio.Communication.Protobuf
 													// loop comes back here and appends to the same list.
 													do
 													{
-														SubItemToken token = ProtoReader.StartSubItem(b);
+														SubItemToken token = ProtoReader.StartSubItem(reader);
 														// Each element is read with a null target, so every
 														// element is a new instance.
-														TransactionProto transactionProto = Read((TransactionProto)null, b);
-														ProtoReader.EndSubItem(token, b);
+														TransactionProto transactionProto = Read((TransactionProto)null, reader);
+														ProtoReader.EndSubItem(token, reader);
 														((ICollection<TransactionProto>)inventoryQueue).Add(transactionProto);
 													}
-													while (b.TryReadFieldHeader(fieldNumber));
+													while (reader.TryReadFieldHeader(fieldNumber));
 													// The setter runs only when a new list was created
 													// above. An existing list was appended to in place,
 													// so field 9 entries merge into the current queue
@@ -89,175 +89,175 @@ namespace Ixnovio.Communication.Protobuf
 													originalInventoryQueue = (originalInventoryQueue == inventoryQueue) ? null : inventoryQueue;
 													if (originalInventoryQueue != null)
 													{
-														a.InventoryQueue = originalInventoryQueue;
+														obj.InventoryQueue = originalInventoryQueue;
 													}
 												}
 											}
 											else
 											{
-												if (a == null)
+												if (obj == null)
 												{
 													InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-													ProtoReader.NoteObject(response, b);
-													a = response;
+													ProtoReader.NoteObject(response, reader);
+													obj = response;
 												}
-												IEnumerable<CardProto> cardInventory = a.UpdatedCardInventory;
+												IEnumerable<CardProto> cardInventory = obj.UpdatedCardInventory;
 												IEnumerable<CardProto> originalCardInventory = cardInventory;
 												if (cardInventory == null)
 												{
 													cardInventory = new List<CardProto>();
 												}
-												int fieldNumber = b.FieldNumber;
+												int fieldNumber = reader.FieldNumber;
 												do
 												{
-													SubItemToken token = ProtoReader.StartSubItem(b);
-													CardProto cardProto = Read((CardProto)null, b);
-													ProtoReader.EndSubItem(token, b);
+													SubItemToken token = ProtoReader.StartSubItem(reader);
+													CardProto cardProto = Read((CardProto)null, reader);
+													ProtoReader.EndSubItem(token, reader);
 													((ICollection<CardProto>)cardInventory).Add(cardProto);
 												}
-												while (b.TryReadFieldHeader(fieldNumber));
+												while (reader.TryReadFieldHeader(fieldNumber));
 												// As with field 9, an existing card list is extended
 												// in place and only a newly created list is
 												// assigned.
 												originalCardInventory = (originalCardInventory == cardInventory) ? null : cardInventory;
 												if (originalCardInventory != null)
 												{
-													a.UpdatedCardInventory = originalCardInventory;
+													obj.UpdatedCardInventory = originalCardInventory;
 												}
 											}
 										}
 										else
 										{
-											if (a == null)
+											if (obj == null)
 											{
 												InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-												ProtoReader.NoteObject(response, b);
-												a = response;
+												ProtoReader.NoteObject(response, reader);
+												obj = response;
 											}
-											IEnumerable<ResourceProto> playerInventory = a.UpdatedPlayerInventory;
+											IEnumerable<ResourceProto> playerInventory = obj.UpdatedPlayerInventory;
 											IEnumerable<ResourceProto> originalPlayerInventory = playerInventory;
 											if (playerInventory == null)
 											{
 												playerInventory = new List<ResourceProto>();
 											}
-											int fieldNumber = b.FieldNumber;
+											int fieldNumber = reader.FieldNumber;
 											do
 											{
-												SubItemToken token = ProtoReader.StartSubItem(b);
-												ResourceProto resourceProto = Read((ResourceProto)null, b);
-												ProtoReader.EndSubItem(token, b);
+												SubItemToken token = ProtoReader.StartSubItem(reader);
+												ResourceProto resourceProto = Read((ResourceProto)null, reader);
+												ProtoReader.EndSubItem(token, reader);
 												((ICollection<ResourceProto>)playerInventory).Add(resourceProto);
 											}
-											while (b.TryReadFieldHeader(fieldNumber));
+											while (reader.TryReadFieldHeader(fieldNumber));
 											// As with field 9, an existing resource list is
 											// extended in place and only a newly created list is
 											// assigned.
 											originalPlayerInventory = (originalPlayerInventory == playerInventory) ? null : playerInventory;
 											if (originalPlayerInventory != null)
 											{
-												a.UpdatedPlayerInventory = originalPlayerInventory;
+												obj.UpdatedPlayerInventory = originalPlayerInventory;
 											}
 										}
 									}
 									else
 									{
-										if (a == null)
+										if (obj == null)
 										{
 											InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-											ProtoReader.NoteObject(response, b);
-											a = response;
+											ProtoReader.NoteObject(response, reader);
+											obj = response;
 										}
-										flag = b.ReadBoolean();
-										a.PendingPushNotifications = flag;
+										flag = reader.ReadBoolean();
+										obj.PendingPushNotifications = flag;
 									}
 								}
 								else
 								{
-									if (a == null)
+									if (obj == null)
 									{
 										InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-										ProtoReader.NoteObject(response, b);
-										a = response;
+										ProtoReader.NoteObject(response, reader);
+										obj = response;
 									}
 									// A null string leaves the current CorrelationId unchanged
 									// instead of clearing it.
-									string text = b.ReadString();
+									string text = reader.ReadString();
 									if (text != null)
 									{
-										a.CorrelationId = text;
+										obj.CorrelationId = text;
 									}
 								}
 							}
 							else
 							{
-								if (a == null)
+								if (obj == null)
 								{
 									InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-									ProtoReader.NoteObject(response, b);
-									a = response;
+									ProtoReader.NoteObject(response, reader);
+									obj = response;
 								}
-								num3 = b.ReadDouble();
-								a.RequestUnitCharge = num3;
+								num3 = reader.ReadDouble();
+								obj.RequestUnitCharge = num3;
 							}
 						}
 						else
 						{
-							if (a == null)
+							if (obj == null)
 							{
 								InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-								ProtoReader.NoteObject(response, b);
-								a = response;
+								ProtoReader.NoteObject(response, reader);
+								obj = response;
 							}
-							num2 = b.ReadUInt32();
-							a.ErrorType = num2;
+							num2 = reader.ReadUInt32();
+							obj.ErrorType = num2;
 						}
 					}
 					else
 					{
-						if (a == null)
+						if (obj == null)
 						{
 							InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-							ProtoReader.NoteObject(response, b);
-							a = response;
+							ProtoReader.NoteObject(response, reader);
+							obj = response;
 						}
-						string text = b.ReadString();
+						string text = reader.ReadString();
 						if (text != null)
 						{
-							a.ErrorDetails = text;
+							obj.ErrorDetails = text;
 						}
 					}
 				}
 				else
 				{
-					if (a == null)
+					if (obj == null)
 					{
 						InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-						ProtoReader.NoteObject(response, b);
-						a = response;
+						ProtoReader.NoteObject(response, reader);
+						obj = response;
 					}
-					flag = b.ReadBoolean();
-					a.Success = flag;
+					flag = reader.ReadBoolean();
+					obj.Success = flag;
 				}
 			}
 			// Reached when the stream held no fields at all; the empty instance keeps the return
 			// value non-null.
-			if (a == null)
+			if (obj == null)
 			{
 				InAppPurchaseCreateProtoResponse response = new InAppPurchaseCreateProtoResponse();
-				ProtoReader.NoteObject(response, b);
-				a = response;
+				ProtoReader.NoteObject(response, reader);
+				obj = response;
 			}
-			return a;
+			return obj;
 		}
 
-		private static void Write(KeyValuePair<uint, List<ResourceProto>> a, ProtoWriter b)
+		private static void Write(KeyValuePair<uint, List<ResourceProto>> obj, ProtoWriter writer)
 		{
-			uint key = a.Key;
+			uint key = obj.Key;
 			// The key is written even when it is 0, so every entry carries field 1. A null value
 			// list writes the key and no field 2 at all.
-			ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-			ProtoWriter.WriteUInt32(key, b);
-			List<ResourceProto> value = a.Value;
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+			ProtoWriter.WriteUInt32(key, writer);
+			List<ResourceProto> value = obj.Value;
 			if (value == null)
 			{
 				return;
@@ -271,10 +271,10 @@ namespace Ixnovio.Communication.Protobuf
 				while (enumerator.MoveNext())
 				{
 					ResourceProto resourceProto = enumerator.Current;
-					ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-					SubItemToken token = ProtoWriter.StartSubItem(resourceProto, b);
-					Write(resourceProto, b);
-					ProtoWriter.EndSubItem(token, b);
+					ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
+					SubItemToken token = ProtoWriter.StartSubItem(resourceProto, writer);
+					Write(resourceProto, writer);
+					ProtoWriter.EndSubItem(token, writer);
 				}
 			}
 			finally
@@ -288,18 +288,18 @@ namespace Ixnovio.Communication.Protobuf
 		/// from the passed-in pair, so fields absent from the stream keep them, and list items are
 		/// appended to any list already present.
 		/// </summary>
-		private static KeyValuePair<uint, List<ResourceProto>> Read(KeyValuePair<uint, List<ResourceProto>> a, ProtoReader b)
+		private static KeyValuePair<uint, List<ResourceProto>> Read(KeyValuePair<uint, List<ResourceProto>> obj, ProtoReader reader)
 		{
-			uint item = a.Key;
-			List<ResourceProto> item2 = a.Value;
+			uint item = obj.Key;
+			List<ResourceProto> item2 = obj.Value;
 			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			while ((num = reader.ReadFieldHeader()) > 0)
 			{
 				if (num != 1)
 				{
 					if (num != 2)
 					{
-						b.SkipField();
+						reader.SkipField();
 					}
 					else
 					{
@@ -308,15 +308,15 @@ namespace Ixnovio.Communication.Protobuf
 						{
 							item2 = new List<ResourceProto>();
 						}
-						int fieldNumber = b.FieldNumber;
+						int fieldNumber = reader.FieldNumber;
 						do
 						{
-							SubItemToken token = ProtoReader.StartSubItem(b);
-							ResourceProto resourceProto = Read((ResourceProto)null, b);
-							ProtoReader.EndSubItem(token, b);
+							SubItemToken token = ProtoReader.StartSubItem(reader);
+							ResourceProto resourceProto = Read((ResourceProto)null, reader);
+							ProtoReader.EndSubItem(token, reader);
 							item2.Add(resourceProto);
 						}
-						while (b.TryReadFieldHeader(fieldNumber));
+						while (reader.TryReadFieldHeader(fieldNumber));
 						List<ResourceProto> flag = (original == item2) ? null : item2;
 						if (flag != null)
 						{
@@ -326,52 +326,52 @@ namespace Ixnovio.Communication.Protobuf
 				}
 				else
 				{
-					item = b.ReadUInt32();
+					item = reader.ReadUInt32();
 				}
 			}
-			a = new KeyValuePair<uint, List<ResourceProto>>(item, item2);
-			return a;
+			obj = new KeyValuePair<uint, List<ResourceProto>>(item, item2);
+			return obj;
 		}
 
-		private static void Write(TransactionProto a, ProtoWriter b)
+		private static void Write(TransactionProto obj, ProtoWriter writer)
 		{
 			// Only the exact type is accepted; an instance of a derived type throws here.
-			if (a.GetType() != typeof(TransactionProto))
+			if (obj.GetType() != typeof(TransactionProto))
 			{
-				TypeModel.ThrowUnexpectedSubtype(typeof(TransactionProto), a.GetType());
+				TypeModel.ThrowUnexpectedSubtype(typeof(TransactionProto), obj.GetType());
 			}
 			// Zero values of fields 1 to 3 are left out, and the reader then leaves those members
 			// at the instance defaults.
-			uint resourceType = a.ResourceType;
+			uint resourceType = obj.ResourceType;
 			if (resourceType != 0u)
 			{
-				ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-				ProtoWriter.WriteUInt32(resourceType, b);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+				ProtoWriter.WriteUInt32(resourceType, writer);
 			}
-			int resourceValue = a.ResourceValue;
+			int resourceValue = obj.ResourceValue;
 			if (resourceValue != 0)
 			{
-				ProtoWriter.WriteFieldHeader(2, WireType.Variant, b);
-				ProtoWriter.WriteInt32(resourceValue, b);
+				ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
+				ProtoWriter.WriteInt32(resourceValue, writer);
 			}
-			int maxCapacityValue = a.MaxCapacityValue;
+			int maxCapacityValue = obj.MaxCapacityValue;
 			if (maxCapacityValue != 0)
 			{
-				ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
-				ProtoWriter.WriteInt32(maxCapacityValue, b);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
+				ProtoWriter.WriteInt32(maxCapacityValue, writer);
 			}
-			DateTime availableAt = a.AvailableAt;
+			DateTime availableAt = obj.AvailableAt;
 			// AvailableAt is written on every call, even at default(DateTime), unlike the
 			// zero-skipped integers above. It goes out as a length-delimited sub-message with
 			// header byte (4 << 3) | 2 = 34.
-			ProtoWriter.WriteFieldHeader(4, WireType.String, b);
-			BclHelpers.WriteDateTime(availableAt, b);
+			ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
+			BclHelpers.WriteDateTime(availableAt, writer);
 		}
 
-		private static TransactionProto Read(TransactionProto a, ProtoReader b)
+		private static TransactionProto Read(TransactionProto obj, ProtoReader reader)
 		{
 			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			while ((num = reader.ReadFieldHeader()) > 0)
 			{
 				if (num != 1)
 				{
@@ -384,77 +384,77 @@ namespace Ixnovio.Communication.Protobuf
 							{
 								// Unknown fields are skipped after the instance is created, so the
 								// result is never null.
-								if (a == null)
+								if (obj == null)
 								{
 									TransactionProto transaction = new TransactionProto();
-									ProtoReader.NoteObject(transaction, b);
-									a = transaction;
+									ProtoReader.NoteObject(transaction, reader);
+									obj = transaction;
 								}
-								b.SkipField();
+								reader.SkipField();
 							}
 							else
 							{
-								if (a == null)
+								if (obj == null)
 								{
 									TransactionProto transaction = new TransactionProto();
-									ProtoReader.NoteObject(transaction, b);
-									a = transaction;
+									ProtoReader.NoteObject(transaction, reader);
+									obj = transaction;
 								}
-								DateTime availableAt = BclHelpers.ReadDateTime(b);
-								a.AvailableAt = availableAt;
+								DateTime availableAt = BclHelpers.ReadDateTime(reader);
+								obj.AvailableAt = availableAt;
 							}
 						}
 						else
 						{
-							if (a == null)
+							if (obj == null)
 							{
 								TransactionProto transaction = new TransactionProto();
-								ProtoReader.NoteObject(transaction, b);
-								a = transaction;
+								ProtoReader.NoteObject(transaction, reader);
+								obj = transaction;
 							}
-							num2 = b.ReadInt32();
-							a.MaxCapacityValue = num2;
+							num2 = reader.ReadInt32();
+							obj.MaxCapacityValue = num2;
 						}
 					}
 					else
 					{
-						if (a == null)
+						if (obj == null)
 						{
 							TransactionProto transaction = new TransactionProto();
-							ProtoReader.NoteObject(transaction, b);
-							a = transaction;
+							ProtoReader.NoteObject(transaction, reader);
+							obj = transaction;
 						}
-						num2 = b.ReadInt32();
-						a.ResourceValue = num2;
+						num2 = reader.ReadInt32();
+						obj.ResourceValue = num2;
 					}
 				}
 				else
 				{
-					if (a == null)
+					if (obj == null)
 					{
 						TransactionProto transaction = new TransactionProto();
-						ProtoReader.NoteObject(transaction, b);
-						a = transaction;
+						ProtoReader.NoteObject(transaction, reader);
+						obj = transaction;
 					}
-					uint num3 = b.ReadUInt32();
-					a.ResourceType = num3;
+					uint num3 = reader.ReadUInt32();
+					obj.ResourceType = num3;
 				}
 			}
-			if (a == null)
+			if (obj == null)
 			{
 				TransactionProto transaction = new TransactionProto();
-				ProtoReader.NoteObject(transaction, b);
-				a = transaction;
+				ProtoReader.NoteObject(transaction, reader);
+				obj = transaction;
 			}
-			return a;
+			return obj;
 		}
 
-		private static void Write(KeyValuePair<uint, List<TimeSpan>> a, ProtoWriter b)
+		private static void Write(KeyValuePair<uint, List<TimeSpan>> obj, ProtoWriter writer)
 		{
-			uint key = a.Key;
-			ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-			ProtoWriter.WriteUInt32(key, b);
-			List<TimeSpan> value = a.Value;
+			uint key = obj.Key;
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+			ProtoWriter.WriteUInt32(key, writer);
+			List<TimeSpan> value = obj.Value;
 			if (value == null)
 			{
 				return;
@@ -469,8 +469,8 @@ namespace Ixnovio.Communication.Protobuf
 					// Each TimeSpan is its own field-2 item in the BclHelpers length-delimited
 					// form. A list of 3 spans therefore produces three field-2 headers, not one
 					// packed block.
-					ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-					BclHelpers.WriteTimeSpan(timeSpan, b);
+					ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
+					BclHelpers.WriteTimeSpan(timeSpan, writer);
 				}
 			}
 			finally
@@ -479,18 +479,18 @@ namespace Ixnovio.Communication.Protobuf
 			}
 		}
 
-		private static KeyValuePair<uint, List<TimeSpan>> Read(KeyValuePair<uint, List<TimeSpan>> a, ProtoReader b)
+		private static KeyValuePair<uint, List<TimeSpan>> Read(KeyValuePair<uint, List<TimeSpan>> obj, ProtoReader reader)
 		{
-			uint item = a.Key;
-			List<TimeSpan> item2 = a.Value;
+			uint item = obj.Key;
+			List<TimeSpan> item2 = obj.Value;
 			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			while ((num = reader.ReadFieldHeader()) > 0)
 			{
 				if (num != 1)
 				{
 					if (num != 2)
 					{
-						b.SkipField();
+						reader.SkipField();
 					}
 					else
 					{
@@ -499,14 +499,14 @@ namespace Ixnovio.Communication.Protobuf
 						{
 							item2 = new List<TimeSpan>();
 						}
-						int fieldNumber = b.FieldNumber;
+						int fieldNumber = reader.FieldNumber;
 						do
 						{
 							// No sub-item is started here because BclHelpers.ReadTimeSpan reads
 							// the length-delimited value itself.
-							item2.Add(BclHelpers.ReadTimeSpan(b));
+							item2.Add(BclHelpers.ReadTimeSpan(reader));
 						}
-						while (b.TryReadFieldHeader(fieldNumber));
+						while (reader.TryReadFieldHeader(fieldNumber));
 						List<TimeSpan> flag = (original == item2) ? null : item2;
 						if (flag != null)
 						{
@@ -516,19 +516,19 @@ namespace Ixnovio.Communication.Protobuf
 				}
 				else
 				{
-					item = b.ReadUInt32();
+					item = reader.ReadUInt32();
 				}
 			}
-			a = new KeyValuePair<uint, List<TimeSpan>>(item, item2);
-			return a;
+			obj = new KeyValuePair<uint, List<TimeSpan>>(item, item2);
+			return obj;
 		}
 
-		private static void Write(KeyValuePair<uint, Dictionary<uint, TroopUnitProto>> a, ProtoWriter b)
+		private static void Write(KeyValuePair<uint, Dictionary<uint, TroopUnitProto>> obj, ProtoWriter writer)
 		{
-			uint key = a.Key;
-			ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-			ProtoWriter.WriteUInt32(key, b);
-			Dictionary<uint, TroopUnitProto> value = a.Value;
+			uint key = obj.Key;
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+			ProtoWriter.WriteUInt32(key, writer);
+			Dictionary<uint, TroopUnitProto> value = obj.Value;
 			if (value == null)
 			{
 				return;
@@ -540,12 +540,12 @@ namespace Ixnovio.Communication.Protobuf
 				while (enumerator.MoveNext())
 				{
 					KeyValuePair<uint, TroopUnitProto> keyValuePair = enumerator.Current;
-					ProtoWriter.WriteFieldHeader(2, WireType.String, b);
+					ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
 					// A null instance is passed because the entry is a KeyValuePair value type,
 					// which has no reference identity to track.
-					SubItemToken token = ProtoWriter.StartSubItem(null, b);
-					Write(keyValuePair, b);
-					ProtoWriter.EndSubItem(token, b);
+					SubItemToken token = ProtoWriter.StartSubItem(null, writer);
+					Write(keyValuePair, writer);
+					ProtoWriter.EndSubItem(token, writer);
 				}
 			}
 			finally
@@ -554,18 +554,18 @@ namespace Ixnovio.Communication.Protobuf
 			}
 		}
 
-		private static KeyValuePair<uint, Dictionary<uint, TroopUnitProto>> Read(KeyValuePair<uint, Dictionary<uint, TroopUnitProto>> a, ProtoReader b)
+		private static KeyValuePair<uint, Dictionary<uint, TroopUnitProto>> Read(KeyValuePair<uint, Dictionary<uint, TroopUnitProto>> obj, ProtoReader reader)
 		{
-			uint item = a.Key;
-			Dictionary<uint, TroopUnitProto> item2 = a.Value;
+			uint item = obj.Key;
+			Dictionary<uint, TroopUnitProto> item2 = obj.Value;
 			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			while ((num = reader.ReadFieldHeader()) > 0)
 			{
 				if (num != 1)
 				{
 					if (num != 2)
 					{
-						b.SkipField();
+						reader.SkipField();
 					}
 					else
 					{
@@ -574,7 +574,7 @@ namespace Ixnovio.Communication.Protobuf
 						{
 							item2 = new Dictionary<uint, TroopUnitProto>();
 						}
-						int fieldNumber = b.FieldNumber;
+						int fieldNumber = reader.FieldNumber;
 						do
 						{
 							// Entries go in through ICollection.Add. On a Dictionary this throws
@@ -582,12 +582,12 @@ namespace Ixnovio.Communication.Protobuf
 							// aborts the read. WaitTime further down uses the indexer instead,
 							// where the last value wins.
 							KeyValuePair<uint, TroopUnitProto> entry = default(KeyValuePair<uint, TroopUnitProto>);
-							SubItemToken token = ProtoReader.StartSubItem(b);
-							KeyValuePair<uint, TroopUnitProto> readEntry = Read(entry, b);
-							ProtoReader.EndSubItem(token, b);
+							SubItemToken token = ProtoReader.StartSubItem(reader);
+							KeyValuePair<uint, TroopUnitProto> readEntry = Read(entry, reader);
+							ProtoReader.EndSubItem(token, reader);
 							((ICollection<KeyValuePair<uint, TroopUnitProto>>)item2).Add(readEntry);
 						}
-						while (b.TryReadFieldHeader(fieldNumber));
+						while (reader.TryReadFieldHeader(fieldNumber));
 						Dictionary<uint, TroopUnitProto> flag = (original == item2) ? null : item2;
 						if (flag != null)
 						{
@@ -597,24 +597,24 @@ namespace Ixnovio.Communication.Protobuf
 				}
 				else
 				{
-					item = b.ReadUInt32();
+					item = reader.ReadUInt32();
 				}
 			}
-			a = new KeyValuePair<uint, Dictionary<uint, TroopUnitProto>>(item, item2);
-			return a;
+			obj = new KeyValuePair<uint, Dictionary<uint, TroopUnitProto>>(item, item2);
+			return obj;
 		}
 
 		/// <summary>
 		/// Every scalar equal to its default (0, 0.0 or false) is left out. A null InventoryCost or
 		/// WaitTime writes nothing for that field.
 		/// </summary>
-		private static void Write(TroopUnitProto a, ProtoWriter b)
+		private static void Write(TroopUnitProto obj, ProtoWriter writer)
 		{
-			if (a.GetType() != typeof(TroopUnitProto))
+			if (obj.GetType() != typeof(TroopUnitProto))
 			{
-				TypeModel.ThrowUnexpectedSubtype(typeof(TroopUnitProto), a.GetType());
+				TypeModel.ThrowUnexpectedSubtype(typeof(TroopUnitProto), obj.GetType());
 			}
-			List<ResourceProto> inventoryCost = a.InventoryCost;
+			List<ResourceProto> inventoryCost = obj.InventoryCost;
 			List<ResourceProto> list;
 			if (inventoryCost != null)
 			{
@@ -625,10 +625,10 @@ namespace Ixnovio.Communication.Protobuf
 					while (enumerator.MoveNext())
 					{
 						ResourceProto resourceProto = enumerator.Current;
-						ProtoWriter.WriteFieldHeader(1, WireType.String, b);
-						SubItemToken token = ProtoWriter.StartSubItem(resourceProto, b);
-						Write(resourceProto, b);
-						ProtoWriter.EndSubItem(token, b);
+						ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+						SubItemToken token = ProtoWriter.StartSubItem(resourceProto, writer);
+						Write(resourceProto, writer);
+						ProtoWriter.EndSubItem(token, writer);
 					}
 				}
 				finally
@@ -636,7 +636,7 @@ namespace Ixnovio.Communication.Protobuf
 					enumerator.Dispose();
 				}
 			}
-			Dictionary<uint, TimeSpan> waitTime = a.WaitTime;
+			Dictionary<uint, TimeSpan> waitTime = obj.WaitTime;
 			if (waitTime != null)
 			{
 				Dictionary<uint, TimeSpan> dictionary = waitTime;
@@ -646,26 +646,26 @@ namespace Ixnovio.Communication.Protobuf
 					while (enumerator2.MoveNext())
 					{
 						KeyValuePair<uint, TimeSpan> keyValuePair = enumerator2.Current;
-						ProtoWriter.WriteFieldHeader(2, WireType.String, b);
+						ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
 						// A null instance is passed for the same reason: the map entry is a value
 						// type.
-						SubItemToken token2 = ProtoWriter.StartSubItem(null, b);
+						SubItemToken token2 = ProtoWriter.StartSubItem(null, writer);
 						uint key = keyValuePair.Key;
 						// Inside each map entry, a zero key and TimeSpan.Zero are left out. The
 						// reader starts each entry at 0 and default(TimeSpan), which equals
 						// TimeSpan.Zero, so the entry round-trips unchanged.
 						if (key != 0u)
 						{
-							ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-							ProtoWriter.WriteUInt32(key, b);
+							ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+							ProtoWriter.WriteUInt32(key, writer);
 						}
 						TimeSpan value = keyValuePair.Value;
 						if (!(value == TimeSpan.Zero))
 						{
-							ProtoWriter.WriteFieldHeader(2, WireType.String, b);
-							BclHelpers.WriteTimeSpan(value, b);
+							ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
+							BclHelpers.WriteTimeSpan(value, writer);
 						}
-						ProtoWriter.EndSubItem(token2, b);
+						ProtoWriter.EndSubItem(token2, writer);
 					}
 				}
 				finally
@@ -673,81 +673,81 @@ namespace Ixnovio.Communication.Protobuf
 					enumerator2.Dispose();
 				}
 			}
-			int attackType = a.AttackType;
+			int attackType = obj.AttackType;
 			if (attackType != 0)
 			{
-				ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
-				ProtoWriter.WriteInt32(attackType, b);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
+				ProtoWriter.WriteInt32(attackType, writer);
 			}
-			int preferredTarget = a.PreferredTarget;
+			int preferredTarget = obj.PreferredTarget;
 			if (preferredTarget != 0)
 			{
-				ProtoWriter.WriteFieldHeader(4, WireType.Variant, b);
-				ProtoWriter.WriteInt32(preferredTarget, b);
+				ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
+				ProtoWriter.WriteInt32(preferredTarget, writer);
 			}
-			int armySpace = a.ArmySpace;
+			int armySpace = obj.ArmySpace;
 			if (armySpace != 0)
 			{
-				ProtoWriter.WriteFieldHeader(5, WireType.Variant, b);
-				ProtoWriter.WriteInt32(armySpace, b);
+				ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
+				ProtoWriter.WriteInt32(armySpace, writer);
 			}
-			double speed = a.Speed;
+			double speed = obj.Speed;
 			if (speed != 0.0)
 			{
 				// Doubles go out as Fixed64: header byte (6 << 3) | 1 = 49, followed by 8 bytes.
 				// Negative zero compares equal to 0.0 and is left out, while NaN compares unequal
 				// and is written.
-				ProtoWriter.WriteFieldHeader(6, WireType.Fixed64, b);
-				ProtoWriter.WriteDouble(speed, b);
+				ProtoWriter.WriteFieldHeader(6, WireType.Fixed64, writer);
+				ProtoWriter.WriteDouble(speed, writer);
 			}
-			double range = a.Range;
+			double range = obj.Range;
 			if (range != 0.0)
 			{
-				ProtoWriter.WriteFieldHeader(7, WireType.Fixed64, b);
-				ProtoWriter.WriteDouble(range, b);
+				ProtoWriter.WriteFieldHeader(7, WireType.Fixed64, writer);
+				ProtoWriter.WriteDouble(range, writer);
 			}
-			double damage = a.Damage;
+			double damage = obj.Damage;
 			if (damage != 0.0)
 			{
-				ProtoWriter.WriteFieldHeader(8, WireType.Fixed64, b);
-				ProtoWriter.WriteDouble(damage, b);
+				ProtoWriter.WriteFieldHeader(8, WireType.Fixed64, writer);
+				ProtoWriter.WriteDouble(damage, writer);
 			}
-			int hp = a.Hp;
+			int hp = obj.Hp;
 			if (hp != 0)
 			{
-				ProtoWriter.WriteFieldHeader(9, WireType.Variant, b);
-				ProtoWriter.WriteInt32(hp, b);
+				ProtoWriter.WriteFieldHeader(9, WireType.Variant, writer);
+				ProtoWriter.WriteInt32(hp, writer);
 			}
-			int troopType = a.TroopType;
+			int troopType = obj.TroopType;
 			if (troopType != 0)
 			{
-				ProtoWriter.WriteFieldHeader(10, WireType.Variant, b);
-				ProtoWriter.WriteInt32(troopType, b);
+				ProtoWriter.WriteFieldHeader(10, WireType.Variant, writer);
+				ProtoWriter.WriteInt32(troopType, writer);
 			}
-			double hitSpeed = a.HitSpeed;
+			double hitSpeed = obj.HitSpeed;
 			if (hitSpeed != 0.0)
 			{
-				ProtoWriter.WriteFieldHeader(11, WireType.Fixed64, b);
-				ProtoWriter.WriteDouble(hitSpeed, b);
+				ProtoWriter.WriteFieldHeader(11, WireType.Fixed64, writer);
+				ProtoWriter.WriteDouble(hitSpeed, writer);
 			}
-			bool isMercenary = a.IsMercenary;
+			bool isMercenary = obj.IsMercenary;
 			// Only true is written; false is the default that the reader leaves in place.
 			if (isMercenary)
 			{
-				ProtoWriter.WriteFieldHeader(12, WireType.Variant, b);
-				ProtoWriter.WriteBoolean(isMercenary, b);
+				ProtoWriter.WriteFieldHeader(12, WireType.Variant, writer);
+				ProtoWriter.WriteBoolean(isMercenary, writer);
 			}
-			double damageDelay = a.DamageDelay;
+			double damageDelay = obj.DamageDelay;
 			if (damageDelay != 0.0)
 			{
-				ProtoWriter.WriteFieldHeader(13, WireType.Fixed64, b);
-				ProtoWriter.WriteDouble(damageDelay, b);
+				ProtoWriter.WriteFieldHeader(13, WireType.Fixed64, writer);
+				ProtoWriter.WriteDouble(damageDelay, writer);
 			}
-			uint level = a.Level;
+			uint level = obj.Level;
 			if (level != 0u)
 			{
-				ProtoWriter.WriteFieldHeader(14, WireType.Variant, b);
-				ProtoWriter.WriteUInt32(level, b);
+				ProtoWriter.WriteFieldHeader(14, WireType.Variant, writer);
+				ProtoWriter.WriteUInt32(level, writer);
 			}
 		}
 
@@ -756,10 +756,10 @@ namespace Ixnovio.Communication.Protobuf
 		/// stream keep the passed instance's values or the constructor defaults, which matches the
 		/// writer leaving out zeros.
 		/// </summary>
-		private static TroopUnitProto Read(TroopUnitProto a, ProtoReader b)
+		private static TroopUnitProto Read(TroopUnitProto obj, ProtoReader reader)
 		{
 			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			while ((num = reader.ReadFieldHeader()) > 0)
 			{
 				if (num != 1)
 				{
@@ -791,169 +791,169 @@ namespace Ixnovio.Communication.Protobuf
 																{
 																	if (num != 14)
 																	{
-																		if (a == null)
+																		if (obj == null)
 																		{
 																			TroopUnitProto unit = new TroopUnitProto();
-																			ProtoReader.NoteObject(unit, b);
-																			a = unit;
+																			ProtoReader.NoteObject(unit, reader);
+																			obj = unit;
 																		}
-																		b.SkipField();
+																		reader.SkipField();
 																	}
 																	else
 																	{
-																		if (a == null)
+																		if (obj == null)
 																		{
 																			TroopUnitProto unit = new TroopUnitProto();
-																			ProtoReader.NoteObject(unit, b);
-																			a = unit;
+																			ProtoReader.NoteObject(unit, reader);
+																			obj = unit;
 																		}
-																		uint num4 = b.ReadUInt32();
-																		a.Level = num4;
+																		uint num4 = reader.ReadUInt32();
+																		obj.Level = num4;
 																	}
 																}
 																else
 																{
-																	if (a == null)
+																	if (obj == null)
 																	{
 																		TroopUnitProto unit = new TroopUnitProto();
-																		ProtoReader.NoteObject(unit, b);
-																		a = unit;
+																		ProtoReader.NoteObject(unit, reader);
+																		obj = unit;
 																	}
-																	num3 = b.ReadDouble();
-																	a.DamageDelay = num3;
+																	num3 = reader.ReadDouble();
+																	obj.DamageDelay = num3;
 																}
 															}
 															else
 															{
-																if (a == null)
+																if (obj == null)
 																{
 																	TroopUnitProto unit = new TroopUnitProto();
-																	ProtoReader.NoteObject(unit, b);
-																	a = unit;
+																	ProtoReader.NoteObject(unit, reader);
+																	obj = unit;
 																}
-																bool flag = b.ReadBoolean();
-																a.IsMercenary = flag;
+																bool flag = reader.ReadBoolean();
+																obj.IsMercenary = flag;
 															}
 														}
 														else
 														{
-															if (a == null)
+															if (obj == null)
 															{
 																TroopUnitProto unit = new TroopUnitProto();
-																ProtoReader.NoteObject(unit, b);
-																a = unit;
+																ProtoReader.NoteObject(unit, reader);
+																obj = unit;
 															}
-															num3 = b.ReadDouble();
-															a.HitSpeed = num3;
+															num3 = reader.ReadDouble();
+															obj.HitSpeed = num3;
 														}
 													}
 													else
 													{
-														if (a == null)
+														if (obj == null)
 														{
 															TroopUnitProto unit = new TroopUnitProto();
-															ProtoReader.NoteObject(unit, b);
-															a = unit;
+															ProtoReader.NoteObject(unit, reader);
+															obj = unit;
 														}
-														num2 = b.ReadInt32();
-														a.TroopType = num2;
+														num2 = reader.ReadInt32();
+														obj.TroopType = num2;
 													}
 												}
 												else
 												{
-													if (a == null)
+													if (obj == null)
 													{
 														TroopUnitProto unit = new TroopUnitProto();
-														ProtoReader.NoteObject(unit, b);
-														a = unit;
+														ProtoReader.NoteObject(unit, reader);
+														obj = unit;
 													}
-													num2 = b.ReadInt32();
-													a.Hp = num2;
+													num2 = reader.ReadInt32();
+													obj.Hp = num2;
 												}
 											}
 											else
 											{
-												if (a == null)
+												if (obj == null)
 												{
 													TroopUnitProto unit = new TroopUnitProto();
-													ProtoReader.NoteObject(unit, b);
-													a = unit;
+													ProtoReader.NoteObject(unit, reader);
+													obj = unit;
 												}
-												num3 = b.ReadDouble();
-												a.Damage = num3;
+												num3 = reader.ReadDouble();
+												obj.Damage = num3;
 											}
 										}
 										else
 										{
-											if (a == null)
+											if (obj == null)
 											{
 												TroopUnitProto unit = new TroopUnitProto();
-												ProtoReader.NoteObject(unit, b);
-												a = unit;
+												ProtoReader.NoteObject(unit, reader);
+												obj = unit;
 											}
-											num3 = b.ReadDouble();
-											a.Range = num3;
+											num3 = reader.ReadDouble();
+											obj.Range = num3;
 										}
 									}
 									else
 									{
-										if (a == null)
+										if (obj == null)
 										{
 											TroopUnitProto unit = new TroopUnitProto();
-											ProtoReader.NoteObject(unit, b);
-											a = unit;
+											ProtoReader.NoteObject(unit, reader);
+											obj = unit;
 										}
-										num3 = b.ReadDouble();
-										a.Speed = num3;
+										num3 = reader.ReadDouble();
+										obj.Speed = num3;
 									}
 								}
 								else
 								{
-									if (a == null)
+									if (obj == null)
 									{
 										TroopUnitProto unit = new TroopUnitProto();
-										ProtoReader.NoteObject(unit, b);
-										a = unit;
+										ProtoReader.NoteObject(unit, reader);
+										obj = unit;
 									}
-									num2 = b.ReadInt32();
-									a.ArmySpace = num2;
+									num2 = reader.ReadInt32();
+									obj.ArmySpace = num2;
 								}
 							}
 							else
 							{
-								if (a == null)
+								if (obj == null)
 								{
 									TroopUnitProto unit = new TroopUnitProto();
-									ProtoReader.NoteObject(unit, b);
-									a = unit;
+									ProtoReader.NoteObject(unit, reader);
+									obj = unit;
 								}
-								num2 = b.ReadInt32();
-								a.PreferredTarget = num2;
+								num2 = reader.ReadInt32();
+								obj.PreferredTarget = num2;
 							}
 						}
 						else
 						{
-							if (a == null)
+							if (obj == null)
 							{
 								TroopUnitProto unit = new TroopUnitProto();
-								ProtoReader.NoteObject(unit, b);
-								a = unit;
+								ProtoReader.NoteObject(unit, reader);
+								obj = unit;
 							}
-							num2 = b.ReadInt32();
-							a.AttackType = num2;
+							num2 = reader.ReadInt32();
+							obj.AttackType = num2;
 						}
 					}
 					else
 					{
-						if (a == null)
+						if (obj == null)
 						{
 							TroopUnitProto unit = new TroopUnitProto();
-							ProtoReader.NoteObject(unit, b);
-							a = unit;
+							ProtoReader.NoteObject(unit, reader);
+							obj = unit;
 						}
 						// An existing WaitTime dictionary is filled in place, and new entries
 						// merge with the keys already there.
-						Dictionary<uint, TimeSpan> dictionary = a.WaitTime;
+						Dictionary<uint, TimeSpan> dictionary = obj.WaitTime;
 						if (dictionary == null)
 						{
 							dictionary = new Dictionary<uint, TimeSpan>();
@@ -964,143 +964,143 @@ namespace Ixnovio.Communication.Protobuf
 							// 0 or a zero span rather than the previous entry's value.
 							uint num4 = 0u;
 							TimeSpan timeSpan = default(TimeSpan);
-							SubItemToken token = ProtoReader.StartSubItem(b);
+							SubItemToken token = ProtoReader.StartSubItem(reader);
 							int innerField;
-							while ((innerField = b.ReadFieldHeader()) > 0)
+							while ((innerField = reader.ReadFieldHeader()) > 0)
 							{
 								if (innerField != 1)
 								{
 									if (innerField != 2)
 									{
-										b.SkipField();
+										reader.SkipField();
 									}
 									else
 									{
-										timeSpan = BclHelpers.ReadTimeSpan(b);
+										timeSpan = BclHelpers.ReadTimeSpan(reader);
 									}
 								}
 								else
 								{
-									num4 = b.ReadUInt32();
+									num4 = reader.ReadUInt32();
 								}
 							}
-							ProtoReader.EndSubItem(token, b);
+							ProtoReader.EndSubItem(token, reader);
 							// Assigning through the indexer means a repeated key overwrites the
 							// earlier one, so the last entry wins. A missing key or value lands as
 							// 0 or TimeSpan.Zero, which are the same values the writer leaves out.
 							dictionary[num4] = timeSpan;
 						}
-						while (b.TryReadFieldHeader(2));
+						while (reader.TryReadFieldHeader(2));
 						// This is assigned on every pass; when the dictionary already existed, it
 						// sets the same instance back.
-						a.WaitTime = dictionary;
+						obj.WaitTime = dictionary;
 					}
 				}
 				else
 				{
-					if (a == null)
+					if (obj == null)
 					{
 						TroopUnitProto unit = new TroopUnitProto();
-						ProtoReader.NoteObject(unit, b);
-						a = unit;
+						ProtoReader.NoteObject(unit, reader);
+						obj = unit;
 					}
-					List<ResourceProto> list = a.InventoryCost;
+					List<ResourceProto> list = obj.InventoryCost;
 					List<ResourceProto> originalList = list;
 					if (list == null)
 					{
 						list = new List<ResourceProto>();
 					}
-					int fieldNumber = b.FieldNumber;
+					int fieldNumber = reader.FieldNumber;
 					do
 					{
-						SubItemToken token = ProtoReader.StartSubItem(b);
-						ResourceProto resourceProto = Read((ResourceProto)null, b);
-						ProtoReader.EndSubItem(token, b);
+						SubItemToken token = ProtoReader.StartSubItem(reader);
+						ResourceProto resourceProto = Read((ResourceProto)null, reader);
+						ProtoReader.EndSubItem(token, reader);
 						list.Add(resourceProto);
 					}
-					while (b.TryReadFieldHeader(fieldNumber));
+					while (reader.TryReadFieldHeader(fieldNumber));
 					originalList = (originalList == list) ? null : list;
 					if (originalList != null)
 					{
-						a.InventoryCost = originalList;
+						obj.InventoryCost = originalList;
 					}
 				}
 			}
-			if (a == null)
+			if (obj == null)
 			{
 				TroopUnitProto unit = new TroopUnitProto();
-				ProtoReader.NoteObject(unit, b);
-				a = unit;
+				ProtoReader.NoteObject(unit, reader);
+				obj = unit;
 			}
-			return a;
+			return obj;
 		}
 
 		/// <summary>
 		/// Zero values are left out, so an all-default unit writes no bytes inside its sub-item.
 		/// </summary>
-		private static void Write(DeployedBattleUnit a, ProtoWriter b)
+		private static void Write(DeployedBattleUnit obj, ProtoWriter writer)
 		{
-			if (a.GetType() != typeof(DeployedBattleUnit))
+			if (obj.GetType() != typeof(DeployedBattleUnit))
 			{
-				TypeModel.ThrowUnexpectedSubtype(typeof(DeployedBattleUnit), a.GetType());
+				TypeModel.ThrowUnexpectedSubtype(typeof(DeployedBattleUnit), obj.GetType());
 			}
-			uint unitType = a.UnitType;
+			uint unitType = obj.UnitType;
 			if (unitType != 0u)
 			{
-				ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-				ProtoWriter.WriteUInt32(unitType, b);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
+				ProtoWriter.WriteUInt32(unitType, writer);
 			}
-			float deployAt = a.DeployAt;
+			float deployAt = obj.DeployAt;
 			if (deployAt != 0f)
 			{
 				// A float goes out as Fixed32: header (2 << 3) | 5 = 21, followed by 4 bytes. As
 				// with the doubles, -0f compares equal to 0f and is skipped.
-				ProtoWriter.WriteFieldHeader(2, WireType.Fixed32, b);
-				ProtoWriter.WriteSingle(deployAt, b);
+				ProtoWriter.WriteFieldHeader(2, WireType.Fixed32, writer);
+				ProtoWriter.WriteSingle(deployAt, writer);
 			}
-			uint lotPlacement = a.LotPlacement;
+			uint lotPlacement = obj.LotPlacement;
 			if (lotPlacement != 0u)
 			{
-				ProtoWriter.WriteFieldHeader(3, WireType.Variant, b);
-				ProtoWriter.WriteUInt32(lotPlacement, b);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
+				ProtoWriter.WriteUInt32(lotPlacement, writer);
 			}
 		}
 
-		private static DeployedBattleUnit Read(DeployedBattleUnit a, ProtoReader b)
+		private static DeployedBattleUnit Read(DeployedBattleUnit obj, ProtoReader reader)
 		{
 			int num;
-			while ((num = b.ReadFieldHeader()) > 0)
+			while ((num = reader.ReadFieldHeader()) > 0)
 			{
-				if (a == null)
+				if (obj == null)
 				{
 					DeployedBattleUnit unit = new DeployedBattleUnit();
-					ProtoReader.NoteObject(unit, b);
-					a = unit;
+					ProtoReader.NoteObject(unit, reader);
+					obj = unit;
 				}
 				if (num == 1)
 				{
-					a.UnitType = b.ReadUInt32();
+					obj.UnitType = reader.ReadUInt32();
 				}
 				else if (num == 2)
 				{
-					a.DeployAt = b.ReadSingle();
+					obj.DeployAt = reader.ReadSingle();
 				}
 				else if (num == 3)
 				{
-					a.LotPlacement = b.ReadUInt32();
+					obj.LotPlacement = reader.ReadUInt32();
 				}
 				else
 				{
-					b.SkipField();
+					reader.SkipField();
 				}
 			}
-			if (a == null)
+			if (obj == null)
 			{
 				DeployedBattleUnit unit = new DeployedBattleUnit();
-				ProtoReader.NoteObject(unit, b);
-				a = unit;
+				ProtoReader.NoteObject(unit, reader);
+				obj = unit;
 			}
-			return a;
+			return obj;
 		}
 	}
 }
