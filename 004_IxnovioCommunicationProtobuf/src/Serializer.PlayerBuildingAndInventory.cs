@@ -95,7 +95,7 @@ namespace Ixnovio.Communication.Protobuf
 		}
 
 		/// <summary>
-		/// Passing a non-null `a` merges the stream into that object. Passing null creates a new
+		/// Passing a non-null `obj` merges the stream into that object. Passing null creates a new
 		/// one.
 		/// </summary>
 		private static PlayerBuildingProtoResponse Read(PlayerBuildingProtoResponse obj, ProtoReader reader)

@@ -8,10 +8,10 @@ namespace Ixnovio.Communication.Protobuf
     public sealed partial class Serializer : global::ProtoBuf.Meta.TypeModel
     {
         /// <summary>
-        /// Reads an AppliedRunesTroopUnitProtoResponse from the reader and merges it into a, or
-        /// into a new instance when a is null. It is always non-null on return, even when the
+        /// Reads an AppliedRunesTroopUnitProtoResponse from the reader and merges it into obj, or
+        /// into a new instance when obj is null. It is always non-null on return, even when the
         /// message has no fields. Fields that appear on the wire overwrite scalars and add to
-        /// lists. Fields that do not appear keep whatever a already held.
+        /// lists. Fields that do not appear keep whatever obj already held.
         /// </summary>
         private static global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTroopUnitProtoResponse Read(global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesTroopUnitProtoResponse obj, ProtoBuf.ProtoReader reader)
         {
@@ -46,7 +46,7 @@ namespace Ixnovio.Communication.Protobuf
                         obj = obj8;
                     }
                     string text1 = reader.ReadString();
-                    // The value is assigned only when non-null, so an ErrorDetails already on a is
+                    // The value is assigned only when non-null, so an ErrorDetails already on obj is
                     // kept unless the wire supplies a string.
                     if ((text1 != null))
                     {
@@ -368,7 +368,7 @@ namespace Ixnovio.Communication.Protobuf
         }
 
         /// <summary>
-        /// Reads an ApplyRunesTroopUnitProtoRequest into a, or into a new instance. It is always
+        /// Reads an ApplyRunesTroopUnitProtoRequest into obj, or into a new instance. It is always
         /// non-null on return. The only known field is 1; every other field is skipped.
         /// </summary>
         private static global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesTroopUnitProtoRequest Read(global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesTroopUnitProtoRequest obj, ProtoBuf.ProtoReader reader)
@@ -386,7 +386,7 @@ namespace Ixnovio.Communication.Protobuf
                     }
 
                     // This decodes the sub-message written by BclHelpers.WriteDateTime. The result
-                    // replaces any AvailableAt already on a.
+                    // replaces any AvailableAt already on obj.
                     DateTime num20 = ProtoBuf.BclHelpers.ReadDateTime(reader);
                     obj.AvailableAt = num20;
                     continue;
@@ -458,7 +458,7 @@ namespace Ixnovio.Communication.Protobuf
         }
 
         /// <summary>
-        /// Reads an ApplyRunesParcelBuildingProtoRequest into a, or into a new instance. It is
+        /// Reads an ApplyRunesParcelBuildingProtoRequest into obj, or into a new instance. It is
         /// always non-null on return. A field that is absent leaves the existing value untouched.
         /// </summary>
         private static global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesParcelBuildingProtoRequest Read(global::Ixnovio.Communication.Protobuf.Rune.ApplyRunesParcelBuildingProtoRequest obj, ProtoBuf.ProtoReader reader)
@@ -675,7 +675,7 @@ namespace Ixnovio.Communication.Protobuf
         }
 
         /// <summary>
-        /// Reads an AppliedRunesCardDealerProtoResponse into a, or into a new instance. It is
+        /// Reads an AppliedRunesCardDealerProtoResponse into obj, or into a new instance. It is
         /// always non-null on return. Field numbers match the Write method above: 1–6 and 50–52.
         /// </summary>
         private static global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesCardDealerProtoResponse Read(global::Ixnovio.Communication.Protobuf.Rune.AppliedRunesCardDealerProtoResponse obj, ProtoBuf.ProtoReader reader)
