@@ -864,8 +864,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
 							_newCards.Clear();
 							foreach (var card in cardItems)
 							{
-								// Cards at level 0 or with a type value of 10 or less are skipped.
-								if (card.CurrentLevel <= 0 || (int)card.MercenaryType <= 10)
+								// Cards at level 0 or with a type up to Troop are skipped.
+								if (card.CurrentLevel <= 0 || card.MercenaryType <= ItemTypeEnum.Troop)
 									continue;
 
 								RecruitListEntryViewModel recruit = possibleEntries.FirstOrDefault(recruitEntry => (int)recruitEntry.MercenaryType == (int)card.MercenaryType);
