@@ -223,18 +223,18 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // TryGetValue leaves 0, which means no Great Hall requirement.
                 BuildingType.SampleBuilding.UpgradeGHLevelRequired.TryGetValue(1, out var ghLevelRequired);
                 // A limit of 0 always locks the entry, even when the amount is also 0.
-                var temp = HasRequiredResearch && BuildingLimit > 0 && BuildingAmount < BuildingLimit &&
+                var unlocked = HasRequiredResearch && BuildingLimit > 0 && BuildingAmount < BuildingLimit &&
                            ghLevelRequired <= _currentGHLevel && !LockedByTutorial;
                 // LevelUpText is rebuilt on the first read, whenever the result flips, and on
                 // every read while tutorial-locked. This keeps the lock message current without
                 // rebuilding text on every binding refresh.
-                if (_unlocked == null || _unlocked != temp || LockedByTutorial)
+                if (_unlocked == null || _unlocked != unlocked || LockedByTutorial)
                 {
                     UpdateLevelUpText();
-                    _unlocked = temp;
+                    _unlocked = unlocked;
                 }
 
-                return temp;
+                return unlocked;
             }
         }
 

@@ -666,10 +666,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 // its original size.
                 _countLerpController.CountTo(val =>
                 {
-                    float temp = (float)val;
+                    float growth = (float)val;
                     if (GameObject != null)
                     {
-                        GameObject.transform.localScale = new Vector3(startSize.x + temp, startSize.y + temp, startSize.z + temp);
+                        GameObject.transform.localScale = new Vector3(startSize.x + growth, startSize.y + growth, startSize.z + growth);
                     }
                 }, (decimal)(GameObject.transform.localScale.x * 0.1f), 0, shrinkSpeed)
                     .Done(() =>
