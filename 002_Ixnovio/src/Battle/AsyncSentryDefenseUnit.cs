@@ -174,8 +174,8 @@ namespace Ixnovio.Battle
 
                 if (_findTargetCalculateCurTime >= FindTargetCalculateMaxTime && !_isFindingTarget)
                 {
-                    var deltaTimeRemeaining = _findTargetCalculateCurTime - FindTargetCalculateMaxTime;
-                    Tick(deltaTimeRemeaining);
+                    var deltaTimeRemaining = _findTargetCalculateCurTime - FindTargetCalculateMaxTime;
+                    Tick(deltaTimeRemaining);
                 }
             }
             else
