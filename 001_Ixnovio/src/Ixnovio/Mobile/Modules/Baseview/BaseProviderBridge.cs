@@ -582,7 +582,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
         #region Callback Listeners
 
-        private void OnReceiveBaseId(BaseInfo baseInfoResponse)
+        private void OnReceiveBaseInfo(BaseInfo baseInfoResponse)
         {
             Log.Trace( 
                 $"Tile ID: ({baseInfoResponse.TileX}, {baseInfoResponse.TileY})\n" +
@@ -603,7 +603,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         private void BindSignals()
         {
             // These can come from anywhere so the Baseview / BaseProvider must be opened to receive these signals
-            _baseInfoSignal += OnReceiveBaseId;
+            _baseInfoSignal += OnReceiveBaseInfo;
         }
 
         #endregion

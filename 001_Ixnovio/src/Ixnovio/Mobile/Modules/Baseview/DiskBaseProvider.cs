@@ -35,10 +35,10 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 
         [Inject]
         public DiskBaseProvider(
-            BaseInfoSignal baseIdSignal,
+            BaseInfoSignal baseInfoSignal,
             LogoutSignal logoutSignal,
             IJwtProvider jwtProvider) {
-            _baseInfoSignal = baseIdSignal;
+            _baseInfoSignal = baseInfoSignal;
             _logoutSignal = logoutSignal;
             _jwtProvider = jwtProvider;
             // Subscribing here means base info sent before InitializeBase is still kept in
@@ -54,7 +54,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
             var initializeBasePromise = new Promise<IBase>();
             var curBaseIdPromiseTimer = new PromiseTimer();
             PromiseTimerRunner.Run(curBaseIdPromiseTimer);
-            // Polls every tick until OnReceiveBaseId has stored base info; the promise never
+            // Polls every tick until OnReceiveBaseInfo has stored base info; the promise never
             // settles if no signal comes.
             curBaseIdPromiseTimer.WaitUntil(timeData => _curBaseInfo != null)
                            .Done(() => {
@@ -127,11 +127,11 @@ namespace Ixnovio.Mobile.Modules.Baseview {
         //-------------------------------BIND SIGNALS-------------------------------
 
         private void BindSignals() {
-            _baseInfoSignal += OnReceiveBaseId;
+            _baseInfoSignal += OnReceiveBaseInfo;
         }
 
         //-------------------------------HELPERS-------------------------------
-        private void OnReceiveBaseId(BaseInfo baseInfoResponse) {
+        private void OnReceiveBaseInfo(BaseInfo baseInfoResponse) {
             Log.Trace($"Tile ID: ({baseInfoResponse.TileX}, {baseInfoResponse.TileY})" +
                       $"\n Parcel ID: {baseInfoResponse.ParcelID}" +
                       $"\n IsPlayers: {baseInfoResponse.IsPlayers}", "Baseview received BaseId");

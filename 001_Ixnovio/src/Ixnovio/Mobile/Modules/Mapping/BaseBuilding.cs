@@ -33,11 +33,11 @@ namespace Ixnovio.Mobile.Modules.Mapping
         private bool _isAddedOnNearby = false;
 
         [Inject]
-        public void BaseBuildingInject(BaseInfoSignal baseIdSignal, GameStateSignal gameStateSignal, ICountLerpController countLerpController,
+        public void BaseBuildingInject(BaseInfoSignal baseInfoSignal, GameStateSignal gameStateSignal, ICountLerpController countLerpController,
                                         ITextProvider textProvider, IDialogService dialogService, BuildingWasRenderedSignal buildingWasRenderedSignal,
                                         LoadingScreenViewModel loadingScreenViewModel)
         {
-            _baseInfoSignal = baseIdSignal;
+            _baseInfoSignal = baseInfoSignal;
             _gameStateSignal = gameStateSignal;
             _countLerpController = countLerpController;
             _textProvider = textProvider;

@@ -34,7 +34,7 @@ namespace Ixnovio.Mobile.Modules.Mapping {
         }
 
         [Inject] 
-        public void TutorialBaseBuildingInject(BaseInfoSignal baseIdSignal,
+        public void TutorialBaseBuildingInject(BaseInfoSignal baseInfoSignal,
             GameStateSignal gameStateSignal,
             MappingStateSignal mappingStateSignal,
             ICountLerpController countLerpController,
@@ -42,7 +42,7 @@ namespace Ixnovio.Mobile.Modules.Mapping {
             IDialogService dialogService,
             BuildingWasRenderedSignal buildingWasRenderedSignal
             ) {
-            this._baseInfoSignal = baseIdSignal;
+            this._baseInfoSignal = baseInfoSignal;
             this._gameStateSignal = gameStateSignal;
             _countLerpController = countLerpController;
             _textProvider = textProvider;
