@@ -288,17 +288,16 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
 				_playerInventory.GetCard (lootCard.MercenaryType).Done (card => 
 				{
-					var currentResource = card;
 					_lootCrateViewModel.CardDisplayedEvent += IncrementCardCount;
-					_currentLootAmount = (int)currentResource.Count;
-					_lootCrateViewModel.LootCapacity = (int)currentResource.NextLevelCount;
+					_currentLootAmount = (int)card.Count;
+					_lootCrateViewModel.LootCapacity = (int)card.NextLevelCount;
 					// Card count before this chest; e.g. owned 5 with 2 from the chest gives a
 					// start value of 3.
-					_lootCrateViewModel.TotalLootInventory = (int)(currentResource.Count - lootCard.Count);
+					_lootCrateViewModel.TotalLootInventory = (int)(card.Count - lootCard.Count);
 					_lootCrateViewModel.LootType = lootCard.MercenaryType;
 					// Shown one below the owned count; IncrementCardCount raises it by one after
 					// the card appears.
-					_lootCrateViewModel.LootValue = (int)currentResource.Count - 1;
+					_lootCrateViewModel.LootValue = (int)card.Count - 1;
 					_lootCrateViewModel.LootCount = _allItemsCount - 1;
                     _lootCrateViewModel.IsNewCard = _newCardInChest;
 
@@ -319,7 +318,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
 					GetCardImage (lootCard).Done (sprite => 
 					{
-						setupResourcePromise.Resolve(currentResource.MercenaryType);
+						setupResourcePromise.Resolve(card.MercenaryType);
 						_lootCrateViewModel.LootSprite = sprite;
 						_lootCrateViewModel.IsCard = true;
 					});
@@ -337,10 +336,9 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
 			_playerInventory.GetInventoryItem (lootResource.ResourceType).Done (resource => 
 			{
-				var currentResource = resource;
 				_displayingCard = false;
-				_currentLootAmount = currentResource.ResourceValue;
-				_lootCrateViewModel.LootCapacity = currentResource.ResourceMaxCapacity;
+				_currentLootAmount = resource.ResourceValue;
+				_lootCrateViewModel.LootCapacity = resource.ResourceMaxCapacity;
 				// The first test compares resource, the others lootResource; for gold, wood and
 				// stone the saved pre-open amount is used, otherwise the current amount minus the
 				// loot.
@@ -348,7 +346,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
 					resource.ResourceType == ItemTypeEnum.Gold ? _prevGoldAmount : (
 						lootResource.ResourceType == ItemTypeEnum.Wood ? _prevWoodAmount : (
 							lootResource.ResourceType == ItemTypeEnum.Stone ? _prevStoneAmount : (
-								currentResource.ResourceValue - lootResource.ResourceValue)));
+								resource.ResourceValue - lootResource.ResourceValue)));
 
 				try      {  _lootCrateViewModel.CardDisplayedEvent -= IncrementCardCount; }
 				catch    {   }
@@ -362,7 +360,7 @@ namespace Ixnovio.Mobile.Modules.Mapping
 
 				GetLootImage (lootResource).Done (sprite => 
 				{
-					setupResourcePromise.Resolve(currentResource.ResourceType);
+					setupResourcePromise.Resolve(resource.ResourceType);
 					_lootCrateViewModel.LootSprite = sprite;
 					_lootCrateViewModel.IsCard = false;
 				});
