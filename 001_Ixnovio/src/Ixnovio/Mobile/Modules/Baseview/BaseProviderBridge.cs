@@ -242,12 +242,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         {
                             viableBuildings.ParcelBuildings.Remove(building.GridPos);
 
-                            // ParcelBuilding is copied into temp before LotId is changed. Only if
-                            // ParcelBuilding is a struct is the caller's instance left untouched.
-                            var temp = building;
-                            temp.LotId = (uint)oldCell;
+                            // ParcelBuilding is a class, so the caller's building itself gets its old
+                            // cell back.
+                            building.LotId = (uint)oldCell;
                             
-                            viableBuildings.ParcelBuildings.Add(temp.GridPos, temp);
+                            viableBuildings.ParcelBuildings.Add(building.GridPos, building);
                         }
 
                         // Restore state in our local base

@@ -66,7 +66,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
 
                                // The starter base always holds a single Main building at level 1,
                                // keyed and placed at the same grid position.
-                               b.ParcelBuildings.Add((Vector2)new GridPosition(462, 32, 32), new ParcelBuilding(Communication.Protobuf.ParcelBuildingTypeEnum.CenterTower, 1, (Vector2)new GridPosition(462, 32, 32), 0, 2));
+                               b.ParcelBuildings.Add(new GridPosition(462, 32, 32), new ParcelBuilding(Communication.Protobuf.ParcelBuildingTypeEnum.CenterTower, 1, new GridPosition(462, 32, 32), 0, 2));
 
                                b.IsPlayers = _curBaseInfo.IsPlayers;
                                b.Name = _curBaseInfo.BaseName;
@@ -85,7 +85,7 @@ namespace Ixnovio.Mobile.Modules.Baseview {
             IBase ib = LoadedBase;
             // Drops the entry at oldCell, then stores the building at its current position,
             // replacing any building already there.
-            Vector2 oldPos = (Vector2)new GridPosition(oldCell, 32, 32);
+            Vector2 oldPos = new GridPosition(oldCell, 32, 32);
             if (ib.ParcelBuildings.ContainsKey(oldPos)) {
                 ib.ParcelBuildings.Remove(oldPos);
             }
