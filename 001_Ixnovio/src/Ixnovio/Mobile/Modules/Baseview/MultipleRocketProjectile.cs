@@ -134,15 +134,12 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 _soundService.PlayEffect(soundsBuilding.ProjectileDamageSounds[UnityEngine.Random.Range(0, soundsBuilding.ProjectileDamageSounds.Length)],
                     new Vector3(transform.position.x, 90f, transform.position.z), 0.05f, 0f, 0f, 1f, 5f, 100f, false);
             });
-            if (_collisionPS != null)
-            {
-                // The explosion is detached so that it keeps playing after the rocket object is
-                // disposed.
-                _collisionPS.transform.SetParent(null);
-                _collisionPS.Play();
-            }
             if (_collisionPS == null)
                 return;
+            // The explosion is detached so that it keeps playing after the rocket object is
+            // disposed.
+            _collisionPS.transform.SetParent(null);
+            _collisionPS.Play();
             var promiseTimer = new PromiseTimer().Run();
             // The delay is four times the particle duration, for example 4 s for a 1 s system.
             promiseTimer.WaitFor(_collisionPS.main.duration * 4)

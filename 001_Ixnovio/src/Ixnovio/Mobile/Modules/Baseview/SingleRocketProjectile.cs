@@ -147,13 +147,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 _soundService.PlayEffect(soundsBuilding.ProjectileDamageSounds[UnityEngine.Random.Range(0, soundsBuilding.ProjectileDamageSounds.Length)],
                     new Vector3(transform.position.x, 90f, transform.position.z), 0.05f, 0f, 0f, 1f, 5f, 100f, false);
             });
-            if (_collisionPS != null)
-            {
-                _collisionPS.transform.SetParent(null);
-                _collisionPS.Play();
-            }
             if (_collisionPS == null)
                 return;
+            _collisionPS.transform.SetParent(null);
+            _collisionPS.Play();
             var promiseTimer = new PromiseTimer().Run();
             // Waits only one particle duration, unlike the factor of four in the other rockets.
             promiseTimer.WaitFor(_collisionPS.main.duration)
