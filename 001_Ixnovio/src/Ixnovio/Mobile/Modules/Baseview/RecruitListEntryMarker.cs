@@ -32,6 +32,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
         private NotifyPromise<int> _recruitPrice;
         private NotifyPromise<bool> _canAffordGoldCost;
         private bool _available;
+        private IPromise<TroopUnit> _troopLoaded;
 
         [Inject]
         public RecruitListEntryViewModel(TroopTypeEnum mercType, BaseViewStateSignal baseViewStateSignal, SoldierInfoViewModelUpdateSignal soldierInfoViewModelUpdateSignal, IArmyProvider armyProvider, IPlayerInventory playerInventory, IDialogService dialogService, ITextProvider textProvider, BarracksViewModel barracksViewModel)
@@ -140,7 +141,7 @@ namespace Ixnovio.Mobile.Modules.Baseview
 
         void GetTroop()
         {
-            this._playerInventory.GetCard((ItemTypeEnum)MercenaryType)
+            _troopLoaded = this._playerInventory.GetCard((ItemTypeEnum)MercenaryType)
                 .Then(card => _armyProvider.GetTroopStat(MercenaryType, card.CurrentLevel))
                 .Then(troopStat => Troop = troopStat);
         }
@@ -154,14 +155,15 @@ namespace Ixnovio.Mobile.Modules.Baseview
             {
                 // Affordability is checked again at press time instead of trusting the
                 // CanAffordGoldCost binding, since the gold may have changed since that value was
-                // computed.
-                _playerInventory.CanAfford(new[] {
+                // computed. The check waits for the troop's stats and the resolved price, so it
+                // never uses the default price or a troop that has not loaded.
+                _troopLoaded.Then(troop => RecruitPrice.GetResult()).Then(recruitPrice => _playerInventory.CanAfford(new[] {
                     new Resource()
                     {
                         ResourceType = ItemTypeEnum.Gold,
-                        ResourceValue = RecruitPrice.NotifyPromiseResult
+                        ResourceValue = recruitPrice
                     }
-                }).Done(canAfford =>
+                })).Done(canAfford =>
                 {
                     if(canAfford)
                     {
@@ -174,8 +176,6 @@ namespace Ixnovio.Mobile.Modules.Baseview
                         }
                         else
                         {
-                            // Troop is assigned only when the GetTroop promise chain completes; if
-                            // this runs earlier, Troop is null and reading ArmySpace throws.
                             _dialogService.ShowText(string.Format("Not enough army space\n{0} requires {1}", RecruitName, Troop.ArmySpace), 1, Color.red);
                         }
                     }
