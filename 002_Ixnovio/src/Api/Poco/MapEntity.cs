@@ -48,9 +48,9 @@
          /// </summary>
          private bool? _isMaxLevel;
          public bool IsMaxLevel {
-             // Max throws on an empty dictionary, so this needs at least one level in
-             // GreatHallLevelRequired. Example: keys 1 to 5 and level 5 give true.
-             get { return (bool) (_isMaxLevel ?? (_isMaxLevel = (this.BuildingLevel >= GreatHallLevelRequired.Keys.Max()))); }
+             // An empty GreatHallLevelRequired has no level to go to, so it counts as the maximum.
+             // Example: keys 1 to 5 and level 5 give true.
+             get { return (bool) (_isMaxLevel ?? (_isMaxLevel = (this.BuildingLevel >= GreatHallLevelRequired.Keys.DefaultIfEmpty().Max()))); }
             
          }
 
