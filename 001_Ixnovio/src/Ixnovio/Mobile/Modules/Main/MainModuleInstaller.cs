@@ -81,6 +81,7 @@ namespace Ixnovio.Mobile.Modules.Main
             Container.Bind<ResourceBarsViewModel>().AsSingle();
             Container.Bind<OutpostUpgradeViewModel>().AsSingle();
             Container.Bind<OutpostBuildMenuViewModel>().AsSingle();
+            Container.Bind<System.IDisposable>().To<OutpostBuildMenuViewModel>().AsSingle();
             Container.Bind<AvatarSelectionViewModel>().AsSingle();
             Container.Bind<IOutpostUpgradeProvider>().To<OutpostUpgradeProviderBridge>().AsSingle();
 

@@ -17,10 +17,10 @@ namespace Ixnovio.Mobile.Modules.Main
 {
     /// <summary>
     /// View-model for one outpost build menu entry; it stays subscribed to the great hall,
-    /// university, building list and inventory events for as long as those providers keep it alive.
+    /// university, building list and inventory events until its menu disposes it.
     /// </summary>
     [Binding]
-    public class OutpostBuildListEntryViewModel : ViewModel
+    public class OutpostBuildListEntryViewModel : ViewModel, IDisposable
     {
         //injected
         private IPlayerInventory _playerInventory;
@@ -28,6 +28,7 @@ namespace Ixnovio.Mobile.Modules.Main
         private IGreatHallProvider _greatHallProvider;
         private IUniversityProvider _universityProvider;
         private IOutpostUpgradeProvider _outpostUpgradeProvider;
+        private IPlayerBuildingsProvider _playerBuildingsProvider;
         private OutpostBuildMenuViewModel _outpostBuildMenuViewModel;
 
         //private
@@ -61,6 +62,7 @@ namespace Ixnovio.Mobile.Modules.Main
             _outpostBuildMenuViewModel = outpostBuildMenuViewModel;
 
             _outpostUpgradeProvider = outpostUpgradeProvider;
+            _playerBuildingsProvider = playerBuildingsProvider;
 
             // The display name comes from a text lookup keyed by the enum name and arrives
             // asynchronously, so EntryName can be null until it resolves.
@@ -697,6 +699,14 @@ namespace Ixnovio.Mobile.Modules.Main
             {
                 Log.Exception(ex.ToString(), "OutpostBuildListEntryViewModel.PlayerInventoryOnInventoryItemsChanged() Failed!");
             }
+        }
+
+        public void Dispose()
+        {
+            _greatHallProvider.OnGreatHallLevelChanged -= GreatHallProviderOnGreatHallLevelChanged;
+            _universityProvider.OnCurrentResearchItemFinishResearching -= UniversityProviderResearchFinish;
+            _playerBuildingsProvider.OnMapBuildListChange -= PlayerBuildingsOnMapBuildListChange;
+            _playerInventory.OnInventoryItemsChanged -= PlayerInventoryOnInventoryItemsChanged;
         }
 
         public class Factory : Factory<BuildingTypeEntry, OutpostBuildListEntryViewModel>

@@ -12,11 +12,13 @@ namespace Ixnovio.Mobile.Modules.Main
     /// <summary>
     /// The menu of outpost types to build on a claimed vacancy: one entry per type of the map
     /// building list, each kept up to date by the entry itself. The entries call back here, and the
-    /// base view state machine listens to the events.
+    /// base view state machine listens to the events. The scene disposes it, and it disposes its
+    /// entries.
     /// </summary>
     [Binding]
-    public class OutpostBuildMenuViewModel : ViewModel
+    public class OutpostBuildMenuViewModel : ViewModel, IDisposable
     {
+        private IPlayerBuildingsProvider _playerBuildingsProvider;
         private OutpostBuildListEntryViewModel.Factory _entryFactory;
         private ObservableList<OutpostBuildListEntryViewModel> _buildListEntries = new ObservableList<OutpostBuildListEntryViewModel>();
 
@@ -31,6 +33,7 @@ namespace Ixnovio.Mobile.Modules.Main
         [Inject]
         public void Inject(IPlayerBuildingsProvider playerBuildingsProvider, OutpostBuildListEntryViewModel.Factory entryFactory)
         {
+            _playerBuildingsProvider = playerBuildingsProvider;
             _entryFactory = entryFactory;
             playerBuildingsProvider.OnMapBuildListChange += AddMissingEntries;
             playerBuildingsProvider.GetMapBuildingList().Done(AddMissingEntries);
@@ -83,6 +86,15 @@ namespace Ixnovio.Mobile.Modules.Main
                 {
                     BuildListEntries.Add(_entryFactory.Create(buildingTypeEntry));
                 }
+            }
+        }
+
+        public void Dispose()
+        {
+            _playerBuildingsProvider.OnMapBuildListChange -= AddMissingEntries;
+            foreach (var entry in BuildListEntries)
+            {
+                entry.Dispose();
             }
         }
     }
