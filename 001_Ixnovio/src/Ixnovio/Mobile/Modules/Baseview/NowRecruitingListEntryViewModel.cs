@@ -380,6 +380,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
                                 TroopIdsToRemove.Remove(lastUnit.Id);
                             }
                         }
+                        else if (string.IsNullOrEmpty(lastUnit.Id))
+                        {
+                            WaitingRemovalRequests--;
+                        }
                         else
                         {
                             NonWaitingRemovalRequests--;
