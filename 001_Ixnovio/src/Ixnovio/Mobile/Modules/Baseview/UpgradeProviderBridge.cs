@@ -160,6 +160,8 @@ namespace Ixnovio.Mobile.Modules.Baseview
 			_upgradeViewModel.UpgradeStatsList = stats.ToObservableList ();
 
 			var requirements = SetUpgradeRequirements ();
+			foreach (var oldRequirement in _upgradeViewModel.UpgradeRequirementsList)
+				oldRequirement.Dispose ();
 			_upgradeViewModel.UpgradeRequirementsList.Clear ();
 			_upgradeViewModel.UpgradeRequirementsList = requirements.ToObservableList ();
 

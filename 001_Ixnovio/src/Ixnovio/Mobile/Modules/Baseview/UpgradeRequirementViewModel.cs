@@ -16,10 +16,10 @@ namespace Ixnovio.Mobile.Modules.Baseview
 {
     /// <summary>
     /// Tracks one resource requirement of an upgrade and recomputes the parent's upgrade button
-    /// from every requirement whenever the inventory reports changes.
+    /// from every requirement whenever the inventory reports changes, until it is disposed.
     /// </summary>
     [Binding]
-    public class UpgradeRequirementViewModel : ViewModel
+    public class UpgradeRequirementViewModel : ViewModel, IDisposable
     {
 
         private IPlayerInventory _playerInventory;
@@ -173,6 +173,11 @@ namespace Ixnovio.Mobile.Modules.Baseview
                 _resourceTypeName = value;
                 OnPropertyChanged("ResourceTypeName");
             }
+        }
+
+        public void Dispose()
+        {
+            _playerInventory.OnInventoryItemsChanged -= PlayerInventoryOnInventoryItemsChanged;
         }
 
         public class Factory : Factory<UpgradeRequirementViewModel> { }
